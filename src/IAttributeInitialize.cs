@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// One-time setup hook for the variable.
+/// </summary>
+public interface IAttributeInitialize
+{
+	void Initialize(AttributeVariable variable);
+}

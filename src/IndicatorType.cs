@@ -1,0 +1,9 @@
+/// <summary>
+/// Hide is a size choice like the others, not a separate flag.
+/// </summary>
+public enum IndicatorType
+{
+	Normal,
+	Small,
+	Hide
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+using ElveVia.Input;
+
+/// <summary>
+/// Empty component with no fields or behaviour of its own.
+/// </summary>
+public class TestCharacterViewer : ElveVia.CMNBehaviour
+{
+}
