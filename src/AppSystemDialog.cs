@@ -1,8 +1,6 @@
 using ElveVia;
-using ItemTable;
 using System;
 using UnityEngine;
-using ValueList;
 
 /// <summary>
 /// アプリ内で共通のダイアログ

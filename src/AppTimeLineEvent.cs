@@ -1,8 +1,6 @@
 using UnityEngine;
 using ElveVia;
-using DWTimeLine;
 using Battle;
-using TimeLineClip;
 using Cosmicball;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
-using ZennetroStructData;
 using Battle;
-using Keiwando.BigInteger;
 using ElveVia;
 
 public class BattleBallCollision : CMNBehaviour

@@ -1,5 +1,4 @@
 using ElveVia;
-using RuntimeExSDK;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

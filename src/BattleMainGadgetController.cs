@@ -3,8 +3,6 @@ using ElveVia;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ModelLink;
-using Ralvobex;
 
 /// <summary>
 /// メインバトル中のガジェット関連															

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TableMaster;
-using Keiro;
-using BattleUI;
 
 // 21.バトル設定画面
 public class BattleMenuController : WindowBase

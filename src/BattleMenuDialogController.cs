@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Cosmicball;
-using BattleLocal;
 
 /// <summary>
 /// Pause menu with one list page per team. Team tabs are numbered from 1, while adapter pages are

@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Battle;
-using Xft;
-using Character;
-using DeviceEvent;
-using Keiro;
-using DW;
 
 [RequireComponent(typeof(LineRenderer))]
 public class BattleMoveLine : ElveVia.CMNBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Battle;
-using DW;
 
 public class BattlePanel : ElveVia.CMNBehaviour
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ElveVia;
-using CosmicballDefine;
 
 public partial class BattlePhase : CMNBehaviour<BattlePhase>
 {

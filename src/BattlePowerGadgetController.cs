@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using BattleLocal;
 
 /// <summary>
 /// BattlePowerGadgetController.

@@ -1,7 +1,5 @@
 using System.Collections;
-using FormationDefine;
 using ElveVia;
-using BattleResultDefine;
 using UnityEngine;
 using AppDefine;
 

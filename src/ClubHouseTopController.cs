@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Cosmicball;
 using ElveVia;
-using DWMaster;
 
 /**
  *	@brief	クラブハウスのトップコントローラ

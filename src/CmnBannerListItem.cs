@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using ElveVia;
 using NCMB;
-using Prism;
 using JsonFormat.TitleData;
 
 /// <summary>

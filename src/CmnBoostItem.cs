@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using ElveVia;
-using RO;
 
 /// <summary>
 /// ぐるぐる棒挙動

@@ -1,7 +1,6 @@
 using System.Text;
 using UnityEngine;
 using ElveVia;
-using RO;
 
 /// <summary>
 /// 情報テキスト(UnitNum)

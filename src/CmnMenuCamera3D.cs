@@ -1,5 +1,4 @@
 using UnityEngine;
-using RO;
 
 /// <summary>
 /// ホーム、またはユニットプロフィールの各種データを格納する。

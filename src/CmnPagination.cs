@@ -1,7 +1,6 @@
 using ElveVia;
 using System;
 using UnityEngine;
-using RO;
 
 /// <summary>
 /// 「左右に切り替えられる文字列」表示

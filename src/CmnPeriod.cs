@@ -1,7 +1,6 @@
 using ElveVia;
 using System;
 using UnityEngine;
-using RO;
 
 /// <summary>
 /// 期間表示コントローラ

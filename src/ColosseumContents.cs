@@ -1,7 +1,5 @@
 using UnityEngine;
 using ElveVia;
-using Miniscript;
-using MiniJSON;
 
 /// <summary>
 /// コロッセウムのメニューにある、一つのコンテンツ

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using ElveVia;
-using CMNDef;
 
 public abstract class ColosseumEventControllerBase : AppWindowBase
 {

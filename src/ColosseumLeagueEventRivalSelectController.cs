@@ -100,7 +100,7 @@ public class ColosseumLeagueEventRivalSelectController : AppWindowBase
 	// 敵の情報表示
 	void OnClickEnemyInfo( Cosmicball.ClubData data ) {
 
-		AppScene scene = DW.SceneBase.Instance as AppScene;
+		AppScene scene = ElveVia.SceneBase.Instance as AppScene;
 
 		// 表示用ウィンドウ作成
 		if( null == m_EnemyInfo ) {
@@ -132,7 +132,7 @@ public class ColosseumLeagueEventRivalSelectController : AppWindowBase
 		widget.CloseDrawer();
 
 		// 戻る履歴に積む
-		var scene = DW.SceneBase.Instance;
+		var scene = ElveVia.SceneBase.Instance;
 		if( null != scene ) {
 			// Choosing a team from the menu records a back-history step before anything else
 			// changes.

@@ -42,7 +42,7 @@ public class ColosseumLeagueEventRivalSelectItem : ElveVia.CMNBehaviour {
 		CmnButton button = param.gmo.GetComponent<CmnButton>();
 		if( null != button ) {
 			// 決定ボタンの場合、文字列をセットしておく
-			button.SetText( DW.TextData.GetText( "Colosseum", 40407 ) );
+			button.SetText( ElveVia.TextData.GetText( "Colosseum", 40407 ) );
 		} else {
 			m_UnitIcon = param.gmo.GetComponent<UnitGadget>();
 		}

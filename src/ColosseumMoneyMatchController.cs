@@ -3,8 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Cosmicball;
 using ElveVia;
-using ColosseumScene;
-using RSG;
+using static ColosseumScene;
 
 /// <summary>
 /// 挑戦リスト表示コントローラ

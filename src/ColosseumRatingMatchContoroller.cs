@@ -2,8 +2,6 @@ using UnityEngine;
 using ElveVia;
 using Cosmicball;
 using Battle;
-using BattleCore;
-using BattleDefinition;
 
 public class ColosseumRatingMatchContoroller : AppWindowBase
 {

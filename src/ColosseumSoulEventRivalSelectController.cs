@@ -1,7 +1,6 @@
 using ElveVia;
 using System;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ElveVia;
-using UI;
 
 public class ColosseumSoulEventRivalSelectItem : CMNBehaviour
 {

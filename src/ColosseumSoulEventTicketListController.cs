@@ -1,6 +1,5 @@
 using ElveVia;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 
 /// <summary>

@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Linq;
 using ElveVia;
-using ElveVia.UI;
-using ElveVia.Game;
 using Cosmicball;
-using Meta.Consts;
 using DWConsts;
 
 public class GachaTopController : AppWindowBase

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using ElveVia;
-using DWMaster;
 
 public class LerpAnimation : ElveVia.CMNBehaviour 
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Persistent;
-using MXLibrary;
 
 //!< 通知管理クラス.
 public class NoticeManager : MonoBehaviour {

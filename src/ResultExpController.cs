@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Cosmicball;
-using CMNUI;
 using ElveVia;
 
 public class ResultExpController : AppWindowBase

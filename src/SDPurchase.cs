@@ -3,7 +3,6 @@ using System;
 
 using UnityEngine;
 
-using Persistent;
 
 //!< Json型検討版.
 [System.Serializable]

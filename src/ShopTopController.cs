@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using ShopScene;
+using static ShopScene;
 using ElveVia;
 
 /// <summary>

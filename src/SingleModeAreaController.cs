@@ -1,9 +1,7 @@
-using BELMEZA;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ElveVia;
-using ElveViaUIWrap4.Anim;
 using Cosmicball;
 
 public class SingleModeAreaController : AppWindowBase {

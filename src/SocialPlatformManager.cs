@@ -1,5 +1,4 @@
 using System;
-using Persistent;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;

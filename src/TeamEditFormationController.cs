@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Ralvobex;
 using ElveVia;
 
 public class TeamEditFormationController : CMNBehaviour

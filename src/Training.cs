@@ -1,7 +1,4 @@
-using CosmicballRequest;
-using CosmicballResponse;
 using ElveVia;
-using DWRequest;
 using Cosmicball;
 
 /// <summary>
