@@ -2,7 +2,6 @@ using ElveVia;
 using System;
 using System.Collections;
 using Cosmicball;
-using MsgPack.Serialization;
 using UnityEngine;
 
 /// <summary>

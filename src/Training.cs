@@ -229,7 +229,7 @@ public class ResponseData_TrainingQuickTraining : DWResponseObject<ResponseData_
     public SkillData[] skillArray { get; private set; }
 
     [DWResponseKey((int)KEY.game_money)]
-    public int game_money { get; private set; }
+    public int game_money;
 
     [DWResponseKey((int)KEY.real_money)]
     public int real_money { get; private set; }
@@ -330,7 +330,7 @@ public class ResponseData_TrainingFinishTraining : DWResponseObject<ResponseData
     public TeamData team { get; private set; }
 
     [DWResponseKey((int)KEY.game_money)]
-    public int game_money { get; private set; }
+    public int game_money;
 
     [DWResponseKey((int)KEY.real_money)]
     public int real_money { get; private set; }

@@ -1,0 +1,102 @@
+// Stands in for the game's server: answers every action with success codes and a body read as defaults; GET serves files of an optional folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using MessagePack;
+
+namespace GameServer
+{
+	/// <summary>
+	/// Usage: GameServer [port (8080)] [resource folder].
+	/// POST to any path: the body must be one MessagePack value; the action path and the request as
+	/// JSON go to stdout, and the answer is 200 with RESPONSE-CODE 1, DETAIL-RESPONSE-CODE 1 and the
+	/// map {"response_code": 1} (the client's success code; every other member keeps its default).
+	/// GET: the file at that path under the resource folder, else 404.
+	/// </summary>
+	public static class Program
+	{
+		const int CODE_SUCCESS = 1;
+
+		static readonly byte[] s_ResponseBody = MessagePackSerializer.Serialize(
+			new Dictionary<string, int> { { "response_code", CODE_SUCCESS } });
+
+		static string s_ResourceRoot;
+
+		public static void Main(string[] args)
+		{
+			int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
+			s_ResourceRoot = args.Length > 1 ? Path.GetFullPath(args[1]) : null;
+
+			var listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/" + (s_ResourceRoot != null ? " resources " + s_ResourceRoot : ""));
+			while (true) {
+				HttpListenerContext context = listener.GetContext();
+				ThreadPool.QueueUserWorkItem(_ => Handle(context));
+			}
+		}
+
+		static void Handle(HttpListenerContext context)
+		{
+			HttpListenerRequest request = context.Request;
+			HttpListenerResponse response = context.Response;
+			string path = request.Url.AbsolutePath.TrimStart('/');
+			try {
+				if (request.HttpMethod == "POST") {
+					HandleAction(path, request, response);
+				} else {
+					HandleResource(path, response);
+				}
+			} catch (Exception e) {
+				Console.WriteLine("error " + path + ": " + e.Message);
+				response.StatusCode = 500;
+			}
+			response.Close();
+		}
+
+		static void HandleAction(string path, HttpListenerRequest request, HttpListenerResponse response)
+		{
+			var body = new MemoryStream();
+			request.InputStream.CopyTo(body);
+			byte[] bytes = body.ToArray();
+			string json;
+			try {
+				var reader = new MessagePackReader(bytes);
+				reader.Skip();
+				if (!reader.End) {
+					throw new MessagePackSerializationException("data after the value");
+				}
+				json = MessagePackSerializer.ConvertToJson(bytes);
+			} catch (Exception e) {
+				Console.WriteLine("POST " + path + " bad body (" + bytes.Length + " bytes): " + e.Message);
+				response.StatusCode = 400;
+				return;
+			}
+			Console.WriteLine("POST " + path + " " + json);
+			response.StatusCode = 200;
+			response.Headers["RESPONSE-CODE"] = CODE_SUCCESS.ToString();
+			response.Headers["DETAIL-RESPONSE-CODE"] = CODE_SUCCESS.ToString();
+			response.ContentType = "application/x-msgpack";
+			response.ContentLength64 = s_ResponseBody.Length;
+			response.OutputStream.Write(s_ResponseBody, 0, s_ResponseBody.Length);
+		}
+
+		static void HandleResource(string path, HttpListenerResponse response)
+		{
+			string file = s_ResourceRoot != null ? Path.GetFullPath(Path.Combine(s_ResourceRoot, Uri.UnescapeDataString(path))) : null;
+			if (file == null || !file.StartsWith(s_ResourceRoot + Path.DirectorySeparatorChar) || !File.Exists(file)) {
+				Console.WriteLine("GET " + path + " 404");
+				response.StatusCode = 404;
+				return;
+			}
+			Console.WriteLine("GET " + path + " 200");
+			byte[] bytes = File.ReadAllBytes(file);
+			response.StatusCode = 200;
+			response.ContentLength64 = bytes.Length;
+			response.OutputStream.Write(bytes, 0, bytes.Length);
+		}
+	}
+}
