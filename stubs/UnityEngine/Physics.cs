@@ -1,0 +1,189 @@
+// Stand-in for the Unity engine (UnityEngine) for this project: colliders, Physics raycasts against collider bounds, LayerMask.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		internal Collider m_collider;
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Vector3 barycentricCoordinate { get; set; }
+		public int triangleIndex => -1;
+		public Vector2 textureCoord => Vector2.zero;
+		public Collider collider => m_collider;
+		public Transform transform => m_collider != null ? m_collider.transform : null;
+	}
+
+	/// <summary>A collider's volume is its world-space bounds (an axis-aligned box); raycasts hit that box.</summary>
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		/// <summary>Box in the collider's local space.</summary>
+		internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.zero);
+
+		public Bounds bounds
+		{
+			get
+			{
+				Bounds lb = LocalBox;
+				Transform t = transform;
+				Vector3 c = lb.center, e = lb.extents;
+				Bounds b = new Bounds(t.TransformPoint(c), Vector3.zero);
+				for (int i = 0; i < 8; i++)
+					b.Encapsulate(t.TransformPoint(c + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
+				return b;
+			}
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
+		public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = default(RaycastHit);
+			Bounds b = bounds;
+			if (!b.IntersectRay(ray, out float d) || d > maxDistance) return false;
+			Vector3 p = ray.GetPoint(d);
+			hitInfo = new RaycastHit { m_collider = this, distance = d, point = p, normal = FaceNormal(b, p, ray.direction) };
+			return true;
+		}
+
+		static Vector3 FaceNormal(Bounds b, Vector3 p, Vector3 dir)
+		{
+			Vector3 min = b.min, max = b.max;
+			float best = float.MaxValue; Vector3 n = -dir;
+			for (int i = 0; i < 3; i++)
+			{
+				float dmin = Mathf.Abs(p[i] - min[i]), dmax = Mathf.Abs(p[i] - max[i]);
+				if (dmin < best) { best = dmin; n = Vector3.zero; n[i] = -1f; }
+				if (dmax < best) { best = dmax; n = Vector3.zero; n[i] = 1f; }
+			}
+			return n;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; } = Vector3.zero;
+		public Vector3 size { get; set; } = Vector3.one;
+		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
+		internal override Bounds LocalBox => new Bounds(center, size);
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; } = Vector3.zero;
+		public float radius { get; set; } = 0.5f;
+		internal override Bounds LocalBox => new Bounds(center, Vector3.one * radius * 2f);
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; } = Vector3.zero;
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public int direction { get; set; } = 1;
+		internal override Bounds LocalBox
+		{
+			get
+			{
+				Vector3 s = Vector3.one * radius * 2f;
+				s[Mathf.Clamp(direction, 0, 2)] = Mathf.Max(height, radius * 2f);
+				return new Bounds(center, s);
+			}
+		}
+	}
+
+	public static class Physics
+	{
+		public const int IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = -5;
+		public const int AllLayers = -1;
+		public static bool queriesHitTriggers { get; set; } = true;
+
+		/// <summary>Every hit of the ray on the enabled colliders of active objects in the layers of the mask, nearest first.</summary>
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			var hits = new List<RaycastHit>();
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+				foreach (Component c in go.m_components)
+				{
+					if (!(c is Collider col) || !col.enabled || col.m_destroyed) continue;
+					if (col.isTrigger && !queriesHitTriggers) continue;
+					if (col.Raycast(ray, out RaycastHit h, maxDistance)) hits.Add(h);
+				}
+			}
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits.ToArray();
+		}
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+			hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
+			return hits.Length > 0;
+		}
+		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			return RaycastAll(ray, maxDistance, layerMask).Length > 0;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(new Ray(origin, direction), maxDistance, layerMask);
+		}
+	}
+
+	/// <summary>Layer names: Unity's built-in ones plus the project's layer table.</summary>
+	[Serializable]
+	public struct LayerMask
+	{
+		int m_Mask;
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
+
+		static readonly string[] s_names = BuildNames();
+		static string[] BuildNames()
+		{
+			string[] n = new string[32];
+			n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
+			n[10] = "BG"; n[13] = "3D"; n[14] = "Ball"; n[15] = "Stage"; n[16] = "StageBase"; n[17] = "Unit";
+			n[18] = "BattleEffect"; n[19] = "2D"; n[20] = "BattleOuterWall"; n[21] = "CosmoField"; n[23] = "Front";
+			n[27] = "Fade"; n[30] = "AppSystem";
+			return n;
+		}
+		public static int NameToLayer(string layerName)
+		{
+			for (int i = 0; i < 32; i++) if (s_names[i] != null && s_names[i] == layerName) return i;
+			return -1;
+		}
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
+		public static int GetMask(params string[] layerNames)
+		{
+			int m = 0;
+			foreach (string s in layerNames) { int l = NameToLayer(s); if (l >= 0) m |= 1 << l; }
+			return m;
+		}
+	}
+
+	/// <summary>2D collider: plain state only.</summary>
+	public class Collider2D : Behaviour
+	{
+		public bool isTrigger { get; set; }
+	}
+}
