@@ -28,6 +28,18 @@ public class ResponseData_BattleTutorialStep : ResponseData_Base
 public class RequestData_BattleInit : RequestData_Base
 {
 	/// <summary>
+	/// ルームタイプ (ResponseData_BattleInit.room_type): 2=レート 3=フリー 5=イベント
+	/// </summary>
+	public enum RoomType
+	{
+		PVP = 2,
+		FREE = 3,
+		EVENT = 5,
+		MONEY = 6,
+		TOWER = 7,
+	}
+
+	/// <summary>
 	/// クライアントが生成したバトルID
 	/// </summary>
 	public int battle_id = 0;

@@ -222,10 +222,10 @@ public partial class ResultScene
 						case 1:
 							m_MenuId = 7;
 							break;
-                        case (int)RequestData_Event.EventType.SOUL_SINGLE:
+                        case (int)AppDefine.EEventType.Soul:
                             m_MenuId = 8;
                             break;
-                        case (int)RequestData_Event.EventType.LEAGUE:
+                        case (int)AppDefine.EEventType.League:
                             m_MenuId = 10;
                             break;
                         default:

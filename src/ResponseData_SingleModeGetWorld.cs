@@ -1,0 +1,11 @@
+using System;
+using Cosmicball;
+
+/// <summary>
+/// ワールド情報取得 レスポンス (singlemode/GetWorld)
+/// </summary>
+[Serializable]
+public class ResponseData_SingleModeGetWorld : ResponseData_Base
+{
+	public WorldData world;
+}
