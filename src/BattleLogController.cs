@@ -2,7 +2,6 @@ using UnityEngine;
 using NCMB;
 using Cosmicball;
 using ElveVia;
-using JsonFormat.TitleData;
 /// <summary>
 /// Window that lists past battles, or shows the empty object when there are none.
 /// </summary>

@@ -799,7 +799,7 @@ public class BattleMainGadgetController : WindowBase
 			}
 		}
 
-		EmblemData userEmblem = null;
+		Cosmicball.EmblemData userEmblem = null;
 
 		if (user_left != null) {			
 			#region - セットされたユーザーデータから表示内容を更新 -

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using ElveVia;
 using NCMB;
-using JsonFormat.TitleData;
 
 /// <summary>
 /// Banner list item. A tap opens a scene, a web view, the browser page, or the Lobi community,

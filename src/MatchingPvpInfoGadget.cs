@@ -1,6 +1,5 @@
 using UnityEngine;
 using NCMB;
-using JsonFormat.TitleData;
 /// <summary>
 /// Shows win count, loss count and rating points for the own side and the rival side, plus a rank
 /// image for each.

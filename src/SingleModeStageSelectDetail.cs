@@ -101,7 +101,7 @@ public class SingleModeStageSelectDetail : CMNBehaviour
 	/// <summary>
 	/// データをセットします
 	/// </summary>
-	public void SetData(Cosmicball.StageData stage, Cosmicball.RankingData rank)
+	public void SetData(Cosmicball.StageData stage, Cosmicball.RankingData rank = null)
 	{
 		// With no ranking, the labels are blanked before the record object is hidden, so no old
 		// rank shows if it is shown again.

@@ -134,9 +134,9 @@ public class ResponseData_TrainingGoTraining : DWResponseObject<ResponseData_Tra
     [DWResponseKey((int)KEY.game_money, PackType.arrayH)]
     public int game_money { get; set; }
     [DWResponseKey((int)KEY.training, PackType.arrayH)]
-    public Training[] trainingArray { get; set; }
+    public TrainingData[] trainingArray { get; set; }
     [DWResponseKey((int)KEY.trainingItem, PackType.arrayH)]
-    public TrainingItem[] trainingItemArray { get; set; }
+    public TrainingItemData[] trainingItemArray { get; set; }
 
 }
 
