@@ -9,7 +9,7 @@ namespace Cosmicball
 	public class MailData
 	{
 		public int mail_id;
-		/// <summary>種別(1:メッセージ 2:プレゼント)</summary>
+		/// <summary>種別(1:プレゼント 2:メッセージ)</summary>
 		public int mail_type;
 		/// <summary>既読状態</summary>
 		public int read_type;
