@@ -162,7 +162,6 @@ public class UIProgressBar : MonoBehaviour
 	public static UIProgressBar current;
 
 	public Transform thumb;
-	public int numberOfSteps = 0;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	/// <summary>Called when a drag of the bar ends.</summary>
 	[NonSerialized] public OnDragFinished onDragFinished;
@@ -177,21 +176,15 @@ public class UIProgressBar : MonoBehaviour
 	public FillDirection fillDirection { get { return mFill; } set { mFill = value; ForceUpdate(); } }
 	public bool isHorizontal { get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; } }
 
-	/// <summary>The value, snapped to numberOfSteps when there are steps.</summary>
-	public float value
-	{
-		get { return numberOfSteps > 1 ? Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : mValue; }
-		set { Set(value, true); }
-	}
+	public float value { get { return mValue; } set { Set(value, true); } }
 
 	protected void Set(float input, bool notify)
 	{
 		float v = Mathf.Clamp01(input);
 		if (mValue == v) return;
-		float before = value;
 		mValue = v;
 		ForceUpdate();
-		if (notify && before != value)
+		if (notify)
 		{
 			UIProgressBar prev = current;
 			current = this;

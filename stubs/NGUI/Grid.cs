@@ -10,7 +10,7 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
 	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+	public enum Sorting { None, Alphabetic, Horizontal, Vertical }
 	public delegate void OnReposition();
 
 	public Arrangement arrangement = Arrangement.Horizontal;
@@ -23,7 +23,6 @@ public class UIGrid : MonoBehaviour
 
 	/// <summary>Called after each Reposition.</summary>
 	[NonSerialized] public OnReposition onReposition;
-	[NonSerialized] public Comparison<Transform> onCustomSort;
 	[NonSerialized] protected bool mReposition = false;
 
 	/// <summary>Set to reposition in the next Update (or at Start).</summary>
@@ -50,8 +49,7 @@ public class UIGrid : MonoBehaviour
 		{
 			if (sorting == Sorting.Alphabetic) StableSort(list, SortByName);
 			else if (sorting == Sorting.Horizontal) StableSort(list, SortHorizontal);
-			else if (sorting == Sorting.Vertical) StableSort(list, SortVertical);
-			else if (onCustomSort != null) StableSort(list, onCustomSort);
+			else StableSort(list, SortVertical);
 		}
 		return list;
 	}

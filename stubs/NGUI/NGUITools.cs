@@ -75,14 +75,12 @@ public static class NGUITools
 	}
 }
 
-/// <summary>Text settings of the label being measured, and the measuring. Glyphs: half the font size for ASCII, the full size otherwise.</summary>
+/// <summary>Font size of the label being measured, and the measuring. Glyphs: half the font size for ASCII, the full size otherwise.</summary>
 public static class NGUIText
 {
 	public enum Alignment { Automatic, Left, Center, Right, Justified }
 
 	public static int fontSize = 16;
-	public static int spacingX = 0;
-	public static int spacingY = 0;
 
 	public static float GlyphWidth(char ch, int size) { return ch < 0x80 ? size * 0.5f : size; }
 
@@ -95,10 +93,10 @@ public static class NGUIText
 		foreach (string line in lines)
 		{
 			float w = 0f;
-			for (int i = 0; i < line.Length; i++) w += GlyphWidth(line[i], fontSize) + (i > 0 ? spacingX : 0);
+			foreach (char ch in line) w += GlyphWidth(ch, fontSize);
 			if (w > maxW) maxW = w;
 		}
-		float h = lines.Length * fontSize + (lines.Length - 1) * spacingY;
+		float h = lines.Length * fontSize;
 		return new Vector2(maxW, h);
 	}
 }

@@ -223,14 +223,9 @@ public class UITexture : UIBasicSprite
 /// <summary>Text widget. printedSize is measured with fixed glyph widths (no font is loaded).</summary>
 public class UILabel : UIWidget
 {
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-
 	[SerializeField] protected string mText = "";
 	[SerializeField] protected int mFontSize = 16;
 	[SerializeField] protected NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
-	[SerializeField] protected Overflow mOverflow = Overflow.ShrinkContent;
-	[SerializeField] protected int mSpacingX = 0;
-	[SerializeField] protected int mSpacingY = 0;
 
 	public virtual string text
 	{
@@ -241,19 +236,10 @@ public class UILabel : UIWidget
 			if (mText == value) return;
 			mText = value;
 			MarkAsChanged();
-			if (mOverflow == Overflow.ResizeFreely || mOverflow == Overflow.ResizeHeight)
-			{
-				Vector2 s = printedSize;
-				if (mOverflow == Overflow.ResizeFreely) mWidth = Mathf.CeilToInt(s.x);
-				mHeight = Mathf.CeilToInt(s.y);
-			}
 		}
 	}
 	public int fontSize { get { return mFontSize; } set { value = Mathf.Clamp(value, 0, 256); if (mFontSize != value) { mFontSize = value; MarkAsChanged(); } } }
 	public NGUIText.Alignment alignment { get { return mAlignment; } set { if (mAlignment != value) { mAlignment = value; MarkAsChanged(); } } }
-	public Overflow overflowMethod { get { return mOverflow; } set { if (mOverflow != value) { mOverflow = value; MarkAsChanged(); } } }
-	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; MarkAsChanged(); } }
-	public int spacingY { get { return mSpacingY; } set { mSpacingY = value; MarkAsChanged(); } }
 
 	/// <summary>Size of the text as printed: the widest line and the height of all lines.</summary>
 	public Vector2 printedSize
@@ -261,8 +247,6 @@ public class UILabel : UIWidget
 		get
 		{
 			NGUIText.fontSize = mFontSize;
-			NGUIText.spacingX = mSpacingX;
-			NGUIText.spacingY = mSpacingY;
 			return NGUIText.CalculatePrintedSize(mText);
 		}
 	}
@@ -282,9 +266,9 @@ public class UILabel : UIWidget
 				float w = NGUIText.GlyphWidth(ch, mFontSize);
 				verts.Add(new Vector3(x, y - mFontSize)); verts.Add(new Vector3(x, y)); verts.Add(new Vector3(x + w, y)); verts.Add(new Vector3(x + w, y - mFontSize));
 				for (int i = 0; i < 4; i++) { uvs.Add(Vector2.zero); cols.Add(c); }
-				x += w + mSpacingX;
+				x += w;
 			}
-			y -= mFontSize + mSpacingY;
+			y -= mFontSize;
 		}
 	}
 }
