@@ -1,5 +1,4 @@
 using UnityEngine;
-using NCMB;
 using Cosmicball;
 using ElveVia;
 using JsonFormat.TitleData;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using ElveVia;
-using NCMB;
 using JsonFormat.TitleData;
 
 /// <summary>

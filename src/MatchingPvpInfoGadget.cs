@@ -1,5 +1,4 @@
 using UnityEngine;
-using NCMB;
 using JsonFormat.TitleData;
 /// <summary>
 /// Shows win count, loss count and rating points for the own side and the rival side, plus a rank
