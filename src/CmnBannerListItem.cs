@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using ElveVia;
-using NCMB;
 
 /// <summary>
 /// Banner list item. A tap opens a scene, a web view, the browser page, or the Lobi community,
