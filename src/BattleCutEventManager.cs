@@ -4118,8 +4118,8 @@ public class BattleCutEventManager : CMNBehaviour
 			// Pass and shot cut-ins always use team 0's first unit and skill.
 			m_UnitList[0][0].SetSpecial( m_SkillDatas[0][0].special_power );
 			BattleEffectData data = m_UnitList[0][0].GetEffectData();
-			// A ballViewType of Off hides the ball during the throw.
-			if ( null != data && (int)Battle.BallViewType.Off == (int)data.ballViewType )
+			// A ballViewType of OFF_MOTION hides the ball from the start of the throw motion.
+			if ( null != data && (int)BattleEffectData.BALL_VIEW_TYPE.OFF_MOTION == (int)data.ballViewType )
 			{
 				BattleBall.RendererEnable(false);
 			}

@@ -650,7 +650,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 			&& myUnitList[ii].infield
 			&& BattleInput.homePanelList(BattleTeamManager.MY_SIDE, ii) != nextThrowTeamCommand.home_panel_list[ii])
 			{
-				Cosmicball.RuntimeData.BattleStageMissionInfo[(int)Battle.BattleStageMission.COA_CHG_NUM]++;
+				Cosmicball.RuntimeData.BattleStageMissionInfo[(int)Battle.StageMission.Type.TOTAL_MOVE_COUNT]++;
 			}
 		}
 	}

@@ -340,7 +340,7 @@ public class GachaBuyDialogController : AppWindowBase
         {
             // Assumes the current scene is an AppScene; otherwise the cast gives null.
             AppScene appScene = (SceneBase.Instance as AppScene);
-            appScene.OpenMenuAnimWait((int)AppDefine.EMenuType.eMarket, true, true);
+            appScene.OpenMenuAnimWait((int)GachaScene.EMenu.eShop, true, true);
         }
     }
 
@@ -581,7 +581,7 @@ public class GachaBuyDialogController : AppWindowBase
 
             // ガチャスタート画面へ
             AppScene appScene = (SceneBase.Instance as AppScene);
-            appScene.OpenMenuAnimWait((int)AppDefine.EMenuType.eGachaStart, false, false);
+            appScene.OpenMenuAnimWait((int)GachaScene.EMenu.eGachaMove, false, false);
             CMNDebug.Log("成功 Gacha/Play");
         }
     }

@@ -49,7 +49,7 @@ public class ResultMissionItem : CMNBehaviour {
         m_LabelNumber.SafeText( CMNUtil.StrFormat( TextData.GetText( "Result", 71501 ), (m_Number + 1).ToString() ) );
         m_LabelContent.SafeText( _label );
 
-        if( _clear == (int)AppDefine.EMissionClear.Success ){
+        if( _clear == (int)AppDefine.EResultMissionClearType.Cleared ){
             // クリアの場合リザルトのラベルは表示しない
             m_LabelResult.gameObject.SafeActive( false );
             m_TabClear.OnOffActiveChange( true, false );
@@ -65,13 +65,13 @@ public class ResultMissionItem : CMNBehaviour {
 
     // アニメーションスタート
     public void StartAnim(){
-        if( m_Clear == (int)AppDefine.EMissionClear.Success ){
+        if( m_Clear == (int)AppDefine.EResultMissionClearType.Cleared ){
             // クリア時はアニメーションしない
             if( m_FuncAnimEnd != null ){
                 m_FuncAnimEnd.Invoke();
             }
         }
-        else if( m_Clear == (int)AppDefine.EMissionClear.GetReward ){
+        else if( m_Clear == (int)AppDefine.EResultMissionClearType.Clear ){
             // 直前までクリアしていなかった場合、クリアアニメーションを行う
             m_TabClear.OnOffActiveChange( true, false );
             m_AnimClear.Play( m_AnimClearName );

@@ -311,15 +311,15 @@ namespace AppDefine
         Receitive = 2,       //受取済
     }
     //ユニットレア度.
-    public enum EUnitRarity
+    public enum Rarity
     {
         /// <summary>
-        /// Rarity starts at 1 and rises with rarity, so 0 is not a rarity.
+        /// Rarity starts at 1 and rises with rarity, so 0 is not a rarity. UR uses the GR resources.
         /// </summary>
         N = 1,
         R = 2,
         SR = 3,
-        GR = 4,
+        UR = 4,
     }
 
     //ユニット性別.
@@ -349,6 +349,40 @@ namespace AppDefine
         Job2 = 2,
         Job3 = 3,
         Job4 = 4,
+    }
+
+    //チーム編成のチーム番号(team_id、0は未所属).
+    public enum ETeamEdit
+    {
+        PLAY_TEAM_A = 1,
+    }
+
+    // パネルのパラメータ種別(ParamData.param_type).
+    public enum EParamType
+    {
+        /// <summary>
+        /// The signed cosmo field effect of a panel (plus attack, minus defence); the same index as
+        /// Battle.CfType.PARAMETER2.
+        /// </summary>
+        SporeUp = 2,
+    }
+
+    // オブジェクトのレイヤー.
+    public enum ELayer
+    {
+        /// <summary>
+        /// A layer no camera draws: objects there only load their resources.
+        /// </summary>
+        OFFSCREEN = 31,
+    }
+
+    // UIのレイヤー.
+    public enum ELayerType
+    {
+        /// <summary>
+        /// The UI layer (Unity's built-in "UI", 5).
+        /// </summary>
+        eUIScale = 5,
     }
 
     // メール種別

@@ -159,6 +159,15 @@ namespace Battle
 		RED = 2,
 	}
 
+	/// <summary>
+	/// Second index of a panel's cosmo field parameters (6 per panel). PARAMETER2 holds the signed
+	/// field effect: positive is attack, negative is defence.
+	/// </summary>
+	public enum CfType
+	{
+		PARAMETER2 = 2,
+	}
+
 	public enum CommandType
 	{
 		MOVE_PANEL = 0,

@@ -61,6 +61,21 @@ namespace Battle
 		NONE = 4,
 		POP_UP = 5,                     //！< ポップ
 	};
+	/// <summary>
+	/// Panel statuses as stored in PanelStatusInfo; the values are those of PanelStatus.ST_BREAK
+	/// to ST_DEATH_WARRANT (1 to 8), and 0 is no status.
+	/// </summary>
+	public enum PanelStatusType
+	{
+		BREAK = 1,
+		POISON = 2,
+		MUMMY = 3,
+		SLOW = 4,
+		DOWN_ATTACK = 5,
+		DOWN_SPEED = 6,
+		RECOVERY = 7,
+		EVIL_REMOVE = 8,
+	};
 	public enum PanelType 
 	{ 
 		Infield   =0,
@@ -268,6 +283,18 @@ namespace Battle
 		PANEL_ST_DEATH_WARRANT = 108,
 		PANEL_ST_LENGTH = 109,
 	};
+	/// <summary>
+	/// Range of units a skill condition or target looks at (a param of the condition or target
+	/// data). Any other value, such as 0, means the skill owner's own team.
+	/// </summary>
+	public enum SkillRange
+	{
+		PITCHER = 1,                        //!< 投手のみ
+		CATCHER = 2,                        //!< 捕手のみ
+		OP_TEAM = 3,                        //!< 相手チーム
+		BOTH_TEAM = 4,                      //!< 両チーム
+		SELF_ONLY = 5,                      //!< 自分のみ
+	};
 	public enum SkillTargetType
 	{
 		NON = 0,
@@ -319,6 +346,14 @@ namespace Battle
 		INJECTABLE,                                         //!< 入射可能
 		INJECTED,                                           //!< 集まった
 		DISABLE_INJECT,                                     //!< 絶対入れさせない
+	};
+	/// <summary>
+	/// Turns of the tutorial battle that show a turn-start help text (turns 1 to 8).
+	/// </summary>
+	public enum TutorialEffectTurnNum
+	{
+		_01 = 1,
+		_08 = 8,
 	};
 	public enum TutorialInputResult                         //!< チュートリアルで操作した場合の結果
 	{

@@ -269,6 +269,16 @@ namespace Battle {
 		public const int LENGTH = 4;
 	}
 
+	/// @brief 入力位置の対象種別(SetLastTouchOpUnitの値). 自分を指した時は予測ダメージなし.
+	public class BattleInputPositionTargetType{
+		public const int POS_TARGET_ME = 0;
+	}
+
+	/// @brief 両サイドのパネルデータ(サイド毎に10枠、パネル番号1～9を使う)の格納数.
+	public class SidePanelData{
+		public const int MAX = 20;
+	}
+
 	public class CameraType{
 		public const int DEFAULT = 0;
 		public const int INPUT_PHASE = 1;

@@ -257,7 +257,7 @@ namespace Cosmicball
 		{
 			// panelArray is reallocated right after it is set to null. Every new unit starts with
 			// MAX_PANEL empty panels, and is_friend_unit starts true.
-			condition		= (int)AppDefine.EUnitState.STATE_01;
+			condition		= (int)AppDefine.EUnitCondition.Level1;
 			job				= (int)AppDefine.EUnitJob.NORMAL;
 			slotArray		= null;
 			panelArray		= null;
@@ -286,7 +286,7 @@ namespace Cosmicball
 		/// <value><c>true</c> if this instance is high rarity; otherwise, <c>false</c>.</value>
 		public override bool IsHighRarity {
 			get {
-				return (rarity >= (int)AppDefine.EUnitRarity.RARE);
+				return (rarity >= (int)AppDefine.Rarity.R);
 			}
 		}
 
@@ -753,7 +753,7 @@ namespace Cosmicball
 		/// 状態量を最大にする.
 		/// </summary>
 		public void FullCondition(){
-			condition = (int)AppDefine.EUnitState.STATE_05;
+			condition = (int)AppDefine.EUnitCondition.Level5;
 		}
 
 		//======================================================================
