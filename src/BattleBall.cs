@@ -376,9 +376,9 @@ public class BattleBall : ElveVia.CMNBehaviour<BattleBall>
 				{
 					m_AlreadyPlayCatchMotion = false;
 					BattleUnit ownUnit = BattleManager.GetUnit(m_TargetClogsNo / 10, m_TargetClogsNo % 10);
-					// A repelled pass puts the catcher in the repel catching state; all other
-					// passes use the normal one.
-					Battle.UnitState unitState = ((m_State == Battle.BallState.InRepeledPass) ? Battle.UnitState.RepelPassCatching : Battle.UnitState.PassCatching);
+					// Repelled and normal passes both put the catcher in the in-pass catching
+					// state.
+					Battle.UnitState unitState = Battle.UnitState.InPassCatching;
 					ownUnit.LimitedChangeState(unitState);
 					ChangeOwnership(m_TargetClogsNo, true);
 					ElveVia.SEPlayer.Play("se_017_battle_catch_path");
@@ -543,7 +543,7 @@ public class BattleBall : ElveVia.CMNBehaviour<BattleBall>
 			}
 			else
 			{
-				BattleLoseBall.Instance.HitLoseBallSpin( (isSpecialShot == true) ? Battle.LoseBallType.ASS_LIGHTNINGSHOT : Battle.LoseBallType.ASS_CHARGESHOT );
+				BattleLoseBall.Instance.HitLoseBallSpin( (isSpecialShot == true) ? Battle.LoseBallType.EMPTY_SHOT_SP : Battle.LoseBallType.EMPTY_SHOT_NR );
 				if (isSpecialShot == true)
 				{
 					// The panel hit belongs to the opposing team, which is 1 minus the owner's

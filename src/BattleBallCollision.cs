@@ -244,7 +244,7 @@ public class BattleBallCollision : CMNBehaviour
                 break;
 
             case UnitState.CutIn:
-                _ballState = _throwState == UnitState.Pass1 ? BallState.PrCuttedNCutIn : BallState.PrCuttedSCutIn;
+                _ballState = _throwState == UnitState.Pass1 ? BallState.PrCuttedNPass : BallState.PrCuttedSPass;
                 break;
 
             default:

@@ -159,7 +159,7 @@ public class BattleBallSequence : ElveVia.CMNBehaviour<BattleBallSequence>
             return Battle.InjectStatus.NG_NO_PITCHER;
         }
         BattleUnit pitcher = BattleManager.GetUnit( 0, Instance.m_Order[ Instance.m_Order.Count-1 ] );
-        return ( pitcher.injectFightingSpirit > 0 ) ? Battle.InjectStatus.ALREADY_INJECTED : Battle.InjectStatus.NG_NO_COSMO;
+        return ( pitcher.injectFightingSpirit > 0 ) ? Battle.InjectStatus.ALREADY_INJECTED : Battle.InjectStatus.NOT_INJECTED;
     }
     /// スペシャルキャノンのコスモがあることを演出する
 

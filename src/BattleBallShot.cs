@@ -371,7 +371,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 			{
 				// The mission flag is set only when the last curb comes from a special unit whose
 				// skill activates at the LAST timing.
-				if (BattleSpecialSkill.GetSkillData(tmpPitcher.specialSkillId, tmpPitcher.specialSkillLevel[0]).activate_timing == (int)BattleConst.ActivateTiming.LAST)
+				if (BattleSpecialSkill.GetSkillData(tmpPitcher.specialSkillId, tmpPitcher.specialSkillLevel[0]).activate_timing == (int)Battle.FightingSpiritActivateTiming.PRE_SHOT)
 				{
 					RuntimeData.BattleStageMissionInfo[3] = 1;
 					RuntimeData.BattleHighScoreEventInfo[(int)RuntimeData.BATTLE_HIGH_SCORE_EVENT.IS_LASTCURB_LASTSKILL] = 1;
@@ -556,7 +556,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 				BattlePanel battlePanel = Raycast.transform.GetComponent<BattlePanel>();
 
 				// 違うチーム or ステージパネルじゃない、その場所で終了
-				if (battlePanel.M_TeamNum != catcher.M_TeamKey || battlePanel.M_PanelType != BattleConst.ePanelType.STAGE)
+				if (battlePanel.M_TeamNum != catcher.M_TeamKey || battlePanel.M_PanelType != Battle.PanelType.Infield)
 				{
 					_knockBackClosePosion = _knockBackClosePosion + 0.5f * moveValue;
 					_moveValue += 0.5f;
@@ -651,12 +651,12 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 			case Battle.ShotResult.IS_HIT:
 				break;
 			case Battle.ShotResult.IS_CATCH:
-				Battle.UnitState catcherMotion = (Instance.m_ShotResult == Battle.ShotResult.IS_CATCH) ? Battle.UnitState.PreShotCatching : Battle.UnitState.PreShotReceive;
+				Battle.UnitState catcherMotion = (Instance.m_ShotResult == Battle.ShotResult.IS_CATCH) ? Battle.UnitState.PreShotCatching : Battle.UnitState.ReceivePre;
 				BattleManager.GetUnit(Instance.m_Catcher / BattleConst.CLOGS_NO_MAX_UNIT_NO, Instance.m_Catcher % BattleConst.CLOGS_NO_MAX_UNIT_NO)
 										.PlayCatcherMotion(Instance.m_MoveFrame, catcherMotion);
 				break;
 			case Battle.ShotResult.IS_RECEIVE:
-				Battle.UnitState defenderMotion = (Instance.m_ShotResult == Battle.ShotResult.IS_CATCH) ? Battle.UnitState.PreShotCatching : Battle.UnitState.PreShotReceive;
+				Battle.UnitState defenderMotion = (Instance.m_ShotResult == Battle.ShotResult.IS_CATCH) ? Battle.UnitState.PreShotCatching : Battle.UnitState.ReceivePre;
 				BattleManager.GetUnit(Instance.m_Catcher / BattleConst.CLOGS_NO_MAX_UNIT_NO, Instance.m_Catcher % BattleConst.CLOGS_NO_MAX_UNIT_NO)
 										.PlayCatcherMotion(Instance.m_MoveFrame, defenderMotion);
 				break;
@@ -740,7 +740,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 					// 高さ用の移動量算出(最大2m)
 					float knockMoveHeight = UnityEngine.Mathf.Min(2.0f, Instance.m_MoveValue * 0.5f);
 					// Moves of 2.5 or more use the strong knockback type.
-					forceMoveType = (Instance.m_MoveValue >= 2.5f) ? Battle.ForceMoveType.HIT_BACK : Battle.ForceMoveType.HIT_WEAK_BACK;
+					forceMoveType = (Instance.m_MoveValue >= 2.5f) ? Battle.ForceMoveType.HIT_AERIAL_TORNADO_ON : Battle.ForceMoveType.HIT_AERIAL_TORNADO_OFF;
 
 					// ノックバックSEを予約(被弾ユニットの骨格種別による)
 					string BackSeName = BattleUtil.GetUnitSeName(hitUnit.boneType, (int)BattleUtil.SEType.EMOTION);
@@ -775,7 +775,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 					BattleBall.ChangeBallState(Battle.BallState.CatchPossesRage);
 
 					// ロストボール
-					BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.SPECIAL_HIT : LoseBallType.HIT);
+					BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.SHOT_HIT_SP : LoseBallType.SHOT_HIT_NR);
 
 					// ドロップアイテム発生
 					if (!BattleData.multiPlay && hitUnit.M_TeamKey == BattleConst.enemy_team_key)
@@ -829,7 +829,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 			Battle.ForceMoveType.HIT_BEND_BACK);
 					hitUnit.SetBlowOffInfo(0, Battle.HitType.BEND_BACK);
 					// ロストボール
-					BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.SPECIAL_BOUNDMAN : LoseBallType.BOUNDMAN);
+					BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.SHOT_HIT_SP : LoseBallType.SHOT_HIT_NR);
 				}
 				break;
 
@@ -903,7 +903,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 		if (BattleData.isTutorial && TutorialBattle.ShotReachTutorialHappen(BattlePhase.turnNum))
 		{
 			BattleManager.TutorialBattleStep((Instance.m_ShotResult == Battle.ShotResult.IS_HIT)
-				? TutorialTiming.TO_HIT : TutorialTiming.TO_CATCH);
+				? TutorialTiming.SHOT_HIT : TutorialTiming.SHOT_CATCH);
 		}
 	}
 
@@ -1430,7 +1430,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 			RuntimeData.BattleHighScoreEventInfo[(int)RuntimeData.BATTLE_HIGH_SCORE_EVENT.IS_LAST_CURB] = _count;
 			if (_count == 0 && _pitcher.isSpecial)
 			{
-				if (BattleSpecialSkill.GetSkillData(_pitcher.specialSkillId, _pitcher.specialSkillLevel[0]).activate_timing == (int)BattleConst.ActivateTiming.LAST)
+				if (BattleSpecialSkill.GetSkillData(_pitcher.specialSkillId, _pitcher.specialSkillLevel[0]).activate_timing == (int)Battle.FightingSpiritActivateTiming.PRE_SHOT)
 				{
 					RuntimeData.BattleStageMissionInfo[3] = 1;
 					RuntimeData.BattleHighScoreEventInfo[(int)RuntimeData.BATTLE_HIGH_SCORE_EVENT.IS_LASTCURB_LASTSKILL] = 1;
@@ -1527,13 +1527,13 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 			case ShotResult.IS_HIT:
 				// For an area hit, the slow-motion type comes from the centre unit's curb state,
 				// not from the distance moved.
-				forceMoveType = (Instance.m_ResultInfo[shotCenterPanelNo].m_Unit.curbType != Battle.CurbType.NONE) ? Battle.ForceMoveType.HIT_BACK : Battle.ForceMoveType.HIT_WEAK_BACK;
+				forceMoveType = (Instance.m_ResultInfo[shotCenterPanelNo].m_Unit.curbType != Battle.CurbType.NONE) ? Battle.ForceMoveType.HIT_AERIAL_TORNADO_ON : Battle.ForceMoveType.HIT_AERIAL_TORNADO_OFF;
 				// ボールの所有権を奪われたことにする
 				BattleBall.ChangeOwnership(Instance.m_ResultInfo[shotCenterPanelNo].m_Unit.clogsNo, false);
 				// ボール追尾移動状態へ変更
 				BattleBall.ChangeBallState(Battle.BallState.CatchPossesRage);
 				// ロストボール
-				BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.SPECIAL_HIT : LoseBallType.HIT);
+				BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.SHOT_HIT_SP : LoseBallType.SHOT_HIT_NR);
 				break;
 			case ShotResult.IS_CATCH:
 				forceMoveType = Battle.ForceMoveType.CATCH_BACK;
@@ -1545,9 +1545,9 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 			case ShotResult.IS_AERIAL:
 				// A shot that lands at no unit still slows the game if any panel produced a hit or
 				// a catch.
-				forceMoveType = (Instance.IsThereHitOrCatchUnit) ? Battle.ForceMoveType.HIT_BACK : Battle.ForceMoveType.NONE;
+				forceMoveType = (Instance.IsThereHitOrCatchUnit) ? Battle.ForceMoveType.HIT_AERIAL_TORNADO_ON : Battle.ForceMoveType.NONE;
 				// ロストボール
-				BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.SPECIAL_AERIAL : LoseBallType.AERIAL);
+				BattleLoseBall.Instance.HitLoseBallSpin((Instance.m_IsSpecialShot) ? LoseBallType.EMPTY_SHOT_SP : LoseBallType.EMPTY_SHOT_NR);
 
 				break;
 			default:
@@ -1590,7 +1590,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 		if (BattleData.isTutorial && TutorialBattle.ShotReachTutorialHappen(BattlePhase.turnNum))
 		{
 			BattleManager.TutorialBattleStep((Instance.m_ShotResult == Battle.ShotResult.IS_HIT)
-				? TutorialTiming.TO_HIT : TutorialTiming.TO_CATCH);
+				? TutorialTiming.SHOT_HIT : TutorialTiming.SHOT_CATCH);
 		}
 	}
 
@@ -1644,7 +1644,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 		else
 		{
 			// The strong knockback applies from a move of 2.5.
-			Battle.ForceMoveType forceMoveType = (m_ResultInfo[panelNo].m_MoveValue >= 2.5f) ? Battle.ForceMoveType.HIT_BACK : Battle.ForceMoveType.HIT_WEAK_BACK;
+			Battle.ForceMoveType forceMoveType = (m_ResultInfo[panelNo].m_MoveValue >= 2.5f) ? Battle.ForceMoveType.HIT_AERIAL_TORNADO_ON : Battle.ForceMoveType.HIT_AERIAL_TORNADO_OFF;
 			hitUnit.AppointmentForceMoveXZ(BattleTime.currentBattleFrame + 2, (m_ResultInfo[panelNo].m_MoveFrame + 20), m_ResultInfo[panelNo].m_knockBackClosePosion, forceMoveType);
 			hitUnit.AppointmentForceMoveY(BattleTime.currentBattleFrame + 2, m_ResultInfo[panelNo].m_MoveFrame, knockMoveHeight, 0, Battle.AerialStatus.HIT_BLOW_OFF);
 			hitUnit.SetBlowOffInfo(2 + (int)(m_ResultInfo[panelNo].m_MoveFrame), Battle.HitType.BLOW_OFF);

@@ -1079,7 +1079,7 @@ public class BattleCutEventManager : CMNBehaviour
 				for (int j = 0; j < 9; j++)
 				{
 					int setpanelid = j + 1;
-					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, (int)Battle.PanelStatus.BREAKING))
+					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, Battle.PanelStatus.ST_BREAK))
 					{
 						targetBreakCount++;
 					}
@@ -1120,7 +1120,7 @@ public class BattleCutEventManager : CMNBehaviour
 				for (int j = 0; j < 9; j++)
 				{
 					int setpanelid = j + 1;
-					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, (int)Battle.PanelStatus.BREAKING))
+					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, Battle.PanelStatus.ST_BREAK))
 					{
 						targetBreakCount++;
 					}
@@ -3288,11 +3288,11 @@ public class BattleCutEventManager : CMNBehaviour
 			for (int j = 1; j <= 9; j++)
 			{
 				// The difference is computed as before minus after. A negative value means the
-				// panel rose, so UP is played. For example, 10 then 15 gives -5, which plays UP.
+				// panel rose, so RED (plus) is played. For example, 10 then 15 gives -5, which plays RED.
 				int cfDiff = cosmoFieldList[j - 1] - BattleStageManager.GetCosmoField(actTeamKey, j);
 				if (cfDiff != 0)
 				{
-					BattleStageManager.PlayCfEffect(actTeamKey, j, (cfDiff < 0) ? Battle.CfEffectType.UP : Battle.CfEffectType.DOWN);
+					BattleStageManager.PlayCfEffect(actTeamKey, j, (cfDiff < 0) ? Battle.CfEffectType.RED : Battle.CfEffectType.BLUE);
 				}
 			}
 			// Both teams' fields are refreshed because target-panel effects may change either

@@ -567,7 +567,7 @@ public class BattleInput : CMNBehaviour<BattleInput> {
 		if (panelEffectType != Battle.PanelEffectType.NONE) {
 			BattleStageManager.SetPanelEffect(nowTouchingUnit.M_TeamKey, nowTouchingUnit.M_HomePanel, panelEffectType);
 
-			BattleBallSequence.SetSegTexture((panelEffectType == Battle.PanelEffectType.DEFENSE_MOVE) ? BattleBallSequence.SetResult.SetPassUnit : BattleBallSequence.SetResult.ErrorPassUnitToInfield);
+			BattleBallSequence.SetSegTexture((panelEffectType == Battle.PanelEffectType.DEFENSE_MOVE) ? BattleBallSequence.SetResult.SetPassUnit : BattleBallSequence.SetResult.ErrorInfieldPass);
 		}
 		if (0 < helpTextNo) {
 			BattleUiManager.OpenHelpText(new string[] { TextData.GetText("Battle", helpTextNo)}, 0.0f, false);
@@ -691,9 +691,9 @@ public class BattleInput : CMNBehaviour<BattleInput> {
 		}
 		if (BattleData.isTutorial) {
 			if (BattlePhase.turnNum == TutorialBattle.USE_SP_SKILL_TURN) {
-				TutorialBattle.UpdateAttackUi(Battle.TutorialAttackUiDisplay.USE_SP_SKILL);
+				TutorialBattle.UpdateAttackUi(Battle.TutorialAttackUiDisplay.INJECTABLE);
 			} else {
-				TutorialBattle.UpdateAttackUi(Battle.TutorialAttackUiDisplay.INVALID_SP_SKILL);
+				TutorialBattle.UpdateAttackUi(Battle.TutorialAttackUiDisplay.DISABLE_INJECT);
 			}
 		}
 	}

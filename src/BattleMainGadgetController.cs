@@ -1,5 +1,6 @@
 using UnityEngine;
 using ElveVia;
+using Cosmicball;
 using System;
 using System.Collections;
 using System.Collections.Generic;

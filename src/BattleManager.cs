@@ -307,8 +307,8 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 
 		// All high score counters start at 0. The enemy level total is then filled in only for
 		// units that are present.
-		Cosmicball.RuntimeData.BattleHighScoreEventInfo = new int[(int)Battle.HighScoreEvent.NUM];
-		for(int i=0; i<(int)Battle.HighScoreEvent.NUM; ++i)
+		Cosmicball.RuntimeData.BattleHighScoreEventInfo = new int[(int)Battle.HighScoreEvent.LENGTH];
+		for(int i=0; i<(int)Battle.HighScoreEvent.LENGTH; ++i)
 		{
 			Cosmicball.RuntimeData.BattleHighScoreEventInfo[i] = 0;
 		}
@@ -317,13 +317,13 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 		{
 			if(!_opTeamUnitList[i].is_absent)
 			{
-				Cosmicball.RuntimeData.BattleHighScoreEventInfo[(int)Battle.HighScoreEvent.CHAR_LVLS] += _opTeamUnitList[i].level;
+				Cosmicball.RuntimeData.BattleHighScoreEventInfo[(int)Battle.HighScoreEvent.ENEMY_STRENGTH] += _opTeamUnitList[i].level;
 			}
 		}
 
 		// These two flags start at 1.
-		Cosmicball.RuntimeData.BattleHighScoreEventInfo[(int)Battle.HighScoreEvent.MO_NOLOSTCOND_15] = 1;
-		Cosmicball.RuntimeData.BattleHighScoreEventInfo[(int)Battle.HighScoreEvent.MO_NOLOSTCOND_21] = 1;
+		Cosmicball.RuntimeData.BattleHighScoreEventInfo[(int)Battle.HighScoreEvent.ALL_HIT] = 1;
+		Cosmicball.RuntimeData.BattleHighScoreEventInfo[(int)Battle.HighScoreEvent.ALL_CATCH] = 1;
 
 		return;
 	}
@@ -454,7 +454,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 		{
 			return false;
 		}
-		if(Cosmicball.RuntimeData.CurrentBattleResult == Constant.BATTLE_RESULT_MOVIE_CHANGE_TURN)
+		if(Cosmicball.RuntimeData.CurrentBattleResult == Battle.BattleResult.MOVIE_CHANGE_TURN)
 		{
 			return false;
 		}
@@ -500,7 +500,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 						tmpZankanTurnFinish = true;
 						continue;
 					}
-					if(tmpUnit.M_IsMoving || tmpUnit.forceMoveType != Battle.ForceMoveType.NONE || tmpUnit.state != Battle.UnitState.None || tmpUnit.curbType != Battle.CurbType.EXECUTE_NONE)
+					if(tmpUnit.M_IsMoving || tmpUnit.forceMoveType != Battle.ForceMoveType.NONE || tmpUnit.state != Battle.UnitState.None || tmpUnit.curbType != Battle.CurbType.NONE)
 					{
 						// In the frame where an execution fired, units are moving because of it.
 						// Moving units are skipped instead of blocking, but line 492 still keeps
@@ -531,7 +531,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 			return false;
 		}
 
-		Cosmicball.RuntimeData.CurrentBattleResult = Constant.BATTLE_RESULT_LOSE;
+		Cosmicball.RuntimeData.CurrentBattleResult = Battle.BattleResult.LOSE;
 
 		// コンテニューダイアログの生成
 		BattleUiManager.CreatedDialogEscapeRaidBoss();
@@ -683,13 +683,13 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 		int result = BattleEndCheck();
 		switch(result)
 		{
-		case Constant.BATTLE_RESULT_WIN: // FALLTHROUGH
-		case Constant.BATTLE_RESULT_LOSE: // FALLTHROUGH
+		case Battle.BattleResult.WIN: // FALLTHROUGH
+		case Battle.BattleResult.LOSE: // FALLTHROUGH
 		// A movie turn change also ends the battle phase, as a win or loss does.
-		case Constant.BATTLE_RESULT_MOVIE_CHANGE_TURN:
+		case Battle.BattleResult.MOVIE_CHANGE_TURN:
 			BattlePhase.ChangePhase(BattlePhase.Type.GAME_SET);
 			return;
-		case Constant.BATTLE_RESULT_UNKNOWN: //FALLTHROUGH
+		case Battle.BattleResult.NONE: //FALLTHROUGH
 			break;
 		default:
 			BattleDebug.LogError("不適切なResultです. " + result);
@@ -1173,7 +1173,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 	{
 		// Once a result is decided, it stays fixed and is returned without checking the teams
 		// again.
-		if(Cosmicball.RuntimeData.CurrentBattleResult != Constant.BATTLE_RESULT_UNKNOWN)
+		if(Cosmicball.RuntimeData.CurrentBattleResult != Battle.BattleResult.NONE)
 		{
 			return Cosmicball.RuntimeData.CurrentBattleResult;
 		}
@@ -1220,7 +1220,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 				// standby-timing skills. Then both check turn-start skills, so a unit can be
 				// listed twice.
 				airingTiming = (Battle.FightingSpiritActivateTiming)(BattlePhase.GetAssignedPhaseTeamKey(BattlePhase.Type.ATK_OPERATION) == tmpTeamKey ?
-						Battle.FightingSpiritActivateTiming.CONTROLE_CHECK : Battle.FightingSpiritActivateTiming.STANDBY_CHECK);
+						Battle.FightingSpiritActivateTiming.TURN_START_ATK : Battle.FightingSpiritActivateTiming.TURN_START_DEF);
 				for(int tmpUnitNo=0; tmpUnitNo<BattleTeamManager.UNIT_NUM; ++tmpUnitNo)
 				{
 					tmpUnit = BattleManager.GetUnit(tmpTeamKey, tmpUnitNo);
@@ -1626,7 +1626,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 		// 投げる予定ユニットはまだいるので投げる
 
 		Battle.UnitState tmpPromiseState = (Battle.UnitState)(Instance.m_ThrowUnitKeyMax == Instance.m_ThrowUnitKeyNow + 1 ? Battle.UnitState.Shot1 : Battle.UnitState.Pass1);
-		Battle.FightingSpiritActivateTiming tmpAiringTiming = (Battle.FightingSpiritActivateTiming)(tmpPromiseState == Battle.UnitState.Shot1 ? Battle.FightingSpiritActivateTiming.STANDBY_PREV : Battle.FightingSpiritActivateTiming.CONTROLE_PREV);
+		Battle.FightingSpiritActivateTiming tmpAiringTiming = (Battle.FightingSpiritActivateTiming)(tmpPromiseState == Battle.UnitState.Shot1 ? Battle.FightingSpiritActivateTiming.PRE_SHOT : Battle.FightingSpiritActivateTiming.PRE_PASS);
 
 		BattleUnit tmpUnit = BattleManager.GetUnit(tmpCommandSourceTeamKey, Instance.m_ThrowUnitClogsNoSeq[Instance.m_ThrowUnitKeyNow + 1] % 10);
 		int targetClogsNo = Instance.m_ThrowUnitClogsNoSeq[Instance.m_ThrowUnitKeyNow + 2];
@@ -2312,7 +2312,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 			return false;
 		}
 
-		Cosmicball.RuntimeData.CurrentBattleResult = Constant.BATTLE_RESULT_UNKNOWN;
+		Cosmicball.RuntimeData.CurrentBattleResult = Battle.BattleResult.NONE;
 		BattlePhase.SetTurnNum(0);
 		BattleUiManager.OpenMainUI();
 		BattlePhase.DestroyBattleResultGadget();

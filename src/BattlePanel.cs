@@ -43,9 +43,9 @@ public class BattlePanel : ElveVia.CMNBehaviour
     // セットアップ
     public void Initialize(Battle.PanelType _panelType, int _panelNum , int _seqTeam )
     {
-        // White team mirrors the court along X, so the same panel numbers map to the opposite
+        // Team 0 (MY_TEAM_KEY) mirrors the court along X, so the same panel numbers map to the opposite
         // half.
-        float tmpTeam = (_seqTeam == (int)BattleConstant.TeamID.WHITE) ? -1 : 1;
+        float tmpTeam = (_seqTeam == BattleConst.MY_TEAM_KEY) ? -1 : 1;
 
         m_TeamNum = _seqTeam;
         m_PanelType = _panelType;
@@ -56,7 +56,7 @@ public class BattlePanel : ElveVia.CMNBehaviour
         this.transform.localScale = new Vector3(1, 1, 1);
 
         // 内野
-        if (_panelType == Battle.PanelType.FIELD)
+        if (_panelType == Battle.PanelType.Infield)
         {
             // Infield panels 1..9 form a 3x3 grid: column from (n-1)/3, row from (n-1)%3. E.g.
             // panel 5 for a team with sign 1 gives x = 1.5, z = 0; panel 1 gives x = 0.5, z = 1.

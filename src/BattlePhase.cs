@@ -503,7 +503,7 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
 				{
 					BattleInput.SetLock( false );
 				}
-				BattleCameraManager.MoveStart( BattleCameraManager.WorkType.INPUT );
+				BattleCameraManager.MoveStart( Battle.CameraType.INPUT_PHASE );
 
 				// The countdown starts from the battle time at which the turn began, and restTime
 				// is measured against it.
@@ -705,7 +705,7 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
 				// 何も操作できないようにする
 				BattleUiManager.SetUiOnOff( false ,false ,false );
 				BattleInput.SetLock( true );
-				BattleCameraManager.MoveStart( BattleCameraManager.WorkType.SHOT );
+				BattleCameraManager.MoveStart( Battle.CameraType.DEFAULT );
 				break;
 
 			case Type.ACTION_BALL:
@@ -737,7 +737,7 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
 
 				// アクティビティ
 				Cosmicball.RuntimeData.AddActivityPoint( BattleBallShot.myTeamMaxDamageInfo.x, 10 );
-				if( Cosmicball.RuntimeData.CurrentBattleResult == BattleData.BATTLE_RESULT_WIN )
+				if( Cosmicball.RuntimeData.CurrentBattleResult == Battle.BattleResult.WIN )
 				{
 					for( int i = 0; i < 6; i++ )
 					{
@@ -856,7 +856,7 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
 		Instance.m_ResultGameSet.SetActive( false );
 		switch( Cosmicball.RuntimeData.CurrentBattleResult ) 
 		{
-			case BattleData.BATTLE_RESULT_WIN:
+			case Battle.BattleResult.WIN:
 				SEPlayer.PlayOneShot( "se_037_battle_gaya_l", 1f, 1f );
 				SEPlayer.PlayOneShot( "jingle_001_battle_win", 1f, 1f );
 				// The BGM is lowered to a fifth of the default so that the jingle can be heard.
@@ -886,11 +886,11 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
             // side gets the opposite motion.
             if( i == BattleData.SIDE_UNIT_ATTACK_TEAM)
             {
-                motionId = Cosmicball.RuntimeData.CurrentBattleResult == BattleData.BATTLE_RESULT_WIN ? Battle.UnitState.WinLoop : Battle.UnitState.LoseLoop;
+                motionId = Cosmicball.RuntimeData.CurrentBattleResult == Battle.BattleResult.WIN ? Battle.UnitState.WinLoop : Battle.UnitState.LoseLoop;
             }
             else
             {
-            	motionId = Cosmicball.RuntimeData.CurrentBattleResult == BattleData.BATTLE_RESULT_WIN ? Battle.UnitState.LoseLoop : Battle.UnitState.WinLoop;
+            	motionId = Cosmicball.RuntimeData.CurrentBattleResult == Battle.BattleResult.WIN ? Battle.UnitState.LoseLoop : Battle.UnitState.WinLoop;
             }
 
             targetUnitList = BattleManager.GetUnitList(i);
@@ -906,7 +906,7 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
 	private void GameSetDirection()
 	{
 		BattleUiManager.CloseMainUI();
-		if( Cosmicball.RuntimeData.CurrentBattleResult == BattleData.BATTLE_RESULT_WIN )
+		if( Cosmicball.RuntimeData.CurrentBattleResult == Battle.BattleResult.WIN )
 		{
 			BattleManager.Instance.PlayEffect( "ef_btl_confetti01", null, Vector3.zero );
 		}
@@ -918,7 +918,7 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
 		if( actor == null )
 		{
 			// 勝者のうち最初のユニットのモーションの切り替え
-			int winnerIndex = Cosmicball.RuntimeData.CurrentBattleResult == BattleData.BATTLE_RESULT_WIN ? BattleData.SIDE_UNIT_ATTACK_TEAM : BattleData.SIDE_UNIT_DEFENSE_TEAM;
+			int winnerIndex = Cosmicball.RuntimeData.CurrentBattleResult == Battle.BattleResult.WIN ? BattleData.SIDE_UNIT_ATTACK_TEAM : BattleData.SIDE_UNIT_DEFENSE_TEAM;
 			for( int i = 0; i < BattleConst.UNIT_NUM_OF_TEAM; i++ )
 			{
 				actor = BattleManager.GetUnit( winnerIndex, i );

@@ -19,12 +19,12 @@ public class BattleResultGadget : WindowBase {
 	}
 	
 	/// <summary>
-	/// Only GlobalDefine.TrueOrFalse.True counts as a win; any other value shows the lose panel.
+	/// Only Battle.BattleResult.WIN counts as a win; any other value shows the lose panel.
 	/// The comment label and texture are taken from the panel that was just shown.
 	/// </summary>
 	public void SetData(int result, UnitData unit)
 	{
-		if (result == (int)GlobalDefine.TrueOrFalse.True)
+		if (result == Battle.BattleResult.WIN)
 		{
 			m_ObjWin.SafeActive(true);
 			m_ObjLose.SafeActive(false);

@@ -508,7 +508,7 @@ public class BattleStageManager : CMNBehaviour<BattleStageManager> {
 	/// <param name="_type"></param>
 	public static void BreakPanelClear(BattleUnit _unit, Battle.BreakPanelClearType _type) {
 		switch (_type) {
-		case Battle.BreakPanelClearType.LAST:
+		case Battle.BreakPanelClearType.CURB:
 			List<int> panelNoList = GetBreakPanelNoList(_unit.M_TeamKey);
 			if (panelNoList == null || panelNoList.Count == 0) { return; }
 			int panelNo = 1;

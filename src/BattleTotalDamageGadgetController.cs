@@ -130,9 +130,9 @@ public class BattleTotalDamageGadgetController : WindowBase
 		
 		// Re-enables Update, which may have switched itself off after both bars settled.
 		enabled = true;
-		if ((int)type == (int)Battle.HpBarType.GrowthRate)
+		if ((int)type == (int)Battle.HpBarType.CURRENT_VALUE)
 		{
-			// A GrowthRate value also drives bar 1, so both bars animate toward the same target.
+			// A CURRENT_VALUE update also drives bar 1, so both bars animate toward the same target.
 			idx = 1;
 			m_damageBarTrueValue[idx] = Mathf.Clamp((int)(100 * restHpRate), 0, 100);
 			m_updateDamageBar[idx] = true;

@@ -866,7 +866,7 @@ public class BattleUiManager : CMNBehaviour<BattleUiManager> {
 		{
 			SoundPlayer.StopBgm( m_FadeOutTime );
 			BattleManager.ResetAttackUnit();
-			RuntimeData.CurrentBattleResult = (int)BattleConst.BATTLE_RESULT.RETIRE;
+			RuntimeData.CurrentBattleResult = Battle.BattleResult.RETIRE;
 			// Room type 4 goes straight to the result. Types 2 and 3 and any other value end the
 			// match with GAME_SET, and other values are also logged.
 			switch( BattleData.roomType )
@@ -924,7 +924,7 @@ public class BattleUiManager : CMNBehaviour<BattleUiManager> {
 		{
 			SoundPlayer.StopBgm( m_FadeOutTime );
 			BattleManager.ResetAttackUnit();
-			RuntimeData.CurrentBattleResult = (int)BattleConst.BATTLE_RESULT.RETIRE;
+			RuntimeData.CurrentBattleResult = Battle.BattleResult.RETIRE;
 			BattlePhase.ChangePhase( BattlePhase.Type.GAME_SET );
 		}
 		// 降参しない

@@ -543,8 +543,8 @@ public class BattleUnit : UnitBase
 		m_PropertySkillNotReCalc = new bool[(int)Battle.PropertySkillEnable.MAX, 4];
 		m_PropertySkillTurnEnables = new bool[(int)Battle.PropertySkillEnable.MAX, 4];
 		m_PropertySkillTurns = new int[4];
-		m_StatusLimitTurnList = new int[(int)Battle.Status.Type.MAX];
-		m_StatusAilmentEffectList = new ParticleEffectManager.EffectData[(int)Battle.Status.Type.MAX];
+		m_StatusLimitTurnList = new int[(int)Battle.Status.Type.LENGTH];
+		m_StatusAilmentEffectList = new ParticleEffectManager.EffectData[(int)Battle.Status.Type.LENGTH];
 		m_LoopEffectList = new ParticleEffectManager.EffectData[1];
 		CreateSkillData();
 		CreateCFData();
@@ -688,8 +688,8 @@ public class BattleUnit : UnitBase
 		m_AppointmentTranslationStartFrame = new int[2];
 
 		// 状態異常
-		m_StatusLimitTurnList = new int[(int)Battle.Status.Type.MAX];
-		m_StatusAilmentEffectList = new ParticleEffectManager.EffectData[(int)Battle.Status.Type.MAX];
+		m_StatusLimitTurnList = new int[(int)Battle.Status.Type.LENGTH];
+		m_StatusAilmentEffectList = new ParticleEffectManager.EffectData[(int)Battle.Status.Type.LENGTH];
 		m_LoopEffectList = new ParticleEffectManager.EffectData[1];
 
 		m_PanelStShiftList = new List<Battle.PanelStatusShift>();
@@ -2478,7 +2478,7 @@ public class BattleUnit : UnitBase
 			return;
 		}
 		// ステータスの更新
-		for (int loop = 0; loop < (int)Battle.Status.Type.MAX; loop++)
+		for (int loop = 0; loop < (int)Battle.Status.Type.LENGTH; loop++)
 		{
 			if (0 < (m_Status & (0x01 << loop)))
 			{

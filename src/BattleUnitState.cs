@@ -133,7 +133,7 @@ public class BattleUnitState : UnitStateCore
 	public void HitStartMotionFinish() {
 		int type = m_Animator.GetInteger( "HitType" );
 		switch( type ) {
-		case (int)HitType.FADE_OUT:
+		case (int)HitType.BEND_BACK:
 			ChangeState( UnitState.Idle );
 			break;
 		// BLOW_OFF stays in HitStart; its loop timer and the get-up event end the state instead.
@@ -624,7 +624,7 @@ public class BattleUnitState : UnitStateCore
 		
 		switch( _state ) {
 		case UnitState.HitStart:
-			if( _typeInt == (int)HitType.FADE_OUT ) {
+			if( _typeInt == (int)HitType.BEND_BACK ) {
 				StartCoroutine( BreakBoolFragInstant( UnitState.Idle ) );
 			}
 			break;

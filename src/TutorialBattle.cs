@@ -335,7 +335,7 @@ public class TutorialBattle : CMNBehaviour<TutorialBattle>
 			case Battle.InputPhaseType.ATK_TOUCH_DOWN:
 				// On touch down only the first panel of the expected path is checked.
 				return (correctAtkInput[0] == touchPanelClogsNo) ?
-					Battle.TutorialInputResult.SUCCESS_INIT_PANEL : Battle.TutorialInputResult.ERROR_ATK_INIT_PANEL_IS_DIFF;
+					Battle.TutorialInputResult.SUCCESS : Battle.TutorialInputResult.ERROR_ATK_DOWN_DIFFERENT_UNIT;
 			
 			case Battle.InputPhaseType.ATK_TOUCHING:
 			case Battle.InputPhaseType.ATK_TOUCH_UP:
@@ -350,7 +350,7 @@ public class TutorialBattle : CMNBehaviour<TutorialBattle>
 				else
 				{
 					result = (correctAtkInput[BattleBallSequence.M_Order.Count] == touchPanelClogsNo) ?
-						Battle.TutorialInputResult.SUCCESS_PATH : Battle.TutorialInputResult.ERROR_ATK_NEXT_PASS_UNIT_DIFF;
+						Battle.TutorialInputResult.SUCCESS_PASS_UNIT : Battle.TutorialInputResult.ERROR_ATK_NEXT_PASS_UNIT_DIFF;
 				}
 				switch (result)
 				{
@@ -397,15 +397,15 @@ public class TutorialBattle : CMNBehaviour<TutorialBattle>
 				// length.
 				helpText = correctDefInput[touchUnit.M_UnitNo] == panelClogsNo ? string.Empty : TextData.GetText("Battle", 24280);
 				return (correctDefInput[touchUnit.M_UnitNo] == panelClogsNo) ?
-					Battle.TutorialInputResult.DEF_DRAGING : Battle.TutorialInputResult.SUCCESS_INIT_PANEL;
+					Battle.TutorialInputResult.ERROR_DEF_DOWN_DIFFERENT_UNIT : Battle.TutorialInputResult.SUCCESS;
 			case Battle.InputPhaseType.DEF_TOUCHING:
 				helpText = correctDefInput[touchUnit.M_UnitNo] == panelClogsNo ? TextData.GetText("Battle", 24281) : TextData.GetText("Battle", 24282);
 				return (correctDefInput[touchUnit.M_UnitNo] == panelClogsNo) ?
-					Battle.TutorialInputResult.SUCCESS_INIT_PANEL : Battle.TutorialInputResult.ERROR_DEF_INIT_MOVE_PANEL_IS_DIFF;
+					Battle.TutorialInputResult.SUCCESS : Battle.TutorialInputResult.ERROR_DEF_DIFFERENT_PANEL;
 			case Battle.InputPhaseType.DEF_TOUCH_UP:
 				helpText = correctDefInput[touchUnit.M_UnitNo] == panelClogsNo ? TextData.GetText("Battle", 24106) : TextData.GetText("Battle", 24103);
 				return (correctDefInput[touchUnit.M_UnitNo] == panelClogsNo) ?
-					Battle.TutorialInputResult.SUCCESS_INIT_PANEL : Battle.TutorialInputResult.ERROR_DEF_INIT_MOVE_PANEL_IS_DIFF;
+					Battle.TutorialInputResult.SUCCESS : Battle.TutorialInputResult.ERROR_DEF_DIFFERENT_PANEL;
 		}
 		return Battle.TutorialInputResult.ERROR_UNKNOWN;
 	}
@@ -661,27 +661,27 @@ public class TutorialBattle : CMNBehaviour<TutorialBattle>
 				BattleUiManager.SetUiOnOff(true, false, true);
 				// The decide button accepts touches only after the gauge is injected.
 				BattleUiManager.SetDecideButtonCollider(false);
-				BattleUiManager.SetSkillButtonStatus((int)SkillButton.E_State.Collecting);
+				BattleUiManager.SetSkillButtonStatus(Battle.SkillButtonStatus.ATK_ENABLE_ACTIVATE_OFF);
 				TutorialBattle.SetSpSkillButtonArrow();
 				break;
 			case Battle.TutorialAttackUiDisplay.INJECTABLE:
 				BattleUiManager.SetUiOnOff(true, false, true);
 				BattleUiManager.SetDecideButtonCollider(false);
-				BattleUiManager.SetSkillButtonStatus((int)SkillButton.E_State.Collecting);
+				BattleUiManager.SetSkillButtonStatus(Battle.SkillButtonStatus.ATK_ENABLE_ACTIVATE_OFF);
 				BattleUiManager.OpenHelpText(new string[] { TextData.GetText("Battle", 24410) }, 0, false);
 				TutorialBattle.SetSpSkillButtonArrow();
 				break;
 			case Battle.TutorialAttackUiDisplay.INJECTED:
 				BattleUiManager.SetUiOnOff(true, false, true);
 				BattleUiManager.SetDecideButtonCollider(true);
-				BattleUiManager.SetSkillButtonStatus((int)SkillButton.E_State.Activation);
+				BattleUiManager.SetSkillButtonStatus(Battle.SkillButtonStatus.ATK_ENABLE_ACTIVATE_ON);
 				BattleUiManager.OpenHelpText(new string[] { TextData.GetText("Battle", 24411) }, 0, false);
 				TutorialBattle.SetDecideButtonArrow();
 				break;
 			case Battle.TutorialAttackUiDisplay.DISABLE_INJECT:
 				// 必殺不可
 				BattleUiManager.SetUiOnOff(true, false, true);
-				BattleUiManager.SetSkillButtonStatus((int)SkillButton.E_State.Disabled);
+				BattleUiManager.SetSkillButtonStatus(Battle.SkillButtonStatus.ATK_DISABLE);
 				TutorialBattle.SetDecideButtonArrow();
 				break;
 			default:

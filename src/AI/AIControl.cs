@@ -2446,7 +2446,7 @@ namespace AI
 						}
 						break;
 					case 2:	//	普通の相性ならば
-						if ( BattleUtil.GetTypeCompatibilityCorrection(catcher, tmpUnit) == Battle.TypeCompatibility.NML ) {
+						if ( BattleUtil.GetTypeCompatibilityCorrection(catcher, tmpUnit) == Battle.TypeCompatibility.SAME ) {
 							if ( info.jobParam2 == 0 ) {
 								// 相手キャラでヒットシーンがない場合はパネルを指定
 								SetPanelShot( BattleInput.homePanelList(tmpUnit.M_TeamKey, tmpUnit.M_UnitNo) );
@@ -2503,7 +2503,7 @@ namespace AI
 						}
 						break;
 					case 2:	//	普通の相性ならば
-						if ( BattleUtil.GetTypeCompatibilityCorrection(catcher, tmpUnit) == Battle.TypeCompatibility.NML ) {
+						if ( BattleUtil.GetTypeCompatibilityCorrection(catcher, tmpUnit) == Battle.TypeCompatibility.SAME ) {
 							m_ThrowUnitNo.Add( tmpUnit.M_UnitNo );
 							return false;
 						}
@@ -2855,7 +2855,7 @@ namespace AI
 						}
 						break;
 					case 2:	//	普通の相性ならば
-						if ( BattleUtil.GetTypeCompatibilityCorrection(catcher, tmpUnit) == Battle.TypeCompatibility.NML ) {
+						if ( BattleUtil.GetTypeCompatibilityCorrection(catcher, tmpUnit) == Battle.TypeCompatibility.SAME ) {
 							int panel = GetRandomAroundPanel( tmpUnit.M_TeamKey, BattleInput.homePanelList(tmpUnit.M_TeamKey, tmpUnit.M_UnitNo) );
 							if ( panel > 0 ) {
 								SetPanelShot(panel);

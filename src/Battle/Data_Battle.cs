@@ -250,6 +250,8 @@ namespace Battle {
 		public const int NONE = -1;
 		public const int LOSE = 0;
 		public const int WIN = 1;
+		/// ムービーでターンが切り替わる(勝敗と同じくバトルフェーズを終える)
+		public const int MOVIE_CHANGE_TURN = 2;
 		public const int RETIRE = 3;
 	}
 

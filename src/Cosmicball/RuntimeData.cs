@@ -390,6 +390,48 @@ namespace Cosmicball
 		{
 			m_BattleRecord = _battleRecord;
 		}
+
+		/// <summary>
+		/// 戦績(BattleRecord)の添字. 値はBattle.RecordDataのもの.
+		/// </summary>
+		public class BATTLE_RECORD
+		{
+			public const int SHOT_CATCH = Battle.RecordData.CATCH;	// シュートを捕球した
+			public const int SHOT_CURB = Battle.RecordData.CURB;	// シュートで場外にした
+		}
+
+		/// <summary>
+		/// 戦績(BattleRecord)の添字(演出から記録する物). 値はBattle.RecordDataのもの.
+		/// </summary>
+		public class BattleRecordId
+		{
+			public const int CUTIN = Battle.RecordData.SPECIAL;	// 必殺技のカットイン
+		}
+
+		/// <summary>
+		/// 行動で得る貢献度(AddActivityPointの加算値). 値はBattleConst.ACTIVITY_POINT_～のもの.
+		/// </summary>
+		public class BATTLE_ACTIVITYPOINT
+		{
+			public const int SAVE = BattleConst.ACTIVITY_POINT_CATCH;	// 捕球
+			public const int HIT = BattleConst.ACTIVITY_POINT_HIT;		// 打撃
+			public const int CURB = BattleConst.ACTIVITY_POINT_CURB;	// 場外にした
+		}
+
+		/// <summary>
+		/// ハイスコアイベント情報(BattleHighScoreEventInfo)の添字. 値はBattle.HighScoreEventのもの.
+		/// </summary>
+		public class BATTLE_HIGH_SCORE_EVENT
+		{
+			public const int DAMAGE = Battle.HighScoreEvent.OP_DAMAGE;					// 与えたダメージの合計
+			public const int TAKED_DAMAGE = Battle.HighScoreEvent.MY_DAMAGE;			// 受けたダメージの合計
+			public const int CURB_RATE = Battle.HighScoreEvent.MY_OUT_COUNT;			// 味方が場外にされた回数
+			public const int OPPONENT_CURB_RATE = Battle.HighScoreEvent.PANELBACK_COUNT;	// 相手をバックさせた回数
+			public const int IS_LAST_CURB = Battle.HighScoreEvent.ENEMY_INFIELD_NUM;	// 場外にした時に残っている相手内野の数
+			public const int ONE_PUNCH_REV = Battle.HighScoreEvent.ALL_HIT;				// シュートがすべてヒット(外すと0)
+			public const int ONE_CATCH_REV = Battle.HighScoreEvent.ALL_CATCH;			// 相手のシュートをすべて捕球(捕れないと0)
+			public const int IS_LASTCURB_LASTSKILL = Battle.HighScoreEvent.SKILL_FINISH;	// 必殺技で最後の相手を場外にした
+		}
 		
 		public static bool CurrentBattleIsTimeOut
 		{
