@@ -108,6 +108,29 @@ public class BattleConst : ElveVia.CMNBehaviour< BattleConst >
 	/// </summary>
 	public const int	TEAM_MAX_NUM							= 6;
 
+	// 上の定数の別名(呼び出し側の名前)
+	public const int	ATK_TEAM_KEY							= MY_TEAM_KEY;				// 自チーム(攻撃側の表示)
+	public const int	DEF_TEAM_KEY							= OP_TEAM_KEY;				// 敵チーム(守備側の表示)
+	public const int	player_team_key							= MY_TEAM_KEY;
+	public const int	enemy_team_key							= OP_TEAM_KEY;
+	public const int	TEAM_NUM								= TEAM_KEY_MAX_NUM;
+	public const int	NUM_TEAM								= TEAM_KEY_MAX_NUM;
+	public const int	UNIT_MAX								= TEAM_MAX_NUM;
+	public const int	UNIT_NUM_IN_TEAM						= TEAM_MAX_NUM;
+	public const int	UNIT_NUM_OF_TEAM						= TEAM_MAX_NUM;
+	public const int	NUM_TEAM_UNIT							= TEAM_MAX_NUM;
+	public const int	OF_FIELD_ID_NUM							= TEAM_MAX_NUM;				// ユニット番号の数
+	public const int	UNIT_NUM_IN_FIELD						= TEAM_MAX_NUM_INFIELD;
+	public const int	MAX_FIELD_PANEL							= PANEL_NUM_INFIELD;		// 内野パネルの最大番号
+	public const int	CLOGS_NO_MAX_UNIT_NO					= OP_TEAM_UNIT_CLOGS;		// クロッグ番号 = チーム * 10 + ユニット番号
+	public const float	BATTLE_PANEL_DISTANCE					= PANEL_SIZE;				// パネル1つ分の距離
+
+	// ベジェ曲線の制御点(始点、中間、終点)
+	public const int	CTRL_PT_START							= 0;
+	public const int	CTRL_PT_MIDDLE							= 1;
+	public const int	CTRL_PT_END								= 2;
+	public const int	CONTROL_POINT_NUM						= 3;
+
 	public const int	PVP_INPUT_TIME_OUT_LIMIT				= 4;		// 対人戦の入力タイムアウト上限
 
 	public const  int	HP_GAUGE_COLOR_CHANGE_THRESHOLD_1		= 50;		// ゲージの色を変更する閾値

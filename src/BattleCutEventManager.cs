@@ -859,7 +859,7 @@ public class BattleCutEventManager : CMNBehaviour
 			int targetNo = BattleBallShot.catcherNo;
 			// catcherNo uses the same tens-digit-for-team packing as throw_unit_no.
 			BattleUnit catcherUnit = BattleManager.GetUnit(targetNo / 10,targetNo % 10);
-			if (targetNo >= 0 && unit.M_TeamKey == catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.UnitState.ESCAPE)
+			if (targetNo >= 0 && unit.M_TeamKey == catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.CurbType.NONE)
 			{
 				// ぶんどり役実装
 				return true;
@@ -869,7 +869,7 @@ public class BattleCutEventManager : CMNBehaviour
 		case Battle.SkillConditionType.OP_OUT:		// 相手がアウトにした時
 			targetNo = BattleBallShot.catcherNo;
 			catcherUnit = BattleManager.GetUnit(targetNo / 10,targetNo % 10);
-			if (targetNo >= 0 && unit.M_TeamKey != catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.UnitState.ESCAPE)
+			if (targetNo >= 0 && unit.M_TeamKey != catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.CurbType.NONE)
 			{
 				// ぶんどり役実装
 				return true;

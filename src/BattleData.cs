@@ -37,6 +37,9 @@ public class BattleData : ElveVia.CMNBehaviour< BattleData > {
 
 		public static bool isRaidBattle = false; //湧いてるコシキョ専用バトル中か
 
+		public const int SIDE_UNIT_ATTACK_TEAM = BattleConst.MY_TEAM_KEY;	//自チーム(勝った時の勝者)
+		public const int SIDE_UNIT_DEFENSE_TEAM = BattleConst.OP_TEAM_KEY;	//敵チーム
+
 		public static int battleID { get{ return Instance.m_BattleId; } }
 		public static int stageID { get{ return Instance.m_StageId; } }
 		public static bool multiPlay { get{ return Instance.m_MultiPlay; } }

@@ -10,6 +10,14 @@ using System.Linq;
 //-------------------------------------------------------
 public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 {
+	/// <summary>
+	/// チュートリアルの進行ID(ターン数*100に足してサーバーに送る)
+	/// </summary>
+	public class TutorialPhase
+	{
+		public const int TURN_CHANGE = 0;	// 攻守交代(ターン開始)
+	}
+
 	///-------------------------------------------------------------
 	#region    インスペクタからの参照    return なし    ※コードで実体を入れる
 	///-------------------------------------------------------------	

@@ -18,6 +18,11 @@ public class BattleTeamManager : CMNBehaviour<BattleTeamManager>
 
 	private bool[] m_IsCosmoSeal = null;
 
+	public const int MY_SIDE = BattleConst.MY_TEAM_KEY;		// 自チーム
+	public const int OP_SIDE = BattleConst.OP_TEAM_KEY;		// 敵チーム
+	public const int TEAM_NUM = BattleConst.TEAM_KEY_MAX_NUM;	// チーム数
+	public const int UNIT_NUM = BattleConst.TEAM_MAX_NUM;		// 1チームのユニット数
+
 	#region アクセサ
 
 	public static int[] GetRespawnList(int teamKey)

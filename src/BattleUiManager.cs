@@ -13,6 +13,15 @@ using Cosmicball;
 /// </summary>
 public class BattleUiManager : CMNBehaviour<BattleUiManager> {
 
+	/// <summary>
+	/// メニューのボタン(OnClickButtonMenuControllerの値)
+	/// </summary>
+	public enum MenuController
+	{
+		CANCEL = AppDialog.NO,		// 戻る
+		RETREAT = AppDialog.YES,	// 降参する
+	}
+
 	private const float LONG_PRESS_TIME = 0f;	// ユニット情報メニュー開くまで押し続ける時間
 	private const float HEAD_OFFSET_Y = 0.2f;	// ユニットの頭オフセットY軸
 	

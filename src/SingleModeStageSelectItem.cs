@@ -74,7 +74,7 @@ public class SingleModeStageSelectItem : ListItemGeneric<SingleModeStageSelectIt
 			UILabelExtension.SafeText(m_StageNameLabel, m_StageData.name);
 			if (m_DifficultyLabel != null)
 			{
-				if (item.difficulty != AppDefine.Difficulty.NONE)
+				if (item.difficulty != 0)
 				{
 					GameObjectExtension.SafeActive(m_DifficultyLabel.gameObject, true);
 					UILabelExtension.SafeText(m_DifficultyLabel, AppUtil.GetDifficultyName( item.difficulty ));

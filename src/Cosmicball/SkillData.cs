@@ -120,7 +120,7 @@ namespace Cosmicball
 		public bool IsSpecial {
 			get {
 				// Compares the raw int, so an undefined skill_type is never special.
-				return (this.skill_type == (int)AppDefine.ESkillType.ActiveSpecial);
+				return (this.skill_type == (int)AppDefine.ESkillType.Special);
 			}
 		}
 

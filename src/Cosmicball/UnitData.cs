@@ -258,7 +258,7 @@ namespace Cosmicball
 			// panelArray is reallocated right after it is set to null. Every new unit starts with
 			// MAX_PANEL empty panels, and is_friend_unit starts true.
 			condition		= (int)AppDefine.EUnitCondition.Level1;
-			job				= (int)AppDefine.EUnitJob.NORMAL;
+			job				= (int)AppDefine.EUnitJob.None;
 			slotArray		= null;
 			panelArray		= null;
 			panel_param_ids	= new int[MAX_PANEL];
