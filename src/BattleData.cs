@@ -37,6 +37,13 @@ public class BattleData : ElveVia.CMNBehaviour< BattleData > {
 
 		public static bool isRaidBattle = false; //湧いてるコシキョ専用バトル中か
 
+		/// <summary>
+		/// 戦績(RuntimeData.BattleRecord)の項目. MAXは項目数(Battle.RecordData.LENGTH)
+		/// </summary>
+		public enum EVar {
+			MAX = Battle.RecordData.LENGTH,
+		}
+
 		public const int SIDE_UNIT_ATTACK_TEAM = BattleConst.MY_TEAM_KEY;	//自チーム(勝った時の勝者)
 		public const int SIDE_UNIT_DEFENSE_TEAM = BattleConst.OP_TEAM_KEY;	//敵チーム
 
