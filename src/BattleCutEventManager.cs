@@ -859,7 +859,7 @@ public class BattleCutEventManager : CMNBehaviour
 			int targetNo = BattleBallShot.catcherNo;
 			// catcherNo uses the same tens-digit-for-team packing as throw_unit_no.
 			BattleUnit catcherUnit = BattleManager.GetUnit(targetNo / 10,targetNo % 10);
-			if (targetNo >= 0 && unit.M_TeamKey == catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.UnitState.ESCAPE)
+			if (targetNo >= 0 && unit.M_TeamKey == catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.CurbType.NONE)
 			{
 				// ぶんどり役実装
 				return true;
@@ -869,7 +869,7 @@ public class BattleCutEventManager : CMNBehaviour
 		case Battle.SkillConditionType.OP_OUT:		// 相手がアウトにした時
 			targetNo = BattleBallShot.catcherNo;
 			catcherUnit = BattleManager.GetUnit(targetNo / 10,targetNo % 10);
-			if (targetNo >= 0 && unit.M_TeamKey != catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.UnitState.ESCAPE)
+			if (targetNo >= 0 && unit.M_TeamKey != catcherUnit.M_TeamKey && !catcherUnit.removed && catcherUnit.curbType != Battle.CurbType.NONE)
 			{
 				// ぶんどり役実装
 				return true;
@@ -1079,7 +1079,7 @@ public class BattleCutEventManager : CMNBehaviour
 				for (int j = 0; j < 9; j++)
 				{
 					int setpanelid = j + 1;
-					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, (int)Battle.PanelStatus.BREAKING))
+					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, Battle.PanelStatus.ST_BREAK))
 					{
 						targetBreakCount++;
 					}
@@ -1120,7 +1120,7 @@ public class BattleCutEventManager : CMNBehaviour
 				for (int j = 0; j < 9; j++)
 				{
 					int setpanelid = j + 1;
-					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, (int)Battle.PanelStatus.BREAKING))
+					if (BattleStageManager.IsStatus(targetTeamKeyPanel, setpanelid, Battle.PanelStatus.ST_BREAK))
 					{
 						targetBreakCount++;
 					}
@@ -3288,11 +3288,11 @@ public class BattleCutEventManager : CMNBehaviour
 			for (int j = 1; j <= 9; j++)
 			{
 				// The difference is computed as before minus after. A negative value means the
-				// panel rose, so UP is played. For example, 10 then 15 gives -5, which plays UP.
+				// panel rose, so RED (plus) is played. For example, 10 then 15 gives -5, which plays RED.
 				int cfDiff = cosmoFieldList[j - 1] - BattleStageManager.GetCosmoField(actTeamKey, j);
 				if (cfDiff != 0)
 				{
-					BattleStageManager.PlayCfEffect(actTeamKey, j, (cfDiff < 0) ? Battle.CfEffectType.UP : Battle.CfEffectType.DOWN);
+					BattleStageManager.PlayCfEffect(actTeamKey, j, (cfDiff < 0) ? Battle.CfEffectType.RED : Battle.CfEffectType.BLUE);
 				}
 			}
 			// Both teams' fields are refreshed because target-panel effects may change either
@@ -4118,8 +4118,8 @@ public class BattleCutEventManager : CMNBehaviour
 			// Pass and shot cut-ins always use team 0's first unit and skill.
 			m_UnitList[0][0].SetSpecial( m_SkillDatas[0][0].special_power );
 			BattleEffectData data = m_UnitList[0][0].GetEffectData();
-			// A ballViewType of Off hides the ball during the throw.
-			if ( null != data && (int)Battle.BallViewType.Off == (int)data.ballViewType )
+			// A ballViewType of OFF_MOTION hides the ball from the start of the throw motion.
+			if ( null != data && (int)BattleEffectData.BALL_VIEW_TYPE.OFF_MOTION == (int)data.ballViewType )
 			{
 				BattleBall.RendererEnable(false);
 			}

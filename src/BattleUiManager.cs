@@ -13,6 +13,15 @@ using Cosmicball;
 /// </summary>
 public class BattleUiManager : CMNBehaviour<BattleUiManager> {
 
+	/// <summary>
+	/// メニューのボタン(OnClickButtonMenuControllerの値)
+	/// </summary>
+	public enum MenuController
+	{
+		CANCEL = AppDialog.NO,		// 戻る
+		RETREAT = AppDialog.YES,	// 降参する
+	}
+
 	private const float LONG_PRESS_TIME = 0f;	// ユニット情報メニュー開くまで押し続ける時間
 	private const float HEAD_OFFSET_Y = 0.2f;	// ユニットの頭オフセットY軸
 	
@@ -866,7 +875,7 @@ public class BattleUiManager : CMNBehaviour<BattleUiManager> {
 		{
 			SoundPlayer.StopBgm( m_FadeOutTime );
 			BattleManager.ResetAttackUnit();
-			RuntimeData.CurrentBattleResult = (int)BattleConst.BATTLE_RESULT.RETIRE;
+			RuntimeData.CurrentBattleResult = Battle.BattleResult.RETIRE;
 			// Room type 4 goes straight to the result. Types 2 and 3 and any other value end the
 			// match with GAME_SET, and other values are also logged.
 			switch( BattleData.roomType )
@@ -924,7 +933,7 @@ public class BattleUiManager : CMNBehaviour<BattleUiManager> {
 		{
 			SoundPlayer.StopBgm( m_FadeOutTime );
 			BattleManager.ResetAttackUnit();
-			RuntimeData.CurrentBattleResult = (int)BattleConst.BATTLE_RESULT.RETIRE;
+			RuntimeData.CurrentBattleResult = Battle.BattleResult.RETIRE;
 			BattlePhase.ChangePhase( BattlePhase.Type.GAME_SET );
 		}
 		// 降参しない

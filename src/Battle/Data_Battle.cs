@@ -250,6 +250,8 @@ namespace Battle {
 		public const int NONE = -1;
 		public const int LOSE = 0;
 		public const int WIN = 1;
+		/// ムービーでターンが切り替わる(勝敗と同じくバトルフェーズを終える)
+		public const int MOVIE_CHANGE_TURN = 2;
 		public const int RETIRE = 3;
 	}
 
@@ -267,6 +269,16 @@ namespace Battle {
 		public const int SIDE_FIELD = 2;
 		public const int BACK_FIELD = 3;
 		public const int LENGTH = 4;
+	}
+
+	/// @brief 入力位置の対象種別(SetLastTouchOpUnitの値). 自分を指した時は予測ダメージなし.
+	public class BattleInputPositionTargetType{
+		public const int POS_TARGET_ME = 0;
+	}
+
+	/// @brief 両サイドのパネルデータ(サイド毎に10枠、パネル番号1～9を使う)の格納数.
+	public class SidePanelData{
+		public const int MAX = 20;
 	}
 
 	public class CameraType{

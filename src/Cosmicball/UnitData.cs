@@ -257,8 +257,8 @@ namespace Cosmicball
 		{
 			// panelArray is reallocated right after it is set to null. Every new unit starts with
 			// MAX_PANEL empty panels, and is_friend_unit starts true.
-			condition		= (int)AppDefine.EUnitState.STATE_01;
-			job				= (int)AppDefine.EUnitJob.NORMAL;
+			condition		= (int)AppDefine.EUnitCondition.Level1;
+			job				= (int)AppDefine.EUnitJob.None;
 			slotArray		= null;
 			panelArray		= null;
 			panel_param_ids	= new int[MAX_PANEL];
@@ -286,7 +286,7 @@ namespace Cosmicball
 		/// <value><c>true</c> if this instance is high rarity; otherwise, <c>false</c>.</value>
 		public override bool IsHighRarity {
 			get {
-				return (rarity >= (int)AppDefine.EUnitRarity.RARE);
+				return (rarity >= (int)AppDefine.Rarity.R);
 			}
 		}
 
@@ -753,7 +753,7 @@ namespace Cosmicball
 		/// 状態量を最大にする.
 		/// </summary>
 		public void FullCondition(){
-			condition = (int)AppDefine.EUnitState.STATE_05;
+			condition = (int)AppDefine.EUnitCondition.Level5;
 		}
 
 		//======================================================================
