@@ -339,7 +339,7 @@ public class AppSystemDialog : WindowBase
             if ("OnLeftButton" == ev.methodName)
             {
                 m_LeftButton = b.gameObject;
-                m_LeftButtonLabel = b.gameObject.GetComponentInChildren<UILabel>();
+                m_LeftButtonLabel = b.gameObject.GetComponentInChildren<CMNUILabel>();
                 // The default positions are recorded here because the single-button layouts move
                 // the button to x = 0, and the two-button layouts put it back from these values.
                 m_DefaultLeftButtonPosition = b.transform.localPosition;
@@ -347,7 +347,7 @@ public class AppSystemDialog : WindowBase
             if ("OnRightButton" == ev.methodName)
             {
                 m_RightButton = b.gameObject;
-                m_RightButtonLabel = b.gameObject.GetComponentInChildren<UILabel>();
+                m_RightButtonLabel = b.gameObject.GetComponentInChildren<CMNUILabel>();
                 m_DefaultRightButtonPosition = b.transform.localPosition;
             }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ElveVia;
 using Cosmicball;
 using System;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ElveVia;
 using System;
 
 /// <summary>

@@ -81,12 +81,12 @@ public class ResultFriendController : AppWindowBase
 
 		if(isTraining)	// 「修行中」の場合は修行中
 		{
-			this.m_LabelFriend.SafeText(ElveVia.CMNUtil.StrFormat(ElveVia.TextData.GetText("Result", 71800), friend.club_name));
+			this.m_LabelFriend.SafeText(CMNUtil.StrFormat(ElveVia.TextData.GetText("Result", 71800), friend.club_name));
 			this.m_LabelMessage.SafeText(ElveVia.TextData.GetText("Result", 71802));
 		}
 		else			// ある程度進行 = 救済した場合
 		{
-			this.m_LabelFriend.SafeText(ElveVia.CMNUtil.StrFormat(ElveVia.TextData.GetText("Result", 71803), friend.club_name));
+			this.m_LabelFriend.SafeText(CMNUtil.StrFormat(ElveVia.TextData.GetText("Result", 71803), friend.club_name));
 			this.m_LabelMessage.SafeText(ElveVia.TextData.GetText("Result", 71804));
 		}
 		

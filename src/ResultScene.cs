@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using ElveVia;
 using LitJson;
+using ElveVia.Extension;
 using Cosmicball;
 
 /** リザルトのプライベートメッセージ */

@@ -89,7 +89,7 @@ public class TitleTopController : AppWindowBase
 			m_ObjReDownload = param.gmo;
 			if (m_ObjReDownload != null)
 			{
-				m_LabelReDownload = m_ObjReDownload.GetComponentInChildren<UILabel> ();
+				m_LabelReDownload = m_ObjReDownload.GetComponentInChildren<CMNUILabel> ();
 				m_LabelReDownload.SafeText (TextData.GetText ("Title", 100020));
 			}
 		}
@@ -99,7 +99,7 @@ public class TitleTopController : AppWindowBase
 			m_ObjTransfer = param.gmo;
 			if (m_ObjTransfer != null)
 			{
-				m_LabelTransfer = m_ObjTransfer.GetComponentInChildren<UILabel> ();
+				m_LabelTransfer = m_ObjTransfer.GetComponentInChildren<CMNUILabel> ();
 				m_LabelTransfer.SafeText (TextData.GetText ("Title", 100010));
 			}
 		}
@@ -109,7 +109,7 @@ public class TitleTopController : AppWindowBase
 			m_ObjContact = param.gmo;
 			if (m_ObjContact != null)
 			{
-				m_LabelContact = m_ObjContact.GetComponentInChildren<UILabel> ();
+				m_LabelContact = m_ObjContact.GetComponentInChildren<CMNUILabel> ();
 				m_LabelContact.SafeText (TextData.GetText ("Title", 100030));
 			}
 		}
@@ -132,7 +132,7 @@ public class TitleTopController : AppWindowBase
 
 		if (m_ObjSignIn != null)
 		{
-			m_LabelSignIn = m_ObjSignIn.GetComponentInChildren<UILabel>();
+			m_LabelSignIn = m_ObjSignIn.GetComponentInChildren<CMNUILabel>();
 			m_LabelSignIn.SafeText(TextData.GetText("Title", 100040));
 		}
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// The game's label: NGUI's UILabel.
+/// </summary>
+public class CMNUILabel : UILabel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Label whose text colours are changed in a gradient (NGUI's UILabel).
+/// </summary>
+public class UILabelChangeColorGradient : UILabel
+{
+}
