@@ -38,6 +38,7 @@ public class WindowBase : DWAnimation
 	protected Func<bool> m_CloseFunction;
 
 	private bool m_IsOpen = false;
+	private Coroutine m_OpenCoroutine = null;
 	private int m_PopupIndex = 0;
 	private GameObject m_BackGround;
 
@@ -156,7 +157,7 @@ public class WindowBase : DWAnimation
 	/// </summary>
 	public virtual void Open()
 	{
-		StopAllCoroutines();
+		StopOpenCoroutine();
 		gameObject.SetActive(true);
 		m_IsOpen = true;
 		m_Closing = false;
@@ -186,7 +187,7 @@ public class WindowBase : DWAnimation
 		}
 		if (CheckAnimation())
 		{
-			StartCoroutine(yieldOpen());
+			m_OpenCoroutine = StartCoroutine(yieldOpen());
 		}
 		else
 		{
@@ -200,6 +201,7 @@ public class WindowBase : DWAnimation
 		{
 			yield return null;
 		}
+		m_OpenCoroutine = null;
 		EndOpen();
 	}
 
@@ -226,7 +228,7 @@ public class WindowBase : DWAnimation
 			}
 			return;
 		}
-		StopAllCoroutines();
+		StopOpenCoroutine();
 		m_Opening = false;
 		m_Closing = true;
 
@@ -254,13 +256,22 @@ public class WindowBase : DWAnimation
 	/// </summary>
 	public void ResetAll()
 	{
-		StopAllCoroutines();
+		StopOpenCoroutine();
 		ResetAnimation();
 		m_Opening = false;
 		m_Closing = false;
 		m_IsOpen = false;
 		LeavePopup();
 		gameObject.SetActive(false);
+	}
+
+	private void StopOpenCoroutine()
+	{
+		if (m_OpenCoroutine != null)
+		{
+			StopCoroutine(m_OpenCoroutine);
+			m_OpenCoroutine = null;
+		}
 	}
 
 	private void LeavePopup()
