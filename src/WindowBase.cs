@@ -185,7 +185,7 @@ public class WindowBase : DWAnimation
 		{
 			myAnimation.Play();
 		}
-		if (CheckAnimation())
+		if (IsPlayingOpenAnimation())
 		{
 			m_OpenCoroutine = StartCoroutine(yieldOpen());
 		}
@@ -197,12 +197,17 @@ public class WindowBase : DWAnimation
 
 	private IEnumerator yieldOpen()
 	{
-		while (CheckAnimation())
+		while (IsPlayingOpenAnimation())
 		{
 			yield return null;
 		}
 		m_OpenCoroutine = null;
 		EndOpen();
+	}
+
+	private bool IsPlayingOpenAnimation()
+	{
+		return myAnimation != null && myAnimation.isPlaying && gameObject.activeInHierarchy;
 	}
 
 	private void EndOpen()
