@@ -23,7 +23,7 @@ public class AppScene : ElveVia.SceneBase
         /// </summary>
         /// <param name="_id">メニューID</param>
         /// <param name="_prm">引数</param>
-        public SceneParam(int _id, CtrlParam _prm)
+        public SceneParam(int _id, CtrlParam _prm = null)
         {
             id = _id;
             backEnable = false;
@@ -937,7 +937,7 @@ public class AppScene : ElveVia.SceneBase
         }
 
         if(m_WebView != null){
-            m_WebView.SetData(url, title, callback:null);
+            m_WebView.SetData(url, title, null);
             m_WebView.BackGround = AppUtil.CreateBackGround(new Color(0f, 0f, 0f, 0.5f));
             m_WebView.Open();
         }

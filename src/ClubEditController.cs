@@ -212,7 +212,7 @@ public class ClubEditController : AppWindowBase
 	public void OnClickButton_Decide()
 	{
         AppScene scene = SceneBase.Instance as AppScene;
-        scene.OpenMenuAnimWait((int)AppScene.MenuType.CLUBHOUSE);
+        scene.OpenMenuAnimWait((int)ClubHouseScene.MENU_TYPE.CLUBHOUSE);
 	}
 
     /// <summary>
@@ -242,7 +242,7 @@ public class ClubEditController : AppWindowBase
     public void OpenDialogVip()
     {
         AppScene scene = SceneBase.Instance as AppScene;
-        scene.OpenMenuAnimWait((int)AppScene.MenuType.CLUBINFO_RATING_VIP);
+        scene.OpenMenuAnimWait((int)ClubHouseScene.MENU_TYPE.CLUBINFO_RATING_VIP);
     }
     
 	private void OpenDialogCopy()

@@ -194,7 +194,7 @@ public class ClubEditEmblemController : AppWindowBase
         {
             if (m_Adapter != null)
             {
-                m_Adapter.Sort(ClubEditEmblemListItem.Compare);
+                m_Adapter.Sort<ClubEditEmblemListItem.Data>(ClubEditEmblemListItem.Compare);
             }
 
         }

@@ -312,7 +312,7 @@ public class ColosseumRatingMatchContoroller : AppWindowBase
     public void OnClickButtonTeamEdit()
     {
         var scene = ElveVia.SceneBase.Instance as AppScene;
-        scene.OpenMenu((int)AppScene.MenuID.PROGRESS_PARTY_LIST, true);
+        scene.OpenMenu((int)ColosseumScene.MenuID.PROGRESS_PARTY_LIST, true);
     }
 
     public void OnClickButtonMovieOption()
@@ -396,7 +396,7 @@ public class ColosseumRatingMatchContoroller : AppWindowBase
     public void OnClickButtonBattleLog()
     {
         var scene = ElveVia.SceneBase.Instance as AppScene;
-        scene.OpenMenuAnimWait((int)AppScene.MenuID.COLOSSEUM_BATTLE_LOG, true);
+        scene.OpenMenuAnimWait((int)ColosseumScene.MenuID.COLOSSEUM_BATTLE_LOG, true);
     }
 
 
@@ -585,7 +585,7 @@ public class ColosseumRatingMatchContoroller : AppWindowBase
                     m_CtrlParam.selColosseum = m_SelectData;
                     m_CtrlParam.selConduct = MatchingController.Conduct.RatingMatching;
                     var scene = ElveVia.SceneBase.Instance as AppScene;
-                    scene.OpenMenuAnimWait((int)AppScene.MenuID.COLOSSEUM_DICISION_ROOM, true);
+                    scene.OpenMenuAnimWait((int)ColosseumScene.MenuID.COLOSSEUM_DICISION_ROOM, true);
 
                 }
             }

@@ -41,6 +41,46 @@ public class ColosseumScene : AppScene
 		eVsHelperSoulEvent,
 		eVsHelperLeagueEvent,
 		eVsHelperFriend,
+
+		// リザルトから戻る先
+		eMvp		= eFreeMatchSelect,
+		eRanking	= eMoneyMatchSelect,
+		ePvp		= eRatingMatchSelect,
+		eTower		= eTop,
+		eEvent		= eEventTop,
+	};
+	// マッチングから戻る先
+	public enum SceneMode
+	{
+		FreeMatch				= (int)EMenu.eFreeMatchSelect,
+		MoneyMatch				= (int)EMenu.eMoneyMatchSelect,
+		RateMatch				= (int)EMenu.eRatingMatchSelect,
+		FriendMatch				= (int)EMenu.eFriendMatchSelect,
+		FriendsBattleSelect		= (int)EMenu.eVsHelperFriend,
+		FriendsBattleConfirm	= (int)EMenu.eTeamSelectFriendMatch,
+		FriendsBattleRecruiting	= (int)EMenu.eMatching,
+		EventMatch				= (int)EMenu.eEventTop,
+		EventShadow				= (int)EMenu.eEventTop,
+	};
+	// レーティングマッチから開くメニュー
+	public enum MenuID
+	{
+		COLOSSEUM_MENU			= (int)EMenu.eTop,
+		PROGRESS_PARTY_LIST		= (int)EMenu.eVsHelperRatingMatch,
+		COLOSSEUM_BATTLE_LOG	= (int)EMenu.eBattleLog,
+		COLOSSEUM_DICISION_ROOM	= (int)EMenu.eMatching,
+	};
+	// マネーマッチの編成(助っ人選択から)
+	public enum ePartyEditType
+	{
+		Item	= (int)EMenu.eVsHelperMoneyMatchEntry,	// 挑戦
+		Hold	= (int)EMenu.eVsHelperMoneyMatchOpen,	// 開催
+	};
+	// マネーマッチから開くメニュー
+	public enum eColosseumType
+	{
+		Project		= (int)EMenu.eTop,
+		Matching	= (int)EMenu.eMatching,
 	};
 	private TeamEditController		m_CtrlTeamEdit			= null;
 	private UnitCatalogController	m_CtrlUnitCatalog		= null;
@@ -434,7 +474,7 @@ public class ColosseumScene : AppScene
 	// メニュー制御
 	//=============================================
 	//---------------------------------------------
-	public override void OpenMenu( int _menuId, CtrlParam ctrlParam = null, bool _historyEnable = true, bool closeEnable = true )
+	public override void OpenMenu( int _menuId, CtrlParam ctrlParam, bool _historyEnable = true, bool closeEnable = true )
 	{
 		base.OpenMenu( _menuId, ctrlParam, _historyEnable, closeEnable );
 

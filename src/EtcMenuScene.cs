@@ -89,7 +89,7 @@ public class EtcMenuScene : AppScene
         {
             fadeOutTime = AppSystem.Instance.FadeOutTime;
         }
-        BGMPlayer.Play(data, true, volume: 1f, pitch: 1f, fadeInTime: fadeOutTime);
+        BGMPlayer.Play(data, true, volume: 1f, pitch: 1f, fadeOutTime: fadeOutTime);
     }
 
     /// <summary>

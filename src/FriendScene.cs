@@ -107,7 +107,7 @@ public class FriendScene : AppScene
 		BGMPlayer.Play(data, true, 1.0f, 1.0f, fadeOutTime);
 	}
 
-	public override void OpenMenu(int _menuId, AppScene.CtrlParam ctrlParam = null, bool _historyEnable = true, bool closeEnable = true)
+	public override void OpenMenu(int _menuId, AppScene.CtrlParam ctrlParam, bool _historyEnable = true, bool closeEnable = true)
 	{
 		base.OpenMenu(_menuId, ctrlParam, _historyEnable, closeEnable);
 

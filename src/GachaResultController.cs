@@ -310,7 +310,7 @@ public class GachaResultController : AppWindowBase
 	{
         m_CtrlParam.selectUnit = _unit;
         AppScene scene = SceneBase.Instance as AppScene;
-        scene.OpenMenuAnimWait((int)AppScene.EMenu.eUnitDetail, true, true);
+        scene.OpenMenuAnimWait((int)GachaScene.EMenu.eUnitDetail, true, true);
 
 	}
 
@@ -381,7 +381,7 @@ public class GachaResultController : AppWindowBase
 		Close(false);
 
 		var scene = SceneBase.Instance as AppScene;
-		scene.OpenMenuAnimWait((int)AppScene.EMenu.eGachaTop, true, true);
+		scene.OpenMenuAnimWait((int)GachaScene.EMenu.eTop, true, true);
 	}
 
     /// <summary>

@@ -166,7 +166,7 @@ public class GachaResultItem : CMNBehaviour
         // the end animation.
         if(!m_IsSkip)
         { 
-            scene.OpenMenuAnimWait((int)AppScene.EMenu.eGachaResultHit, false, false);
+            scene.OpenMenuAnimWait((int)GachaScene.EMenu.eNewUnit, false, false);
         }
         if(m_OneFrameWait == false && !m_IsSkip)
         {

@@ -562,7 +562,7 @@ public class HomeTopController : AppWindowBase
 	public void OnClickButtonMissionList()
 	{
 		AppScene		scene = SceneBase.Instance as AppScene;
-		scene.OpenMenuAnimWait(AppScene.EMenu.ClubMission);
+		scene.OpenMenuAnimWait((int)HomeScene.EMenu.eMission);
 	}
 
 	/// <summary>
@@ -571,7 +571,7 @@ public class HomeTopController : AppWindowBase
 	public void OnPressMailBoxButton()
 	{
 		AppScene		scene = SceneBase.Instance as AppScene;
-		scene.OpenMenuAnimWait(AppScene.EMenu.ClubMail);
+		scene.OpenMenuAnimWait((int)HomeScene.EMenu.eMailBox);
 	}
 
 	/// <summary>
@@ -580,7 +580,7 @@ public class HomeTopController : AppWindowBase
 	public void OnClickChangeCaptain()
 	{
 		AppScene		scene = SceneBase.Instance as AppScene;
-		scene.OpenMenuAnimWait(AppScene.EMenu.ClubDeck);
+		scene.OpenMenuAnimWait((int)HomeScene.EMenu.eCaptain);
 	}
 
 	/// <summary>

@@ -224,8 +224,8 @@ public class MatchingController : AppWindowBase
 	/// <param name="param"></param>
 	public void ReceiveLinkPrefab(LinkPrefab.SendParam param)
 	{
-		CmnButton buttonCancel;
-		if (param.SetComponentToObjectWithNameCheck(out buttonCancel, "CancelButton"))
+		CmnButton buttonCancel = null;
+		if (param.SetComponentToObjectWithNameCheck(ref buttonCancel, "CancelButton"))
 		{
 			buttonCancel.SafeText(TextData.GetText("System", 10103));
 		}

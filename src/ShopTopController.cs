@@ -134,7 +134,7 @@ public class ShopTopController : AppWindowBase
 	// ショップ画面を閉じる
 	public void OnBtn()
 	{
-		ShopScene.ShopScene scene = SceneBase.Instance as ShopScene.ShopScene;
+		ShopScene scene = SceneBase.Instance as ShopScene;
 		scene.ChangeScene("Home", null, true, true);
 	}
 	/// <summary>

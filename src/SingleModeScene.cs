@@ -210,7 +210,7 @@ public class SingleModeScene : AppScene
 		BGMPlayer.Play(data, true, 1.0f, 1.0f, fadeOutTime);
 	}
 
-	public override void OpenMenu(int _menuId, AppScene.CtrlParam ctrlParam = null, bool _historyEnable = true, bool closeEnable = true)
+	public override void OpenMenu(int _menuId, AppScene.CtrlParam ctrlParam, bool _historyEnable = true, bool closeEnable = true)
 	{
 		base.OpenMenu(_menuId, ctrlParam, _historyEnable, closeEnable);
 
@@ -385,7 +385,7 @@ public class SingleModeScene : AppScene
 			if (menuId == (int)EMenu.eTeamSelect && m_CtrlStage != null)
 			{
 				// 出撃ボタンでステージ選択にチームを渡す.
-				m_CtrlTeamEdit.SortieAction = m_CtrlStage.DecideTeam;
+				m_CtrlTeamEdit.SortieAction = m_CtrlStage.ChangeTeam;
 				if (m_CtrlParam.selStage != null)
 				{
 					m_CtrlTeamEdit.SetRuleData(RegulationData.GetText(m_CtrlParam.selStage.regulation_data));

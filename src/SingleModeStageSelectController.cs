@@ -372,8 +372,8 @@ public class SingleModeStageSelectController : AppWindowBase
 			{
 				m_DetailNormal.gameObject.SetActive(true);
 				m_DetailNormal.SetData(m_SelectStage);
-				m_DetailNormal.SetLeftButtonData(bStoryEnable, TextData.GetText("SingleMode", 90204));
-				m_DetailNormal.SetRightButtonData(false, null);
+				m_DetailNormal.SetLeftButtonData(bStoryEnable, TextData.GetText("SingleMode", 90204), OnClickButtonStory);
+				m_DetailNormal.SetRightButtonData(false, null, null);
 			}
 			if (m_CtrlParam.scheduleType == SingleModeScene.EScheduleType.eGuerrilla)
 				bDispTerm = true;

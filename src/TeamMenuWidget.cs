@@ -724,7 +724,7 @@ public class TeamMenuWidget : AppMenuWidget , IDrawerRoot
 		ClubHouseScene.ClubHouseCtrlParam ctrlParam = new ClubHouseScene.ClubHouseCtrlParam();
 		ctrlParam.selTeam = team;
 
-		AppScene.SceneParam sceneParam = new AppScene.SceneParam( (int)AppScene.WINDOW_ID.EDIT_TEAM, ctrlParam );
+		AppScene.SceneParam sceneParam = new AppScene.SceneParam( (int)ClubHouseScene.MENU_TYPE.TEAM_EDIT, ctrlParam );
 
 		AppScene scene = SceneBase.Instance as AppScene;
 		scene.ChangeScene( "ClubHouse", sceneParam, true );
@@ -822,7 +822,7 @@ public class TeamMenuWidget : AppMenuWidget , IDrawerRoot
 		var ctrlParam = new ColosseumScene.ColosseumCtrlParam();
 		ctrlParam.fromTeamDrawer = true;
 		
-		var sceneParam = new AppScene.SceneParam((int)AppScene.WINDOW_ID.MONEY_MATCH, ctrlParam);
+		var sceneParam = new AppScene.SceneParam((int)ColosseumScene.EMenu.eMoneyMatchSelect, ctrlParam);
 
 		if (AppScene.ActiveSceneName != "Colosseum")
 		{
@@ -830,7 +830,7 @@ public class TeamMenuWidget : AppMenuWidget , IDrawerRoot
 		}
 		else
 		{
-			scene.OpenMenu((int)AppScene.WINDOW_ID.MONEY_MATCH, true, true);
+			scene.OpenMenu((int)ColosseumScene.EMenu.eMoneyMatchSelect, true, true);
 		}
 	}
 
@@ -913,7 +913,7 @@ public class TeamMenuWidget : AppMenuWidget , IDrawerRoot
 		ctrlParam.selectTrainingId = trainingId;
 		ctrlParam.trainingResult = result;
 
-		var param = new AppScene.SceneParam( (int)AppScene.WINDOW_ID.FINISH, ctrlParam );
+		var param = new AppScene.SceneParam( (int)TrainingScene.EMenu.eResult, ctrlParam );
 
 		var scene = SceneBase.Instance as AppScene;
 		if(AppScene.ActiveSceneName != "Training")
@@ -940,7 +940,7 @@ public class TeamMenuWidget : AppMenuWidget , IDrawerRoot
 		var ctrlParam = new ColosseumScene.ColosseumCtrlParam();
 		ctrlParam.moneyMatchResult = result;
 
-		var sceneParam = new AppScene.SceneParam((int) AppScene.WINDOW_ID.MONEY_MATCH_BATTLE, ctrlParam);
+		var sceneParam = new AppScene.SceneParam((int)ColosseumScene.EMenu.eMoneyMatchResult, ctrlParam);
 
 		if (AppScene.ActiveSceneName != "Colosseum")
 		{

@@ -851,7 +851,7 @@ public class TrainingController : AppWindowBase
         {
             if(m_Adapter!=null)
             {
-                m_Adapter.Sort(TrainingListItem.Compare);
+                m_Adapter.Sort<TrainingListItem.Data>(TrainingListItem.Compare);
             }
         }
     }
@@ -1188,7 +1188,7 @@ public class TrainingController : AppWindowBase
             current.team_id = m_SelectTeamNo;
             current.team = team;
             team.training_id = m_SelectTraining;
-            team.CompleteTime = data.complete_sec;
+            team.CompleteTime = (int)data.complete_sec;
             TeamUnitCollectionConverter.SetTeamStatusToUnit(team);
         }
 

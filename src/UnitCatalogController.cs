@@ -1011,7 +1011,7 @@ public class UnitCatalogController : AppWindowBase
             {
                 // A limit-break base must be off every team and not already at maximum. A fusion
                 // base only has to be off every team. Any other tap is ignored.
-                if(unit.team_status==TeamStatusType.None && !unit.IsLimitBreakMax)
+                if(unit.team_status==UnitData.EUnitTeamStatus.Normal && !unit.IsLimitBreakMax)
                 {
                     m_CtrlParam.srcUnit = unit;
                     scene.BackMenu();
@@ -1023,7 +1023,7 @@ public class UnitCatalogController : AppWindowBase
             break;
             case Conduct.MixBase:
             {
-                if(unit.team_status==TeamStatusType.None)
+                if(unit.team_status==UnitData.EUnitTeamStatus.Normal)
                 {
                     m_CtrlParam.srcUnit = unit;
                     scene.BackMenu();
@@ -1647,7 +1647,7 @@ public class UnitCatalogController : AppWindowBase
         {
             if (Adapter != null)
             {
-                Adapter.Sort(UnitCatalogListItem.Compare);
+                Adapter.Sort<UnitCatalogListItem.Data>(UnitCatalogListItem.Compare);
             }
             SetHelperSortParam(RuntimeData.UnitSort);
         }

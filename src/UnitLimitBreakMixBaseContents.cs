@@ -73,7 +73,7 @@ public class UnitLimitBreakMixBaseContents : CMNBehaviour
 
 		if (m_UnitGadget != null)
 		{
-			m_UnitGadget.SetGroupIconFlag(UnitGadget.EGroupIconFlag.LimitBreak_Level);
+			m_UnitGadget.SetGroupIconFlag(UnitGadget.EGroupIconFlag.Rarity | UnitGadget.EGroupIconFlag.Level);
 			m_UnitGadget.SetData(src, null, null, false);
 		}
 

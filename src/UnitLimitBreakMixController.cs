@@ -2,6 +2,7 @@ using UnityEngine;
 
 using Cosmicball;
 using ElveVia;
+using EType = ClubHouseScene.eMenuWindow;
 
 /// <summary>
 /// ユニット限界突破素材ベース.
