@@ -282,12 +282,19 @@ public class HomeScene : AppScene
 	/// </summary>
 	public static void SetInitData(ResponseData_HomeInit resData)
 	{
-		RuntimeData.GameMoney = resData.userData.game_money;
-		RuntimeData.RealMoney = resData.vmoney_data.vmoney_total;
-		RuntimeData.ExchangeMoney = resData.userData.exchange_money;
-		RuntimeData.Stamina = resData.userData.stamina_data;
-		RuntimeData.Level = resData.userData.level_data;
-		RuntimeData.UserName = resData.userData.name;
+		// 送られてきたものだけ反映する.
+		if (resData.userData != null)
+		{
+			RuntimeData.GameMoney = resData.userData.game_money;
+			RuntimeData.ExchangeMoney = resData.userData.exchange_money;
+			RuntimeData.Stamina = resData.userData.stamina_data;
+			RuntimeData.Level = resData.userData.level_data;
+			RuntimeData.UserName = resData.userData.name;
+		}
+		if (resData.vmoney_data != null)
+		{
+			RuntimeData.RealMoney = resData.vmoney_data.vmoney_total;
+		}
 
 		if (!RuntimeData.IsExistsCacheTeamData || resData.teamArray != null)
 		{

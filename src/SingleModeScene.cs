@@ -266,9 +266,14 @@ public class SingleModeScene : AppScene
 			yield break;
 		}
 
-		// 表示するマップ: 選んでいたマップ、なければワールドの最後(最新)のマップ.
+		// 表示するマップ: 選んでいたマップ(そのマップのワールド)、なければ本番ワールドの最後(最新)のマップ.
 		WorldData world = m_ServerData.world;
 		MapData map = m_CtrlParam.selMap;
+		if (map != null && m_ServerData.worldTec != null && m_ServerData.worldTec.map_list != null
+			&& System.Array.IndexOf(m_ServerData.worldTec.map_list, map) >= 0)
+		{
+			world = m_ServerData.worldTec;
+		}
 		if (map == null && world != null && world.map_list != null && world.map_list.Length > 0)
 		{
 			map = world.map_list[world.map_list.Length - 1];
