@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using ElveVia;
+using Cosmicball;
 
 public class TeamEditFormationController : CMNBehaviour
 {
