@@ -177,7 +177,7 @@ public class BattleBallSequence : ElveVia.CMNBehaviour<BattleBallSequence>
 
 
     /// ユニットをOrderに追加
-    public static  SetResult   SetNextUnit( BattleUnit _unit, int _turnStartFsValue ,int _currentFsValue, Vector3 _touchPos )
+    public static  SetResult   SetNextUnit( BattleUnit _unit, int _turnStartFsValue ,int _currentFsValue = 0, Vector3 _touchPos = default(Vector3) )
     {
         // 打ち出し先
         if( _unit.M_TeamKey == 1 ) {

@@ -448,6 +448,46 @@ public partial class BattleEffectData : ElveVia.CMNBehaviour
     }
 
     /// <summary>
+    /// 発生場所を取得
+    /// バトルユニット依存
+    /// </summary>
+    Transform GetTargetTransform(EffectData data, BattleUnit unit, ref Vector3 pos)
+    {
+        switch (data.m_BirthType)
+        {
+        case BIRTH_TYPE.BALL:
+            return BattleBall.BallShow;
+
+        case BIRTH_TYPE.HAND:
+            return unit.ballGrabTf;
+
+        case BIRTH_TYPE.HEAD:
+            return unit.bnHead;
+
+        // The court centres are the same points the direction types use; the effect is placed
+        // there under the default effect root.
+        case BIRTH_TYPE.MYSELF_COURT:
+            pos += new Vector3((unit.M_TeamKey == 0) ? -1.5f : 1.5f, 0.0f, 0.0f);
+            return null;
+
+        case BIRTH_TYPE.RIVAL_COURT:
+            pos += new Vector3((unit.M_TeamKey == 0) ? 1.5f : -1.5f, 0.0f, 0.0f);
+            return null;
+
+        case BIRTH_TYPE.CENTER:
+            return null;
+
+        // Both take the panel the shot is aimed at, on the side opposite the ball owner; for
+        // BETWEEN_PANELS it is the end point of the curve flight.
+        case BIRTH_TYPE.TARGET_PANEL:
+        case BIRTH_TYPE.BETWEEN_PANELS:
+            return BattleStageManager.GetPanelTf(1 - BattleBall.ownershipUnitClogsNo / 10, BattleManager.shotTargetPanelNo);
+        }
+
+        return unit.unitPosTf;
+    }
+
+    /// <summary>
     /// 方向を取得
     /// バトルユニット依存
     /// </summary>

@@ -1949,7 +1949,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 	///	<param name="loop">ループするか</param>
 	///	<param name="delay">ディレイ秒</param>
 	///-------------------------------------------------------------	
-	public static void		PreserveSE(string name, float volume, float pitch, bool loop, float delay)
+	public static void		PreserveSE(string name, float volume = 1f, float pitch = 1f, bool loop = false, float delay = 0f)
 	{
 		Instance.StartCoroutine(Instance.PlaySeCoroutine(name, volume, pitch, loop, delay));
 	}
@@ -2156,13 +2156,13 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 		return Instance.m_BattleScene.GetFightingSpiritPoint(_teamKey);
 	}
 
-	public ParticleEffectManager.EffectData PlayEffect(string effectName, Transform parent, Vector3 localPosition, Quaternion localRotation, float aliveSec)
+	public ParticleEffectManager.EffectData PlayEffect(string effectName, Transform parent, Vector3 localPosition = default(Vector3), Quaternion? localRotation = null, float aliveSec = 0f)
 	{
 		if(parent == null)
 		{
 			parent = m_DefaultEffectRoot;
 		}
-		return m_EffectManager.CreateEffect(effectName, parent, localPosition, localRotation, (int)SortGroup.TYPE.PARTICLE, -1, aliveSec);
+		return m_EffectManager.CreateEffect(effectName, parent, localPosition, localRotation ?? Quaternion.identity, (int)SortGroup.TYPE.PARTICLE, -1, aliveSec);
 	}
 	public ParticleEffectManager.EffectData PlayEffect(GameObject effectObj, Transform parent, Vector3 localPosition, Quaternion localRotation, float aliveSec)
 	{

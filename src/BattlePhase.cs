@@ -60,7 +60,7 @@ public partial class BattlePhase : CMNBehaviour<BattlePhase>
 
 
 	// フェーズ連続数取得
-	public static int GetSuccessionPhase( int teamKey, bool attackPhase ) 
+	public static int GetSuccessionPhase( int teamKey, bool attackPhase = true ) 
 	{
 		// Returns 0 before Awake has run or for a team key other than 0 or 1.
 		if( Instance.m_SuccessionPhase == null || BattleUtil.Included(teamKey, 0, 1) == false ) 

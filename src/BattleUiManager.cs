@@ -690,13 +690,13 @@ public class BattleUiManager : CMNBehaviour<BattleUiManager> {
 	}
 
 	// マンパワーの加算
-	public static void PreserveChangeFightingSpirit( int _teamKey, int _value, float _delaySec, Battle.CosmoChangeType _type ) 
+	public static void PreserveChangeFightingSpirit( int _teamKey, int _value, float _delaySec = 0f, Battle.CosmoChangeType _type = Battle.CosmoChangeType.NORMAL_ADD ) 
 	{
 		Instance.StartCoroutine( Instance.m_CtrlMain.PreserveChangeFightingSpirit( _teamKey, _value, _delaySec, _type ) );
 	}
 
 	// マンパワーチャージ
-	public static void PreserveChargeFightingSpirit( int _value, int _nextValue, float _delaySec, float _nextDelaySec, Battle.CosmoChangeType _type )
+	public static void PreserveChargeFightingSpirit( int _value, int _nextValue, float _delaySec = 0f, float _nextDelaySec = 0f, Battle.CosmoChangeType _type = Battle.CosmoChangeType.NORMAL_ADD )
 	{
 		Instance.StartCoroutine( Instance.m_CtrlMain.PreserveChargeFightingSpirit( _value, _nextValue, _delaySec, _nextDelaySec, _type ) );
 	}

@@ -1497,7 +1497,7 @@ public class BattleUnit : UnitBase
 		return true;
 	}
 
-	public void SetOneShotMotion(Battle.UnitState _unitState, int _delay)
+	public void SetOneShotMotion(Battle.UnitState _unitState, int _delay = 0)
 	{
 		m_UnitState.SetOneShotMotion(_unitState, _delay);
 	}
@@ -2676,7 +2676,7 @@ public class BattleUnit : UnitBase
 		}
 		return retVal;
 	}
-	public bool PlayEffect(BattleEffectData.TYPE tp, Transform trans, Vector3 pos, Vector3 targetNormalize, int no, int num, Quaternion rot)
+	public bool PlayEffect(BattleEffectData.TYPE tp, Transform trans, Vector3 pos, Vector3 targetNormalize, int no, int num, Quaternion rot = default(Quaternion))
 	{
 		bool retVal = false;
 		for (int loop = no; loop < num; loop++)
