@@ -279,7 +279,7 @@ public class ColosseumMoneyMatchController : AppWindowBase
 		dialog.SetData(title, message);
 		dialog.ButtonFunction = (int btn) =>
 		{
-			if (btn == (int)AppDialog.EDialogButtonType.eYes)
+			if (btn == AppDialog.YES)
 			{
 				OpenDialogOpenMoneyMatchConfirm(team);	// 確認ダイアログオープン
 			}
@@ -305,7 +305,7 @@ public class ColosseumMoneyMatchController : AppWindowBase
 		dialog.SetData(title, message);
 		dialog.ButtonFunction = (int btn) =>
 		{
-			if (btn == (int)AppDialog.EDialogButtonType.eYes)
+			if (btn == AppDialog.YES)
 			{
 				RequestOpenMoneyMatch(team);
 			}
@@ -344,7 +344,7 @@ public class ColosseumMoneyMatchController : AppWindowBase
 		dialog.SetData(title, message);
 		dialog.ButtonFunction = (int btn) =>
 		{
-			if (btn == (int)AppDialog.EDialogButtonType.eYes)
+			if (btn == AppDialog.YES)
 			{
 				RequestEntryMoneyMatch(team);
 			}
@@ -628,7 +628,7 @@ public class ColosseumMoneyMatchController : AppWindowBase
 		dialog.SetDataNotice(title, message, string.Empty, warningMessage);
 		dialog.ButtonFunction = (int btn) =>
 		{
-			if (btn == (int)AppDialog.EDialogButtonType.eYes)
+			if (btn == AppDialog.YES)
 			{
 				RequestCloseMoneyMatch();
 			}
@@ -657,7 +657,7 @@ public class ColosseumMoneyMatchController : AppWindowBase
 	/// <summary> ヘルパー変更ダイアログ-ボタンクリック後 </summary>
 	private void OnClickDialogButtonHelper(int result)
 	{
-		if(result == (int)AppDialog.EDialogButtonType.eYes)
+		if(result == AppDialog.YES)
 		{
 			RequestEntryMoneyMatch(m_SelectTeam);
 		}
@@ -673,7 +673,7 @@ public class ColosseumMoneyMatchController : AppWindowBase
 	/// <summary> ヘルパー変更ダイアログ-ボタンクリック後 </summary>
 	private void OnClickDialogButtonHelperOpenMoney(int result)
 	{
-		if(result == (int)AppDialog.EDialogButtonType.eYes)
+		if(result == AppDialog.YES)
 		{
 			RequestOpenMoneyMatch(m_SelectTeam);
 		}

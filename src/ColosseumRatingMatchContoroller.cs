@@ -279,8 +279,8 @@ public class ColosseumRatingMatchContoroller : AppWindowBase
             ItemData reward = md;
             switch (md.category)
             {
-                case CODE_CATEGORY.UNIT: reward = md.unit_data; break;
-                case CODE_CATEGORY.EMBLEM: reward = md.emblem_data; break;
+                case (int)AppDefine.ItemCategory.eUnit: reward = md.unit_data; break;
+                case (int)AppDefine.ItemCategory.eEmblem: reward = md.emblem_data; break;
             }
             m_LabelRewardPoint.SafeText(CMNUtil.StrFormat(TextData.GetText("Colosseum",40410), new string[] { m_SelectData.reward_point_next.ToString()}));
             m_LabelRewardName.SafeText(reward.name);

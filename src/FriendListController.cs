@@ -579,7 +579,7 @@ public class FriendListController : AppWindowBase
 	private void OnClickCheerConfirmation(int result)
 	{
 		// Only Yes sends a request. No and any other result do nothing.
-		if((AppDialog.EButtonType)result == AppDialog.EButtonType.eYes)
+		if(result == AppDialog.YES)
 		{
 			// Both null checks guard against a dialog answer arriving with no row selected.
 			if(m_SelectFriendData != null && m_SelectFriendData[0] != null)
@@ -588,7 +588,7 @@ public class FriendListController : AppWindowBase
 				RequestCheer(ids);
 			}
 		}
-		else if((AppDialog.EButtonType)result == AppDialog.EButtonType.eNo)
+		else if(result == AppDialog.NO)
 		{
 		}
 	}
@@ -606,14 +606,14 @@ public class FriendListController : AppWindowBase
 	/// <summary>フレンド削除確認</summary>
 	private void OnClickDeleteConfirmation(int result)
 	{
-		if((AppDialog.EButtonType)result == AppDialog.EButtonType.eYes)
+		if(result == AppDialog.YES)
 		{
 			if(m_SelectFriendData != null && m_SelectFriendData[0] != null)
 			{
 				RequestDelete(m_SelectFriendData[0].friend_user_id);
 			}
 		}
-		else if((AppDialog.EButtonType)result == AppDialog.EButtonType.eNo)
+		else if(result == AppDialog.NO)
 		{
 		}
 	}
@@ -627,7 +627,7 @@ public class FriendListController : AppWindowBase
 	/// <summary>フレンド間拒否確認</summary>
 	private void OnClickAllDenialConfirmation(int result)
 	{
-		if((AppDialog.EButtonType)result == AppDialog.EButtonType.eYes)
+		if(result == AppDialog.YES)
 		{
 			// Decline-all takes its ids from the current requestData at the moment Yes is pressed.
 			// With none it sends an empty array.
@@ -642,7 +642,7 @@ public class FriendListController : AppWindowBase
 			
 			RequestDenial(ids.ToArray());
 		}
-		else if((AppDialog.EButtonType)result == AppDialog.EButtonType.eNo)
+		else if(result == AppDialog.NO)
 		{
 		}
 	}
@@ -659,7 +659,7 @@ public class FriendListController : AppWindowBase
 	/// <summary>フレンド間拒否確認</summary>
 	private void OnClickDenialConfirmation(int result)
 	{
-		if((AppDialog.EButtonType)result == AppDialog.EButtonType.eYes)
+		if(result == AppDialog.YES)
 		{
 			if(m_SelectFriendData != null)
 			{
@@ -667,7 +667,7 @@ public class FriendListController : AppWindowBase
 				RequestDenial(ids);
 			}
 		}
-		else if((AppDialog.EButtonType)result == AppDialog.EButtonType.eNo)
+		else if(result == AppDialog.NO)
 		{
 		}
 	}
@@ -1122,7 +1122,7 @@ public class FriendListController : AppWindowBase
 		dialog.SetData( caption, message, null );
 		// Only Yes starts the entry request. No just closes the dialog.
 		dialog.ButtonFunction = (int result) => {
-			if(result == (int)AppDialog.EButtonType.eYes)
+			if(result == AppDialog.YES)
 			{
 				RequestEntryFriendMatch();
 			}

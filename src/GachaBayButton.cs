@@ -191,26 +191,26 @@ public class GachaBayButton : ElveVia.CMNBehaviour
         // Categories not listed here keep whatever sprite the button had before.
         switch (_gachaItem.item.category)
         {
-            case (int)CharaDefine.ItemCategory.MONEY:
-            case (int)CharaDefine.ItemCategory.ADDMONEY:
+            case (int)AppDefine.ItemCategory.eFreeGameMoney:
+            case (int)AppDefine.ItemCategory.eChargeGameMoney:
                 m_SpriteItem.spriteName = "Icon_Money";
                 break;
-            case (int)CharaDefine.ItemCategory.REALMONEY:
-            case (int)CharaDefine.ItemCategory.IAPREALMONEY:
+            case (int)AppDefine.ItemCategory.eFreeStone:
+            case (int)AppDefine.ItemCategory.eChargeStone:
                 m_SpriteItem.spriteName = "Icon_Crystal";
                 break;
-            case (int)CharaDefine.ItemCategory.ITEM:
+            case (int)AppDefine.ItemCategory.ePossession:
                 // A null resource leaves the previous sprite in place.
                 if (_gachaItem.item.resource != null)
                 {
                     m_SpriteItem.spriteName = _gachaItem.item.resource;
                 }
                 break;
-            case (int)CharaDefine.ItemCategory.SOUL:
+            case (int)AppDefine.ItemCategory.eExchangeMoney:
                 m_SpriteItem.spriteName = "Icon_Soul";
                 break;
             // NONE hides the icon even though the caller showed it just before.
-            case (int)CharaDefine.ItemCategory.NONE:
+            case (int)AppDefine.ItemCategory.eNothing:
                 GameObjectExtension.SafeActive(m_SpriteItem.gameObject, false);
                 break;
         }

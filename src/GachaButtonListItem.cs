@@ -156,10 +156,10 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
         // 価格
         switch (itemdata.category)
         {
-            case (int)CharaDefine.ItemCategory.MONEY:
-            case (int)CharaDefine.ItemCategory.ADDMONEY:
-            case (int)CharaDefine.ItemCategory.SOUL:
-            case (int)CharaDefine.ItemCategory.ITEM:
+            case (int)AppDefine.ItemCategory.eFreeGameMoney:
+            case (int)AppDefine.ItemCategory.eChargeGameMoney:
+            case (int)AppDefine.ItemCategory.eExchangeMoney:
+            case (int)AppDefine.ItemCategory.ePossession:
 
                 m_LabelPrice.SafeText(CMNUtil.StrFormat(TextData.GetText("Gacha", 50102), button.has_num.ToString()));
                 // The sprite object is turned off and on again before the sprite name changes.

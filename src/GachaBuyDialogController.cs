@@ -163,7 +163,7 @@ public class GachaBuyDialogController : AppWindowBase
         }
 
         // ガチャ名称.
-        if (m_GachaButton.item.category != (int)CharaDefine.ItemCategory.NONE)
+        if (m_GachaButton.item.category != (int)AppDefine.ItemCategory.eNothing)
         {
             m_TitleLabel.SafeText(CMNUtil.StrFormat(TextData.GetText("Gacha", 50101), new string[] { m_CtrlParam.currentGacha.gacha_name, _displayNum.ToString() }));
             m_BayNumLabel.SafeText(string.Empty);
@@ -353,44 +353,44 @@ public class GachaBuyDialogController : AppWindowBase
         // blocking reason returns before a request is sent.
         switch (m_CtrlParam.currentButton.unavailable_reason)
         {
-            case (int)GachaData.GachaButton.UnavailableReason.AVAILABLE:
+            case (int)AppDefine.EGachaUnavailableReason.Availabie:
                 break;
 
-            case (int)GachaData.GachaButton.UnavailableReason.VIP_REQUIRED:
+            case (int)AppDefine.EGachaUnavailableReason.VipLevel:
                 CreateVipLevelShortageDialog();
                 return;
 
-            case (int)GachaData.GachaButton.UnavailableReason.TOTAL_LIMIT_REACHED:
+            case (int)AppDefine.EGachaUnavailableReason.TotalLimit:
                 CreateTotalLimitDialog();
                 return;
 
-            case (int)GachaData.GachaButton.UnavailableReason.DAILY_LIMIT_REACHED:
+            case (int)AppDefine.EGachaUnavailableReason.DailyLimit:
                 CreateDailyLimitDialog();
                 return;
 
-            case (int)GachaData.GachaButton.UnavailableReason.INSUFFICIENT_BALANCE:
+            case (int)AppDefine.EGachaUnavailableReason.PayItem:
                 // ガチャ用ゲーム内通貨が足りない
                 // 一般通貨が足りない
                 switch (m_GachaButton.item.category)
                 {
-                    case (int)CharaDefine.ItemCategory.MONEY:
-                    case (int)CharaDefine.ItemCategory.ADDMONEY:
+                    case (int)AppDefine.ItemCategory.eFreeGameMoney:
+                    case (int)AppDefine.ItemCategory.eChargeGameMoney:
                         AppUtil.OpenDialogShortOfGameMoney(null);
                         return;
                     // リアルマネーが足りない
-                    case (int)CharaDefine.ItemCategory.REALMONEY:
-                    case (int)CharaDefine.ItemCategory.IAPREALMONEY:
+                    case (int)AppDefine.ItemCategory.eFreeStone:
+                    case (int)AppDefine.ItemCategory.eChargeStone:
                         AppUtil.OpenDialogShortOfRealMoney(null);
                         return;
                     // 交換コイン.
-                    case (int)CharaDefine.ItemCategory.SOUL:
+                    case (int)AppDefine.ItemCategory.eExchangeMoney:
                         AppUtil.OpenDialogShortOfExchangeMoney(null, null);
                         return;
                     // 購入アイテムが足りない
-                    case (int)CharaDefine.ItemCategory.ITEM:
+                    case (int)AppDefine.ItemCategory.ePossession:
                         CreateItemShortageDialog();
                         return;
-                    case (int)CharaDefine.ItemCategory.NONE:
+                    case (int)AppDefine.ItemCategory.eNothing:
                         break;
                 }
                 break;

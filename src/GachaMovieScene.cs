@@ -384,7 +384,7 @@ public class GachaMovieScene : AppWindowBase {
 		// The draw object handed in through SetData is re-enabled before the menu opens. This
 		// window then deactivates itself.
 		m_ObjGacha.SafeActive (true);
-		scene.OpenMenuAnimWait (SystemMenu.MenuType.LIMITED_GACHA, true, true);
+		scene.OpenMenuAnimWait ((int)GachaScene.EMenu.eResult, true, true);
 		gameObject.SafeActive (false);
 	}
 

@@ -64,7 +64,7 @@ public class GachaResultItem : CMNBehaviour
 
         // rarity is 1-based and indexes m_ItemRarity, so the array needs one sprite per rarity.
         m_SpriteItem.spriteName = m_ItemRarity[_unit.rarity - 1];
-        m_ObjEffect.SafeActive(_unit.rarity >= (int)DWDefine_Character.UnitRarity.R2);
+        m_ObjEffect.SafeActive(_unit.rarity >= (int)AppDefine.Rarity.R);
 
         if (m_UnitGadget != null)
         {

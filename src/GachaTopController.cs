@@ -486,8 +486,8 @@ public class GachaTopController : AppWindowBase
 
 		// The info button is shown when either slot holds an ASSIST or ITEM category; slot A is
 		// checked first, and slot B is only consulted when A does not qualify.
-		if (buttonA.item.category == (int)CollectionItem.ECategory.ASSIST ||
-			buttonA.item.category == (int)CollectionItem.ECategory.ITEM
+		if (buttonA.item.category == (int)AppDefine.ItemCategory.eFriendPoint ||
+			buttonA.item.category == (int)AppDefine.ItemCategory.ePossession
 			)
 		{
 			m_ObjInfoBtn.SafeActive(true);
@@ -498,8 +498,8 @@ public class GachaTopController : AppWindowBase
 
 			if (buttonB != null)
 			{
-				if (buttonB.item.category == (int)CollectionItem.ECategory.ASSIST ||
-					buttonB.item.category == (int)CollectionItem.ECategory.ITEM
+				if (buttonB.item.category == (int)AppDefine.ItemCategory.eFriendPoint ||
+					buttonB.item.category == (int)AppDefine.ItemCategory.ePossession
 					)
 				{
 					m_ObjInfoBtn.SafeActive(true);
@@ -508,7 +508,7 @@ public class GachaTopController : AppWindowBase
 		}
 
 		// 一つだけの場合
-		if (buttonA.item.category == (int)CollectionItem.ECategory.GACHA_FREE)
+		if (buttonA.item.category == (int)AppDefine.ItemCategory.eNothing)
 		{
 			m_FreeBayBtn.gameObject.SafeActive(true);
 			m_SingleBayBtn.gameObject.SafeActive(false);
@@ -677,7 +677,7 @@ public class GachaTopController : AppWindowBase
 
 	void OnClickDialogButtonMaintenance(int result)
 	{
-		if (result == (int)AppDialog.EResult.eOk)
+		if (result == AppDialog.YES)
 		{
 			AppScene scene = SceneBase.Instance as AppScene;
 			scene.ChangeScene("Home", null, true, true);
@@ -692,13 +692,13 @@ public class GachaTopController : AppWindowBase
 	public void OnClickButtonDialog(int result)
 	{
 		//	はい
-		if (result == (int)AppDialog.EResult.eLeft)
+		if (result == AppDialog.YES)
 		{
 			AppScene	scene = SceneBase.Instance as AppScene;
-			scene.OpenMenuAnimWait((int)MENUTYPE.SHOP, true, isAnimEnd: true);
+			scene.OpenMenuAnimWait((int)GachaScene.EMenu.eShop, true, true);
 		}
 		//	いいえ
-		else if(result == (int)AppDialog.EResult.eRight)
+		else if(result == AppDialog.NO)
 		{
 
 		}

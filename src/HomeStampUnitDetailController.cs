@@ -45,7 +45,7 @@ public class HomeStampUnitDetailController : AppWindowBase
 					if (slot != null)
 					{
 						// Capacity slots are skipped, so skillIndex counts only shown skills.
-						if (slot.slot_type != (int)Constants.SkillSlot.SLOTTYPE_CAPACITY)
+						if (slot.slot_type != (int)AppDefine.ESkillSlotType.None)
 						{
 							// Assumes the non-capacity slots number no more than
 							// m_SkillGadget.Length; more would index out of range.

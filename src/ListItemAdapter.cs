@@ -597,7 +597,7 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
         }
     }
 
-    public void Scroll(Vector3 position, bool smooth)
+    public void Scroll(Vector3 position, bool smooth = false)
     {
         if (m_IsInitialized == false)
             return;

@@ -312,7 +312,7 @@ public class MenuWidget : WindowBase {
 	/// isChangeScene tells the listener whether the close came from a scene jump (true) or from
 	/// tapping the background (false).
 	/// </summary>
-	public void CloseMenu(bool isChangeScene)
+	public void CloseMenu(bool isChangeScene = false)
 	{
 		base.Close(false);
 

@@ -65,7 +65,7 @@ public class Pager : CMNBehaviour
     /// Reuses existing marks and creates only the extra ones; surplus marks are hidden, not
     /// destroyed. An index out of range leaves every mark unselected.
     /// </summary>
-    public void Create(int count, int index)
+    public void Create(int count, int index = 0)
     {
         for (int i = 0; i < count; i++)
         {

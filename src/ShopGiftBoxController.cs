@@ -244,17 +244,17 @@ public class ShopGiftBoxController : AppWindowBase
 				Action func = delegate() {SetWebViewBannerFlag(true);};
 				switch(m_GiftBoxData.cost_item_category)
 				{
-				case (int)FormulaDefine.ITEM_CATEGORY.VMONEY_BUY:
-				case (int)FormulaDefine.ITEM_CATEGORY.VMONEY_P:
+				case (int)AppDefine.ItemCategory.eChargeStone:
+				case (int)AppDefine.ItemCategory.eFreeStone:
 					AppUtil.OpenDialogShortOfRealMoney(func);
 					break;
 
-				case (int)FormulaDefine.ITEM_CATEGORY.GAME_MONEY_C:
-				case (int)FormulaDefine.ITEM_CATEGORY.GAME_MONEY_P:
+				case (int)AppDefine.ItemCategory.eChargeGameMoney:
+				case (int)AppDefine.ItemCategory.eFreeGameMoney:
 					AppUtil.OpenDialogShortOfGameMoney(func);
 					break;
 
-				case (int)FormulaDefine.ITEM_CATEGORY.EXCHANGE_MONEY:
+				case (int)AppDefine.ItemCategory.eExchangeMoney:
 					AppUtil.OpenDialogShortOfExchangeMoney(null, func);
 					break;
 
@@ -455,7 +455,7 @@ public class ShopGiftBoxController : AppWindowBase
 		requestData.shop_schedule_id = m_GiftBoxData.shop_schedule_id;
 		requestData.shop_payment_id = m_GiftBoxData.shop_payment_id;
 		requestData.buy_num = 1;
-		requestData.shop_type = (int)ShopDefine.ShopType.GIFT_BOX;
+		requestData.shop_type = (int)AppDefine.EShopType.GiftBox;
 
 		HttpRequestManager.Request(HttpRequestDefine.SHOP_BUY_PRODUCT, requestData, ResponseShopBuyProduct);
 	}

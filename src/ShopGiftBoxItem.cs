@@ -30,7 +30,7 @@ public class ShopGiftBoxItem : CMNBehaviour
 		}
 
 		// Stamina recovery items show no count label.
-		if(item.category == (int)FormulaDefine.ITEM_CATEGORY.STAMINA_RECOVER)//スタミナ回復
+		if(item.category == (int)AppDefine.ItemCategory.eRecoverStamina)//スタミナ回復
 		{
 			m_LabelNum.SafeText(string.Empty);
 		}

@@ -220,7 +220,7 @@ public class SkillGadget : WindowBase
         SetData(data.skill, decide, info);
     }
 
-    public void SetData(Cosmicball.SkillData data, Action<int, Cosmicball.SkillSlotData> decide = null, bool info = true)
+    public void SetData(Cosmicball.SkillData data = null, Action<int, Cosmicball.SkillSlotData> decide = null, bool info = true)
     {
         m_SkillData = data;
 

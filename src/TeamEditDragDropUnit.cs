@@ -38,7 +38,7 @@ public class TeamEditDragDropUnit : UIDragDropItem
 	{
 		// NoViewInfoFlag is only present until SetConditionVisible rebuilds the flags, which drops
 		// it and adds Level.
-		m_IconFlag = UnitGadget.EGroupIconFlag.Rarelity | UnitGadget.EGroupIconFlag.Job | UnitGadget.EGroupIconFlag.Element | UnitGadget.EGroupIconFlag.NoViewInfoFlag;
+		m_IconFlag = UnitGadget.EGroupIconFlag.Rarity | UnitGadget.EGroupIconFlag.Job | UnitGadget.EGroupIconFlag.Element | UnitGadget.EGroupIconFlag.NoViewInfoFlag;
 
 		m_Alpha = 1.0f;
 
@@ -352,7 +352,7 @@ public class TeamEditDragDropUnit : UIDragDropItem
 
 	public void SetConditionVisible( bool flag )
 	{
-		m_IconFlag = UnitGadget.EGroupIconFlag.Rarelity | UnitGadget.EGroupIconFlag.Job | UnitGadget.EGroupIconFlag.Element | UnitGadget.EGroupIconFlag.Level;
+		m_IconFlag = UnitGadget.EGroupIconFlag.Rarity | UnitGadget.EGroupIconFlag.Job | UnitGadget.EGroupIconFlag.Element | UnitGadget.EGroupIconFlag.Level;
 		if( flag )
 		{
 			m_IconFlag |= UnitGadget.EGroupIconFlag.Condition;

@@ -129,7 +129,7 @@ public class TeamEditFormationController : CMNBehaviour
 	/// <summary>
 	/// チームデータの配列とユニット一括辞書（ID,データ）の参照をプロパティにビューコントローラに格納して、チーム情報ビューを最新の状態に
 	/// </summary>
-	public void SetData( Dictionary<int, TeamData> teamDict, Dictionary<int, UnitData> unitDict, TeamData currentTeam, int selPos )
+	public void SetData( Dictionary<int, TeamData> teamDict, Dictionary<int, UnitData> unitDict, TeamData currentTeam, int selPos = -1 )
 	{
 		// The buffer copy is kept while the screen is still in use so edits are not lost;
 		// ReleaseTeamData clears it so the next call copies again.
@@ -989,7 +989,7 @@ public class TeamEditFormationController : CMNBehaviour
 	/// <summary>
 	/// ドラッグしていないユニットの時はアルファ状態を変化させます。
 	/// </summary>
-	public void SetUnitAlphaAnimation( bool flag, TeamEditDragDropUnit currentDrag )
+	public void SetUnitAlphaAnimation( bool flag, TeamEditDragDropUnit currentDrag = null )
 	{
 	}
 

@@ -97,7 +97,7 @@ public class TeamEditUnitInfo : CMNBehaviour {
         if (m_IconGadget != null) {
             // グループアイコン：Lv/Skill/覚醒/Star/Hunting
             m_IconGadget.SetGroupIconFlag(
-                UnitGadget.EGroupIconFlag.LEVEL_GROUP |
+                UnitGadget.EGroupIconFlag.Level |
                 UnitGadget.EGroupIconFlag.SKILL_GROUP |
                 UnitGadget.EGroupIconFlag.AWAKE_GROUP |
                 UnitGadget.EGroupIconFlag.STAR_GROUP |

@@ -152,7 +152,7 @@ public class TeamMenuWidget : AppMenuWidget , IDrawerRoot
 	/// <param name="dictTeam">チーム情報</param>
 	/// <param name="selTeam">選択者</param>
 	/// <param name="payCost">料金情報</param>
-	public void SetData(Dictionary<int, TeamData> dictTeam, TeamData selTeam, TeamMenuWidgetPayCost payCost)
+	public void SetData(Dictionary<int, TeamData> dictTeam, TeamData selTeam = null, TeamMenuWidgetPayCost payCost = null)
 	{
 		// メモリを取りすぎているアイコンは作成しない
 		SetIconResourceDeleteEnable(true);
@@ -850,7 +850,7 @@ public class TeamMenuWidget : AppMenuWidget , IDrawerRoot
 		dialog.SetDataNotice(title, msg, string.Empty, emphasisMsg);
 		dialog.ButtonFunction = (btn) =>
 		{
-			if(btn == (int)AppDialog.BUTTON.YES)
+			if(btn == AppDialog.YES)
 			{
 				RequestCloseMoneyMatch(team);
 			}

@@ -935,7 +935,7 @@ public class TrainingController : AppWindowBase
         dialog.ButtonFunction = delegate(int btn)
         {
             //修行を開始します
-            if (btn == (int)AppDialog.EResult.Yes)
+            if (btn == AppDialog.YES)
             {
                 OpenDialogConfirm(team);
             }
@@ -1031,13 +1031,13 @@ public class TrainingController : AppWindowBase
 
     void OnClickDialogButtonConfirm(int result)
     {
-        if (result == (int)AppDialog.EResult.Yes)
+        if (result == AppDialog.YES)
         {
             AppScene appScene = SceneBase.Instance as AppScene;
             appScene.OpenMenu(8, true, true);
         }
         else
-        if (result == (int)AppDialog.EResult.No)
+        if (result == AppDialog.NO)
         {
             
         }
@@ -1094,7 +1094,7 @@ public class TrainingController : AppWindowBase
     void OnClickDialogButtonQuickConfirm(int result)
     {
         CMNDebug.Log("OnClickDialogButtonQuickConfirm " + result);
-        if (result == (int)AppDialog.EResult.Yes)
+        if (result == AppDialog.YES)
         {
             TrainingData current = null;
             if (m_DictTraining.ContainsKey(m_SelectTraining))
@@ -1113,7 +1113,7 @@ public class TrainingController : AppWindowBase
             }
         }
         else
-        if (result == (int)AppDialog.EResult.No)
+        if (result == AppDialog.NO)
         {
             // 何もしない
         }

@@ -61,7 +61,7 @@ public class UnitBase : CMNBehaviour {
 
 //一般処理
 
-	public GameObject CreateUnitPrefab(GameObject _unitPrefab, Transform _parent, Color col, int _boneType, float model_size, float _headScale)
+	public GameObject CreateUnitPrefab(GameObject _unitPrefab, Transform _parent, Color col, int _boneType, float model_size, float _headScale = 1f)
 	{
 		// On a null result nothing below runs and null is returned, leaving every bone and state
 		// field unset.

@@ -54,6 +54,20 @@ public class UnitGadget : CMNBehaviour
 		Favorite = 1 << 6,
 		Captain = 1 << 7,
         SortParam = 1 << 8,
+		// 以下は呼び出し側が指定するが、このガジェットに表示部品がないため何も表示しない
+		Element = 1 << 9,
+		NoViewInfoFlag = 1 << 10,
+		SKILL_GROUP = 1 << 11,
+		AWAKE_GROUP = 1 << 12,
+		STAR_GROUP = 1 << 13,
+		HUNTING = 1 << 14,
+		Range = 1 << 15,
+		YellowLine = 1 << 16,
+		RedLine = 1 << 17,
+		LimitBreak_Level = 1 << 18,
+		Skill_Level = 1 << 19,
+		SkillAwake = 1 << 20,
+		CountryFlag = 1 << 21,
 	};
 
     /////////////////////////////////////////////////////////////////////////////////
@@ -601,7 +615,7 @@ public class UnitGadget : CMNBehaviour
     }
 
 	// 表示の動作を外部からセットできる
-	public void SetData(object data, Action<int, UnitData> decide = null, Action<int, UnitData> cancel = null, bool colliderEnabled = false)
+	public void SetData(object data = null, Action<int, UnitData> decide = null, Action<int, UnitData> cancel = null, bool colliderEnabled = false)
 	{
 		SetData(m_Behavior, data, decide, cancel, colliderEnabled);
 	}
@@ -1245,7 +1259,7 @@ public class UnitGadget : CMNBehaviour
 	#region 外部から呼べる動作
 	
 	// 表示タイプを外部から選択できる
-	public void SetDispMode(DispMode dispMode, bool maxEnable)
+	public void SetDispMode(DispMode dispMode, bool maxEnable = false)
 	{
 		// Only the Team layout has display pages; other layouts ignore this call.
 		if (m_Behavior == Behavior.Team)

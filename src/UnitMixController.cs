@@ -37,9 +37,9 @@ public class UnitMixController : AppWindowBase {
 	
 	protected override void SettingWidget(string caption_title = "", string marquee_text = "") {
 
-		this.WidgetEngine.Setting( m_WidgetConfig );
+		WidgetEngine.Setting( m_WidgetConfig );
 
-		CaptionWidget widget_caption = this.WidgetEngine.GetWidget<CaptionWidget>();
+		CaptionWidget widget_caption = WidgetEngine.GetWidget<CaptionWidget>();
 		if( widget_caption != null ) {
 
 			widget_caption.FuncButtonBack = OnBackButton;
@@ -52,7 +52,7 @@ public class UnitMixController : AppWindowBase {
 			}
 		}
 
-		UserInfoWidget user_info_widget = this.WidgetEngine.GetWidget<UserInfoWidget>();
+		UserInfoWidget user_info_widget = WidgetEngine.GetWidget<UserInfoWidget>();
 		if( user_info_widget != null ) {
 			user_info_widget.GameMoney = RuntimeData.GameMoney;
 			user_info_widget.RealMoney = RuntimeData.RealMoney;
