@@ -53,8 +53,8 @@ public static class LobiManager
     {
         // Loads the saved user data on each call, so the cached flag always follows the stored
         // setting rather than RecEnable/RecDisable.
-        SDUserData.Load();
-        m_RecEnable = SDUserData.Data.user.recording;
+        SaveDataAccessor<SDUserData>.Load();
+        m_RecEnable = SaveDataAccessor<SDUserData>.Data.user.recording;
         return m_RecEnable;
     }
 
@@ -110,14 +110,14 @@ public static class LobiManager
         // Recording, mic and face-camera flags are re-read from the saved user data on every
         // start, so values set earlier through RecEnable/RecDisable do not decide whether capture
         // begins.
-        SDUserData.Load();
-        m_RecEnable = SDUserData.Data.user.recording;
-        m_MicOn = SDUserData.Data.user.mic;
-        m_WipeOn = SDUserData.Data.user.userPhot;
+        SaveDataAccessor<SDUserData>.Load();
+        m_RecEnable = SaveDataAccessor<SDUserData>.Data.user.recording;
+        m_MicOn = SaveDataAccessor<SDUserData>.Data.user.mic;
+        m_WipeOn = SaveDataAccessor<SDUserData>.Data.user.userPhot;
 
         // When recording is turned off in the saved data, no SDK setting is touched and capture is
         // not started.
-        if (SDUserData.Data.user.recording == false)
+        if (SaveDataAccessor<SDUserData>.Data.user.recording == false)
         {
             return;
         }

@@ -8,4 +8,7 @@ using Cosmicball;
 public class ResponseData_SingleModeGetWorld : ResponseData_Base
 {
 	public WorldData world;
+	public WorldData worldTec;
+	public EventData eventData;
+	public EventRankingData[] eventRanking;
 }

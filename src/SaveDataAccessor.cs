@@ -41,7 +41,7 @@ public class SaveDataAccessor {
         public static bool SetData(Type type, string json)
         {
             if (json != null) {
-                savedata[type] = (SaveDataBase)JsonMapper.ToObject(type, json); 
+                savedata[type] = (SaveDataBase)JsonMapper.ToObject(json, type); 
                 return true; 
             }
             return false; 

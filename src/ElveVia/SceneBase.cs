@@ -7,6 +7,12 @@ namespace ElveVia
 {
 	public abstract class SceneBase : CMNBehaviour
 	{
+		// オブジェクトのレイヤー(LayerName の番号)
+		public enum E_LAYER
+		{
+			Effect = LayerName.iBattleEffect,
+		}
+
 		public enum HISTORY_MODE
 		{
 			SCENE_TOP = 0,
