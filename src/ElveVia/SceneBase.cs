@@ -20,12 +20,6 @@ namespace ElveVia
 			MENU,
 		}
 
-		// レイヤー
-		public enum E_LAYER
-		{
-			Effect = LayerName.iBattleEffect,
-		}
-
 		public struct HistoryData
 		{
 			public string name;
