@@ -86,7 +86,14 @@ public class HttpRequestManager : CMNBehaviour<HttpRequestManager> {
       if ( req.indicator != IndicatorType.Hide && tmp.indicator == IndicatorType.Hide ) {
         HideConnecting();
       }
-      Request( tmp.action , tmp.param , tmp.callback , tmp.indicator , tmp.retry , tmp.check_error );
+      // Sent on the freed requester: through Request it would be queued again behind the others still waiting.
+      if ( tmp.indicator != IndicatorType.Hide ) {
+        ShowConnecting( tmp.indicator );
+      }
+      req.indicator   = tmp.indicator;
+      req.retry       = tmp.retry;
+      req.check_error = tmp.check_error;
+      StartCoroutine( RequestCore( req , tmp.action , tmp.param , tmp.callback ) );
     } else {
       if ( req.indicator != IndicatorType.Hide ) {
         HideConnecting();

@@ -40,7 +40,8 @@ namespace ElveVia
 		}
 
 		/// <summary>
-		/// Creates the object "name" with T, kept across scene loads. An existing instance is returned as it is.
+		/// Creates the object "name" with T under the global object "__CMNBehaviourGlobal", which is kept across scene
+		/// loads (WidgetEngine.Detach returns its widgets there). An existing instance is returned as it is.
 		/// </summary>
 		public static T CreateInstance(string name)
 		{
@@ -48,8 +49,14 @@ namespace ElveVia
 			{
 				return instance;
 			}
+			GameObject global = GameObject.Find("__CMNBehaviourGlobal");
+			if (global == null)
+			{
+				global = new GameObject("__CMNBehaviourGlobal");
+				DontDestroyOnLoad(global);
+			}
 			GameObject obj = new GameObject(name);
-			DontDestroyOnLoad(obj);
+			obj.transform.parent = global.transform;
 			Keep(obj.AddComponent<T>());
 			return instance;
 		}

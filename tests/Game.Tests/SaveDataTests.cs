@@ -20,4 +20,20 @@ public class SaveDataTests : GameTest
 		Assert.Equal("phrase-1", SaveDataAccessor<SDUserData>.Data.user.passPhrase);
 		Assert.Equal(42u, SaveDataAccessor<SDUserData>.Data.user.userID);
 	}
+
+	[Fact]
+	public void EncryptedUserDataDoesNotLoadWithAnotherPassword()
+	{
+		SaveDataAccessor<SDUserData>.Load();
+		SaveDataAccessor<SDUserData>.Data.user.passPhrase = "phrase-2";
+		SaveDataAccessor<SDUserData>.Save();
+		try {
+			SaveDataSetting.Instance._Password = "another-key";
+			Assert.False(SaveDataAccessor<SDUserData>.Load());
+			Assert.True(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
+		} finally {
+			CMNScriptableObject<SaveDataSetting>.ClearInstance();
+			SaveDataAccessor<SDUserData>.Delete();
+		}
+	}
 }

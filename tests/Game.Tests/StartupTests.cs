@@ -1,0 +1,75 @@
+using System.Reflection;
+using ElveVia;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 1: the start from the host's scene table through StartupScene to the next scene.</summary>
+public class StartupTests : GameTest
+{
+	public StartupTests()
+	{
+		// FileAccessor keeps the first persistentDataPath it saw: start each test without save files.
+		SaveDataAccessor.DeleteAll();
+		// AppScene pools the scene prefabs it loaded in a static; those of an earlier test are destroyed.
+		typeof(AppScene).GetField("m_PoolSceneResource", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	public override void Dispose()
+	{
+		SaveDataAccessor.DeleteAll();
+		base.Dispose();
+	}
+
+	/// <summary>
+	/// The objects the system prefabs hold (not written): AppSystem's camera with the connecting and
+	/// now-loading prefabs under it, and the push notice manager of the start scene.
+	/// </summary>
+	static void BuildSystemPrefabs()
+	{
+		EngineLoop.RegisterScene("CmnLoading", typeof(ConnectingGadget));
+		EngineLoop.RegisterScene("CmnTips", typeof(NowLoadingController));
+		var system = new GameObject("AppSystem");
+		new GameObject("Camera").AddComponent<Camera>().transform.parent = system.transform;
+		system.AddComponent<AppSystem>();
+		Assert.NotNull(AppSystem.Instance);
+		Object.DontDestroyOnLoad(new GameObject("NoticeManager").AddComponent<NoticeManager>());
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void StartupLogsInAndChangesToHomeThroughTheSceneTable(bool firstStart)
+	{
+		if (!firstStart) {
+			SaveDataAccessor<SDUserData>.Load();
+			SaveDataAccessor<SDUserData>.Data.user.passPhrase = "returning";
+			SaveDataAccessor<SDUserData>.Save();
+		}
+		SceneTable.Register();
+		StartServer();
+		BuildSystemPrefabs();
+		EngineLoop.LoadScene(SceneName.Startup);
+
+		Assert.True(StepUntil(() => SceneBase.Instance is HomeScene, 600));
+		Assert.Equal(SceneName.Home, AppScene.ActiveSceneName);
+		Assert.True(CMNBehaviour<WidgetEngine>.IsExist);
+		Assert.True(CMNBehaviour<SoundManager>.IsExist);
+		SaveDataAccessor<SDUserData>.Data = null;
+		SaveDataAccessor<SDUserData>.Load();
+		// A new user's pass phrase is saved once login/Startup succeeds, with the tutorial start.
+		Assert.Equal(firstStart ? 1 : 0, SaveDataAccessor<SDUserData>.Data.user.tutorialNo);
+		Assert.False(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
+	}
+
+	[Fact]
+	public void SingletonKeepsOneInstanceAndLoadInstanceCreatesItWithoutPrefab()
+	{
+		SoundManager loaded = CMNBehaviour<SoundManager>.LoadInstance("SoundManager", "Prefabs/Common/None");
+		Assert.NotNull(loaded);
+		new GameObject("Second").AddComponent<SoundManager>();
+
+		Assert.Same(loaded, CMNBehaviour<SoundManager>.Instance);
+		Assert.Same(loaded, CMNBehaviour<SoundManager>.CreateInstance("Other"));
+		Assert.Same(loaded, CMNBehaviour<SoundManager>.LoadInstance("Other", "Prefabs/Common/None"));
+	}
+}
