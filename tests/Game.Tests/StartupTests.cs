@@ -6,20 +6,6 @@ using Xunit;
 /// <summary>Job 1: the start from the host's scene table through StartupScene to the next scene.</summary>
 public class StartupTests : GameTest
 {
-	public StartupTests()
-	{
-		// FileAccessor keeps the first persistentDataPath it saw: start each test without save files.
-		SaveDataAccessor.DeleteAll();
-		// AppScene pools the scene prefabs it loaded in a static; those of an earlier test are destroyed.
-		typeof(AppScene).GetField("m_PoolSceneResource", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
-	public override void Dispose()
-	{
-		SaveDataAccessor.DeleteAll();
-		base.Dispose();
-	}
-
 	/// <summary>
 	/// The objects the system prefabs hold (not written): AppSystem's camera with the connecting and
 	/// now-loading prefabs under it, and the push notice manager of the start scene.

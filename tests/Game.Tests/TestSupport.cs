@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -10,23 +11,34 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty engine, with persistentDataPath in a folder of its own.
+/// Each test starts from an empty engine and no save data. persistentDataPath is one folder for the
+/// test run (FileAccessor keeps the first path it sees), emptied before each test.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-	protected readonly string DataPath;
+	protected static readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
-		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
 		EngineLoop.Reset();
+		Clean();
 	}
 
 	public virtual void Dispose()
 	{
 		EngineLoop.Reset();
-		try { Directory.Delete(DataPath, true); } catch (IOException) { }
+		Clean();
+	}
+
+	static void Clean()
+	{
+		SaveDataAccessor.DeleteAll();
+		if (Directory.Exists(DataPath)) {
+			foreach (string f in Directory.GetFiles(DataPath)) File.Delete(f);
+		}
+		// AppScene pools the scene prefabs it loaded in a static; those of an earlier test are destroyed.
+		typeof(AppScene).GetField("m_PoolSceneResource", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Steps frames until the condition holds; false after the given number of frames.</summary>
