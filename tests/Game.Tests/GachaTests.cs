@@ -1,0 +1,97 @@
+using Cosmicball;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 17: the gacha scene's init, the buy dialog's draw request and what the game does with its answer.</summary>
+public class GachaTests : ShopGachaTest
+{
+	static GachaData.GachaButton Button(int reason = 0) => new GachaData.GachaButton {
+		gacha_id = 71, payment_id = 9, price = 300, play_count_min = 1, play_count_max = 1, draw_count = 1, has_num = 500,
+		unavailable_reason = reason, item = new ItemData { category = (int)AppDefine.ItemCategory.eChargeStone, name = "crystal" },
+	};
+
+	static ResponseData_GachaInit Init() => new ResponseData_GachaInit {
+		response_code = 1, unit_num = 10, unit_limit = 50, friend_code = "F1",
+		userData = new UserData { game_money = 100, exchange_money = 5, stamina_data = new StaminaData(), level_data = new LevelData() },
+		vmoney_data = new ShopVMoneyData { vmoney_total = 500 },
+		gachaList = new[] { new GachaData { gacha_schedule_id = 7, gacha_name = "Premium", available_button = new[] { Button() } } },
+	};
+
+	/// <summary>The scene after gacha/Init, its draw chosen as the top screen does and the button set as GachaBayButton.OnClick does.</summary>
+	GachaScene OpenGacha(int reason = 0)
+	{
+		Server.Answer("gacha/Init", Init());
+		GachaScene scene = LoadScene<GachaScene>(SceneName.Gacha);
+		scene.m_CtrlParam.currentGacha = scene.m_ServerDara.gachaArray[0];
+		scene.m_CtrlParam.currentButton = Button(reason);
+		return scene;
+	}
+
+	/// <summary>The buy dialog as the scene opens it for the button (its prefab gives the labels and the reward gadget).</summary>
+	static GachaBuyDialogController BuyDialog(GachaScene scene)
+	{
+		var dialog = Window<GachaBuyDialogController>(("m_AffiliationTitleLabel", new GameObject().AddComponent<CMNUILabel>()));
+		dialog.LinkReward(new LinkPrefab.SendParam { gmo = Window<RewardGadget>(("m_SoulBase", new GameObject())).gameObject });
+		dialog.SetData(scene.m_ServerDara, scene.m_CtrlParam, 1, 1, 300, null);
+		return dialog;
+	}
+
+	static ResponseData_GachaPlay Play(GachaScene scene) => new ResponseData_GachaPlay {
+		response_code = 1, unit_num = 11, unit_limit = 50, skillArray = new SkillData[0], skillParamArray = new SkillParamData[0],
+		prizeUnitArray = new[] { new UnitData { unit_id = 901, rarity = 4 } },
+		userData = new UserData { game_money = 100 }, vmoney_data = new ShopVMoneyData { vmoney_total = 200 },
+		gachaList = scene.m_ServerDara.gachaArray,
+	};
+
+	[Fact]
+	public void DrawSendsTheChosenButtonAndTakesInThePrizesAndNewBalance()
+	{
+		GachaScene scene = OpenGacha();
+		Assert.Equal(500, RuntimeData.RealMoney);
+		Assert.Equal(10, scene.m_ServerDara.unit_num);
+
+		Server.Answer("gacha/Play", Play(scene));
+		BuyDialog(scene).OnClick();
+		Assert.True(StepUntil(() => scene.m_CtrlParam.prizeUnitArray != null, 60));
+
+		Assert.Equal(new[] { "[7,71,9,1]" }, Server.Sent("gacha/Play"));
+		Assert.Equal(901, scene.m_CtrlParam.prizeUnitArray[0].unit_id);
+		Assert.Equal(200, RuntimeData.RealMoney);
+		Assert.Equal(11, scene.m_ServerDara.unit_num);
+		Assert.Equal(7, RuntimeData.PlayGachaID);
+	}
+
+	/// <summary>A button the server marks unavailable (too few crystals, VIP rank, daily limit) sends no draw.</summary>
+	[Theory]
+	[InlineData(AppDefine.EGachaUnavailableReason.PayItem)]
+	[InlineData(AppDefine.EGachaUnavailableReason.VipLevel)]
+	[InlineData(AppDefine.EGachaUnavailableReason.DailyLimit)]
+	public void UnavailableButtonSendsNoDraw(AppDefine.EGachaUnavailableReason reason)
+	{
+		GachaScene scene = OpenGacha((int)reason);
+		Server.Answer("gacha/Play", Play(scene));
+
+		BuyDialog(scene).OnClick();
+		EngineLoop.Step(10);
+
+		Assert.Empty(Server.Sent("gacha/Play"));
+		Assert.Null(scene.m_CtrlParam.prizeUnitArray);
+		Assert.Equal(500, RuntimeData.RealMoney);
+	}
+
+	/// <summary>The gacha-only maintenance code goes to the error handling: its body is not taken as a draw.</summary>
+	[Fact]
+	public void GachaMaintenanceCodeYieldsNoPrizes()
+	{
+		GachaScene scene = OpenGacha();
+		Server.Answer("gacha/Play", Play(scene), HttpResponseDefine.CODE_MAINTENANCE_GACHA);
+
+		BuyDialog(scene).OnClick();
+		EngineLoop.Step(10);
+
+		Assert.Single(Server.Sent("gacha/Play"));
+		Assert.Null(scene.m_CtrlParam.prizeUnitArray);
+		Assert.Equal(500, RuntimeData.RealMoney);
+		Assert.Equal(10, scene.m_ServerDara.unit_num);
+	}
+}
