@@ -1,0 +1,129 @@
+using System;
+using ElveVia;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 24: sound (SoundManager, SoundSetting, BGM/SE players, voice lists).</summary>
+public class SoundTests : GameTest
+{
+	static AudioClip Clip(string name, float seconds)
+	{
+		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+	}
+
+	static T Voices<T>(int priority, params AudioClip[] clips) where T : CmnVoiceList.VoiceInfo, new()
+	{
+		return new T {
+			m_Priority = priority,
+			m_VoiceList = Array.ConvertAll(clips, c => new CmnVoiceList.VoiceData { m_Clip = c, m_Volume = 1f, m_ProbabilityPar = 100f })
+		};
+	}
+
+	[Fact]
+	public void MenuSceneBgmLoopsThroughTheSoundManagerAtTheSavedVolume()
+	{
+		SaveDataAccessor<SDUserData>.Load();
+		SaveDataAccessor<SDUserData>.Data.user.bgmVolume = 0.4f;
+		SaveDataAccessor<SDUserData>.Save();
+		using var server = new EtcAnswerServer(EtcScreens.With("", null));
+
+		EtcScreens.OpenTop();
+		EngineLoop.Step(60);
+
+		Assert.Equal("bgm_002_menu", SoundPlayer.BgmName);
+		Assert.True(SoundPlayer.IsPlayingBGM);
+		Assert.Equal(0.4f, SoundPlayer.BgmObject.audio.volume);
+	}
+
+	[Fact]
+	public void NewBgmFadesTheOldOutWhileTheSameBgmKeepsPlaying()
+	{
+		SoundManager.Instance.Init();
+		BGMPlayer.Play("bgm_001_maintheme", true);
+		SoundObject first = SoundPlayer.BgmObject;
+		BGMPlayer.Play("bgm_001_maintheme", true);
+		Assert.Same(first, SoundPlayer.BgmObject);
+
+		BGMPlayer.Play("bgm_003_arena", true, 1f, 1f, 0.5f);
+		EngineLoop.Step(5);
+		Assert.True(first.IsPlaying);
+		Assert.InRange(first.audio.volume, 0.01f, 0.99f);
+		EngineLoop.Step(20);
+
+		Assert.False(first.IsPlaying);
+		Assert.Null(first.audio.clip);
+		Assert.Equal("bgm_003_arena", SoundPlayer.BgmName);
+		Assert.True(SoundPlayer.IsPlayingBGM);
+	}
+
+	[Theory]
+	[InlineData(0f, false)]
+	[InlineData(0.5f, true)]
+	public void OneShotSePlaysUnlessTheSeVolumeIsMuted(float seVolume, bool plays)
+	{
+		SoundManager.Instance.Init();
+		SoundPlayer.SeVolume = seVolume;
+
+		SoundObject played = SEPlayer.PlayOneShot(SoundName.SE.se_006_ok_light);
+
+		Assert.Equal(plays, played != null);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void PauseAllHoldsSeAndBgmUnlessSeOnlyAndResumesThem(bool seOnly)
+	{
+		SoundManager.Instance.Init();
+		BGMPlayer.Play("bgm_002_menu", true);
+		SoundObject se = SEPlayer.Play(SoundName.SE.se_066_battle_gaya_loop, 1f, 1f, true);
+
+		SoundPlayer.PauseAll(true, seOnly);
+		EngineLoop.Step();
+		Assert.False(se.IsPlaying);
+		Assert.Equal(seOnly, SoundPlayer.IsPlayingBGM);
+
+		SoundPlayer.PauseAll(false, seOnly);
+		EngineLoop.Step();
+		Assert.True(se.IsPlaying);
+		Assert.True(SoundPlayer.IsPlayingBGM);
+	}
+
+	[Fact]
+	public void VoiceOfLowerPriorityIsDroppedWhileAHigherOneSpeaks()
+	{
+		var go = new GameObject("Chara");
+		go.SetActive(false);
+		var voices = go.AddComponent<CharaVoiceList>();
+		voices.m_ShotArray = Voices<CharaVoiceList.CharaVoiceInfo>(1, Clip("shot", 0.2f));
+		voices.m_DamageLArray = Voices<CharaVoiceList.CharaVoiceInfo>(5, Clip("damage", 0.5f));
+		go.SetActive(true);
+
+		Assert.Equal(0, voices.Play(CharaVoiceList.EVoiceType.eDamageL));
+		Assert.Equal(-1, voices.Play(CharaVoiceList.EVoiceType.eShot));
+		Assert.Equal("damage", go.GetComponent<AudioSource>().clip.name);
+		EngineLoop.Step(20);
+		Assert.Equal(0, voices.Play(CharaVoiceList.EVoiceType.eShot));
+		Assert.Equal("shot", go.GetComponent<AudioSource>().clip.name);
+	}
+
+	[Fact]
+	public void SystemVoiceArrayPlaysEachLineAfterTheLastEndsAndItsWait()
+	{
+		EtcScreens.Settings();
+		EngineLoop.RegisterScene("voice_app", typeof(AppVoiceList));
+		var prefab = Resources.Load<GameObject>("Sounds/VOICE/System/voice_app").GetComponent<AppVoiceList>();
+		prefab.m_SystemArray = Voices<AppVoiceList.AppVoiceInfo>(0, Clip("vo_a", 0.5f), Clip("vo_b", 0.5f));
+		AppSystem app = AppSystem.Instance;
+		AudioSource source = app.GetComponentInChildren<AppVoiceList>().GetComponent<AudioSource>();
+
+		app.PlayVoiceArray(new[] {
+			new Cosmicball.VoiceData { resource = "vo_a" }, new Cosmicball.VoiceData { resource = "vo_b", wait_time = 1f } });
+		EngineLoop.Step();
+		Assert.Equal("vo_a", source.clip.name);
+		EngineLoop.Step(30);
+		Assert.Equal("vo_a", source.clip.name);
+		EngineLoop.Step(20);
+		Assert.Equal("vo_b", source.clip.name);
+	}
+}
