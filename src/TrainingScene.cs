@@ -302,9 +302,21 @@ public class TrainingScene : AppScene
 
 	/// <summary>
 	/// 結果を閉じたら修行一覧に戻る(結果は履歴に積んでいないので一覧を開き直す).
+	/// 修行後のユニットは結果の演出(修行前の値から)が済んでから手持ちに反映する.
 	/// </summary>
 	private void OnEndResult()
 	{
+		TrainingResultData result = m_CtrlParam.trainingResult;
+		if (result != null && result.afterArray != null && RuntimeData.dictUnitDataCache != null)
+		{
+			foreach (ResultAfterUnitData after in result.afterArray)
+			{
+				if (after != null && RuntimeData.dictUnitDataCache.ContainsKey(after.unit_id))
+				{
+					RuntimeData.dictUnitDataCache[after.unit_id].UpdateTraining(after);
+				}
+			}
+		}
 		m_CtrlParam.trainingResult = null;
 		OpenMenuAnimWait((int)EMenu.eTop, m_CtrlParam, false, true);
 	}

@@ -9,8 +9,9 @@ namespace MsgPack
 {
 	/// <summary>
 	/// Resolver of both packers: a type whose class or base class carries [MessagePackFormatter] gets
-	/// that formatter (an open generic one is closed over the packed type), anything else is packed
-	/// by the contractless standard rules (public fields and properties by name).
+	/// that formatter (an open generic one is closed over the packed type), a class with a [NonSerialized]
+	/// public field is packed by FieldMapFormatter, anything else by the contractless standard rules
+	/// (public fields and properties by name).
 	/// </summary>
 	internal sealed class PackerResolver : IFormatterResolver
 	{
@@ -40,6 +41,9 @@ namespace MsgPack
 						formatterType = formatterType.MakeGenericType(typeof(T));
 					}
 					return (IMessagePackFormatter<T>)Activator.CreateInstance(formatterType, attr.Arguments ?? new object[0]);
+				}
+				if (typeof(T).IsClass && Array.Exists(typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public), f => f.IsNotSerialized)) {
+					return new FieldMapFormatter<T>();
 				}
 				return null;
 			}

@@ -1,0 +1,178 @@
+using System.Linq;
+using Cosmicball;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 14 and 15 in the club house: unit catalog and detail, picture book, unit mix, limit break.</summary>
+public class UnitTests : ScreenTest
+{
+	ClubHouseScene m_Scene;
+	UnitCatalogController m_Catalog;
+
+	static readonly object[] Slots = { Map("slot_type", 1, "skill_id", 100, "skill_level", 1), Map("slot_type", 2, "skill_id", 200, "skill_level", 1) };
+	static readonly object[] Skills = { Map("skill_id", 100, "level", 1, "name", "special"), Map("skill_id", 200, "level", 1, "level_max", 5, "name", "unique") };
+
+	/// <summary>Unit 1 is in team 1; 21 is the base (mix 50 a material, limit break material 7), 22..24 are materials.</summary>
+	void OpenClubHouse(int gameMoney = 500)
+	{
+		m_Scene = LoadScene<ClubHouseScene>(SceneName.ClubHouse, Map(
+			"userData", Map("game_money", gameMoney),
+			"teamLimitCost", 40,
+			"skillArray", Skills,
+			"unitArray", new object[] {
+				Unit(1, 1, 5, "slotArray", Slots),
+				Unit(21, 21, 5, "slotArray", Slots, "hp", 100, "hp_fusion_max", 100, "mix_cost", 50, "level_max", 80,
+					"level_limitbreak_max", 50, "limitbreak_max", 3, "limitbreak_material_id", 7),
+				Unit(22, 22, 3, "slotArray", Slots, "hp_fusion_add", 20), Unit(23, 23, 3, "slotArray", Slots, "hp_fusion_add", 20),
+				Unit(24, 24, 3, "slotArray", Slots, "hp_fusion_add", 20) },
+			"teamArray", new object[] { Team(1, 1) }));
+		Widget<TeamMenuWidget>("m_TeamMenuWidget");
+		m_Catalog = Screen<UnitCatalogController>(m_Scene, "[ClubHouse]UnitCatalog");
+	}
+
+	/// <summary>A tap on the catalog's list item of that unit.</summary>
+	void Tap(int unitId)
+	{
+		Call(m_Catalog, "OnClickListItem", unitId, true);
+		EngineLoop.Step(3);
+	}
+
+	[Fact]
+	public void CatalogOpensAUnitsDetailAndItsProfile()
+	{
+		OpenClubHouse();
+		UnitDetailView detail = Screen<UnitDetailView>(m_Scene, "CmnUnitDetail");
+		UnitProfileController profile = Build<UnitProfileController>();
+		detail.ReceiveLinkPrefab(new LinkPrefab.SendParam { gmo = profile.gameObject });
+		m_Scene.OpenMenu((int)ClubHouseScene.MENU_TYPE.UNIT_CATALOG, null);
+		Tap(22);
+		var window = (UnitDetailWindow)detail.WindowBase;
+		Assert.True(window.IsOpen);
+		Assert.Same(RuntimeData.dictUnitDataCache[22], Get(window, "m_UnitData"));
+
+		window.OnClickDetailButton();
+		Assert.True(profile.IsOpen);
+		Assert.False(window.IsOpen);
+		Assert.Same(RuntimeData.dictUnitDataCache[22], ((UnitGadget)Get(profile, "m_UnitGadget")).GetUnitData());
+		profile.OnClickButton();
+		Assert.True(window.IsOpen);
+	}
+
+	[Fact]
+	public void PictureBookListsTheUnitsItGetsWithTheirSkillsAndOpensTheirDetail()
+	{
+		OpenClubHouse();
+		var book = Build<BookController>();
+		ListItemAdapter list = Items<BookListItem>(book);
+		UnitData opened = null;
+		book.OpenUnitDetailAction = u => opened = u;
+		Answers["clubhouse/PictureBook"] = Map("unitArray", new[] { Unit(31, 31, 3, "slotArray", Slots), Unit(32, 32, 3, "slotArray", Slots) }, "skillArray", Skills);
+		book.RequestPictureBook();
+		WaitPosted("clubhouse/PictureBook");
+		Assert.Equal(2, list.ItemCount);
+		Call(book, "OnClickListItem", 1, true);
+		Assert.Equal(((BookListItem.Data)list[1]).data, opened);
+		Assert.Equal("unique", opened.GetUniquePassiveSkillSlot().skill.name);
+	}
+
+	UnitMixController PickMix(params int[] materials)
+	{
+		var mix = Screen<UnitMixController>(m_Scene, "[ClubHouse]UnitMix");
+		m_Scene.ToMixUnitBaseSelect();
+		EngineLoop.Step(3);
+		Tap(21);
+		mix.OnClickButtonUnitMaterial();
+		EngineLoop.Step(3);
+		foreach (int id in materials) Tap(id);
+		m_Catalog.OnClickButtonFusionYes();
+		EngineLoop.Step(3);
+		Set(mix, "m_DialogConfirm", Dialog("DialogMix"));
+		return mix;
+	}
+
+	[Fact]
+	public void MixSendsBaseAndMaterialsThenTheBaseTakesTheResultAndTheMaterialsAreGone()
+	{
+		OpenClubHouse();
+		UnitMixController mix = PickMix(22, 23);
+		Screen<UnitDetailView>(m_Scene, "CmnUnitDetail");
+		Answers["clubhouse/MixUnit"] = Map("unit", Unit(21, 21, 5, "slotArray", Slots, "hp", 140, "add_hp", 40, "mix_count", 1),
+			"skillArray", Skills, "dst_id_array", new[] { 22, 23 }, "game_money", 400, "hp_fusion_add", 40);
+		AppDialog result = Dialog("UnitMixDialogResult", AppDialog.EDialogSize.eM);
+		mix.OnClickButtonDecide();
+		((AppDialog)Get(mix, "m_DialogConfirm")).OnClickButtonYes();
+
+		Assert.Equal("[21,[22,23]]", WaitPosted("clubhouse/MixUnit"));
+		UnitData unit = RuntimeData.dictUnitDataCache[21];
+		Assert.Equal(new[] { 40, 140, 1 }, new[] { unit.add_hp, unit.hp, unit.mix_count });
+		Assert.Equal(new[] { 1, 21, 24 }, RuntimeData.dictUnitDataCache.Keys.OrderBy(k => k));
+		Assert.Equal(400, RuntimeData.GameMoney);
+		Assert.True(result.IsOpen);
+	}
+
+	[Theory]
+	[InlineData(99, "ShortOfGameMoney")]
+	[InlineData(100, "DialogMix")]
+	public void MixCostsItsPricePerMaterialAndNeedsTheMoney(int money, string opened)
+	{
+		OpenClubHouse(money);
+		UnitMixController mix = PickMix(22, 23);
+		AppDialog shortOf = Dialog("ShortOfGameMoney");
+		mix.OnClickButtonDecide();
+		Assert.Equal(opened, (shortOf.IsOpen ? shortOf : (AppDialog)Get(mix, "m_DialogConfirm")).name);
+		Assert.True(shortOf.IsOpen != ((AppDialog)Get(mix, "m_DialogConfirm")).IsOpen);
+		Assert.False(Posted.ContainsKey("clubhouse/MixUnit"));
+	}
+
+	UnitLimitBreakMixController PickLimitBreak(int itemNum)
+	{
+		var top = Screen<ClubHouseTopController>(m_Scene, "ClubHouseTop");
+		var lb = Screen<UnitLimitBreakMixController>(m_Scene, "[ClubHouse]BreakLimitMix");
+		m_Scene.OpenMenu((int)ClubHouseScene.MENU_TYPE.CLUBHOUSE, null);
+		Answers["clubhouse/GetLimitBreakMaterial"] = Map("item_list", new[] { Map("item_id", 500, "num", itemNum) },
+			"material_info_list", new[] { Map("limitbreak_material_id", 7, "gmoney_cost", 100, "items", new[] { Map("item_id", 500, "num", 2) }) });
+		top.OnClickButtonLimitBreak();
+		WaitPosted("clubhouse/GetLimitBreakMaterial");
+		Tap(21);
+		return lb;
+	}
+
+	[Fact]
+	public void LimitBreakRaisesTheUnitsLevelCapAndSpendsMoneyAndMaterials()
+	{
+		OpenClubHouse();
+		UnitLimitBreakMixController lb = PickLimitBreak(3);
+		Answers["clubhouse/UnitLimitBreak"] = Map("game_money", 400,
+			"unit", Unit(21, 21, 5, "level_max", 80, "level_limitbreak_max", 60, "limitbreak_num", 1, "limitbreak_max", 3, "limitbreak_material_id", 8),
+			"item_list", new[] { Map("item_id", 500, "num", 1) },
+			"material_info_list", new[] { Map("limitbreak_material_id", 8, "gmoney_cost", 200, "items", new[] { Map("item_id", 500, "num", 2) }) });
+		AppDialog confirm = Dialog("ConfirmLimitBreak", AppDialog.EDialogSize.eM);
+		Dialog("LimitBreakResult", AppDialog.EDialogSize.eM);
+		lb.OnClickButtonMix();
+		confirm.OnClickButtonYes();
+
+		Assert.Equal("[21]", WaitPosted("clubhouse/UnitLimitBreak"));
+		UnitData unit = RuntimeData.dictUnitDataCache[21];
+		Assert.Equal(new[] { 60, 1 }, new[] { unit.level_limitbreak_max, unit.limitbreak_num });
+		Assert.Equal(200, unit.limit_break_info.gmoney_cost);
+		Assert.False(unit.IsEnoughLimitBreakMaterial);
+		Assert.Equal(400, RuntimeData.GameMoney);
+
+		ListItemAdapter items = Items<LimitBreakCatalogListItem>(Screen<LimitBreakItemCatalogController>(m_Scene, "[ClubHouse]ItemCatalog"));
+		lb.OnClickButtonSelect();
+		Assert.Equal(1, ((LimitBreakCatalogListItem.Data)items[0]).itemInfo.num);
+	}
+
+	[Theory]
+	[InlineData(1, 500, "NotEnoughLimitBreakMaterial")]
+	[InlineData(2, 99, "ShortOfGameMoney")]
+	[InlineData(2, 100, "ConfirmLimitBreak")]
+	public void LimitBreakNeedsItsMaterialsAndMoney(int itemNum, int money, string opened)
+	{
+		OpenClubHouse(money);
+		UnitLimitBreakMixController lb = PickLimitBreak(itemNum);
+		var dialogs = new[] { "NotEnoughLimitBreakMaterial", "ShortOfGameMoney", "ConfirmLimitBreak" }.Select(n => Dialog(n, n == "ConfirmLimitBreak" ? AppDialog.EDialogSize.eM : AppDialog.EDialogSize.eL)).ToArray();
+		lb.OnClickButtonMix();
+		Assert.Equal(new[] { opened }, dialogs.Where(d => d.IsOpen).Select(d => d.name));
+	}
+}
