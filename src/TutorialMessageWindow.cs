@@ -234,7 +234,7 @@ public class TutorialMessageWindow : ElveVia.CMNBehaviour
         foreach (var t in tags)
         {
             int startIndex = 0;
-            // After a removal the search resumes one past the removed tag's start, so adjacent
+            // After a removal the search resumes where the removed tag started, so adjacent
             // tags are still caught.
             while (startIndex <= message.Length)
             {
@@ -250,7 +250,7 @@ public class TutorialMessageWindow : ElveVia.CMNBehaviour
                     message = message.Remove(p, (end - p) + 1);
                 }
 
-                startIndex = p + 1;
+                startIndex = (end != -1) ? p : p + 1;
             }
         }
 
