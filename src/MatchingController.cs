@@ -592,12 +592,10 @@ public class MatchingController : AppWindowBase
 				// Without a VS animation, a fixed 3 s delay stands in for the intro.
 				yield return new WaitForSeconds(3.0f);
 			}
-			// These modes hand off to m_FuncNext without creating a room here. Single and Tutorial
-			// fall through to RequestCreateRoom.
+			// These modes hand off to m_FuncNext without creating a room here. Single, scheduled
+			// single, event NPC and Tutorial fall through to RequestCreateRoom.
 			switch (m_Conduct)
 			{
-			case MatchingController.Conduct.ScheduledSingle:
-			case MatchingController.Conduct.EventMatching:
 			case MatchingController.Conduct.MoneyMatching:
 			case MatchingController.Conduct.EventShadowMatching:
 				if (m_FuncNext != null)

@@ -27,6 +27,7 @@ namespace UnityEngine
 		readonly CancellationTokenSource m_cancel = new CancellationTokenSource();
 		Task m_task;
 		volatile bool m_done;
+		int m_startFrame = -1;	// an HTTP answer shows from the frame after the request on, as Unity updates WWW between frames
 		string m_error;
 		byte[] m_bytes = new byte[0];
 		Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
@@ -88,6 +89,7 @@ namespace UnityEngine
 						req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
 				}
 			lock (s_running) s_running.Add(this);
+			m_startFrame = Time.frameCount;
 			m_task = Run(req);
 		}
 
@@ -126,15 +128,16 @@ namespace UnityEngine
 			try { Task.WaitAll(tasks, TimeSpan.FromSeconds(timeoutSeconds)); } catch (AggregateException) { }
 		}
 
-		public override bool keepWaiting => !m_done;
+		bool Done => m_done && Time.frameCount != m_startFrame;
+		public override bool keepWaiting => !Done;
 		public string url => m_url;
-		public bool isDone => m_done;
+		public bool isDone => Done;
 		public float progress => m_done ? 1f : 0f;
 		public float uploadProgress => m_done ? 1f : 0f;
 		public int bytesDownloaded => m_done ? m_bytes.Length : 0;
 		public int size => m_done ? m_bytes.Length : 0;
 		public ThreadPriority threadPriority { get; set; }
-		public string error => m_done ? m_error : null;
+		public string error => Done ? m_error : null;
 		public byte[] bytes => m_done ? m_bytes : new byte[0];
 		public string text
 		{
