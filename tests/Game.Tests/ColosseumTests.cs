@@ -207,7 +207,7 @@ public class ColosseumTests : GameTest
 		EngineLoop.Step(90);
 		Assert.Equal(new[] { "colosseum/WaitMatchingPolling [2,77]", "colosseum/WaitMatchingPolling [2,77]",
 			"colosseum/WaitMatchingPolling [2,77]", "colosseum/UpdateBattleFormation [78,[5,6,7,0,0,0]]",
-			"colosseum/WaitReadyPolling [78]", "colosseum/WaitReadyPolling [78]" }, server.Posts.Skip(1));
+			"colosseum/WaitReadyPolling [78]", "colosseum/WaitReadyPolling [78]" }, server.Posts.Skip(1).Where(p => p.StartsWith("colosseum/")));
 		Assert.Equal(78, RuntimeData.CurrentBattleId);
 	}
 

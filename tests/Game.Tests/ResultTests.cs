@@ -105,6 +105,7 @@ public class ResultTests : ResultSceneTest
 	[InlineData(700, 5, "100", true)]	// two levels up
 	public void ClubExpBarRunsToTheNewLevel(int exp, int level, string rest, bool levelUp)
 	{
+		SoundManager.Instance.Init();
 		var club = Fill(new GameObject("Club").AddComponent<ResultClubExp>());
 		var next = new ResultUserLevelData { level = level, exp = exp, exp_from = level == 3 ? 100 : 600, exp_to = level == 3 ? 300 : 800,
 			process_exp_from = new[] { 100, 300, 600 }, process_exp_to = new[] { 300, 600, 800 } };

@@ -92,6 +92,7 @@ public class SoundTests : GameTest
 	[Fact]
 	public void VoiceOfLowerPriorityIsDroppedWhileAHigherOneSpeaks()
 	{
+		SoundManager.Instance.Init();
 		var go = new GameObject("Chara");
 		go.SetActive(false);
 		var voices = go.AddComponent<CharaVoiceList>();
@@ -110,6 +111,7 @@ public class SoundTests : GameTest
 	[Fact]
 	public void SystemVoiceArrayPlaysEachLineAfterTheLastEndsAndItsWait()
 	{
+		SoundManager.Instance.Init();
 		EtcScreens.Settings();
 		EngineLoop.RegisterScene("voice_app", typeof(AppVoiceList));
 		var prefab = Resources.Load<GameObject>("Sounds/VOICE/System/voice_app").GetComponent<AppVoiceList>();

@@ -3,6 +3,9 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -37,8 +40,46 @@ public abstract class GameTest : IDisposable
 		if (Directory.Exists(DataPath)) {
 			foreach (string f in Directory.GetFiles(DataPath)) File.Delete(f);
 		}
-		// AppScene pools the scene prefabs it loaded in a static; those of an earlier test are destroyed.
-		typeof(AppScene).GetField("m_PoolSceneResource", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		ResetGameStatics();
+	}
+
+	static Dictionary<FieldInfo, object> s_Statics;
+
+	/// <summary>
+	/// The game keeps state in statics (scene pool and history, runtime data, request handlers) that
+	/// outlive the objects of an earlier test: each test starts with them as they were before the first.
+	/// </summary>
+	static void ResetGameStatics()
+	{
+		if (s_Statics == null) {
+			s_Statics = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(AppScene).Assembly.GetTypes()) {
+				if (type.ContainsGenericParameters) continue;
+				try { RuntimeHelpers.RunClassConstructor(type.TypeHandle); } catch (TypeInitializationException) { continue; }
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!f.IsLiteral && !f.IsInitOnly) s_Statics[f] = Copy(f.GetValue(null));
+				}
+			}
+			return;
+		}
+		foreach (KeyValuePair<FieldInfo, object> s in s_Statics) s.Key.SetValue(null, Copy(s.Value));
+	}
+
+	static object Copy(object value)
+	{
+		if (value == null || value is string || value.GetType().IsValueType || value is UnityEngine.Object || value is Delegate) return value;
+		if (value is IDictionary d) {
+			var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+			foreach (DictionaryEntry e in d) copy.Add(e.Key, e.Value);
+			return copy;
+		}
+		if (value is IList l && !value.GetType().IsArray) {
+			var copy = (IList)Activator.CreateInstance(value.GetType());
+			foreach (object o in l) copy.Add(o);
+			return copy;
+		}
+		if (value is Array a) return a.Clone();
+		return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
 	}
 
 	/// <summary>Steps frames until the condition holds; false after the given number of frames.</summary>
