@@ -508,7 +508,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 						tmpZankanTurnFinish = true;
 						continue;
 					}
-					if(tmpUnit.M_IsMoving || tmpUnit.forceMoveType != Battle.ForceMoveType.NONE || tmpUnit.state != Battle.UnitState.None || tmpUnit.curbType != Battle.CurbType.NONE)
+					if(tmpUnit.M_IsMoving || tmpUnit.forceMoveType != Battle.ForceMoveType.NONE || tmpUnit.state != Battle.UnitState.Idle || tmpUnit.curbType != Battle.CurbType.NONE)
 					{
 						// In the frame where an execution fired, units are moving because of it.
 						// Moving units are skipped instead of blocking, but line 492 still keeps

@@ -24,6 +24,8 @@ public static class BattleUtil
 	private const int HIT_PROB_PER_DISTANCE = 5;
 	// 相性によるダメージ補正(%)
 	private const int COMPATIBILITY_DAMAGE_RATE = 50;
+	// キャッチした時に受けるダメージ率(%)
+	private const int CATCH_DAMAGE_RATE = 50;
 	// 範囲攻撃で中心以外のパネルが受けるダメージ率(%)
 	private const int RANGE_ATTACK_RATE = 50;
 	// 1ダメージで最大HP分を受けた時にバックするパネル数
@@ -486,18 +488,24 @@ public static class BattleUtil
 	/// <summary>シュートの結果(命中率にパスの加算を足して判定)</summary>
 	public static ShotResult CheckShot(BattleUnit _pitcher, BattleUnit _catcher, int _addedHitProb)
 	{
+		if (BattleData.isTutorial) {
+			return TutorialBattle.GetShotResult(BattlePhase.turnNum);
+		}
 		int prob = Mathf.Clamp(GetHitProb(_pitcher, _catcher, false) + _addedHitProb, 0, 100);
 		return (GetRandomValue(0, 100) <= prob) ? ShotResult.IS_HIT : ShotResult.IS_CATCH;
 	}
 
 	/// <summary>
-	/// シュートのダメージ. ヒットのみ(それ以外は0).
+	/// シュートのダメージ. ヒットとキャッチ(CATCH_DAMAGE_RATE%)のみ(それ以外は0). チュートリアルは決まったダメージ.
 	/// STR*2-VIT(最低1)に、距離・相性・特殊能力の補正(%)、範囲攻撃率、必殺技の威力、チームのダメージ率を掛ける
 	/// </summary>
 	public static int GetShotDamage(BattleUnit _pitcher, BattleUnit _catcher, ShotResult _result, bool _isForecast = false, int _rateAttack = 100)
 	{
-		if (_result != ShotResult.IS_HIT || _pitcher == null || _catcher == null) {
+		if ((_result != ShotResult.IS_HIT && _result != ShotResult.IS_CATCH) || _pitcher == null || _catcher == null) {
 			return 0;
+		}
+		if (BattleData.isTutorial) {
+			return TutorialBattle.GetDamage(BattlePhase.turnNum, _pitcher, _catcher);
 		}
 		int str = _pitcher.GetBaseParam(BaseParam.STR, _catcher, _isForecast);
 		int vit = _catcher.GetBaseParam(BaseParam.VIT, _pitcher, _isForecast);
@@ -512,6 +520,9 @@ public static class BattleUtil
 		damage *= _rateAttack / 100f;
 		damage *= _pitcher.shotPower / 100f * _pitcher.specialPower / 100f;
 		damage *= BattleData.GetDamageRate(_pitcher.M_TeamKey);
+		if (_result == ShotResult.IS_CATCH) {
+			damage *= CATCH_DAMAGE_RATE / 100f;
+		}
 		return Mathf.Max(1, (int)damage);
 	}
 
@@ -565,9 +576,12 @@ public static class BattleUtil
 		return ret;
 	}
 
-	/// <summary>HPの残り率から場外(アウト)の種類. HPが無くなったら打ち返されて場外</summary>
+	/// <summary>HPの残り率から場外(アウト)の種類. HPが無くなったら打ち返されて場外. チュートリアルはターンで決まる</summary>
 	public static CurbType GetCurbType(float _restHpRate)
 	{
+		if (BattleData.isTutorial) {
+			return TutorialBattle.GetCurbType(BattlePhase.turnNum);
+		}
 		return (_restHpRate <= 0f) ? CurbType.HIT_BACK : CurbType.NONE;
 	}
 

@@ -730,7 +730,7 @@ namespace AI
 						// Points are re-read for each panel, net of moves already queued. The same
 						// unit's own move is not deducted yet.
 						int fightingSpiritPoint = GetFightingSpiritPoint(m_MyGroup[0].M_TeamKey);
-						if ( fightingSpiritPoint >= ( shortesPathList[tmpUnit.M_UnitNo, paramPanelNo, 0] * tmpUnit.cost ) * FIGHT_SPIRIT_SMALL ) {
+						if ( maxLen == shortesPathList[tmpUnit.M_UnitNo, paramPanelNo, 0] && fightingSpiritPoint >= ( shortesPathList[tmpUnit.M_UnitNo, paramPanelNo, 0] * tmpUnit.cost ) * FIGHT_SPIRIT_SMALL ) {
 						moveList.Add(paramPanelNo);
 					}
 				}else if (shortesPathList[tmpUnit.M_UnitNo, paramPanelNo, 0] == distPanelNum) {

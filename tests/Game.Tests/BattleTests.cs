@@ -1,0 +1,464 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using Battle;
+using Cosmicball;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job 11: the battle. BattleScene asks the server for its battle (battle/Init), builds stage, teams and UI, sends
+/// battle/Ready and runs turns: input phases, the AI's commands, shots, damage, knock-outs, the end.
+/// </summary>
+public class BattleTests : GameTest
+{
+	[Fact]
+	public void BattleStartsFromItsInitResponseAndStepsTurnsToTheResult()
+	{
+		StartBattle(turnMax: 6);
+		Assert.Equal(new[] { "battle/Init", "battle/Ready" }, m_Server.Actions.ToArray());
+		Assert.Equal(5, BattleData.battleID);
+		Assert.Equal(8, BattleManager.GetUnit(1, 2).M_HomePanel);
+		Assert.Equal(1000, BattleManager.GetUnit(1, 2).hpNow);
+		Assert.Equal(1, BattlePhase.turnNum);
+
+		// both teams played by the AI from here on: each turn's action ends when the ball is held and all units stand idle
+		BattleUiManager.SwitchAutoBattleInfo(true);
+		var phases = new List<(int, BattlePhase.Type)>();
+		Assert.True(Step(4000, () => {
+			if (phases.Count == 0 || phases.Last() != (BattlePhase.turnNum, BattlePhase.NowPhase)) phases.Add((BattlePhase.turnNum, BattlePhase.NowPhase));
+			return BattlePhase.NowPhase == BattlePhase.Type.GO_TO_RESULT;
+		}));
+		Assert.Equal(Enumerable.Range(1, 6), phases.Select(p => p.Item1).Distinct());
+		Assert.Contains((2, BattlePhase.Type.ACTION_BALL), phases);
+		Assert.Contains((6, BattlePhase.Type.GAME_SET), phases);
+	}
+
+	/// The ball flies from the pitcher to the catcher, who takes the damage of the result and is pushed.
+	[Theory]
+	[InlineData(1000, ShotResult.IS_HIT, 475, ForceMoveType.HIT_AERIAL_TORNADO_OFF)]
+	[InlineData(1, ShotResult.IS_CATCH, 237, ForceMoveType.CATCH_BACK)]
+	public void ShotFliesToTheCatcherWhoTakesItsDamageAndIsPushedBack(int pitcherDex, ShotResult result, int damage, ForceMoveType move)
+	{
+		StartBattle(init => { init.my_team_unit_list[0].dex = pitcherDex; init.op_team_unit_list[2].agi = 1000 - pitcherDex; });
+		BattleUnit pitcher = BattleManager.GetUnit(0, 0), catcher = BattleManager.GetUnit(1, 2);
+		ShootAt(pitcher, 8);
+		var path = new List<Vector3>();
+		Assert.True(Step(600, () => {
+			if (BattleBall.state == BallState.InNShot) path.Add(BattleBall.BallShow.position);
+			return catcher.hpNow < 1000 && catcher.forceMoveType != ForceMoveType.NONE;
+		}));
+		Assert.Equal(result, BattleBallShot.M_ShotResult);
+		// a normal shot flies straight (no arch) from the pitcher's hand toward the catcher
+		Assert.Equal(pitcher.unitPosition.x, path.First().x, 3);
+		Assert.All(path.Zip(path.Skip(1)), p => Assert.True(p.Second.x >= p.First.x && p.Second.y == p.First.y && p.Second.z == p.First.z));
+		Assert.InRange(path.Last().x, path.First().x + 1f, catcher.unitPosition.x);
+		Assert.Equal(1000 - damage, catcher.hpNow);
+		Assert.Equal(move, catcher.forceMoveType);
+		Assert.Equal(CurbType.NONE, catcher.curbType);
+	}
+
+	/// A hit that empties the HP knocks the unit out: it flies to the outer wall, which sends it off the court.
+	[Fact]
+	public void KnockedOutUnitLeavesTheCourtAtTheOuterWall()
+	{
+		StartBattle(init => { init.my_team_unit_list[0].dex = 1000; init.op_team_unit_list[2].agi = 0; init.op_team_unit_list[2].hp = 300; });
+		BattleUnit catcher = BattleManager.GetUnit(1, 2), other = BattleManager.GetUnit(1, 1);
+		ShootAt(BattleManager.GetUnit(0, 0), 8);
+		Assert.True(StepUntil(() => catcher.hpNow == 0));
+		Assert.Equal(CurbType.HIT_BACK, catcher.curbType);
+		Assert.True(catcher.infield && !catcher.removed);
+		var wall = UnityEngine.Object.FindObjectOfType<BattleOuterWall>();
+		wall.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+		wall.SendMessage("OnTriggerEnter", catcher.GetComponent<Collider>());
+		Assert.True(StepUntil(() => catcher.removed, 300));
+		Assert.False(other.removed);
+		Assert.Equal(0, catcher.hpNow);
+	}
+
+	/// The default AI in defence moves a unit at half HP or less to a free neighbouring panel and leaves the others.
+	[Theory]
+	[InlineData(400, true)]
+	[InlineData(600, false)]
+	public void DefenceAiMovesTheWoundedUnitToANeighbourPanel(int hp, bool moves)
+	{
+		StartBattle();
+		BattleManager.GetUnit(1, 2).hpNow = hp;
+		BattleCommand cmd = new AI.AIControl().Run(BattlePhase.Type.DEF_OPERATION, 0,
+			BattleManager.GetUnitList(1).ToList(), BattleManager.GetUnitList(0).ToList());
+		Assert.Equal(4, cmd.phase_id);
+		Assert.Equal(new[] { 2, 4 }, cmd.home_panel_list.Take(2));
+		if (moves) Assert.Contains(cmd.home_panel_list[2], new[] { 5, 7, 9 });
+		else Assert.Equal(8, cmd.home_panel_list[2]);
+	}
+
+	/// At the end of a turn the ball holder's team attacks next; at the last turn the side with more HP left wins.
+	[Theory]
+	[InlineData(12, 1, 1000, BattlePhase.Type.DEF_OPERATION, 2)]
+	[InlineData(1, 1, 1000, BattlePhase.Type.ATK_OPERATION, 2)]
+	[InlineData(12, 20, 400, BattlePhase.Type.GAME_SET, 20)]
+	public void TurnEndGivesTheNextPhase(int ballOwner, int turn, int opHp, BattlePhase.Type phase, int nextTurn)
+	{
+		StartBattle();
+		BattlePhase.SetIsInputtablePhase(false);
+		BattlePhase.SetTurnNum(turn);
+		BattleManager.GetUnit(1, 0).hpNow = opHp;
+		BattleBall.ChangeOwnership(ballOwner, true);
+		BattleManager.TurnFinish();
+		Assert.Equal(phase, BattlePhase.NowPhase);
+		Assert.Equal(nextTurn, BattlePhase.turnNum);
+		Assert.Equal(phase == BattlePhase.Type.GAME_SET ? BattleResult.WIN : BattleResult.NONE, RuntimeData.CurrentBattleResult);
+	}
+
+	/// The tutorial battle plays its script: each turn's shot result, damage and knock-out come from TutorialBattle.
+	[Theory]
+	[InlineData(1, ShotResult.IS_HIT, 500, CurbType.NONE)]
+	[InlineData(2, ShotResult.IS_CATCH, 500, CurbType.NONE)]
+	[InlineData(7, ShotResult.IS_HIT, 1000, CurbType.HIT_BACK)]
+	public void TutorialShotsFollowTheScript(int turn, ShotResult result, int damage, CurbType curb)
+	{
+		StartBattle();
+		BattleData.Initialize(InitData(init => init.is_tutorial = true));
+		BattlePhase.SetTurnNum(turn);
+		BattleUnit pitcher = BattleManager.GetUnit(0, 0), catcher = BattleManager.GetUnit(1, 2);
+		Assert.Equal(result, BattleUtil.CheckShot(pitcher, catcher, 0));
+		Assert.Equal(damage, BattleUtil.GetShotDamage(pitcher, catcher, result));
+		Assert.Equal(curb, BattleUtil.GetCurbType(1f));
+	}
+
+	//-------------------------------------------------------------------------------------------------------------
+	// The battle scene: what the Unity scene and its prefabs hold is built here from what the scripts read.
+	//-------------------------------------------------------------------------------------------------------------
+
+	Responder m_Server;
+
+	public override void Dispose()
+	{
+		m_Server?.Stop();
+		CMNScriptableObject<SoundSetting>.ClearInstance();
+		base.Dispose();
+	}
+
+	static BattleUnitParamData Unit(int panel)
+	{
+		return new BattleUnitParamData { home_panel = panel, hp = 1000, str = 300, vit = 100, agi = 100, dex = 100, condition = 2, bone_type = 1,
+			model_resource = "UnitModel", voice_resource = "v", special_skill_id = 1, special_skill_level = new[] { 1 }, property_skill_ids = new int[0] };
+	}
+
+	static ResponseData_BattleInit InitData(Action<ResponseData_BattleInit> edit = null, int turnMax = 20)
+	{
+		int[] panels = { 2, 4, 8, 11, 12, 13 };
+		var init = new ResponseData_BattleInit {
+			battle_id = 5, random_seed = 12345, stage_data = new BattleStageData { resource = "Stage01", bgm = "Bgm01" },
+			entry_users = new[] { new BattleEntryUserData(), new BattleEntryUserData() },
+			const_values = new BattleConstValueData { turn_max = turnMax, input_limit_time = 30, condition_correction_info = new[] { 80, 90, 100 } },
+			special_skills = new[] { new BattleSpecialSkillData { special_skill_id = 1, special_skill_level = 1, activate_timing = 4, need_fs_value = 300, special_power = 100, motion_resource = "SkillShot01" } },
+			drop_item_list = panels.Select(p => new BattleDropItem()).ToArray(),
+			my_team_unit_list = panels.Select(Unit).ToArray(),
+			op_team_unit_list = panels.Select(Unit).ToArray(),
+		};
+		edit?.Invoke(init);
+		return init;
+	}
+
+	/// Loads the Battle scene against a server answering battle/Init with the battle, and steps to the first input phase.
+	void StartBattle(Action<ResponseData_BattleInit> edit = null, int turnMax = 20)
+	{
+		m_Server = new Responder(FreePort(), InitData(edit, turnMax));
+		PointNetworkAt(m_Server.Url);
+		SceneTable.Register();
+		if (CMNScriptableObject<ApplicationSetting>.Instance == null) CMNScriptableObject<ApplicationSetting>.SetInstance(ScriptableObject.CreateInstance<ApplicationSetting>());
+		var sounds = ScriptableObject.CreateInstance<SoundSetting>();
+		var se = (List<ElveVia.SoundData>)Get(sounds, "seList");
+		foreach (string name in typeof(SoundName.SE).GetFields().Select(f => (string)f.GetValue(null)).Concat(new[] { "se_055_battle_touch_to_invalid_panel", "se_056_touch_to_pass_unit" })) {
+			var data = (ElveVia.SoundData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ElveVia.SoundData));
+			data.name = name; data.volume = 1f;
+			se.Add(data);
+		}
+		CMNScriptableObject<SoundSetting>.SetInstance(sounds);
+		var connecting = new GameObject("Connecting");
+		UnityEngine.Object.DontDestroyOnLoad(connecting);
+		HttpRequestManager.ConnectingObject = connecting;
+		RuntimeData.CurrentBattleId = 5;
+		EngineLoop.LoadScene(SceneName.Battle);
+		BuildScene(UnityEngine.Object.FindObjectOfType<BattleScene>());
+		Assert.True(StepUntil(() => BattlePhase.NowPhase == BattlePhase.Type.ATK_OPERATION, 900));
+	}
+
+	/// The player's attack input: the ball holder shoots at the panel (as the input phase's time-out does), then input ends.
+	static void ShootAt(BattleUnit holder, int panelNo)
+	{
+		BattleBallSequence.ClearOrder();
+		BattleBallSequence.SetNextUnit(holder, 0);
+		BattleBallSequence.SetLockOnPanelNo(panelNo);
+		BattleBallSequence.SetShotPanel(panelNo, Vector3.zero);
+		Assert.True(BattleManager.SetCompleteInputCommand());
+	}
+
+	/// Steps frames; the animation events the motion clips would send (the engine stand-in plays no clips) and the
+	/// outer wall's trigger (no physics) are sent when a unit has waited in that state for 30 frames.
+	static bool Step(int max, Func<bool> until)
+	{
+		var since = new Dictionary<BattleUnit, (UnitState, int)>();
+		var wall = UnityEngine.Object.FindObjectOfType<BattleOuterWall>();
+		for (int frame = 0; frame < max; frame++) {
+			if (until()) return true;
+			EngineLoop.Step();
+			foreach (BattleUnit u in new[] { 0, 1 }.SelectMany(t => BattleManager.GetUnitList(t)).Where(u => !u.removed)) {
+				if (!since.TryGetValue(u, out var s) || s.Item1 != u.state) since[u] = s = (u.state, frame);
+				if (frame - s.Item2 < 30) continue;
+				if (u.curbType == CurbType.HIT_BACK) wall.SendMessage("OnTriggerEnter", u.GetComponent<Collider>());
+				else if (u.state == UnitState.HitLanding) u.GetComponentInChildren<BattleUnitState>().SendMessage("HitGetUpFinish");
+			}
+		}
+		return until();
+	}
+
+	static FieldInfo Field(object o, string name)
+	{
+		for (Type t = o.GetType(); ; t = t.BaseType) {
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) return f;
+		}
+	}
+
+	static object Get(object o, string name) { return Field(o, name).GetValue(o); }
+	static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
+
+	static readonly List<GameObject> m_Prefabs = new List<GameObject>();
+
+	/// A prefab asset (an object outside the scene) that Resources/CMNResources give for this name.
+	static GameObject Prefab(string name, params Type[] components)
+	{
+		EngineLoop.RegisterScene(name, components[0]);
+		var go = (GameObject)Resources.Load(name, typeof(GameObject));
+		foreach (Type t in components.Skip(1)) go.AddComponent(t);
+		m_Prefabs.Add(go);
+		return go;
+	}
+
+	/// A child at the slash path (created as needed); the last one gets the components.
+	static GameObject Child(GameObject parent, string path, params Type[] components)
+	{
+		Transform t = parent.transform;
+		foreach (string part in path.Split('/')) {
+			Transform c = t.Find(part);
+			if (c == null) {
+				var go = new GameObject(part);
+				go.transform.parent = t;
+				c = go.transform;
+			}
+			t = c;
+		}
+		foreach (Type type in components) if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
+		return t.gameObject;
+	}
+
+	/// A scene child that creates the named prefab when it wakes and sends it to target.function, as the scene's LinkPrefabs do.
+	static void Link(GameObject parent, string prefab, GameObject target, string function, int number = -1, string rename = "", bool awake = true)
+	{
+		var go = Child(parent, "Link" + parent.transform.childCount);
+		go.SetActive(false);
+		var link = go.AddComponent<LinkPrefab>();
+		link.prefabName = prefab; link.target = target; link.functionName = function; link.number = number; link.m_ChangeName = rename; link.m_LinkAwake = awake;
+		go.SetActive(true);
+	}
+
+	/// Fills what a saved prefab holds: serialized references get blank children with their component, arrays two
+	/// of them, lists/strings/[Serializable] objects an empty value (Unity never leaves those null).
+	static void Wire(GameObject go, int depth = 3)
+	{
+		foreach (Transform child in go.transform) Wire(child.gameObject, depth);
+		foreach (Component c in go.GetComponents<Component>()) {
+			if (c is LinkPrefab) continue;
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft;
+					if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(c) is object v && !(v is UnityEngine.Object o && o == null)) continue;
+					bool component = depth > 0 && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract);
+					if (ft.IsArray && ft.GetArrayRank() == 1) {
+						Array array = Array.CreateInstance(et, component ? 2 : 0);
+						for (int i = 0; i < array.Length; i++) array.SetValue(Blank(go, f.Name + i, et, depth), i);
+						f.SetValue(c, array);
+					} else if (component) {
+						f.SetValue(c, Blank(go, f.Name, ft, depth));
+					} else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) {
+					} else if (ft == typeof(string)) {
+						f.SetValue(c, "");
+					} else if (ft.IsClass && ft.GetConstructor(Type.EmptyTypes) != null && (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft.IsDefined(typeof(SerializableAttribute), false))) {
+						f.SetValue(c, Activator.CreateInstance(ft));
+					}
+				}
+			}
+		}
+	}
+
+	static object Blank(GameObject parent, string name, Type type, int depth)
+	{
+		// a list adapter sits in a scroll view panel
+		if (type == typeof(ListItemAdapter)) parent = Child(parent, "ScrollView", typeof(UIPanel), typeof(CMNUIScrollView));
+		GameObject go = Child(parent, name, type == typeof(GameObject) ? typeof(Animation) : type);
+		Wire(go, depth - 1);
+		return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+	}
+
+	/// The Battle scene's objects under its root, each wired as the scene saves them.
+	static void BuildScene(BattleScene scene)
+	{
+		m_Prefabs.Clear();
+		GameObject unitBase = Prefab("BattleUnitBase", typeof(BattleUnit), typeof(BoxCollider));
+		var unit = unitBase.GetComponent<BattleUnit>();
+		Set(unit, "m_UnitPosition", Child(unitBase, "Pos").transform);
+		Set(unit, "m_UnitVertical", Child(unitBase, "Pos/Vertical").transform);
+		Set(unit, "m_UnitDirection", Child(unitBase, "Pos/Vertical/Direction").transform);
+		GameObject model = Prefab("UnitModel", typeof(BattleUnitState), typeof(Animator));
+		foreach (string bone in new[] { "Ball_Attach", "Bn_Head", "Bn_Spine", "Bn_HeadNub" }) Child(model, bone);
+		Prefab("BattlePanelCollider", typeof(BattlePanel), typeof(BoxCollider)).layer = 15;
+		Prefab("PanelCF", typeof(BattleFieldChangeTexture));
+		Prefab("PanelCF_number", typeof(UILabelChangeColorGradient));
+		Prefab("Stage01", typeof(MeshRenderer));
+		Prefab("BattleBallShadow", typeof(MeshRenderer));
+		Prefab("BattleUnitShadow", typeof(MeshRenderer));
+		Prefab("BattleTotalDamageGadget", typeof(BattleTotalDamageGadgetController));
+		Prefab("BattleFireGadget", typeof(BattleDragDropItem));
+		Prefab("BattleDamagePopup", typeof(DamagePopup));
+		foreach (string effect in ("PanelBreak00_red Landing01 Landing02 respawn00 favorable00 fatigue01 CosmoGaugeStart CosmoGaugeEnd GaugeMax01 ball_appear ball_vanish chain chain02 "
+			+ "chain03 chain50 aura01 aura02 BattleLineEnd LooseBall hit01 hit02 tornado01 catch01 catch02 catchback01 death01 confetti01").Split(' '))
+			Prefab("ef_btl_" + effect, typeof(ParticleSystem), typeof(Animation));
+		Child(Prefab("BattleBallObject", typeof(MeshRenderer)), "Trail", typeof(TrailRenderer));
+		GameObject marker = Prefab("BattleSelectMarker", typeof(BattleSelectMarker));
+		Child(marker, "outer_frame", typeof(Animator));
+		Child(marker, "SpringManager", typeof(Animator), typeof(MeshRenderer), typeof(TextureScroll));
+		GameObject direction = Prefab("BattleDirection", typeof(MeshRenderer));
+		Child(direction, "BattleReady");
+		Child(direction, "BattleFight");
+		Prefab("BattleMoveLine", typeof(BattleMoveLine));
+
+		// windows the scene opens by name
+		string[] windows = { "BattleMainGadget", "BattlePowerGadget2", "[Widget]UnitMenuOwn", "[Widget]UnitMenuEnemy", "BattleHelpTextGadget", "BattleResultGadget" };
+		Type[] windowTypes = { typeof(BattleMainGadgetController), typeof(BattlePowerGadgetController), typeof(BattleTeamUnitWidget), typeof(BattleTeamUnitWidget), typeof(BattleHelpTextGadgetController), typeof(BattleResultGadget) };
+		for (int i = 0; i < windows.Length; i++) {
+			GameObject window = Prefab(windows[i], windowTypes[i]);
+			Wire(window);
+			Link(scene.gameObject, windows[i], null, null, awake: false);
+			if (i >= 2 && i <= 3) ((Component)Get(window.GetComponent<BattleTeamUnitWidget>(), "m_FrontSprite")).gameObject.AddComponent<BoxCollider>();
+		}
+		GameObject main = (GameObject)Resources.Load("BattleMainGadget", typeof(GameObject));
+		((Component)Get(main.GetComponent<BattleMainGadgetController>(), "m_RestTime")).gameObject.AddComponent<Animation>();
+		Prefab("BattleTurnButton", typeof(BattleTurnButton), typeof(BoxCollider));
+		Link(main, "BattleTurnButton", main, "ReceiveLinkPrefab");
+		Child(Prefab("BtnAuto", typeof(UIToggle)), "Label", typeof(CMNUILabel));
+		Link(main, "BtnAuto", main, "ReceiveLinkPrefab");
+		GameObject speed = Prefab("BtnPlaySpeed", typeof(BoxCollider), typeof(UIButton));
+		Child(speed, "ON/x1.0");
+		Child(speed, "OFF");
+		Child(speed, "[Label]FilterName", typeof(CMNUILabel));
+		Link(main, "BtnPlaySpeed", main, "ReceiveLinkPrefabPlaySpeed");
+		Prefab("Emblem", typeof(DWLoadTexture));
+		Link(main, "Emblem", main, "ReceiveLinkPrefab_Emblem", 0);
+		Link(main, "Emblem", main, "ReceiveLinkPrefab_Emblem", 1);
+		Prefab("BtnMenu", typeof(UIChangeColorTint), typeof(BoxCollider));
+		Link(main, "BtnMenu", main, "ReceiveLinkPrefab_Menu");
+		Prefab("BtnSwitch", typeof(UIChangeColorTint));
+		Link(main, "BtnSwitch", main, "ReceiveLinkPrefab_Switch");
+		Child(Prefab("ScorePt", typeof(MeshRenderer)), "[Sprite]Pt", typeof(Animation));
+		for (int i = 0; i < 6; i++) Link(main, "ScorePt", main, "ReceiveLinkPrefabScoreAnimList", -1, i / 3 + "_" + i % 3);
+		GameObject power = (GameObject)Resources.Load("BattlePowerGadget2", typeof(GameObject));
+		foreach (string label in new[] { "DmgText", "HitRateText", "SkillText", "SkillCosmoText", "SkillCosmoInjected" }) Child(power, "[Label]" + label, typeof(CMNUILabel));
+		Child(power, "CosmoOFF");
+		Child(power, "CosmoON");
+		GameObject revision = Prefab("PowerRevision", typeof(MeshRenderer));
+		foreach (string path in new[] { "Value/[Label]PlusValue", "Value/[Label]MinusValue" }) Child(revision, path, typeof(CMNUILabel));
+		Child(revision, "Arrow/UP");
+		Child(revision, "Arrow/DOWN");
+		Link(power, "PowerRevision", power, "ReceiveLinkPrefab_PowerRevision");
+		Link(power, "PowerRevision", power, "ReceiveLinkPrefab_HitRevision");
+		((GameObject)Resources.Load("BattleHelpTextGadget", typeof(GameObject))).AddComponent<UIPanel>();
+
+		// the battle objects
+		GameObject root = Prefab("BattleRoot", typeof(BattleManager), typeof(BattleUnitUiManager));
+		var manager = root.GetComponent<BattleManager>();
+		Child(root, "DefaultEffectRoot");
+		GameObject stage = Child(root, "Stage", typeof(BattleStageManager));
+		Child(stage, "Panels/Team0");
+		Child(stage, "Panels/Team1");
+		GameObject teams = Child(root, "Teams", typeof(BattleTeamManager));
+		var team1 = Child(teams, "Team1", typeof(BattleTeam)).GetComponent<BattleTeam>();
+		Set(team1, "m_TeamKey", 1);
+		Set(teams.GetComponent<BattleTeamManager>(), "m_UnitPrefabBase", unitBase);
+		Set(teams.GetComponent<BattleTeamManager>(), "m_TeamList", new[] { Child(teams, "Team0", typeof(BattleTeam)).GetComponent<BattleTeam>(), team1 });
+		var ui = Child(root, "UI", typeof(BattleUiManager)).GetComponent<BattleUiManager>();
+		Child(root, "UI/UI Camera/Panel");
+		Child(root, "UI/UI Camera", typeof(Camera));
+		Child(root, "Front Camera/Panel");
+		Child(root, "Front Camera", typeof(Camera));
+		Set(ui, "m_BattleScene", scene);
+		Set(ui, "m_BattleManager", manager);
+		Set(manager, "m_BattleScene", scene);
+		Set(manager, "m_TeamManager", teams.GetComponent<BattleTeamManager>());
+		Set(manager, "m_UIManager", ui);
+		var camera = Child(root, "Camera", typeof(BattleCameraManager)).GetComponent<BattleCameraManager>();
+		camera.m_AimCamera = Child(root, "Camera/Aim", typeof(DWAimCamera)).GetComponent<DWAimCamera>();
+		Child(root, "Camera/Aim/CameraRoot/UnitCamera", typeof(Camera));
+		camera.m_CameraPosList = new Vector3[3];
+		camera.m_TargetPosList = new Vector3[3];
+		GameObject ball = Child(root, "Ball", typeof(BattleBall));
+		GameObject phase = Child(root, "Phase", typeof(BattlePhase));
+		GameObject input = Child(root, "Input", typeof(BattleInput));
+		Child(root, "Time", typeof(BattleTime));
+		Child(root, "EffectClose", typeof(BattleEffectClose));
+		Child(root, "OuterWall", typeof(BoxCollider), typeof(BattleOuterWall));
+		Child(root, "LoseBall", typeof(BattleCurveHermite), typeof(BattleLoseBall));
+		var sequence = Child(root, "Sequence", typeof(BattleBallSequence)).GetComponent<BattleBallSequence>();
+		var line = Child(root, "Sequence/Line", typeof(BattleLineManager)).GetComponent<BattleLineManager>();
+		Set(sequence, "m_BallTransitionLine", line);
+		Set(line, "m_LinePrefab", Prefab("BattleLine", typeof(BattleLine)));
+		foreach (GameObject prefab in m_Prefabs) Wire(prefab);
+		Link(root, "BattleBallObject", ball, "CreateLinkPrefabBall");
+		Link(root, "BattleSelectMarker", ball, "CreateLinkPrefabBallOwnerMarker");
+		Link(root, "BattleSelectMarker", stage, "CreateLinkPrefabPanelMarker");
+		Link(root, "BattleSelectMarker", input, "CreateLinkPrefabTargetLock");
+		foreach (string receiver in new[] { "BattleStart", "ResultGameSet", "BattleAttackTurn", "BattleDefenseTurn", "BattleExtraAttackTurn" })
+			Link(root, "BattleDirection", phase, "CreateLinkPrefab" + receiver);
+		for (int i = 0; i < 6; i++) Link(root, "BattleMoveLine", input, "CreateLinkPrefabDefMoveLine");
+
+		var instance = (GameObject)UnityEngine.Object.Instantiate(root);
+		instance.transform.parent = scene.transform;
+		Set(scene, "m_BattleManager", instance.GetComponent<BattleManager>());
+	}
+
+	/// Answers battle/Init with the given battle and every other action as the server stand-in does.
+	sealed class Responder
+	{
+		public readonly List<string> Actions = new List<string>();
+		public readonly string Url;
+		readonly HttpListener m_Listener = new HttpListener();
+
+		public Responder(int port, ResponseData_BattleInit init)
+		{
+			Url = "http://127.0.0.1:" + port + "/";
+			m_Listener.Prefixes.Add(Url);
+			m_Listener.Start();
+			byte[] initBody = new MsgPack.ObjectPacker().Pack(init);
+			byte[] defaultBody = MessagePack.MessagePackSerializer.Serialize(new Dictionary<string, int> { { "response_code", 1 } });
+			new Thread(() => {
+				while (true) {
+					HttpListenerContext c;
+					try { c = m_Listener.GetContext(); } catch (Exception) { return; }
+					string action = c.Request.Url.AbsolutePath.TrimStart('/');
+					lock (Actions) Actions.Add(action);
+					byte[] body = action == "battle/Init" ? initBody : defaultBody;
+					c.Response.Headers["RESPONSE-CODE"] = "1";
+					c.Response.Headers["DETAIL-RESPONSE-CODE"] = "1";
+					c.Response.OutputStream.Write(body, 0, body.Length);
+					c.Response.Close();
+				}
+			}) { IsBackground = true }.Start();
+		}
+
+		public void Stop() { m_Listener.Stop(); }
+	}
+}
