@@ -1,0 +1,136 @@
+using System.IO;
+using ElveVia;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 2: title and account (TitleScene, TitleTopController and the title dialogs).</summary>
+public class TitleTests : TitleHomeTest
+{
+	static void SaveUser(string passPhrase, uint userId)
+	{
+		SaveDataAccessor<SDUserData>.Load();
+		SaveDataAccessor<SDUserData>.Data.user.passPhrase = passPhrase;
+		SaveDataAccessor<SDUserData>.Data.user.userID = userId;
+		SaveDataAccessor<SDUserData>.Save();
+	}
+
+	/// <summary>The title scene with its notice and top menu; true once the top menu is open.</summary>
+	bool OpenTitle()
+	{
+		EngineLoop.LoadScene("Title");
+		Screen<TitleNoticeContoroller>("TitleNotice");
+		GameObject top = Screen<TitleTopController>("TitleTop", "m_LabelClubId", "m_VoiceList", "m_ObjInfo");
+		Part(top, "ButtonCS", typeof(CMNUILabel), "ReceiveLinkPrefab");
+		Screen<TitleMaintenanceDialog>("CmnTitleMaintenanceWindow");
+		return StepUntil(() => Find<TitleTopController>() != null && Find<TitleTopController>().IsOpen);
+	}
+
+	[Fact]
+	public void StartLoadsTheListedFilesAndGoesOnToStartup()
+	{
+		SaveUser("phrase-7", 7);
+		byte[] bundle = { 1, 2, 3, 4 };
+		Serve("resource/v1/Android/Common.unity3d", bundle);
+		var list = new FILE_LIST_DATA { folder = "v1", diskSize = "0" };
+		list.files = new[] { new FILE_LIST { name = "Common", type = "unity3d", size = bundle.Length, hash = Md5(bundle) } };
+		Server.Answer("filelist/Android", new ResponseData_TitleInit { response_code = 1, fileList = JsonMapper.ToJson(list) });
+
+		Assert.True(OpenTitle());
+		Assert.Equal(new[] { "{\"user_id\":7,\"full_download\":false}" }, Server.Sent("title/Init"));
+
+		Find<TitleTopController>().OnClickButton();
+
+		Assert.True(StepUntil(() => SceneBase.Instance is StartupScene));
+		Assert.Equal(new[] { "{\"user_id\":0,\"full_download\":false}" }, Server.Sent("filelist/Android"));
+		Assert.Equal(bundle, File.ReadAllBytes(AppDefine.Constant.AssetBundlePath + Md5(bundle) + "/Common.unity3d"));
+	}
+
+	[Fact]
+	public void MaintenanceHoldsTheTopMenuUntilARetryComesBackClear()
+	{
+		Server.Answer("title/Init", new ResponseData_TitleInit { response_code = 1, maintenance_text = "until 15:00" });
+		Assert.False(OpenTitle());
+		var dialog = Find<TitleMaintenanceDialog>();
+		Assert.True(dialog.IsOpen);
+
+		Server.Answer("title/Init", null);
+		dialog.OnClickButtonClose();
+
+		Assert.True(StepUntil(() => Find<TitleTopController>() != null && Find<TitleTopController>().IsOpen));
+		Assert.False(dialog.IsOpen);
+		Assert.Equal(2, Server.Sent("title/Init").Count);
+	}
+
+	[Fact]
+	public void MaintenanceCodeShowsTheSystemDialogWhoseButtonStartsTheTitleAgain()
+	{
+		// AppSystem with its camera and its system dialog (two buttons), as their prefabs give them
+		var system = new GameObject("AppSystem");
+		new GameObject("Camera", typeof(Camera)).transform.parent = system.transform;
+		system.AddComponent<AppSystem>();
+		Object.DontDestroyOnLoad(system);
+		Assert.NotNull(AppSystem.Instance);
+		GameObject dialogPrefab = Prefab<AppSystemDialog>("[Dialog]AppSystem", "m_LabelTitle", "m_LabelMessage1", "m_LabelMessage2",
+			"m_LabelMessageNotice", "m_ButtonParent", "m_CloseButtonParent", "m_BG", "m_Frame");
+		dialogPrefab.AddComponent<Animation>();
+		Child(dialogPrefab, "Left").AddComponent<UIButton>();
+		Child(dialogPrefab, "Right").AddComponent<UIButton>();
+		Prefab<UITexture>("BackGround");
+		Server.Answer("title/Init", null, HttpResponseDefine.CODE_MAINTENANCE);
+
+		Assert.False(OpenTitle());
+		AppSystemDialog dialog = AppSystem.Instance.SystemDialog;
+		Assert.True(dialog.IsOpen);
+		Assert.False(dialog.transform.Find("Right").gameObject.activeSelf);	// no retry: only the way to the title
+		SceneBase before = SceneBase.Instance;
+
+		EventDelegate.Execute(dialog.transform.Find("Left").GetComponent<UIButton>().onClick);
+
+		Assert.True(StepUntil(() => SceneBase.Instance != before && SceneBase.Instance is TitleScene));
+		Assert.False(dialog.IsOpen);
+	}
+
+	[Fact]
+	public void WrongTransferCodeKeepsTheInputOpenAndARightOneRestoresTheUser()
+	{
+		Assert.True(OpenTitle());
+		Screen<TransferCodeInputController>("CmnTransferCodeInputWindow", "m_Input", "m_YesButtonObj");
+		var top = Find<TitleTopController>();
+		Press(top, "OnDialogButtonEventTransferConfirm", 0);	// "No" on "new game?": enter a code
+		var input = Find<TransferCodeInputController>();
+		UIInput field = input.GetComponentInChildren<UIInput>();
+		field.value = "CODE-1";
+
+		Server.Answer("title/Transfer", null, 100010);
+		input.OnClickOK();
+		StepUntil(() => Server.Sent("title/Transfer").Count == 1);
+		EngineLoop.Step(2);
+		Assert.True(input.IsOpen);
+		SaveDataAccessor<SDUserData>.Load();
+		Assert.True(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
+
+		Server.Answer("title/Transfer", new ResponseData_TitleTransfer { response_code = 1, user_id = 99, auth_token = "token-99" });
+		input.OnClickOK();
+		Assert.True(StepUntil(() => !input.IsOpen));
+
+		JsonData sent = JsonMapper.ToObject(Server.Sent("title/Transfer")[1]);
+		Assert.Equal("CODE-1", (string)sent["transfer_code"]);
+		SaveDataAccessor<SDUserData>.Load();
+		Assert.Equal(99u, SaveDataAccessor<SDUserData>.Data.user.userID);
+		Assert.Equal((string)sent["pass_phrase"], SaveDataAccessor<SDUserData>.Data.user.passPhrase);
+		Assert.Equal("token-99", HttpRequestManager.AuthToken);
+	}
+
+	[Theory]
+	[InlineData(' ')]
+	[InlineData('\u3000')]
+	[InlineData('\n')]
+	[InlineData('\uD83D')]
+	public void NameInputRefusesSpacesLineBreaksAndSurrogates(char ch)
+	{
+		var input = new GameObject("NameInput").AddComponent<NameInputController>();
+		Assert.Equal('\0', input.OnInputValidate("ab", 2, ch));
+		Assert.Equal('c', input.OnInputValidate("ab", 2, 'c'));
+	}
+}
