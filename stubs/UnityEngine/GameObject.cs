@@ -108,7 +108,7 @@ namespace UnityEngine
 			Component c;
 			GameObject prev = Engine.s_constructing;
 			Engine.s_constructing = this;
-			try { c = (Component)Cloner.CreateInstance(componentType); }
+			try { c = (Component)Cloner.CreateInstance(componentType); Cloner.FillSerializedDefaults(c); }
 			finally { Engine.s_constructing = prev; }
 			c.m_gameObject = this;
 			m_components.Add(c);

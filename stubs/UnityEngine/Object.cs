@@ -200,6 +200,26 @@ namespace UnityEngine
 			return dst;
 		}
 
+		/// <summary>
+		/// Gives a new script what Unity's serializer gives it: null strings, arrays, lists and
+		/// [Serializable] objects among its serialized fields become empty ones (Unity references stay null).
+		/// </summary>
+		internal static void FillSerializedDefaults(object o, int depth = 0)
+		{
+			if (depth > 7 || o.GetType().Assembly == s_engine) return;
+			foreach (FieldInfo f in SerializedFields(o.GetType()))
+			{
+				Type ft = f.FieldType;
+				if (f.GetValue(o) != null || ft.IsValueType || typeof(Object).IsAssignableFrom(ft)) continue;
+				object v;
+				if (ft == typeof(string)) v = "";
+				else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+				else if (ft.IsGenericType) v = Activator.CreateInstance(ft);
+				else { v = CreateInstance(ft); FillSerializedDefaults(v, depth + 1); }
+				f.SetValue(o, v);
+			}
+		}
+
 		internal static object CreateInstance(Type t)
 		{
 			if (t.IsValueType) return Activator.CreateInstance(t);

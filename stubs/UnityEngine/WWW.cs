@@ -106,7 +106,7 @@ namespace UnityEngine
 					hs["STATUS"] = "HTTP/" + res.Version.Major + "." + res.Version.Minor + " " + statusLine;
 					m_bytes = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					m_responseHeaders = hs;
-					if ((int)res.StatusCode < 200 || (int)res.StatusCode > 299) m_error = statusLine;
+					if ((int)res.StatusCode >= 400) m_error = statusLine;
 				}
 			}
 			catch (OperationCanceledException) { m_error = "aborted"; }

@@ -277,7 +277,7 @@ public class BattleTests : GameTest
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft;
-					if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(c) is object v && !(v is UnityEngine.Object o && o == null)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(c) is object v && !(v is UnityEngine.Object o && o == null) && !(v is Array a && a.Length == 0)) continue;
 					bool component = depth > 0 && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract);
 					if (ft.IsArray && ft.GetArrayRank() == 1) {
 						Array array = Array.CreateInstance(et, component ? 2 : 0);
