@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Reflection;
-using System.Threading;
 using Battle;
 using Cosmicball;
 using UnityEngine;
@@ -19,7 +16,7 @@ public class BattleTests : GameTest
 	public void BattleStartsFromItsInitResponseAndStepsTurnsToTheResult()
 	{
 		StartBattle(turnMax: 6);
-		Assert.Equal(new[] { "battle/Init", "battle/Ready" }, m_Server.Actions.ToArray());
+		Assert.Equal(new[] { "battle/Init", "battle/Ready" }, Server.Posts.Select(p => p.Split(' ')[0]));
 		Assert.Equal(5, BattleData.battleID);
 		Assert.Equal(8, BattleManager.GetUnit(1, 2).M_HomePanel);
 		Assert.Equal(1000, BattleManager.GetUnit(1, 2).hpNow);
@@ -71,7 +68,7 @@ public class BattleTests : GameTest
 		Assert.True(StepUntil(() => catcher.hpNow == 0));
 		Assert.Equal(CurbType.HIT_BACK, catcher.curbType);
 		Assert.True(catcher.infield && !catcher.removed);
-		var wall = UnityEngine.Object.FindObjectOfType<BattleOuterWall>();
+		var wall = Find<BattleOuterWall>();
 		wall.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
 		wall.SendMessage("OnTriggerEnter", catcher.GetComponent<Collider>());
 		Assert.True(StepUntil(() => catcher.removed, 300));
@@ -133,15 +130,6 @@ public class BattleTests : GameTest
 	// The battle scene: what the Unity scene and its prefabs hold is built here from what the scripts read.
 	//-------------------------------------------------------------------------------------------------------------
 
-	Responder m_Server;
-
-	public override void Dispose()
-	{
-		m_Server?.Stop();
-		CMNScriptableObject<SoundSetting>.ClearInstance();
-		base.Dispose();
-	}
-
 	static BattleUnitParamData Unit(int panel)
 	{
 		return new BattleUnitParamData { home_panel = panel, hp = 1000, str = 300, vit = 100, agi = 100, dex = 100, condition = 2, bone_type = 1,
@@ -167,24 +155,10 @@ public class BattleTests : GameTest
 	/// Loads the Battle scene against a server answering battle/Init with the battle, and steps to the first input phase.
 	void StartBattle(Action<ResponseData_BattleInit> edit = null, int turnMax = 20)
 	{
-		m_Server = new Responder(FreePort(), InitData(edit, turnMax));
-		PointNetworkAt(m_Server.Url);
-		SceneTable.Register();
-		if (CMNScriptableObject<ApplicationSetting>.Instance == null) CMNScriptableObject<ApplicationSetting>.SetInstance(ScriptableObject.CreateInstance<ApplicationSetting>());
-		var sounds = ScriptableObject.CreateInstance<SoundSetting>();
-		var se = (List<ElveVia.SoundData>)Get(sounds, "seList");
-		foreach (string name in typeof(SoundName.SE).GetFields().Select(f => (string)f.GetValue(null)).Concat(new[] { "se_055_battle_touch_to_invalid_panel", "se_056_touch_to_pass_unit" })) {
-			var data = (ElveVia.SoundData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ElveVia.SoundData));
-			data.name = name; data.volume = 1f;
-			se.Add(data);
-		}
-		CMNScriptableObject<SoundSetting>.SetInstance(sounds);
-		var connecting = new GameObject("Connecting");
-		UnityEngine.Object.DontDestroyOnLoad(connecting);
-		HttpRequestManager.ConnectingObject = connecting;
+		Server.Answer("battle/Init", InitData(edit, turnMax));
 		RuntimeData.CurrentBattleId = 5;
 		EngineLoop.LoadScene(SceneName.Battle);
-		BuildScene(UnityEngine.Object.FindObjectOfType<BattleScene>());
+		BuildScene(Find<BattleScene>());
 		Assert.True(StepUntil(() => BattlePhase.NowPhase == BattlePhase.Type.ATK_OPERATION, 900));
 	}
 
@@ -203,7 +177,7 @@ public class BattleTests : GameTest
 	static bool Step(int max, Func<bool> until)
 	{
 		var since = new Dictionary<BattleUnit, (UnitState, int)>();
-		var wall = UnityEngine.Object.FindObjectOfType<BattleOuterWall>();
+		var wall = Find<BattleOuterWall>();
 		for (int frame = 0; frame < max; frame++) {
 			if (until()) return true;
 			EngineLoop.Step();
@@ -217,98 +191,9 @@ public class BattleTests : GameTest
 		return until();
 	}
 
-	static FieldInfo Field(object o, string name)
-	{
-		for (Type t = o.GetType(); ; t = t.BaseType) {
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-	}
-
-	static object Get(object o, string name) { return Field(o, name).GetValue(o); }
-	static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
-
-	static readonly List<GameObject> m_Prefabs = new List<GameObject>();
-
-	/// A prefab asset (an object outside the scene) that Resources/CMNResources give for this name.
-	static GameObject Prefab(string name, params Type[] components)
-	{
-		EngineLoop.RegisterScene(name, components[0]);
-		var go = (GameObject)Resources.Load(name, typeof(GameObject));
-		foreach (Type t in components.Skip(1)) go.AddComponent(t);
-		m_Prefabs.Add(go);
-		return go;
-	}
-
-	/// A child at the slash path (created as needed); the last one gets the components.
-	static GameObject Child(GameObject parent, string path, params Type[] components)
-	{
-		Transform t = parent.transform;
-		foreach (string part in path.Split('/')) {
-			Transform c = t.Find(part);
-			if (c == null) {
-				var go = new GameObject(part);
-				go.transform.parent = t;
-				c = go.transform;
-			}
-			t = c;
-		}
-		foreach (Type type in components) if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
-		return t.gameObject;
-	}
-
-	/// A scene child that creates the named prefab when it wakes and sends it to target.function, as the scene's LinkPrefabs do.
-	static void Link(GameObject parent, string prefab, GameObject target, string function, int number = -1, string rename = "", bool awake = true)
-	{
-		var go = Child(parent, "Link" + parent.transform.childCount);
-		go.SetActive(false);
-		var link = go.AddComponent<LinkPrefab>();
-		link.prefabName = prefab; link.target = target; link.functionName = function; link.number = number; link.m_ChangeName = rename; link.m_LinkAwake = awake;
-		go.SetActive(true);
-	}
-
-	/// Fills what a saved prefab holds: serialized references get blank children with their component, arrays two
-	/// of them, lists/strings/[Serializable] objects an empty value (Unity never leaves those null).
-	static void Wire(GameObject go, int depth = 3)
-	{
-		foreach (Transform child in go.transform) Wire(child.gameObject, depth);
-		foreach (Component c in go.GetComponents<Component>()) {
-			if (c is LinkPrefab) continue;
-			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType) {
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft;
-					if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(c) is object v && !(v is UnityEngine.Object o && o == null) && !(v is Array a && a.Length == 0)) continue;
-					bool component = depth > 0 && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract);
-					if (ft.IsArray && ft.GetArrayRank() == 1) {
-						Array array = Array.CreateInstance(et, component ? 2 : 0);
-						for (int i = 0; i < array.Length; i++) array.SetValue(Blank(go, f.Name + i, et, depth), i);
-						f.SetValue(c, array);
-					} else if (component) {
-						f.SetValue(c, Blank(go, f.Name, ft, depth));
-					} else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) {
-					} else if (ft == typeof(string)) {
-						f.SetValue(c, "");
-					} else if (ft.IsClass && ft.GetConstructor(Type.EmptyTypes) != null && (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft.IsDefined(typeof(SerializableAttribute), false))) {
-						f.SetValue(c, Activator.CreateInstance(ft));
-					}
-				}
-			}
-		}
-	}
-
-	static object Blank(GameObject parent, string name, Type type, int depth)
-	{
-		// a list adapter sits in a scroll view panel
-		if (type == typeof(ListItemAdapter)) parent = Child(parent, "ScrollView", typeof(UIPanel), typeof(CMNUIScrollView));
-		GameObject go = Child(parent, name, type == typeof(GameObject) ? typeof(Animation) : type);
-		Wire(go, depth - 1);
-		return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
-	}
-
 	/// The Battle scene's objects under its root, each wired as the scene saves them.
 	static void BuildScene(BattleScene scene)
 	{
-		m_Prefabs.Clear();
 		GameObject unitBase = Prefab("BattleUnitBase", typeof(BattleUnit), typeof(BoxCollider));
 		var unit = unitBase.GetComponent<BattleUnit>();
 		Set(unit, "m_UnitPosition", Child(unitBase, "Pos").transform);
@@ -342,8 +227,8 @@ public class BattleTests : GameTest
 		Type[] windowTypes = { typeof(BattleMainGadgetController), typeof(BattlePowerGadgetController), typeof(BattleTeamUnitWidget), typeof(BattleTeamUnitWidget), typeof(BattleHelpTextGadgetController), typeof(BattleResultGadget) };
 		for (int i = 0; i < windows.Length; i++) {
 			GameObject window = Prefab(windows[i], windowTypes[i]);
-			Wire(window);
-			Link(scene.gameObject, windows[i], null, null, awake: false);
+			Fill(window);
+			Link(scene.gameObject, windows[i], awake: false);
 			if (i >= 2 && i <= 3) ((Component)Get(window.GetComponent<BattleTeamUnitWidget>(), "m_FrontSprite")).gameObject.AddComponent<BoxCollider>();
 		}
 		GameObject main = (GameObject)Resources.Load("BattleMainGadget", typeof(GameObject));
@@ -365,7 +250,7 @@ public class BattleTests : GameTest
 		Prefab("BtnSwitch", typeof(UIChangeColorTint));
 		Link(main, "BtnSwitch", main, "ReceiveLinkPrefab_Switch");
 		Child(Prefab("ScorePt", typeof(MeshRenderer)), "[Sprite]Pt", typeof(Animation));
-		for (int i = 0; i < 6; i++) Link(main, "ScorePt", main, "ReceiveLinkPrefabScoreAnimList", -1, i / 3 + "_" + i % 3);
+		for (int i = 0; i < 6; i++) Link(main, "ScorePt", main, "ReceiveLinkPrefabScoreAnimList", rename: i / 3 + "_" + i % 3);
 		GameObject power = (GameObject)Resources.Load("BattlePowerGadget2", typeof(GameObject));
 		foreach (string label in new[] { "DmgText", "HitRateText", "SkillText", "SkillCosmoText", "SkillCosmoInjected" }) Child(power, "[Label]" + label, typeof(CMNUILabel));
 		Child(power, "CosmoOFF");
@@ -416,7 +301,7 @@ public class BattleTests : GameTest
 		var line = Child(root, "Sequence/Line", typeof(BattleLineManager)).GetComponent<BattleLineManager>();
 		Set(sequence, "m_BallTransitionLine", line);
 		Set(line, "m_LinePrefab", Prefab("BattleLine", typeof(BattleLine)));
-		foreach (GameObject prefab in m_Prefabs) Wire(prefab);
+		FillPrefabs();
 		Link(root, "BattleBallObject", ball, "CreateLinkPrefabBall");
 		Link(root, "BattleSelectMarker", ball, "CreateLinkPrefabBallOwnerMarker");
 		Link(root, "BattleSelectMarker", stage, "CreateLinkPrefabPanelMarker");
@@ -428,37 +313,5 @@ public class BattleTests : GameTest
 		var instance = (GameObject)UnityEngine.Object.Instantiate(root);
 		instance.transform.parent = scene.transform;
 		Set(scene, "m_BattleManager", instance.GetComponent<BattleManager>());
-	}
-
-	/// Answers battle/Init with the given battle and every other action as the server stand-in does.
-	sealed class Responder
-	{
-		public readonly List<string> Actions = new List<string>();
-		public readonly string Url;
-		readonly HttpListener m_Listener = new HttpListener();
-
-		public Responder(int port, ResponseData_BattleInit init)
-		{
-			Url = "http://127.0.0.1:" + port + "/";
-			m_Listener.Prefixes.Add(Url);
-			m_Listener.Start();
-			byte[] initBody = new MsgPack.ObjectPacker().Pack(init);
-			byte[] defaultBody = MessagePack.MessagePackSerializer.Serialize(new Dictionary<string, int> { { "response_code", 1 } });
-			new Thread(() => {
-				while (true) {
-					HttpListenerContext c;
-					try { c = m_Listener.GetContext(); } catch (Exception) { return; }
-					string action = c.Request.Url.AbsolutePath.TrimStart('/');
-					lock (Actions) Actions.Add(action);
-					byte[] body = action == "battle/Init" ? initBody : defaultBody;
-					c.Response.Headers["RESPONSE-CODE"] = "1";
-					c.Response.Headers["DETAIL-RESPONSE-CODE"] = "1";
-					c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			}) { IsBackground = true }.Start();
-		}
-
-		public void Stop() { m_Listener.Stop(); }
 	}
 }

@@ -42,13 +42,12 @@ public class DebugTests : GameTest
 	[Fact]
 	public void TutorialClearButtonSendsTheTutorialProgress()
 	{
-		using var server = new EtcAnswerServer(EtcScreens.With("", null));
-		EtcScreens.OpenTop();
+		OpenEtcMenu();
 		var disp = new GameObject("Debug").AddComponent<AppDebugDisp>();
 
 		disp.SendMessage("TutorialClear");
 
-		Assert.True(StepUntil(() => server.Posts.Length > 1, 300));
-		Assert.Contains("tutorial/SetProgress [10]", server.Posts);
+		Assert.True(StepUntil(() => Server.Posts.Length > 1, 300));
+		Assert.Contains("tutorial/SetProgress [10]", Server.Posts);
 	}
 }

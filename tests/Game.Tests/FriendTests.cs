@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Cosmicball;
 using UnityEngine;
@@ -11,12 +9,12 @@ public class FriendTests : GameTest
 	static FriendData Friend(int id) { return new FriendData { friend_user_id = id, club_name = "club" + id, captain_unit = new UnitData { unit_id = id } }; }
 
 	/// <summary>The friend scene at the given tab, its list screen with the parts its code reaches.</summary>
-	static FriendListController OpenFriends(FriendScene.SceneMode mode)
+	FriendListController OpenFriends(FriendScene.SceneMode mode)
 	{
-		var scene = Screens.Load<FriendScene>("Friend", (int)mode);
-		var list = Screens.Link<FriendListController>(scene, "FriendTop");
-		foreach (string part in new[] { "m_ObjSearchInput", "m_ObjAllDenialButton", "m_ObjAllCheerButton" }) Screens.Set(list, part, new GameObject(part));
-		Screens.Set(list, "m_LabelNotice", new GameObject("Notice").AddComponent<CMNUILabel>());
+		var scene = LoadScene<FriendScene>(SceneName.Friend, menu: (int)mode);
+		var list = Screen<FriendListController>(scene, "FriendTop");
+		foreach (string part in new[] { "m_ObjSearchInput", "m_ObjAllDenialButton", "m_ObjAllCheerButton" }) Set(list, part, Child(list.gameObject, part));
+		Set(list, "m_LabelNotice", Child<CMNUILabel>(list.gameObject));
 		Assert.True(StepUntil(() => list.IsOpen && !scene.IsLockInput()));
 		return list;
 	}
@@ -24,21 +22,18 @@ public class FriendTests : GameTest
 	[Fact]
 	public void TheRequestTabShowsThePendingRequestsAndApprovingOneRefreshesTheListsFromTheAnswer()
 	{
-		using var server = new LocalServer(action => action switch {
-			"colosseum/InitFriendMatch" => new ResponseData_ColosseumInitFriendMatch { response_code = 1, friendNum = 1, friendMaxNum = 20,
-				friendData = new[] { Friend(21) }, requestData = new[] { Friend(22), Friend(23) }, friendSkillArray = new SkillData[0] },
-			"friend/Approval" => new ResponseData_FriendApproval { response_code = 1, friendNum = 2, friendMaxNum = 20, newFriendData = Friend(22),
-				friendData = new[] { Friend(21), Friend(22) }, requestData = new[] { Friend(23) }, friendSkillArray = new SkillData[0] },
-			_ => null,
-		});
+		Server.Answer("colosseum/InitFriendMatch", new ResponseData_ColosseumInitFriendMatch { friendNum = 1, friendMaxNum = 20,
+			friendData = new[] { Friend(21) }, requestData = new[] { Friend(22), Friend(23) }, friendSkillArray = new SkillData[0] });
+		Server.Answer("friend/Approval", new ResponseData_FriendApproval { friendNum = 2, friendMaxNum = 20, newFriendData = Friend(22),
+			friendData = new[] { Friend(21), Friend(22) }, requestData = new[] { Friend(23) }, friendSkillArray = new SkillData[0] });
 		var list = OpenFriends(FriendScene.SceneMode.FriendRequest);
 		Assert.Equal(2, RuntimeData.RequestFriendNum);
 
 		list.OnClickApproval(Friend(22));
-		Assert.True(StepUntil(() => server.Count("friend/Approval") == 1 && RuntimeData.RequestFriendNum == 1));
+		Assert.True(StepUntil(() => Server.Count("friend/Approval") == 1 && RuntimeData.RequestFriendNum == 1));
 
-		Assert.Equal("friend/Approval {\"op_user_id\":22}", server.Posts.Last());
-		var data = (FriendScene.FriendSeverData)Screens.Get(list, "m_ServerData");
+		Assert.Equal("friend/Approval {\"op_user_id\":22}", Server.Posts.Last());
+		var data = (FriendScene.FriendSeverData)Get(list, "m_ServerData");
 		Assert.Equal(new[] { 21, 22 }, data.friendData.Select(f => f.friend_user_id));
 		Assert.True(data.friendData[1].captain_unit.is_friend_unit);
 		Assert.False(data.requestData[0].captain_unit.is_friend_unit);
@@ -49,38 +44,28 @@ public class FriendTests : GameTest
 	[InlineData(20, false)]
 	public void AFriendRequestIsSentOnlyBelowTheFriendLimit(int friendNum, bool sent)
 	{
-		using var server = new LocalServer(action => action == "colosseum/InitFriendMatch"
-			? new ResponseData_ColosseumInitFriendMatch { response_code = 1, friendNum = friendNum, friendMaxNum = 20, friendLimitMax = 50 } : null);
+		Server.Answer("colosseum/InitFriendMatch", new ResponseData_ColosseumInitFriendMatch { friendNum = friendNum, friendMaxNum = 20, friendLimitMax = 50 });
 		var list = OpenFriends(FriendScene.SceneMode.Friend);
 
 		list.OnClickRequest(Friend(30));
 		EngineLoop.Step(10);
-		Assert.Equal(sent, server.Posts.Contains("friend/Request {\"op_user_id\":30}"));
+		Assert.Equal(sent, Server.Posts.Contains("friend/Request {\"op_user_id\":30}"));
 	}
 
 	[Fact]
-	public void AFriendMatchPollsTheServerStandInUntilCancelledAndARefusedCancelKeepsItStopped()
+	public void AFriendMatchPollsUntilCancelledAndARefusedCancelKeepsItStopped()
 	{
-		var log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(TextWriter.Synchronized(log));
-		try {
-			StartServer();
-			var entries = new[] { Screens.Entry(1, "mine", 5), Screens.Entry(2, "friend", 6) };
-			var scene = Screens.Load<FriendScene>("Friend", (int)FriendScene.SceneMode.Matching, new FriendScene.FriendCtrlParam { entryArray = entries });
-			var matching = Screens.Link<MatchingController>(scene, "CmnMatching");
-			RuntimeData.CurrentBattleId = 77;
-			Func<int> polls = () => log.ToString().Split('\n').Count(l => l.StartsWith("POST colosseum/WaitMatchingPolling [4,77]"));
-			Assert.True(StepUntil(() => polls() >= 3, 300));
+		var entries = new[] { ColosseumTests.Entry(1, "mine", 5), ColosseumTests.Entry(2, "friend", 6) };
+		var scene = LoadScene<FriendScene>(SceneName.Friend, menu: (int)FriendScene.SceneMode.Matching, param: new FriendScene.FriendCtrlParam { entryArray = entries });
+		var matching = Screen<MatchingController>(scene, "CmnMatching");
+		RuntimeData.CurrentBattleId = 77;
+		Assert.True(StepUntil(() => Server.Sent("colosseum/WaitMatchingPolling").Count(p => p == "[4,77]") >= 3, 300));
 
-			matching.OnClickButtonCancel();	// the stand-in answers is_canceld false: the friend stays waiting, no poll resumes
-			Assert.True(StepUntil(() => log.ToString().Contains("POST colosseum/CancelFriendMatch [77]")));
-			int count = polls();
-			EngineLoop.Step(120);
-			Assert.Equal(count, polls());
-			Assert.Equal("Friend", AppScene.ActiveSceneName);
-		} finally {
-			Console.SetOut(console);
-		}
+		matching.OnClickButtonCancel();	// answered is_canceld false: the friend stays waiting, no poll resumes
+		Assert.True(StepUntil(() => Server.Posts.Contains("colosseum/CancelFriendMatch [77]")));
+		int count = Server.Count("colosseum/WaitMatchingPolling");
+		EngineLoop.Step(120);
+		Assert.Equal(count, Server.Count("colosseum/WaitMatchingPolling"));
+		Assert.Equal("Friend", AppScene.ActiveSceneName);
 	}
 }

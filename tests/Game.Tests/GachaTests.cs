@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Job 17: the gacha scene's init, the buy dialog's draw request and what the game does with its answer.</summary>
-public class GachaTests : ShopGachaTest
+public class GachaTests : GameTest
 {
 	static GachaData.GachaButton Button(int reason = 0) => new GachaData.GachaButton {
 		gacha_id = 71, payment_id = 9, price = 300, play_count_min = 1, play_count_max = 1, draw_count = 1, has_num = 500,
@@ -11,7 +11,7 @@ public class GachaTests : ShopGachaTest
 	};
 
 	static ResponseData_GachaInit Init() => new ResponseData_GachaInit {
-		response_code = 1, unit_num = 10, unit_limit = 50, friend_code = "F1",
+		unit_num = 10, unit_limit = 50, friend_code = "F1",
 		userData = new UserData { game_money = 100, exchange_money = 5, stamina_data = new StaminaData(), level_data = new LevelData() },
 		vmoney_data = new ShopVMoneyData { vmoney_total = 500 },
 		gachaList = new[] { new GachaData { gacha_schedule_id = 7, gacha_name = "Premium", available_button = new[] { Button() } } },
@@ -20,8 +20,9 @@ public class GachaTests : ShopGachaTest
 	/// <summary>The scene after gacha/Init, its draw chosen as the top screen does and the button set as GachaBayButton.OnClick does.</summary>
 	GachaScene OpenGacha(int reason = 0)
 	{
+		SystemPrefab();
 		Server.Answer("gacha/Init", Init());
-		GachaScene scene = LoadScene<GachaScene>(SceneName.Gacha);
+		GachaScene scene = LoadScene<GachaScene>(SceneName.Gacha, "gacha/Init");
 		scene.m_CtrlParam.currentGacha = scene.m_ServerDara.gachaArray[0];
 		scene.m_CtrlParam.currentButton = Button(reason);
 		return scene;
@@ -30,8 +31,8 @@ public class GachaTests : ShopGachaTest
 	/// <summary>The buy dialog as the scene opens it for the button (its prefab gives the labels and the reward gadget).</summary>
 	static GachaBuyDialogController BuyDialog(GachaScene scene)
 	{
-		var dialog = Window<GachaBuyDialogController>(("m_AffiliationTitleLabel", new GameObject().AddComponent<CMNUILabel>()));
-		dialog.LinkReward(new LinkPrefab.SendParam { gmo = Window<RewardGadget>(("m_SoulBase", new GameObject())).gameObject });
+		var dialog = Build<GachaBuyDialogController>();
+		dialog.LinkReward(new LinkPrefab.SendParam { gmo = Build<RewardGadget>().gameObject });
 		dialog.SetData(scene.m_ServerDara, scene.m_CtrlParam, 1, 1, 300, null);
 		return dialog;
 	}

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 5-9: home, missions, login stamps, present box, serial code.</summary>
-public class HomeTests : TitleHomeTest
+public class HomeTests : GameTest
 {
 	HomeGadget m_Gadget;
 
@@ -13,27 +13,22 @@ public class HomeTests : TitleHomeTest
 	/// Home with its top menu (team drawer, banner list, menu badges) once home/Init is answered with init;
 	/// screens adds the other screens the scene links to.
 	/// </summary>
-	HomeScene OpenHome(ResponseData_HomeInit init, System.Action screens = null)
+	HomeScene OpenHome(ResponseData_HomeInit init, System.Action<HomeScene> screens = null)
 	{
-		init.response_code = 1;
 		Server.Answer("home/Init", init);
-		List<TeamMenuWidgetListItem>(Prefab<TeamMenuWidget>("[Widget]TeamMenu"), typeof(TeamMenuWidget), "m_TeamListAdapter");
-		EngineLoop.LoadScene("Home");
-		GameObject top = Screen<HomeTopController>("HomeTop", "m_Gadget");
-		List<CmnBannerListItem>(top, typeof(HomeTopController), "m_Adapter");
-		var gadget = top.GetComponentInChildren<HomeGadget>(true);
-		Wire(gadget, "m_MissionBadge", "m_BoxBadge");
-		foreach (Badge badge in gadget.GetComponentsInChildren<Badge>(true)) Wire(badge, "m_LabelNumber");
-		screens?.Invoke();
-		Assert.True(StepUntil(() => Find<HomeTopController>() != null && Find<HomeTopController>().IsOpen));
-		m_Gadget = Find<HomeGadget>();
-		return (HomeScene)SceneBase.Instance;
+		var home = LoadScene<HomeScene>(SceneName.Home);
+		var top = Screen<HomeTopController>(home, "HomeTop");
+		Items<CmnBannerListItem>(top);
+		m_Gadget = top.GetComponentInChildren<HomeGadget>(true);
+		screens?.Invoke(home);
+		Assert.True(StepUntil(() => top.IsOpen));
+		return home;
 	}
 
 	/// <summary>The number a menu badge shows, "" while hidden.</summary>
 	string BadgeOf(string field)
 	{
-		var badge = (Badge)Field(typeof(HomeGadget), field).GetValue(m_Gadget);
+		var badge = (Badge)Get(m_Gadget, field);
 		return badge.gameObject.activeSelf ? badge.GetComponentInChildren<UILabel>(true).text : "";
 	}
 
@@ -61,7 +56,7 @@ public class HomeTests : TitleHomeTest
 
 		// coming back to home, the teams of the first reply are cached
 		EngineLoop.LoadScene("Home");
-		Assert.True(StepUntil(() => Server.Sent("home/Init").Count == 2));
+		Assert.True(StepUntil(() => Server.Count("home/Init") == 2));
 		Assert.Contains("\"useTeamCache\":true", Server.Sent("home/Init")[1]);
 	}
 
@@ -94,17 +89,15 @@ public class HomeTests : TitleHomeTest
 			missionData = new MissionListData { daily = new[] { Mission(5, 0) }, nowPlay = new[] { Mission(6, 1) }, receipt = new MissionData[0] },
 			mailData = new MailBoxData { mail_num = 1 },
 		});
-		GameObject list = Screen<HomeMissionController>("HomeMissionList", "m_ObjEmpty");
-		GameObject item = List<HomeMissionListItem>(list, typeof(HomeMissionController), "m_MissionAdapter");
-		Part(item, "MissionReward", typeof(RewardGadget), "CreateLinkPrefab");
-		Screen<HomeMissionDialogController>("[Dialog]MissionAchievementCondition", "m_MissionTitleLabel");
-		Server.Answer("home/AchievementReward", new ResponseData_Achievement { response_code = 1,
+		var missions = Screen<HomeMissionController>(home, "HomeMissionList");
+		Part(Items<HomeMissionListItem>(missions, "m_MissionAdapter"), "MissionReward", typeof(RewardGadget), "CreateLinkPrefab");
+		var dialog = Screen<HomeMissionDialogController>(home, "[Dialog]MissionAchievementCondition");
+		Server.Answer("home/AchievementReward", new ResponseData_Achievement {
 			achievement_list = new MissionListData { nowPlay = new[] { Mission(6, 1) } }, achievement_data = Mission(5, 0) });
-		Server.Answer("home/Present", new ResponseData_HomeGetPresentList { response_code = 1, mailData = new MailBoxData { mail_num = 4 } });
+		Server.Answer("home/Present", new ResponseData_HomeGetPresentList { mailData = new MailBoxData { mail_num = 4 } });
 		home.OpenMenu((int)HomeScene.EMenu.eMission);
 		EngineLoop.Step(5);
 
-		var missions = Find<HomeMissionController>();
 		missions.OnClickButtonTab(2);	// in progress: pressing one only shows its conditions
 		Find<HomeMissionListItem>().OnClickNowPlayButton();
 		EngineLoop.Step(5);
@@ -115,22 +108,19 @@ public class HomeTests : TitleHomeTest
 		Assert.True(StepUntil(() => BadgeOf("m_BoxBadge") == "4"));
 		Assert.Equal(new[] { "[5]" }, Server.Sent("home/AchievementReward"));
 		Assert.Equal(new[] { "{\"page\":0}" }, Server.Sent("home/Present"));
-		var dialog = Find<HomeMissionDialogController>();
 		Assert.True(dialog.IsOpen);
-		Assert.Equal("mission 5", dialog.GetComponentInChildren<CMNUILabel>(true).text);
+		Assert.Equal("mission 5", ((UILabel)Get(dialog, "m_MissionTitleLabel")).text);
 	}
 
 	[Fact]
 	public void UnseenStampShowsItsRewardOnceAndThePopupClosesOnlyAfterIt()
 	{
 		var stamp = new StampAttachmentData { status = StampData.SendStatus.NoWatchStamp, name = "coin", num = 300 };
-		OpenHome(new ResponseData_HomeInit { stampData = new StampData { attachment = new[] { stamp } } }, () => {
-			GameObject popup = Screen<HomeStampController>("HomeStamp");
-			GameObject item = List<HomeStampItem>(popup, typeof(HomeStampController), "m_Adapter", "m_Finish", "m_FinishAni", "m_NumLabel");
-			Part(item, "StampRewardIcon", typeof(RewardGadget), "CreateRewardLinkPrefab");
+		OpenHome(new ResponseData_HomeInit { stampData = new StampData { attachment = new[] { stamp } } }, home => {
+			var popup = Screen<HomeStampController>(home, "HomeStamp");
+			Part(Items<HomeStampItem>(popup), "StampRewardIcon", typeof(RewardGadget), "CreateRewardLinkPrefab");
 			Part(popup, "CloseButton", typeof(BoxCollider), "CreateLinkPrefab");
-			GameObject reward = Screen<HomeStampRewardDialog>("[Dialog]StampReward", "m_TitleLabel", "m_MsgLabel", "m_NoticeLabel");
-			Part(reward, "RewardIcon", typeof(RewardGadget), "CreateRewardLinkPrefab");
+			Part(Screen<HomeStampRewardDialog>(home, "[Dialog]StampReward"), "RewardIcon", typeof(RewardGadget), "CreateRewardLinkPrefab");
 		});
 
 		Assert.True(Find<HomeStampController>().IsOpen);
@@ -155,12 +145,12 @@ public class HomeTests : TitleHomeTest
 			Mail(4, 1, new PresentAttachmentData { category = 200, unit_data = new UnitData() }),	// the tenth unit: fits
 			Mail(5, 1, new PresentAttachmentData { category = 200, unit_data = new UnitData() }),	// an eleventh: left
 		} } });
-		GameObject box = Screen<MailBoxController>("MailBox", "m_ObjEmpty", "m_ObjAll", "m_BarObj");
+		var box = Screen<MailBoxController>(home, "MailBox");
 		Part(box, "CmnPagination", typeof(CmnPagination), "ReceiveLinkPrefab");
-		Server.Answer("home/ReceivePresent", new ResponseData_HomeReceivePresent { response_code = 1,
+		Server.Answer("home/ReceivePresent", new ResponseData_HomeReceivePresent {
 			userData = new UserData { game_money = 700 }, vmoney_data = new ShopVMoneyData(), mailData = new MailBoxData { mail_num = 3, mail_list = new MailData[0] },
 			mail_list_success = new MailData[0] });
-		Server.Answer("home/GetAchievement", new ResponseData_GetAchievement { response_code = 1, achievement_list = new MissionListData { receipt = new[] { Mission(7, 0) } } });
+		Server.Answer("home/GetAchievement", new ResponseData_GetAchievement { achievement_list = new MissionListData { receipt = new[] { Mission(7, 0) } } });
 		home.OpenMenu((int)HomeScene.EMenu.eMailBox);
 		EngineLoop.Step(5);
 
@@ -175,9 +165,8 @@ public class HomeTests : TitleHomeTest
 	[Fact]
 	public void SerialCodeDialogHandsOnTheTypedCodeButNotAnEmptyOne()
 	{
-		GameObject prefab = Prefab<HomeSerialCodeInputDialog>("SerialCode", "m_uiTitle", "m_uiMessage", "m_uiInput", "m_uiInputLabel", "m_uiErrorLabel");
-		Part(prefab, "UseButton", typeof(CMNUILabel), "CreateLinkPrefab");
-		var dialog = ((GameObject)Object.Instantiate(prefab)).GetComponent<HomeSerialCodeInputDialog>();
+		var dialog = Build<HomeSerialCodeInputDialog>();
+		Part(dialog, "UseButton", typeof(CMNUILabel), "CreateLinkPrefab");
 		string sent = null;
 		dialog.SetData(code => sent = code);
 		UIInput input = dialog.GetComponentInChildren<UIInput>();

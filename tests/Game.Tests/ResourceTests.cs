@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -9,21 +8,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Job 4: resource download and loading (AssetBundleManager, CMNResources, DWLoadTexture, NowLoadingController).</summary>
-public class ResourceTests : TitleHomeTest
+public class ResourceTests : GameTest
 {
 	static string Stored(FILE_LIST file) { return AppDefine.Constant.AssetBundlePath + file.hash + "/" + file.name + "." + file.type; }
-
-	static IEnumerator Then(IEnumerator routine, Action done)
-	{
-		yield return routine;
-		done();
-	}
 
 	[Fact]
 	public void FileWhoseMd5DiffersFromItsListEntryIsNotStoredAndIsFetchedAgainAfterReLoad()
 	{
 		byte[] good = { 5, 6, 7 };
-		Serve("resource/v2/Android/Stage.bin", new byte[] { 9, 9 });
+		Server.Files["resource/v2/Android/Stage.bin"] = new byte[] { 9, 9 };
 		CMNResources.SetVersionFolder("v2");
 		var file = new FILE_LIST { name = "Stage", type = "bin", size = good.Length, hash = Md5(good) };
 		int errors = 0;
@@ -36,7 +29,7 @@ public class ResourceTests : TitleHomeTest
 		Assert.False(finished);
 		Assert.False(File.Exists(Stored(file)));
 
-		Serve("resource/v2/Android/Stage.bin", good);
+		Server.Files["resource/v2/Android/Stage.bin"] = good;
 		AssetBundleManager.ReLoad();
 
 		Assert.True(StepUntil(() => finished));
@@ -72,7 +65,7 @@ public class ResourceTests : TitleHomeTest
 				using (Stream s = zip.CreateEntry(entry.Item1).Open()) s.Write(entry.Item2);
 			}
 		}
-		Serve("resource/v3/Android/Pack.zip", archive.ToArray());
+		Server.Files["resource/v3/Android/Pack.zip"] = archive.ToArray();
 		CMNResources.SetVersionFolder("v3");
 		var unpacked = new List<string>();
 		bool finished = false;
@@ -123,7 +116,7 @@ public class ResourceTests : TitleHomeTest
 	{
 		EngineLoop.LoadScene("Home");
 		byte[] png = Png(3, 5);
-		Serve("banner/b1.png", png);
+		Server.Files["banner/b1.png"] = png;
 		var loader = new GameObject("Banner").AddComponent<DWLoadTexture>();
 		var texture = new GameObject("Texture").AddComponent<UITexture>();
 		texture.transform.parent = loader.transform;

@@ -1,11 +1,10 @@
-using System;
 using Cosmicball;
 using ElveVia;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The result scene with the link prefabs of its windows.</summary>
-public abstract class ResultSceneTest : ScriptedServerTest
+public abstract class ResultSceneTest : GameTest
 {
 	protected ResultScene m_Scene;
 
@@ -17,19 +16,18 @@ public abstract class ResultSceneTest : ScriptedServerTest
 		res.userData = res.userData ?? new UserData();
 		res.vmoney_data = new ShopVMoneyData();
 		res.team = res.team ?? new TeamData();
-		Answer("result/Init", res);
-		Answer("result/CreateTutorialResult", res);
-		m_Scene = StartScene<ResultScene>(SceneName.Result, menu);
-		Dialogs(m_Scene);
-		Fill(Link<ResultMissionContoroller>(m_Scene, "ResultStageMission"));
-		Fill(Link<ResultPointController>(m_Scene, "ResultPoint"));
-		var rank = Fill(Link<ResultRankController>(m_Scene, "ResultRank"));
+		Server.Answer("result/Init", res);
+		Server.Answer("result/CreateTutorialResult", res);
+		m_Scene = LoadScene<ResultScene>(SceneName.Result, menu: menu);
+		Screen<ResultMissionContoroller>(m_Scene, "ResultStageMission");
+		Screen<ResultPointController>(m_Scene, "ResultPoint");
+		var rank = Screen<ResultRankController>(m_Scene, "ResultRank");
 		Set(rank, "m_AnimRankName", new[] { "up", "down" });
-		LinkChild<DWLoadTexture>(rank, "RankIcon", "ReceiveLinkPrefab").m_uiTextures = new UITexture[0];
-		var exp = Fill(Link<ResultExpController>(m_Scene, "ResultExp"));
-		Fill((ResultClubExp)Get(exp, "m_expClub"));
-		for (int i = 0; i < 6; i++) LinkChild<ResultExpItem>(exp, "ResultExpItem", "ReceiveLinkPrefab", i);
-		foreach (string b in new[] { "Return", "Home", "Next" }) LinkChild<CmnButton>(exp, "Btn" + b, "ReceiveLinkPrefab_" + b);
+		Part(rank, "RankIcon", typeof(DWLoadTexture), "ReceiveLinkPrefab");
+		var exp = Screen<ResultExpController>(m_Scene, "ResultExp");
+		Prefab<ResultExpItem>("ResultExpItem");
+		for (int i = 0; i < 6; i++) Link(exp.gameObject, "ResultExpItem", exp.gameObject, "ReceiveLinkPrefab", i);
+		foreach (string b in new[] { "Return", "Home", "Next" }) Part(exp, "Btn" + b, typeof(CmnButton), "ReceiveLinkPrefab_" + b);
 		Assert.True(StepUntil(() => AppScene.IsScene, 60));
 	}
 
@@ -56,16 +54,16 @@ public class ResultTests : ResultSceneTest
 			rankData = new ResultRankData { before_rank = 1, current_rank = 2, before_point = 10, current_point = 30 },
 			userData = new UserData { stamina_data = new StaminaData { stamina_max = 52 } },
 			after_level_data = new ResultUserLevelData { level = 4, exp = 350, exp_from = 300, exp_to = 600, process_exp_from = new[] { 100, 300 }, process_exp_to = new[] { 300, 600 } } });
-		Assert.Contains("\"battle_id\":77,\"helper_id\":0,\"result\":1", Sent("result/Init")[0]);
+		Assert.Contains("\"battle_id\":77,\"helper_id\":0,\"result\":1", Server.Sent("result/Init")[0]);
 		Assert.Equal((int)ResultScene.EMenu.ePoint, m_Scene.MenuId);
 
-		UnityEngine.Object.FindObjectOfType<ResultPointController>().OnClickScreen();
+		Find<ResultPointController>().OnClickScreen();
 		Assert.True(StepUntil(() => m_Scene.MenuId == (int)ResultScene.EMenu.eRank, 30));
-		var rank = UnityEngine.Object.FindObjectOfType<ResultRankController>();
+		var rank = Find<ResultRankController>();
 		Assert.True(StepUntil(() => { rank.OnClickScreen(); return m_Scene.MenuId == (int)ResultScene.EMenu.eExp; }, 300));
 		Assert.True((bool)Get(rank, "m_RankUp"));
 
-		var exp = UnityEngine.Object.FindObjectOfType<ResultExpController>();
+		var exp = Find<ResultExpController>();
 		Assert.True(StepUntil(() => Get(exp, "m_LevelUpDialog") != null, 300));
 		Assert.Equal(4, RuntimeData.Level.level);
 		Assert.Equal(52, RuntimeData.Stamina.stamina_max);
@@ -93,7 +91,7 @@ public class ResultTests : ResultSceneTest
 	public void ReturnFromStageGoesBackToItsStages(int room, int schedule, int menu, int eventId, int scheduleType)
 	{
 		StartResult(new ResponseData_ResultInit { roomType = room, transID = 1, stageID = 32, scheduleType = schedule, event_data = new ResultEventData { event_id = 9 } });
-		UnityEngine.Object.FindObjectOfType<ResultExpController>().OnClickReturn();
+		Find<ResultExpController>().OnClickReturn();
 		Assert.Equal(menu, ChangedMenu(SceneName.SingleMode));
 		var param = (SingleModeScene.SingleModeCtrlParam)((AppScene)SceneBase.Instance).GetSceneParamCtrl();
 		Assert.Equal(new[] { eventId, scheduleType, 32 }, new[] { param.eventId, (int)param.scheduleType, param.eventStageId });
@@ -106,7 +104,7 @@ public class ResultTests : ResultSceneTest
 	public void ClubExpBarRunsToTheNewLevel(int exp, int level, string rest, bool levelUp)
 	{
 		SoundManager.Instance.Init();
-		var club = Fill(new GameObject("Club").AddComponent<ResultClubExp>());
+		var club = Build<ResultClubExp>();
 		var next = new ResultUserLevelData { level = level, exp = exp, exp_from = level == 3 ? 100 : 600, exp_to = level == 3 ? 300 : 800,
 			process_exp_from = new[] { 100, 300, 600 }, process_exp_to = new[] { 300, 600, 800 } };
 		EngineLoop.Step();

@@ -27,13 +27,8 @@ public class SaveDataTests : GameTest
 		SaveDataAccessor<SDUserData>.Load();
 		SaveDataAccessor<SDUserData>.Data.user.passPhrase = "phrase-2";
 		SaveDataAccessor<SDUserData>.Save();
-		try {
-			SaveDataSetting.Instance._Password = "another-key";
-			Assert.False(SaveDataAccessor<SDUserData>.Load());
-			Assert.True(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
-		} finally {
-			CMNScriptableObject<SaveDataSetting>.ClearInstance();
-			SaveDataAccessor<SDUserData>.Delete();
-		}
+		SaveDataSetting.Instance._Password = "another-key";
+		Assert.False(SaveDataAccessor<SDUserData>.Load());
+		Assert.True(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Job 18: the shop scene's init, the crystal shop's store purchase (unpaid unless a test says so) and the exchange shop.</summary>
-public class ShopTests : ShopGachaTest
+public class ShopTests : GameTest
 {
 	const string CrystalId = "crystal_100";
 
@@ -13,30 +13,29 @@ public class ShopTests : ShopGachaTest
 
 	ShopScene OpenShop(int billing = 0)
 	{
+		SystemPrefab();
 		Server.Answer("shop/Init", new ResponseData_ShopInit {
-			response_code = 1, billing_amount = billing, crystal_max = 100000, manny_max = 1000000,
+			billing_amount = billing, crystal_max = 100000, manny_max = 1000000,
 			user_data = new UserData { game_money = 100, stamina_data = new StaminaData(), level_data = new LevelData() },
 			vmoney_data = new ShopVMoneyData { vmoney_total = 500 }, user_vip_data = new UserVipData { level = 1 },
 		});
-		return LoadScene<ShopScene>(SceneName.Shop);
+		return LoadScene<ShopScene>(SceneName.Shop, "shop/Init");
 	}
 
 	/// <summary>The goods list of a shop mode with its product list loaded, and the purchase dialog its prefab gives.</summary>
 	GoodsListController Goods(ShopScene scene, GoodsListController.SHOP_MODE mode, params ShopStoreProduct[] items)
 	{
-		Server.Answer("shop/List", new ResponseData_ShopGetProductList { response_code = 1, itemList = items });
-		var goods = Window<GoodsListController>(("m_Adapter", new GameObject().AddComponent<ListItemAdapter>()));
-		var dialog = Window<PurchaseDialog>();
+		Server.Answer("shop/List", new ResponseData_ShopGetProductList { itemList = items });
+		var goods = Build<GoodsListController>();
+		Set(goods, "m_Adapter", Build<ListItemAdapter>());
+		var dialog = Set(goods, "m_PurchaseDialog", Build<PurchaseDialog>());
 		dialog.OpenFunction = dialog.OnOpen;
-		SetField(goods, "m_PurchaseDialog", dialog);
 		goods.SetData(scene.m_ServerDara, scene.m_CtrlParam, mode, null);
-		Assert.True(StepUntil(() => Field(goods, "m_ItemList") != null, 60));
+		Assert.True(StepUntil(() => Get(goods, "m_ItemList") != null, 60));
 		return goods;
 	}
 
-	static BoxCollider Box() => new GameObject().AddComponent<BoxCollider>();
-
-	static PurchaseDialog Dialog(GoodsListController goods) => (PurchaseDialog)Field(goods, "m_PurchaseDialog");
+	static PurchaseDialog Dialog(GoodsListController goods) => (PurchaseDialog)Get(goods, "m_PurchaseDialog");
 
 	/// <summary>Taps the first product and answers yes in the purchase dialog.</summary>
 	static void BuyFirst(GoodsListController goods, string onClick)
@@ -59,7 +58,7 @@ public class ShopTests : ShopGachaTest
 
 		BuyFirst(goods, "OnClickButtonProductList");
 
-		Assert.NotNull(Field(AppSystem.Instance, "m_PurchaseBuyResult"));	// the store was asked
+		Assert.NotNull(Get(AppSystem.Instance, "m_PurchaseBuyResult"));	// the store was asked
 		Assert.Empty(Server.Sent("shop/BuyStone"));
 		Assert.Equal(500, RuntimeData.RealMoney);
 		Assert.Equal(0, scene.m_ServerDara.initData.billing_amount);
@@ -75,7 +74,7 @@ public class ShopTests : ShopGachaTest
 		GoodsListController goods = Goods(scene, GoodsListController.SHOP_MODE.CHARGE_SHOP, Crystal());
 		scene.m_CtrlParam.ageType = AppDefine.EAgeType.AgeL;
 		Server.Answer("shop/BuyStone", new ResponseData_BuyCrystal {
-			response_code = 1, billing_amount = 1200, purchase_list = new[] { new ItemData { num = 100, category = 131 } },
+			billing_amount = 1200, purchase_list = new[] { new ItemData { num = 100, category = 131 } },
 			user_vip_data = new UserVipData { level = 2 }, vmoney_data = new ShopVMoneyData { vmoney_total = 600 },
 		});
 		StoreManager.SetNextPurchaseResultForTests(StoreManager.PurchaseResultForTests.Paid);
@@ -98,10 +97,10 @@ public class ShopTests : ShopGachaTest
 	public void AgeConfirmationComesBeforeTheCrystalShop(int button, AppDefine.EAgeType age, bool opensShop)
 	{
 		ShopScene scene = OpenShop();
-		var ageDialog = Window<ShopAgeConfirmController>(("m_AgeBtnList", new[] { new GameObject(), new GameObject(), new GameObject() }),
-			("m_MoneyBtnList", new CMNUILabel[3]), ("m_CloseCollider", Box()));
-		var top = Window<ShopTopController>(("m_AgeDialog", ageDialog),
-			("m_BoxCrystal", Box()), ("m_BoxMoney", Box()), ("m_BoxItem", Box()), ("m_BoxSoul", Box()));
+		var top = Build<ShopTopController>();
+		var ageDialog = Set(top, "m_AgeDialog", Build<ShopAgeConfirmController>());
+		foreach (string box in new[] { "m_BoxCrystal", "m_BoxMoney", "m_BoxItem", "m_BoxSoul" }) Set(top, box, Child<BoxCollider>(top.gameObject, box));
+		Set(ageDialog, "m_CloseCollider", Child<BoxCollider>(ageDialog.gameObject));
 		top.SetData(scene.m_ServerDara, scene.m_CtrlParam);
 
 		top.OnClickButtonAgeCreate();
@@ -139,13 +138,13 @@ public class ShopTests : ShopGachaTest
 		GoodsListController goods = Goods(scene, GoodsListController.SHOP_MODE.MANNY_SHOP,
 			new ShopStoreProduct { shop_product_id = 2001, shop_schedule_id = 5, shop_payment_id = 6, price = price, num = 1000, cost_name = "crystal" });
 		Server.Answer("shop/BuyProduct", new ResponseData_ShopBuyProduct {
-			response_code = 1, user_data = new UserData { game_money = 1100, stamina_data = new StaminaData(), level_data = new LevelData() },
+			user_data = new UserData { game_money = 1100, stamina_data = new StaminaData(), level_data = new LevelData() },
 			vmoney_data = new ShopVMoneyData { vmoney_total = 500 - price }, itemList = new ShopStoreProduct[0],
 		});
 
 		BuyFirst(goods, "OnClickButtonItemList");
 
-		Assert.Equal(sent ? 1 : 0, Server.Sent("shop/BuyProduct").Count);
+		Assert.Equal(sent ? 1 : 0, Server.Count("shop/BuyProduct"));
 		Assert.Equal(sent ? 1100 : 100, RuntimeData.GameMoney);
 		Assert.Equal(sent ? 500 - price : 500, RuntimeData.RealMoney);
 	}

@@ -1,206 +1,14 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Reflection;
-using System.Threading;
 using Cosmicball;
-using ElveVia;
-using MessagePack;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// A test whose server answers chosen actions with chosen bodies (others with success and defaults) and
-/// keeps what the game posted; scenes start as if entered by a scene change.
-/// </summary>
-public abstract class ScriptedServerTest : GameTest
-{
-	readonly HttpListener m_Listener = new HttpListener();
-	readonly Dictionary<string, object> m_Answers = new Dictionary<string, object>();
-	readonly List<KeyValuePair<string, string>> m_Posts = new List<KeyValuePair<string, string>>();
-
-	protected ScriptedServerTest()
-	{
-		string url = "http://127.0.0.1:" + FreePort() + "/";
-		m_Listener.Prefixes.Add(url);
-		m_Listener.Start();
-		new Thread(Serve) { IsBackground = true }.Start();
-		PointNetworkAt(url);
-		// The connecting indicator comes from the system prefab, which is not written.
-		HttpRequestManager.ConnectingObject = new GameObject("Connecting");
-		// Request headers carry the application setting's master version (its asset is on the start path).
-		if (ApplicationSetting.Instance == null) ApplicationSetting.SetInstance(ScriptableObject.CreateInstance<ApplicationSetting>());
-		SetStatic(typeof(AppScene), "m_PoolSceneResource", null);
-		((IList)typeof(SceneBase).GetField("m_HistoryList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-	}
-
-	public override void Dispose()
-	{
-		m_Listener.Close();
-		base.Dispose();
-	}
-
-	void Serve()
-	{
-		var packer = new MsgPack.ObjectPacker();
-		try {
-			while (true) {
-				HttpListenerContext c = m_Listener.GetContext();
-				string action = c.Request.Url.AbsolutePath.TrimStart('/');
-				var body = new MemoryStream();
-				c.Request.InputStream.CopyTo(body);
-				object answer;
-				lock (m_Posts) {
-					m_Posts.Add(new KeyValuePair<string, string>(action, MessagePackSerializer.ConvertToJson(body.ToArray())));
-					m_Answers.TryGetValue(action, out answer);
-				}
-				byte[] bytes = packer.Pack(answer ?? new Dictionary<string, int> { { "response_code", 1 } });
-				c.Response.Headers["RESPONSE-CODE"] = "1";
-				c.Response.Headers["DETAIL-RESPONSE-CODE"] = "1";
-				c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				c.Response.Close();
-			}
-		} catch (Exception) {
-			// closed at the end of the test
-		}
-	}
-
-	/// <summary>The body (with the success code) the server gives for that action from now on.</summary>
-	protected void Answer(string action, ResponseData_Base body)
-	{
-		body.response_code = 1;
-		lock (m_Posts) m_Answers[action] = body;
-	}
-
-	/// <summary>The requests posted for that action, as JSON.</summary>
-	protected List<string> Sent(string action)
-	{
-		var list = new List<string>();
-		lock (m_Posts) foreach (var p in m_Posts) if (p.Key == action) list.Add(p.Value);
-		return list;
-	}
-
-	/// <summary>Loads the scene as a scene change with that menu and control parameter would.</summary>
-	protected static T StartScene<T>(string name, int menu = 0, AppScene.CtrlParam param = null) where T : AppScene
-	{
-		SetStatic(typeof(AppScene), "m_ActiveSceneName", name);
-		SetStatic(typeof(AppScene), "m_ActiveSceneParam", new AppScene.SceneParam(menu, param));
-		EngineLoop.RegisterScene(name, typeof(T));
-		EngineLoop.LoadScene(name);
-		return (T)SceneBase.Instance;
-	}
-
-	/// <summary>A link prefab of the scene (created on demand): the prefab of one component.</summary>
-	protected static T Link<T>(AppScene scene, string name) where T : Component
-	{
-		Child<LinkPrefab>(scene.gameObject, "Link_" + name, l => { l.m_LinkAwake = false; l.prefabName = name; });
-		return Prefab<T>(name);
-	}
-
-	/// <summary>The prefab of that name: an object with a component of that type.</summary>
-	protected static T Prefab<T>(string name) where T : Component
-	{
-		EngineLoop.RegisterScene(name, typeof(T));
-		return (Resources.Load(name, typeof(GameObject)) as GameObject).GetComponent<T>();
-	}
-
-	protected static object Get(object o, string field)
-	{
-		return o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.FlattenHierarchy).GetValue(o);
-	}
-
-	protected static void Set(object o, string field, object value)
-	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType) {
-			FieldInfo f = t.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-			if (f != null) { f.SetValue(o, value); return; }
-		}
-		throw new MissingFieldException(o.GetType().Name, field);
-	}
-
-	protected static void SetStatic(Type t, string field, object value)
-	{
-		t.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-	}
-
-	protected static object Call(object o, string method, params object[] args)
-	{
-		return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-	}
-
-	/// <summary>A child with a component of that type, as a prefab holds (woken only with a scene object).</summary>
-	protected static T Child<T>(GameObject parent, string name = null, Action<T> init = null) where T : Component
-	{
-		return (T)Child(parent, typeof(T), name ?? typeof(T).Name, c => init?.Invoke((T)c));
-	}
-
-	static Component Child(GameObject parent, Type type, string name, Action<Component> init = null)
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		Component c = type == typeof(GameObject) ? go.transform : go.AddComponent(type);
-		init?.Invoke(c);
-		go.transform.parent = parent.transform;
-		go.SetActive(true);
-		return c;
-	}
-
-	/// <summary>Links each unset serialized object field declared by the component's class to a child of its own, as its prefab does.</summary>
-	protected static T Fill<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)) {
-			if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.FieldType.IsAbstract
-				|| !(f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))) continue;
-			Component child = Child(c.gameObject, f.FieldType, f.Name);
-			f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)child.gameObject : child);
-		}
-		return c;
-	}
-
-	/// <summary>A link in the prefab that makes a prefab of that type and sends it to the prefab's function.</summary>
-	protected static T LinkChild<T>(Component prefab, string name, string function, int number = -1) where T : Component
-	{
-		Child<LinkPrefab>(prefab.gameObject, "Link_" + name, l => { l.prefabName = name; l.target = prefab.gameObject; l.functionName = function; l.number = number; });
-		return Prefab<T>(name);
-	}
-
-	/// <summary>The scene's UI camera and panel, and the dialog prefabs linking their buttons.</summary>
-	protected static void Dialogs(AppScene scene)
-	{
-		var panel = new GameObject("Panel");
-		panel.transform.parent = Child<Camera>(scene.gameObject, "UI Camera").transform;
-		Set(scene, "m_Camera2D", panel.transform.parent.GetComponent<Camera>());
-		Set(scene, "m_Panel2D", panel);
-		EngineLoop.RegisterScene("BackGround", typeof(UITexture));
-		foreach (string d in new[] { "[Dialog]Large", "[Dialog]Middle", "[Dialog]Small" }) {
-			var dialog = Prefab<AppDialog>(d);
-			foreach (string l in new[] { "m_LabelTitle", "m_LabelMessage1", "m_LabelMessage2", "m_LabelMessageNotice" }) Set(dialog, l, Child<CMNUILabel>(dialog.gameObject, l));
-			foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) {
-				Prefab<CmnButton>(b);
-				Child<LinkPrefab>(dialog.gameObject, b, l => { l.m_LinkAwake = false; l.prefabName = b; });
-			}
-		}
-	}
-}
 /// <summary>Job 10: single mode (scene, world, stage select, regulation check, matching) and story.</summary>
-public class SingleModeTests : ScriptedServerTest
+public class SingleModeTests : GameTest
 {
 	readonly SingleModeScene.SingleModeCtrlParam m_Param = new SingleModeScene.SingleModeCtrlParam();
 	SingleModeScene m_Scene;
-
-	public override void Dispose()
-	{
-		Helper(0, 0);
-		base.Dispose();
-	}
-
-	static void Helper(int user, int unit)
-	{
-		RuntimeData.HelperUserId = user;
-		RuntimeData.HelperUnitId = unit;
-	}
 
 	/// <summary>A full team as the server sends it: unit ids id*10+slot, a helper (-1) in slot 0 if asked.</summary>
 	static TeamData Team(int id, bool helper = false)
@@ -244,23 +52,21 @@ public class SingleModeTests : ScriptedServerTest
 	/// </summary>
 	void StartSingleMode(ResponseData_SingleModeGetWorld world, StaminaData stamina = null, int menu = 0, bool helper = false)
 	{
-		Answer("singlemode/GetWorld", world);
-		Answer("home/Init", new ResponseData_HomeInit {
+		Server.Answer("singlemode/GetWorld", world);
+		Server.Answer("home/Init", new ResponseData_HomeInit {
 			clubData = new ClubData(), teamArray = new[] { Team(1), Team(2, helper) }, unitArray = Units(1, 2),
 			userData = new UserData { stamina_data = stamina ?? new StaminaData { stamina = 50, stamina_max = 50 } } });
-		Fill(Prefab<TeamMenuWidget>("[Widget]TeamMenu"));
-		Helper(0, 0);
-		m_Scene = StartScene<SingleModeScene>(SceneName.SingleMode, menu, m_Param);
-		Dialogs(m_Scene);
-		Child<Camera>(m_Scene.gameObject, "3D Camera").gameObject.AddComponent<DWAimCamera>();
-		Link<SingleModeAreaController>(m_Scene, "SingleModeAreaTop");
-		var top = Link<SingleModeStageSelectController>(m_Scene, "SingleModeStageTop");
-		Set(top, "m_ObjCost", Child<CMNUILabel>(top.gameObject).gameObject);
-		for (int i = 2; i >= 0; i--) Fill(LinkChild<TabButton>(top, "MissionTab", "ReceiveLinkPrefab", i));
-		Link<StoryController>(m_Scene, "SingleModeStory");
-		Link<MatchingController>(m_Scene, "CmnMatching");
-		Link<CmnRegulationViolation>(m_Scene, "[Dialog]RuleCheck");
+		m_Scene = LoadScene<SingleModeScene>(SceneName.SingleMode, menu: menu, param: m_Param);
+		Child(m_Scene.gameObject, "3D Camera", typeof(Camera), typeof(DWAimCamera));
+		Screen<SingleModeAreaController>(m_Scene, "SingleModeAreaTop");
+		var top = Screen<SingleModeStageSelectController>(m_Scene, "SingleModeStageTop", 0);
+		Set(top, "m_ObjCost", Child(top.gameObject, "Cost", typeof(CMNUILabel)));
+		Fill(Prefab<TabButton>("MissionTab"));
+		for (int i = 2; i >= 0; i--) Link(top.gameObject, "MissionTab", top.gameObject, "ReceiveLinkPrefab", i);
 		Fill(Prefab<StoryMessageWindow>("StoryMesWindow"));
+		Screen<StoryController>(m_Scene, "SingleModeStory");
+		Screen<MatchingController>(m_Scene, "CmnMatching");
+		Screen<CmnRegulationViolation>(m_Scene, "[Dialog]RuleCheck");
 		Assert.True(StepUntil(() => AppScene.IsScene, 60));
 	}
 
@@ -271,7 +77,7 @@ public class SingleModeTests : ScriptedServerTest
 		m_Param.selStage = stage;
 		m_Scene.OpenMenuAnimWait((int)SingleModeScene.EMenu.eStage, true, true);
 		EngineLoop.Step(3);
-		return UnityEngine.Object.FindObjectOfType<SingleModeStageSelectController>();
+		return Find<SingleModeStageSelectController>();
 	}
 
 	/// <summary>The team edit's sortie with that team, then Yes on the final confirmation.</summary>
@@ -294,8 +100,8 @@ public class SingleModeTests : ScriptedServerTest
 	[Fact]
 	public void StageSelectChecksRegulationPlaysStoryAndCreatesRoom()
 	{
-		Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = true, story = Story("hello", "bye"), rivalComment = "grr" });
-		Answer("singlemode/CreateRoom", new ResponseData_SingleModeCreateRoom { battle_id = 77 });
+		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = true, story = Story("hello", "bye"), rivalComment = "grr" });
+		Server.Answer("singlemode/CreateRoom", new ResponseData_SingleModeCreateRoom { battle_id = 77 });
 		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) });
 		var stage = Stage(12);
 		stage.stage_mission_data = new StageMissionData { clear_mission_flg_1 = true, clear_mission_flg_2 = true };
@@ -306,7 +112,7 @@ public class SingleModeTests : ScriptedServerTest
 
 		Sortie(ctrl, 2);
 		Assert.True(StepUntil(() => m_Scene.MenuId == (int)SingleModeScene.EMenu.eStory, 30));
-		Assert.Equal(new[] { "{\"stage_id\":12,\"team_no\":2,\"helper_id\":0,\"helper_unit_id\":0}" }, Sent("singlemode/RegulationCheck"));
+		Assert.Equal(new[] { "{\"stage_id\":12,\"team_no\":2,\"helper_id\":0,\"helper_unit_id\":0}" }, Server.Sent("singlemode/RegulationCheck"));
 		Assert.Equal("grr", stage.npc_team_data.team.unitArray[0].battle_start_comment);
 
 		TapUntilMenu((int)SingleModeScene.EMenu.eMatching);
@@ -314,7 +120,7 @@ public class SingleModeTests : ScriptedServerTest
 		Assert.Equal(new[] { "hello", "bye" }, new[] { Text(windows[0]), Text(windows[1]) });
 
 		Assert.True(StepUntil(() => RuntimeData.CurrentBattleId == 77, 200));
-		Assert.Equal(new[] { "[0,12,2,[20,21,22,23,24,25],[],0,0]" }, Sent("singlemode/CreateRoom"));
+		Assert.Equal(new[] { "[0,12,2,[20,21,22,23,24,25],[],0,0]" }, Server.Sent("singlemode/CreateRoom"));
 		Assert.True(StepUntil(() => AppScene.ActiveSceneName == SceneName.Battle));
 	}
 
@@ -324,10 +130,11 @@ public class SingleModeTests : ScriptedServerTest
 	public void RegulationCheckNamesTheHelperOnlyWhenTheTeamHasOne(bool helper, int userId, int unitId)
 	{
 		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) }, helper: helper);
-		Helper(5, 6);
+		RuntimeData.HelperUserId = 5;
+		RuntimeData.HelperUnitId = 6;
 		var stage = Stage(12);
 		Sortie(OpenStage(Area(2, stage), stage), 2);
-		Assert.Contains("\"helper_id\":" + userId + ",\"helper_unit_id\":" + unitId, Sent("singlemode/RegulationCheck")[0]);
+		Assert.Contains("\"helper_id\":" + userId + ",\"helper_unit_id\":" + unitId, Server.Sent("singlemode/RegulationCheck")[0]);
 	}
 
 	[Theory]
@@ -335,7 +142,7 @@ public class SingleModeTests : ScriptedServerTest
 	[InlineData(false, false)]	// no story
 	public void ClearedStageOrStageWithoutStoryGoesStraightToMatching(bool cleared, bool story)
 	{
-		Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = true, story = story ? Story("a", "b") : new TalkStoryData() });
+		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = true, story = story ? Story("a", "b") : new TalkStoryData() });
 		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) });
 		var stage = Stage(12, cleared);
 		Sortie(OpenStage(Area(2, stage), stage), 1);
@@ -348,7 +155,7 @@ public class SingleModeTests : ScriptedServerTest
 	[InlineData(true, 50, "m_ShortageDialog")]			// no means of recovery: the shop is offered
 	public void RefusedSortieOpensItsDialogAndStaysOnTheStage(bool participation, int staminaMax, string dialog)
 	{
-		Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = participation, stamina_shortage = true, regulation_ids = new[] { 2 } });
+		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = participation, stamina_shortage = true, regulation_ids = new[] { 2 } });
 		var stamina = new StaminaData { stamina = 5, stamina_max = staminaMax };
 		stamina.shop_item.price = 1;
 		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) }, stamina);
@@ -364,19 +171,19 @@ public class SingleModeTests : ScriptedServerTest
 	[Fact]
 	public void ClearedStageReplaysItsStoryAndResultThenGoesBack()
 	{
-		Answer("singlemode/GetStory", new ResponseData_SingleModeStory { playStory = Story("p1", "p2"), resultStory = Story("r1", "r2") });
+		Server.Answer("singlemode/GetStory", new ResponseData_SingleModeStory { playStory = Story("p1", "p2"), resultStory = Story("r1", "r2") });
 		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) });
 		var open = Stage(11);
 		var ctrl = OpenStage(Area(2, open, Stage(12, true)), open);
 		ctrl.OnClickButtonStory();
 		EngineLoop.Step(3);
-		Assert.Empty(Sent("singlemode/GetStory"));
+		Assert.Empty(Server.Sent("singlemode/GetStory"));
 
 		Call(ctrl, "OnClickListItem", 12, true);
 		ctrl.OnClickButtonStory();
-		Assert.True(StepUntil(() => Sent("singlemode/GetStory").Count > 0, 30));
+		Assert.True(StepUntil(() => Server.Count("singlemode/GetStory") > 0, 30));
 		Assert.Equal((int)SingleModeScene.EMenu.eStoryReplay, m_Scene.MenuId);
-		Assert.Equal(new[] { "{\"stageID\":12,\"storyID\":112}" }, Sent("singlemode/GetStory"));
+		Assert.Equal(new[] { "{\"stageID\":12,\"storyID\":112}" }, Server.Sent("singlemode/GetStory"));
 		TapUntilMenu((int)SingleModeScene.EMenu.eStage);
 		var windows = StoryManager.Instance.GetComponentsInChildren<StoryMessageWindow>(true);
 		Assert.Equal(new[] { "r1", "r2" }, new[] { Text(windows[0]), Text(windows[1]) });
@@ -405,7 +212,7 @@ public class SingleModeTests : ScriptedServerTest
 	public void WorldChangeKeepsTheMapSlotWithinTheOtherWorld()
 	{
 		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 3), worldTec = World(2, 2) });
-		var area = UnityEngine.Object.FindObjectOfType<SingleModeAreaController>();
+		var area = Find<SingleModeAreaController>();
 		Func<int> map = () => ((MapData)Get(area, "m_Map")).map_id;
 		Assert.Equal(102, map());	// the newest map
 		area.OnClickWorldChange();

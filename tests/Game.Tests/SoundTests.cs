@@ -25,9 +25,8 @@ public class SoundTests : GameTest
 		SaveDataAccessor<SDUserData>.Load();
 		SaveDataAccessor<SDUserData>.Data.user.bgmVolume = 0.4f;
 		SaveDataAccessor<SDUserData>.Save();
-		using var server = new EtcAnswerServer(EtcScreens.With("", null));
 
-		EtcScreens.OpenTop();
+		OpenEtcMenu();
 		EngineLoop.Step(60);
 
 		Assert.Equal("bgm_002_menu", SoundPlayer.BgmName);
@@ -112,10 +111,7 @@ public class SoundTests : GameTest
 	public void SystemVoiceArrayPlaysEachLineAfterTheLastEndsAndItsWait()
 	{
 		SoundManager.Instance.Init();
-		EtcScreens.Settings();
-		EngineLoop.RegisterScene("voice_app", typeof(AppVoiceList));
-		var prefab = Resources.Load<GameObject>("Sounds/VOICE/System/voice_app").GetComponent<AppVoiceList>();
-		prefab.m_SystemArray = Voices<AppVoiceList.AppVoiceInfo>(0, Clip("vo_a", 0.5f), Clip("vo_b", 0.5f));
+		Prefab<AppVoiceList>("voice_app").m_SystemArray = Voices<AppVoiceList.AppVoiceInfo>(0, Clip("vo_a", 0.5f), Clip("vo_b", 0.5f));
 		AppSystem app = AppSystem.Instance;
 		AudioSource source = app.GetComponentInChildren<AppVoiceList>().GetComponent<AudioSource>();
 

@@ -1,4 +1,3 @@
-using System.Reflection;
 using ElveVia;
 using UnityEngine;
 using Xunit;
@@ -6,21 +5,6 @@ using Xunit;
 /// <summary>Job 1: the start from the host's scene table through StartupScene to the next scene.</summary>
 public class StartupTests : GameTest
 {
-	/// <summary>
-	/// The objects the system prefabs hold (not written): AppSystem's camera with the connecting and
-	/// now-loading prefabs under it, and the push notice manager of the start scene.
-	/// </summary>
-	static void BuildSystemPrefabs()
-	{
-		EngineLoop.RegisterScene("CmnLoading", typeof(ConnectingGadget));
-		EngineLoop.RegisterScene("CmnTips", typeof(NowLoadingController));
-		var system = new GameObject("AppSystem");
-		new GameObject("Camera").AddComponent<Camera>().transform.parent = system.transform;
-		system.AddComponent<AppSystem>();
-		Assert.NotNull(AppSystem.Instance);
-		Object.DontDestroyOnLoad(new GameObject("NoticeManager").AddComponent<NoticeManager>());
-	}
-
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -31,9 +15,12 @@ public class StartupTests : GameTest
 			SaveDataAccessor<SDUserData>.Data.user.passPhrase = "returning";
 			SaveDataAccessor<SDUserData>.Save();
 		}
-		SceneTable.Register();
 		StartServer();
-		BuildSystemPrefabs();
+		// what the system prefabs hold: the connecting and now-loading prefabs, and the start scene's push notice manager
+		Prefab("CmnLoading", typeof(ConnectingGadget));
+		Prefab("CmnTips", typeof(NowLoadingController));
+		SystemPrefab();
+		Object.DontDestroyOnLoad(new GameObject("NoticeManager").AddComponent<NoticeManager>());
 		EngineLoop.LoadScene(SceneName.Startup);
 
 		Assert.True(StepUntil(() => SceneBase.Instance is HomeScene, 600));
@@ -45,17 +32,5 @@ public class StartupTests : GameTest
 		// A new user's pass phrase is saved once login/Startup succeeds, with the tutorial start.
 		Assert.Equal(firstStart ? 1 : 0, SaveDataAccessor<SDUserData>.Data.user.tutorialNo);
 		Assert.False(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
-	}
-
-	[Fact]
-	public void SingletonKeepsOneInstanceAndLoadInstanceCreatesItWithoutPrefab()
-	{
-		SoundManager loaded = CMNBehaviour<SoundManager>.LoadInstance("SoundManager", "Prefabs/Common/None");
-		Assert.NotNull(loaded);
-		new GameObject("Second").AddComponent<SoundManager>();
-
-		Assert.Same(loaded, CMNBehaviour<SoundManager>.Instance);
-		Assert.Same(loaded, CMNBehaviour<SoundManager>.CreateInstance("Other"));
-		Assert.Same(loaded, CMNBehaviour<SoundManager>.LoadInstance("Other", "Prefabs/Common/None"));
 	}
 }

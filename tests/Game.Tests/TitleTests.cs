@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Job 2: title and account (TitleScene, TitleTopController and the title dialogs).</summary>
-public class TitleTests : TitleHomeTest
+public class TitleTests : GameTest
 {
 	static void SaveUser(string passPhrase, uint userId)
 	{
@@ -18,12 +18,12 @@ public class TitleTests : TitleHomeTest
 	/// <summary>The title scene with its notice and top menu; true once the top menu is open.</summary>
 	bool OpenTitle()
 	{
-		EngineLoop.LoadScene("Title");
-		Screen<TitleNoticeContoroller>("TitleNotice");
-		GameObject top = Screen<TitleTopController>("TitleTop", "m_LabelClubId", "m_VoiceList", "m_ObjInfo");
+		var scene = LoadScene<TitleScene>(SceneName.Title);
+		Screen<TitleNoticeContoroller>(scene, "TitleNotice");
+		var top = Screen<TitleTopController>(scene, "TitleTop");
 		Part(top, "ButtonCS", typeof(CMNUILabel), "ReceiveLinkPrefab");
-		Screen<TitleMaintenanceDialog>("CmnTitleMaintenanceWindow");
-		return StepUntil(() => Find<TitleTopController>() != null && Find<TitleTopController>().IsOpen);
+		Screen<TitleMaintenanceDialog>(scene, "CmnTitleMaintenanceWindow");
+		return StepUntil(() => top.IsOpen);
 	}
 
 	[Fact]
@@ -31,10 +31,10 @@ public class TitleTests : TitleHomeTest
 	{
 		SaveUser("phrase-7", 7);
 		byte[] bundle = { 1, 2, 3, 4 };
-		Serve("resource/v1/Android/Common.unity3d", bundle);
+		Server.Files["resource/v1/Android/Common.unity3d"] = bundle;
 		var list = new FILE_LIST_DATA { folder = "v1", diskSize = "0" };
 		list.files = new[] { new FILE_LIST { name = "Common", type = "unity3d", size = bundle.Length, hash = Md5(bundle) } };
-		Server.Answer("filelist/Android", new ResponseData_TitleInit { response_code = 1, fileList = JsonMapper.ToJson(list) });
+		Server.Answer("filelist/Android", new ResponseData_TitleInit { fileList = JsonMapper.ToJson(list) });
 
 		Assert.True(OpenTitle());
 		Assert.Equal(new[] { "{\"user_id\":7,\"full_download\":false}" }, Server.Sent("title/Init"));
@@ -49,7 +49,7 @@ public class TitleTests : TitleHomeTest
 	[Fact]
 	public void MaintenanceHoldsTheTopMenuUntilARetryComesBackClear()
 	{
-		Server.Answer("title/Init", new ResponseData_TitleInit { response_code = 1, maintenance_text = "until 15:00" });
+		Server.Answer("title/Init", new ResponseData_TitleInit { maintenance_text = "until 15:00" });
 		Assert.False(OpenTitle());
 		var dialog = Find<TitleMaintenanceDialog>();
 		Assert.True(dialog.IsOpen);
@@ -59,24 +59,18 @@ public class TitleTests : TitleHomeTest
 
 		Assert.True(StepUntil(() => Find<TitleTopController>() != null && Find<TitleTopController>().IsOpen));
 		Assert.False(dialog.IsOpen);
-		Assert.Equal(2, Server.Sent("title/Init").Count);
+		Assert.Equal(2, Server.Count("title/Init"));
 	}
 
 	[Fact]
 	public void MaintenanceCodeShowsTheSystemDialogWhoseButtonStartsTheTitleAgain()
 	{
-		// AppSystem with its camera and its system dialog (two buttons), as their prefabs give them
-		var system = new GameObject("AppSystem");
-		new GameObject("Camera", typeof(Camera)).transform.parent = system.transform;
-		system.AddComponent<AppSystem>();
-		Object.DontDestroyOnLoad(system);
-		Assert.NotNull(AppSystem.Instance);
-		GameObject dialogPrefab = Prefab<AppSystemDialog>("[Dialog]AppSystem", "m_LabelTitle", "m_LabelMessage1", "m_LabelMessage2",
-			"m_LabelMessageNotice", "m_ButtonParent", "m_CloseButtonParent", "m_BG", "m_Frame");
-		dialogPrefab.AddComponent<Animation>();
-		Child(dialogPrefab, "Left").AddComponent<UIButton>();
-		Child(dialogPrefab, "Right").AddComponent<UIButton>();
-		Prefab<UITexture>("BackGround");
+		// AppSystem and its system dialog (two buttons), as their prefabs give them
+		SystemPrefab();
+		GameObject dialogPrefab = Prefab("[Dialog]AppSystem", typeof(AppSystemDialog), typeof(Animation));
+		Fill(dialogPrefab);
+		Child(dialogPrefab, "Left", typeof(UIButton));
+		Child(dialogPrefab, "Right", typeof(UIButton));
 		Server.Answer("title/Init", null, HttpResponseDefine.CODE_MAINTENANCE);
 
 		Assert.False(OpenTitle());
@@ -95,22 +89,20 @@ public class TitleTests : TitleHomeTest
 	public void WrongTransferCodeKeepsTheInputOpenAndARightOneRestoresTheUser()
 	{
 		Assert.True(OpenTitle());
-		Screen<TransferCodeInputController>("CmnTransferCodeInputWindow", "m_Input", "m_YesButtonObj");
-		var top = Find<TitleTopController>();
-		Press(top, "OnDialogButtonEventTransferConfirm", 0);	// "No" on "new game?": enter a code
-		var input = Find<TransferCodeInputController>();
+		var input = Screen<TransferCodeInputController>((AppScene)SceneBase.Instance, "CmnTransferCodeInputWindow");
+		Call(Find<TitleTopController>(), "OnDialogButtonEventTransferConfirm", 0);	// "No" on "new game?": enter a code
 		UIInput field = input.GetComponentInChildren<UIInput>();
 		field.value = "CODE-1";
 
 		Server.Answer("title/Transfer", null, 100010);
 		input.OnClickOK();
-		StepUntil(() => Server.Sent("title/Transfer").Count == 1);
+		StepUntil(() => Server.Count("title/Transfer") == 1);
 		EngineLoop.Step(2);
 		Assert.True(input.IsOpen);
 		SaveDataAccessor<SDUserData>.Load();
 		Assert.True(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
 
-		Server.Answer("title/Transfer", new ResponseData_TitleTransfer { response_code = 1, user_id = 99, auth_token = "token-99" });
+		Server.Answer("title/Transfer", new ResponseData_TitleTransfer { user_id = 99, auth_token = "token-99" });
 		input.OnClickOK();
 		Assert.True(StepUntil(() => !input.IsOpen));
 

@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using Cosmicball;
 using UnityEngine;
 using Xunit;
+using static TeamEditTests;
 
 /// <summary>Job 16: training, from the scene's course list through training/GoTraining and FinishTraining.</summary>
-public class TrainingTests : ScreenTest
+public class TrainingTests : GameTest
 {
 	TrainingScene m_Scene;
 	TrainingController m_Top;
@@ -12,7 +13,7 @@ public class TrainingTests : ScreenTest
 	/// <summary>Team 1 (units 1, 2) and team 2 (unit 3); course 10 costs 100 game money, quick 2 crystals a minute.</summary>
 	void OpenTop(int gameMoney = 500, int realMoney = 30, Dictionary<string, object> teamTwo = null)
 	{
-		m_Scene = LoadScene<TrainingScene>(SceneName.Training, Map(
+		Server.Answer("home/Init", Map(
 			"userData", Map("game_money", gameMoney),
 			"vmoney_data", Map("vmoney_total", realMoney),
 			"teamLimitCost", 40,
@@ -20,7 +21,7 @@ public class TrainingTests : ScreenTest
 			"teamArray", new object[] { Team(1, 1, 2), teamTwo ?? Team(2, 3) },
 			"trainingArray", new object[] { Map("training_id", 10, "name", "course", "cost_type", 101, "cost", 100) },
 			"teamMenuCost", Map("quick_cost", Map("unit_sec", 60, "unit_cost", 2))));
-		Widget<TeamMenuWidget>("m_TeamMenuWidget");
+		m_Scene = LoadScene<TrainingScene>(SceneName.Training, "home/Init");
 		m_Top = Screen<TrainingController>(m_Scene, "[Training]Top");
 		Screen<ResultExpController>(m_Scene, "ResultTraining");
 		m_Scene.OpenMenu((int)TrainingScene.EMenu.eTop, null);
@@ -30,13 +31,11 @@ public class TrainingTests : ScreenTest
 	public void StartAndFinishPutTheTeamInTrainingAndBackWithItsUnitsTrained()
 	{
 		OpenTop();
-		Answers["training/GoTraining"] = Map("complete_sec", 600, "game_money", 400);
-		AppDialog confirm = Dialog("TrainingDialogConfirm");
-		Dialog("DialogResult", AppDialog.EDialogSize.eM);
+		Server.Answer("training/GoTraining", Map("complete_sec", 600, "game_money", 400));
 		Screen<CmnBoostContoroller>(m_Scene, "CmnBoostDialog");
 		m_Top.OnClickSortieButton(RuntimeData.dictTeamDataCache[2]);
-		confirm.OnClickButtonYes();
-		Assert.Equal("[2,10,[]]", WaitPosted("training/GoTraining"));
+		Dialog("TrainingDialogConfirm").OnClickButtonYes();
+		Assert.Equal("[2,10,[]]", Posted("training/GoTraining"));
 
 		TeamData team = RuntimeData.dictTeamDataCache[2];
 		Assert.Equal(10, team.training_id);
@@ -44,10 +43,10 @@ public class TrainingTests : ScreenTest
 		Assert.Equal(400, RuntimeData.GameMoney);
 
 		team.CompleteTime = 0;
-		Answers["training/FinishTraining"] = Map("get_exp", 50, "afterArray", new object[] {
-			Unit(3, 13, 7, "level", 6, "exp", 120, "process_exp_from", new int[] { 0 }, "process_exp_to", new int[] { 100 }) });
+		Server.Answer("training/FinishTraining", Map("get_exp", 50, "afterArray", new object[] {
+			Unit(3, 13, 7, "level", 6, "exp", 120, "process_exp_from", new int[] { 0 }, "process_exp_to", new int[] { 100 }) }));
 		m_Top.OnClickButtonResult();
-		Assert.Equal("[10,2]", WaitPosted("training/FinishTraining"));
+		Assert.Equal("[10,2]", Posted("training/FinishTraining"));
 		Assert.Equal(0, team.training_id);
 		Assert.Equal(UnitData.EUnitTeamStatus.Normal, RuntimeData.dictUnitDataCache[3].team_status);
 		EngineLoop.Step(2);
@@ -64,10 +63,9 @@ public class TrainingTests : ScreenTest
 	{
 		OpenTop(gameMoney);
 		TeamEdit(m_Scene);
-		AppDialog shortOf = Dialog("ShortOfGameMoney");
 		m_Top.OnClickButtonChallenge();
 		Assert.Equal(menu, m_Scene.MenuId);
-		Assert.Equal(menu == 0, shortOf.IsOpen);
+		Assert.Equal(menu == 0, Dialog("ShortOfGameMoney")?.IsOpen == true);
 	}
 
 	[Theory]
@@ -79,11 +77,10 @@ public class TrainingTests : ScreenTest
 		training["training_id"] = 10;
 		training["training_complete_sec"] = 90;
 		OpenTop(500, crystals, training);
-		AppDialog quick = Dialog("DialogQuick"), shortOf = Dialog("ShortOfRealMoney");
 		m_Top.OnClickButtonQuick();
-		quick.OnClickButtonYes();
+		Dialog("DialogQuick").OnClickButtonYes();
 		EngineLoop.Step(5);
-		Assert.Equal(sent, Posted.ContainsKey("training/QuickTraining"));
-		Assert.Equal(!sent, shortOf.IsOpen);
+		Assert.Equal(sent, Server.Count("training/QuickTraining") > 0);
+		Assert.Equal(!sent, Dialog("ShortOfRealMoney")?.IsOpen == true);
 	}
 }

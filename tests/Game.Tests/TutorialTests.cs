@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using Cosmicball;
 using UnityEngine;
 using Xunit;
@@ -7,13 +6,6 @@ using Xunit;
 /// <summary>Job 23: tutorial scripts (TutorialManager, its message window and rect mask), the tutorial result, sub tutorials.</summary>
 public class TutorialTests : ResultSceneTest
 {
-	public override void Dispose()
-	{
-		TutorialSetting.ClearInstance();
-		RuntimeData.SubTutorialFlag = 0xFFFFFF;
-		base.Dispose();
-	}
-
 	static TutorialSetting.TutorialCommand Cmd(int type, params string[] values) { return new TutorialSetting.TutorialCommand { type = type, values = values }; }
 
 	/// <summary>The tutorial setting holding that script, and the tutorial system prefab.</summary>
@@ -24,8 +16,8 @@ public class TutorialTests : ResultSceneTest
 		setting.OnAfterDeserialize();
 		TutorialSetting.SetInstance(setting);
 		var m = Fill(Prefab<TutorialManager>("CmnTutorialSystem"));
-		Set(m, "m_WindowPrefab", Fill(Child<TutorialMessageWindow>(m.gameObject)).gameObject);
-		var mask = Fill(Child<TutorialRectMask>(m.gameObject));
+		Set(m, "m_WindowPrefab", Build<TutorialMessageWindow>(m.transform).gameObject);
+		var mask = Build<TutorialRectMask>(m.transform);
 		mask.gameObject.AddComponent<UITexture>();
 		Set(mask, "m_UseShader", Shader.Find("Mask"));
 		for (int i = 0; i < 4; i++) ((GameObject)Get(mask, "m_OutSideHitCheckPrefab")).AddComponent<BoxCollider>();
@@ -35,12 +27,9 @@ public class TutorialTests : ResultSceneTest
 
 	static string Shown() { return ((UILabel)Get(Get(TutorialManager.Instance, "m_CurrentWindow"), "m_LabelMessage")).text; }
 
-	static IEnumerator Then(IEnumerator e, Action a) { yield return e; a(); }
-
 	/// <summary>Plays the script in the scene; done tells when it has ended.</summary>
 	Func<bool> Play(string name)
 	{
-		Dialogs(m_Scene);
 		Set(m_Scene, "m_FrontPanel", m_Scene.Panel2D());
 		m_Scene.m_UIRoot = m_Scene.gameObject.AddComponent<UIRoot>();
 		bool done = false;
@@ -53,12 +42,12 @@ public class TutorialTests : ResultSceneTest
 	{
 		Script("tutorial_result_1", Cmd(1, "100", "r", "Guide", "Well done"));
 		StartResult(new ResponseData_ResultInit { win = true, roomType = 1, transID = 4, stage_mission = new ResultStageMissionData() }, (int)ResultScene.EMenu.eTutorial);
-		Assert.Single(Sent("result/CreateTutorialResult"));
+		Assert.Single(Server.Sent("result/CreateTutorialResult"));
 		Assert.Equal((int)ResultScene.EMenu.eExp, m_Scene.MenuId);
 		SaveDataAccessor<SDUserData>.Load();
 		Assert.Equal((int)TutorialManager.ETutorialStep.FirstResult, SaveDataAccessor<SDUserData>.Data.user.tutorialNo);
 
-		var exp = UnityEngine.Object.FindObjectOfType<ResultExpController>();
+		var exp = Find<ResultExpController>();
 		Set(m_Scene, "m_FrontPanel", m_Scene.Panel2D());
 		// A tap skips the bars and starts the script, whose click mask then takes the taps.
 		Assert.True(StepUntil(() => { if (!TutorialManager.IsExist) exp.OnClickScreen(); return TutorialManager.IsExist && Shown() == "Well done"; }, 300));
@@ -109,7 +98,7 @@ public class TutorialTests : ResultSceneTest
 	public void SkippedMessageDropsItsWaitTags(string message, string shown)
 	{
 		RuntimeData.UserName = "Kai";
-		var w = Fill(new GameObject("W").AddComponent<TutorialMessageWindow>());
+		var w = Build<TutorialMessageWindow>();
 		w.StartCoroutine(w.ShowMessage("n", "r", message));
 		EngineLoop.Step(5);
 		w.Skip();
@@ -131,7 +120,7 @@ public class TutorialTests : ResultSceneTest
 		sub.OnClose = () => closed++;
 		sub.OnClickButtonClose();
 		EngineLoop.Step(3);
-		Assert.Equal(sent, Sent("tutorial/SetSubTutorial").Count);
+		Assert.Equal(sent, Server.Count("tutorial/SetSubTutorial"));
 		Assert.True(RuntimeData.IsSubTutorialView(type));
 		Assert.Equal(1, closed);
 	}

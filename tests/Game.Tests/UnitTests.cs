@@ -2,9 +2,10 @@ using System.Linq;
 using Cosmicball;
 using UnityEngine;
 using Xunit;
+using static TeamEditTests;
 
 /// <summary>Jobs 14 and 15 in the club house: unit catalog and detail, picture book, unit mix, limit break.</summary>
-public class UnitTests : ScreenTest
+public class UnitTests : GameTest
 {
 	ClubHouseScene m_Scene;
 	UnitCatalogController m_Catalog;
@@ -15,7 +16,7 @@ public class UnitTests : ScreenTest
 	/// <summary>Unit 1 is in team 1; 21 is the base (mix 50 a material, limit break material 7), 22..24 are materials.</summary>
 	void OpenClubHouse(int gameMoney = 500)
 	{
-		m_Scene = LoadScene<ClubHouseScene>(SceneName.ClubHouse, Map(
+		Server.Answer("home/Init", Map(
 			"userData", Map("game_money", gameMoney),
 			"teamLimitCost", 40,
 			"skillArray", Skills,
@@ -26,7 +27,7 @@ public class UnitTests : ScreenTest
 				Unit(22, 22, 3, "slotArray", Slots, "hp_fusion_add", 20), Unit(23, 23, 3, "slotArray", Slots, "hp_fusion_add", 20),
 				Unit(24, 24, 3, "slotArray", Slots, "hp_fusion_add", 20) },
 			"teamArray", new object[] { Team(1, 1) }));
-		Widget<TeamMenuWidget>("m_TeamMenuWidget");
+		m_Scene = LoadScene<ClubHouseScene>(SceneName.ClubHouse, "home/Init");
 		m_Catalog = Screen<UnitCatalogController>(m_Scene, "[ClubHouse]UnitCatalog");
 	}
 
@@ -63,12 +64,13 @@ public class UnitTests : ScreenTest
 	{
 		OpenClubHouse();
 		var book = Build<BookController>();
-		ListItemAdapter list = Items<BookListItem>(book);
+		Items<BookListItem>(book);
+		var list = (ListItemAdapter)Get(book, "m_Adapter");
 		UnitData opened = null;
 		book.OpenUnitDetailAction = u => opened = u;
-		Answers["clubhouse/PictureBook"] = Map("unitArray", new[] { Unit(31, 31, 3, "slotArray", Slots), Unit(32, 32, 3, "slotArray", Slots) }, "skillArray", Skills);
+		Server.Answer("clubhouse/PictureBook", Map("unitArray", new[] { Unit(31, 31, 3, "slotArray", Slots), Unit(32, 32, 3, "slotArray", Slots) }, "skillArray", Skills));
 		book.RequestPictureBook();
-		WaitPosted("clubhouse/PictureBook");
+		Posted("clubhouse/PictureBook");
 		Assert.Equal(2, list.ItemCount);
 		Call(book, "OnClickListItem", 1, true);
 		Assert.Equal(((BookListItem.Data)list[1]).data, opened);
@@ -86,7 +88,6 @@ public class UnitTests : ScreenTest
 		foreach (int id in materials) Tap(id);
 		m_Catalog.OnClickButtonFusionYes();
 		EngineLoop.Step(3);
-		Set(mix, "m_DialogConfirm", Dialog("DialogMix"));
 		return mix;
 	}
 
@@ -96,18 +97,17 @@ public class UnitTests : ScreenTest
 		OpenClubHouse();
 		UnitMixController mix = PickMix(22, 23);
 		Screen<UnitDetailView>(m_Scene, "CmnUnitDetail");
-		Answers["clubhouse/MixUnit"] = Map("unit", Unit(21, 21, 5, "slotArray", Slots, "hp", 140, "add_hp", 40, "mix_count", 1),
-			"skillArray", Skills, "dst_id_array", new[] { 22, 23 }, "game_money", 400, "hp_fusion_add", 40);
-		AppDialog result = Dialog("UnitMixDialogResult", AppDialog.EDialogSize.eM);
+		Server.Answer("clubhouse/MixUnit", Map("unit", Unit(21, 21, 5, "slotArray", Slots, "hp", 140, "add_hp", 40, "mix_count", 1),
+			"skillArray", Skills, "dst_id_array", new[] { 22, 23 }, "game_money", 400, "hp_fusion_add", 40));
 		mix.OnClickButtonDecide();
 		((AppDialog)Get(mix, "m_DialogConfirm")).OnClickButtonYes();
 
-		Assert.Equal("[21,[22,23]]", WaitPosted("clubhouse/MixUnit"));
+		Assert.Equal("[21,[22,23]]", Posted("clubhouse/MixUnit"));
 		UnitData unit = RuntimeData.dictUnitDataCache[21];
 		Assert.Equal(new[] { 40, 140, 1 }, new[] { unit.add_hp, unit.hp, unit.mix_count });
 		Assert.Equal(new[] { 1, 21, 24 }, RuntimeData.dictUnitDataCache.Keys.OrderBy(k => k));
 		Assert.Equal(400, RuntimeData.GameMoney);
-		Assert.True(result.IsOpen);
+		Assert.True(Dialog("UnitMixDialogResult").IsOpen);
 	}
 
 	[Theory]
@@ -117,11 +117,10 @@ public class UnitTests : ScreenTest
 	{
 		OpenClubHouse(money);
 		UnitMixController mix = PickMix(22, 23);
-		AppDialog shortOf = Dialog("ShortOfGameMoney");
 		mix.OnClickButtonDecide();
-		Assert.Equal(opened, (shortOf.IsOpen ? shortOf : (AppDialog)Get(mix, "m_DialogConfirm")).name);
-		Assert.True(shortOf.IsOpen != ((AppDialog)Get(mix, "m_DialogConfirm")).IsOpen);
-		Assert.False(Posted.ContainsKey("clubhouse/MixUnit"));
+		var dialogs = new[] { Dialog("ShortOfGameMoney"), (AppDialog)Get(mix, "m_DialogConfirm") };
+		Assert.Equal(new[] { opened }, dialogs.Where(d => d != null && d.IsOpen).Select(d => d.name));
+		Assert.Empty(Server.Sent("clubhouse/MixUnit"));
 	}
 
 	UnitLimitBreakMixController PickLimitBreak(int itemNum)
@@ -129,10 +128,10 @@ public class UnitTests : ScreenTest
 		var top = Screen<ClubHouseTopController>(m_Scene, "ClubHouseTop");
 		var lb = Screen<UnitLimitBreakMixController>(m_Scene, "[ClubHouse]BreakLimitMix");
 		m_Scene.OpenMenu((int)ClubHouseScene.MENU_TYPE.CLUBHOUSE, null);
-		Answers["clubhouse/GetLimitBreakMaterial"] = Map("item_list", new[] { Map("item_id", 500, "num", itemNum) },
-			"material_info_list", new[] { Map("limitbreak_material_id", 7, "gmoney_cost", 100, "items", new[] { Map("item_id", 500, "num", 2) }) });
+		Server.Answer("clubhouse/GetLimitBreakMaterial", Map("item_list", new[] { Map("item_id", 500, "num", itemNum) },
+			"material_info_list", new[] { Map("limitbreak_material_id", 7, "gmoney_cost", 100, "items", new[] { Map("item_id", 500, "num", 2) }) }));
 		top.OnClickButtonLimitBreak();
-		WaitPosted("clubhouse/GetLimitBreakMaterial");
+		Posted("clubhouse/GetLimitBreakMaterial");
 		Tap(21);
 		return lb;
 	}
@@ -142,23 +141,23 @@ public class UnitTests : ScreenTest
 	{
 		OpenClubHouse();
 		UnitLimitBreakMixController lb = PickLimitBreak(3);
-		Answers["clubhouse/UnitLimitBreak"] = Map("game_money", 400,
+		Server.Answer("clubhouse/UnitLimitBreak", Map("game_money", 400,
 			"unit", Unit(21, 21, 5, "level_max", 80, "level_limitbreak_max", 60, "limitbreak_num", 1, "limitbreak_max", 3, "limitbreak_material_id", 8),
 			"item_list", new[] { Map("item_id", 500, "num", 1) },
-			"material_info_list", new[] { Map("limitbreak_material_id", 8, "gmoney_cost", 200, "items", new[] { Map("item_id", 500, "num", 2) }) });
-		AppDialog confirm = Dialog("ConfirmLimitBreak", AppDialog.EDialogSize.eM);
-		Dialog("LimitBreakResult", AppDialog.EDialogSize.eM);
+			"material_info_list", new[] { Map("limitbreak_material_id", 8, "gmoney_cost", 200, "items", new[] { Map("item_id", 500, "num", 2) }) }));
 		lb.OnClickButtonMix();
-		confirm.OnClickButtonYes();
+		Dialog("ConfirmLimitBreak").OnClickButtonYes();
 
-		Assert.Equal("[21]", WaitPosted("clubhouse/UnitLimitBreak"));
+		Assert.Equal("[21]", Posted("clubhouse/UnitLimitBreak"));
 		UnitData unit = RuntimeData.dictUnitDataCache[21];
 		Assert.Equal(new[] { 60, 1 }, new[] { unit.level_limitbreak_max, unit.limitbreak_num });
 		Assert.Equal(200, unit.limit_break_info.gmoney_cost);
 		Assert.False(unit.IsEnoughLimitBreakMaterial);
 		Assert.Equal(400, RuntimeData.GameMoney);
 
-		ListItemAdapter items = Items<LimitBreakCatalogListItem>(Screen<LimitBreakItemCatalogController>(m_Scene, "[ClubHouse]ItemCatalog"));
+		var catalog = Screen<LimitBreakItemCatalogController>(m_Scene, "[ClubHouse]ItemCatalog");
+		Items<LimitBreakCatalogListItem>(catalog);
+		var items = (ListItemAdapter)Get(catalog, "m_Adapter");
 		lb.OnClickButtonSelect();
 		Assert.Equal(1, ((LimitBreakCatalogListItem.Data)items[0]).itemInfo.num);
 	}
@@ -171,8 +170,8 @@ public class UnitTests : ScreenTest
 	{
 		OpenClubHouse(money);
 		UnitLimitBreakMixController lb = PickLimitBreak(itemNum);
-		var dialogs = new[] { "NotEnoughLimitBreakMaterial", "ShortOfGameMoney", "ConfirmLimitBreak" }.Select(n => Dialog(n, n == "ConfirmLimitBreak" ? AppDialog.EDialogSize.eM : AppDialog.EDialogSize.eL)).ToArray();
 		lb.OnClickButtonMix();
-		Assert.Equal(new[] { opened }, dialogs.Where(d => d.IsOpen).Select(d => d.name));
+		var dialogs = new[] { "NotEnoughLimitBreakMaterial", "ShortOfGameMoney", "ConfirmLimitBreak" }.Select(Dialog);
+		Assert.Equal(new[] { opened }, dialogs.Where(d => d != null && d.IsOpen).Select(d => d.name));
 	}
 }
