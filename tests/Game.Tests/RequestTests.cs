@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using MsgPack;
 using ElveVia;
 using UnityEngine;
 using Xunit;
@@ -109,5 +111,24 @@ public class RequestTests : GameTest
 		Assert.True(StepUntil(() => responses == 3, 300));
 		EngineLoop.Step(30);
 		Assert.Equal(3, responses);
+	}
+
+	/// The packet classes carry each member at its key index, and read a map-form answer by name.
+	[Fact]
+	public void PacketsAreCarriedByKeyIndex()
+	{
+		byte[] packed = new ObjectPacker().Pack(new RequestData_TrainingGoTraining(4, 9, new[] { 2, 3 }));
+		object[] array = (object[])new BoxingPacker().Unpack(packed);
+		Assert.Equal(4, System.Convert.ToInt32(array[0]));
+		Assert.Equal(9, System.Convert.ToInt32(array[1]));
+		Assert.Equal(2, ((object[])array[2]).Length);
+
+		var sent = new ResponseData_TrainingGoTraining { team_id = 5, complete_sec = 60, game_money = 300 };
+		var back = new ObjectPacker().Unpack<ResponseData_TrainingGoTraining>(new ObjectPacker().Pack(sent));
+		Assert.Equal(5, back.team_id);
+		Assert.Equal(60, back.complete_sec);
+		Assert.Equal(300, back.game_money);
+		byte[] map = new BoxingPacker().Pack(new Hashtable { { "response_code", 1 } });
+		Assert.True(new ObjectPacker().Unpack<ResponseData_TrainingGoTraining>(map).isSuccess);
 	}
 }

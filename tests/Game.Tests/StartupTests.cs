@@ -33,4 +33,17 @@ public class StartupTests : GameTest
 		Assert.Equal(firstStart ? 1 : 0, SaveDataAccessor<SDUserData>.Data.user.tutorialNo);
 		Assert.False(string.IsNullOrEmpty(SaveDataAccessor<SDUserData>.Data.user.passPhrase));
 	}
+
+	/// CMNBehaviour<T> keeps the first instance; LoadInstance without its prefab creates the object.
+	[Fact]
+	public void SingletonKeepsOneInstanceAndLoadInstanceCreatesItWithoutPrefab()
+	{
+		SoundManager loaded = CMNBehaviour<SoundManager>.LoadInstance("SoundManager", "Prefabs/Common/None");
+		Assert.NotNull(loaded);
+		new GameObject("Second").AddComponent<SoundManager>();
+
+		Assert.Same(loaded, CMNBehaviour<SoundManager>.Instance);
+		Assert.Same(loaded, CMNBehaviour<SoundManager>.CreateInstance("Other"));
+		Assert.Same(loaded, CMNBehaviour<SoundManager>.LoadInstance("Other", "Prefabs/Common/None"));
+	}
 }
