@@ -1,20 +1,35 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The start: does the Unity player's part. Registers the scene table, creates the Startup scene and
-/// steps the given number of frames (default 300); the log goes to the console, then the scene and the objects
-/// kept at the end.
+/// The start: does the Unity player's part. Registers the scene and views tables, creates the player's first
+/// scene (Title, or the scene named by an optional first argument), steps the given number of frames (default
+/// 300), then takes the player's taps, each followed by a number of frames:
+///   Type.Method[:arg]  calls that public method (no argument, or one int or string) on the live, active object
+///                      of that type, as the button's onClick in its prefab would;
+///   input:text         types the text into the selected UIInput, else the first active one.
+/// The log goes to the console, then the scene and the objects kept at the end.
 /// </summary>
 public static class Program
 {
 	public static int Main(string[] args)
 	{
-		int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+		int next = 0;
+		string scene = SceneName.Title;
+		if (args.Length > 0 && !int.TryParse(args[0], out _)) scene = args[next++];
+		int frames = args.Length > next ? int.Parse(args[next++]) : 300;
 		SceneTable.Register();
-		EngineLoop.LoadScene(SceneName.Startup);
+		EngineLoop.LoadScene(scene);
 		EngineLoop.Step(frames);
+		for (; next < args.Length; next += 2) {
+			Debug.Log("host: tap " + args[next]);
+			Tap(args[next]);
+			EngineLoop.Step(next + 1 < args.Length ? int.Parse(args[next + 1]) : 1);
+		}
 		var objects = new List<string>();
 		foreach (GameObject root in EngineLoop.GetRootObjects()) {
 			var children = new List<string>();
@@ -24,5 +39,37 @@ public static class Program
 		Debug.Log("host: " + Time.frameCount + " frames, level " + Application.loadedLevelName + ", scene " + AppScene.ActiveSceneName
 			+ ", objects: " + string.Join(", ", objects));
 		return 0;
+	}
+
+	static void Tap(string tap)
+	{
+		if (tap.StartsWith("input:")) {
+			UIInput input = UIInput.selection ?? UnityEngine.Object.FindObjectOfType<UIInput>();
+			if (input == null) Debug.Log("host: no live UIInput");
+			else input.value = tap.Substring(6);
+			return;
+		}
+		int colon = tap.IndexOf(':'), dot = tap.LastIndexOf('.', colon < 0 ? tap.Length - 1 : colon);
+		string arg = colon < 0 ? null : tap.Substring(colon + 1);
+		string typeName = dot < 0 ? tap : tap.Substring(0, dot), methodName = dot < 0 ? "" : tap.Substring(dot + 1, (colon < 0 ? tap.Length : colon) - dot - 1);
+		Type type = typeof(AppScene).Assembly.GetType(typeName) ?? typeof(UIInput).Assembly.GetType(typeName);
+		MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1)
+				&& (arg == null || m.GetParameters()[0].ParameterType == typeof(string) || m.GetParameters()[0].ParameterType == typeof(int)));
+		if (method == null) {
+			Debug.Log("host: no method " + tap);
+			return;
+		}
+		UnityEngine.Object target = UnityEngine.Object.FindObjectOfType(type);
+		if (target == null) {
+			Debug.Log("host: no live " + typeName);
+			return;
+		}
+		object[] values = arg == null ? null : new object[] { method.GetParameters()[0].ParameterType == typeof(int) ? int.Parse(arg, CultureInfo.InvariantCulture) : arg };
+		try {
+			method.Invoke(target, values);
+		} catch (TargetInvocationException e) {
+			Debug.LogException(e.InnerException);
+		}
 	}
 }

@@ -23,13 +23,17 @@ namespace UnityEngine
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested => Engine.s_quitRequested;
 
-		/// <summary>Scene table: a scene (or scene prefab) name and the component class its root object gets.</summary>
-		public static void RegisterScene(string name, Type rootComponentType)
+		/// <summary>Scene table: a scene (a level, and the scene prefab of that name) and the component class its root object gets.</summary>
+		public static void RegisterScene(string name, Type rootComponentType) { RegisterScene(name, new View(rootComponentType) { m_bare = true }); }
+		/// <summary>Scene table: a scene (a level, and the scene prefab of that name) and what it holds.</summary>
+		public static void RegisterScene(string name, View view)
 		{
-			if (!Engine.s_sceneTable.ContainsKey(name)) Engine.s_sceneOrder.Add(name);
-			Engine.s_sceneTable[name] = rootComponentType;
+			if (!Engine.s_sceneOrder.Contains(name)) Engine.s_sceneOrder.Add(name);
+			Engine.s_sceneTable[name] = view;
 		}
-		public static bool IsSceneRegistered(string name) { return name != null && Engine.s_sceneTable.ContainsKey(name); }
+		/// <summary>Views table: a prefab that Resources.Load gives by its path (or by its last part).</summary>
+		public static void RegisterPrefab(string path, View view) { Engine.s_sceneTable[path] = view; }
+		public static bool IsSceneRegistered(string name) { return name != null && Engine.s_sceneOrder.Contains(name); }
 
 		/// <summary>Loads a registered scene now (destroys the roots not kept by DontDestroyOnLoad first).</summary>
 		public static void LoadScene(string name) { Engine.LoadSceneNow(name); }
@@ -56,6 +60,7 @@ namespace UnityEngine
 			Engine.s_tickers.Clear();
 			Engine.s_sceneTable.Clear();
 			Engine.s_sceneOrder.Clear();
+			View.ClearContainers();
 			Engine.s_pendingScene = null;
 			Engine.s_pendingSceneOp = null;
 			Engine.s_quitRequested = false;
@@ -86,7 +91,7 @@ namespace UnityEngine
 		internal static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		internal static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Component> s_tickers = new List<Component>();
-		internal static readonly Dictionary<string, Type> s_sceneTable = new Dictionary<string, Type>();
+		internal static readonly Dictionary<string, View> s_sceneTable = new Dictionary<string, View>();
 		internal static readonly List<string> s_sceneOrder = new List<string>();
 		internal static string s_pendingScene;
 		internal static AsyncOperation s_pendingSceneOp;
@@ -527,7 +532,7 @@ namespace UnityEngine
 
 		internal static void LoadSceneNow(string name)
 		{
-			if (name == null || !s_sceneTable.TryGetValue(name, out Type rootType))
+			if (name == null || !s_sceneOrder.Contains(name) || !s_sceneTable.TryGetValue(name, out View view))
 			{
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 				return;
@@ -538,14 +543,15 @@ namespace UnityEngine
 			s_loadedLevelName = name;
 			s_loadedLevel = s_sceneOrder.IndexOf(name);
 			Time.LevelLoadedInternal();
-			GameObject go = new GameObject(name);
-			if (rootType != null) go.AddComponent(rootType);
+			GameObject go = view.Build(name);
+			go.m_inScene = true;
+			RefreshActivation(go);
 			SceneManagement.SceneManager.RaiseSceneLoaded();
 		}
 
-		internal static Type SceneRootType(string name)
+		internal static View SceneView(string name)
 		{
-			return name != null && s_sceneTable.TryGetValue(name, out Type t) ? t : null;
+			return name != null && s_sceneTable.TryGetValue(name, out View v) ? v : null;
 		}
 	}
 

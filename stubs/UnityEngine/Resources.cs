@@ -13,8 +13,8 @@ namespace UnityEngine
 	/// <summary>
 	/// Assets come from the folder Resources/ under AppContext.BaseDirectory:
 	/// a ScriptableObject type from &lt;path&gt;.json (its serialized fields by name), a TextAsset from the file
-	/// &lt;path&gt; or &lt;path&gt;.txt/.bytes/.json, a GameObject from the scene table (EngineLoop.RegisterScene, by the
-	/// last path part or the whole path); textures, sprites, audio, animation clips, materials and the like are
+	/// &lt;path&gt; or &lt;path&gt;.txt/.bytes/.json, a GameObject from the scene or views table (EngineLoop.RegisterScene/RegisterPrefab,
+	/// by the whole path or the last path part); textures, sprites, audio, animation clips, materials and the like are
 	/// blank placeholders named after the path. Anything else is null.
 	/// </summary>
 	public static class Resources
@@ -75,15 +75,14 @@ namespace UnityEngine
 			return i >= 0 ? path.Substring(i + 1) : path;
 		}
 
-		/// <summary>The prefab of a scene-table name: an object (outside the scene) with the registered component.</summary>
+		/// <summary>The prefab of a name in the scene or views table: its view built outside the scene.</summary>
 		internal static GameObject ScenePrefab(string path)
 		{
-			string key = Engine.SceneRootType(path) != null ? path : LeafName(path);
-			Type t = Engine.SceneRootType(key);
-			if (t == null) return null;
+			string key = Engine.SceneView(path) != null ? path : LeafName(path);
+			View v = Engine.SceneView(key);
+			if (v == null) return null;
 			if (s_prefabs.TryGetValue(key, out GameObject cached) && cached != null) return cached;
-			GameObject go = new GameObject(LeafName(path), false);
-			go.AddComponent(t);
+			GameObject go = v.Build(LeafName(path));
 			s_prefabs[key] = go;
 			return go;
 		}

@@ -107,18 +107,10 @@ public class EtcMenuTests : GameTest
 		Assert.Empty(Server.Sent("option/SetOption"));
 	}
 
-	/// <summary>The web view dialog prefab and the two buttons its links hand it.</summary>
-	static void WebViewPrefab()
-	{
-		GameObject prefab = Fill(Prefab<WebViewDialog>("WebViewDialog")).gameObject;
-		foreach (string name in new[] { "LeftButton", "RightButton" }) Link(prefab, new GameObject(name, typeof(CmnButton), typeof(BoxCollider)), prefab, "ReceiveLinkPrefab");
-	}
-
 	[Fact]
 	public void HelpOpensTheResourceServersHelpPageInTheWebViewAndClosingHidesIt()
 	{
 		var (_, top) = OpenEtcMenu();
-		WebViewPrefab();
 
 		top.OnClickHelp();
 		var dialog = Find<WebViewDialog>();
@@ -135,7 +127,6 @@ public class EtcMenuTests : GameTest
 	{
 		Server.Answer("home/FriendCode", new ResponseData_HomeFriendCode { friend_code = "F01", user_name = "A&B C" });
 		var (_, top) = OpenEtcMenu();
-		WebViewPrefab();
 
 		top.OnClickContact();
 		Assert.True(StepUntil(() => Find<WebView>()?.Visible == true, 300));

@@ -8,6 +8,9 @@ using Xunit;
 /// <summary>Job 3: requests through HttpRequestManager and HttpMsgPackRequest, and the packets they carry.</summary>
 public class RequestTests : GameTest
 {
+	/// <summary>The system prefab puts up the connecting indicator that every request shows.</summary>
+	public RequestTests() { CMNBehaviour<AppSystem>.LoadInstance("AppSystem", "Prefabs/Common/CmnAppSystem"); }
+
 	static HttpMsgPackRequest RequestAndWait()
 	{
 		HttpMsgPackRequest response = null;

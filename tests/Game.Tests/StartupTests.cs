@@ -16,11 +16,6 @@ public class StartupTests : GameTest
 			SaveDataAccessor<SDUserData>.Save();
 		}
 		StartServer();
-		// what the system prefabs hold: the connecting and now-loading prefabs, and the start scene's push notice manager
-		Prefab("CmnLoading", typeof(ConnectingGadget));
-		Prefab("CmnTips", typeof(NowLoadingController));
-		SystemPrefab();
-		Object.DontDestroyOnLoad(new GameObject("NoticeManager").AddComponent<NoticeManager>());
 		EngineLoop.LoadScene(SceneName.Startup);
 
 		Assert.True(StepUntil(() => SceneBase.Instance is HomeScene, 600));

@@ -43,8 +43,6 @@ public abstract class GameTest : IDisposable
 		Set(typeof(FileAccessor), "cachePath", Path.Combine(DataPath, "cache"));	// else a folder shared by every run
 		SceneTable.Register();
 		PointNetworkAt(Server.Url);
-		HttpRequestManager.ConnectingObject = new GameObject("Connecting", typeof(ConnectingGadget));
-		UnityEngine.Object.DontDestroyOnLoad(HttpRequestManager.ConnectingObject);
 	}
 
 	public virtual void Dispose()
@@ -344,18 +342,8 @@ public abstract class GameTest : IDisposable
 	{
 		Set(typeof(AppScene), "m_ActiveSceneName", name);
 		Set(typeof(AppScene), "m_ActiveSceneParam", new AppScene.SceneParam(menu, param));
-		Fill(Prefab<TeamMenuWidget>("[Widget]TeamMenu"));
 		EngineLoop.LoadScene(name);
 		var scene = (T)ElveVia.SceneBase.Instance;
-		GameObject camera = Child(scene.gameObject, "UI Camera", typeof(Camera), typeof(UICamera));
-		Set(scene, "m_Camera2D", camera.GetComponent<Camera>());
-		Set(scene, "m_Panel2D", Child(camera, "Panel"));
-		EngineLoop.RegisterScene("BackGround", typeof(UITexture));
-		foreach (string d in new[] { "[Dialog]Large", "[Dialog]Middle", "[Dialog]Small" }) {
-			AppDialog dialog = Fill(Prefab<AppDialog>(d));
-			Set<object>(dialog, "m_ScrollView", null);
-			foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Link(dialog.gameObject, Prefab<CmnButton>(b).name, awake: false);
-		}
 		Assert.True(request == null || StepUntil(() => Server.Count(request) > 0 && (int)Get(scene, "m_requestCheck") == 0), "no " + request);
 		return scene;
 	}

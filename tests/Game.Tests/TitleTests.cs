@@ -15,15 +15,11 @@ public class TitleTests : GameTest
 		SaveDataAccessor<SDUserData>.Save();
 	}
 
-	/// <summary>The title scene with its notice and top menu; true once the top menu is open.</summary>
+	/// <summary>The title scene, the player's first; true once its top menu is open.</summary>
 	bool OpenTitle()
 	{
-		var scene = LoadScene<TitleScene>(SceneName.Title);
-		Screen<TitleNoticeContoroller>(scene, "TitleNotice");
-		var top = Screen<TitleTopController>(scene, "TitleTop");
-		Part(top, "ButtonCS", typeof(CMNUILabel), "ReceiveLinkPrefab");
-		Screen<TitleMaintenanceDialog>(scene, "CmnTitleMaintenanceWindow");
-		return StepUntil(() => top.IsOpen);
+		EngineLoop.LoadScene(SceneName.Title);
+		return StepUntil(() => Find<TitleTopController>()?.IsOpen == true);
 	}
 
 	[Fact]
@@ -65,12 +61,6 @@ public class TitleTests : GameTest
 	[Fact]
 	public void MaintenanceCodeShowsTheSystemDialogWhoseButtonStartsTheTitleAgain()
 	{
-		// AppSystem and its system dialog (two buttons), as their prefabs give them
-		SystemPrefab();
-		GameObject dialogPrefab = Prefab("[Dialog]AppSystem", typeof(AppSystemDialog), typeof(Animation));
-		Fill(dialogPrefab);
-		Child(dialogPrefab, "Left", typeof(UIButton));
-		Child(dialogPrefab, "Right", typeof(UIButton));
 		Server.Answer("title/Init", null, HttpResponseDefine.CODE_MAINTENANCE);
 
 		Assert.False(OpenTitle());
@@ -89,8 +79,9 @@ public class TitleTests : GameTest
 	public void WrongTransferCodeKeepsTheInputOpenAndARightOneRestoresTheUser()
 	{
 		Assert.True(OpenTitle());
-		var input = Screen<TransferCodeInputController>((AppScene)SceneBase.Instance, "CmnTransferCodeInputWindow");
-		Call(Find<TitleTopController>(), "OnDialogButtonEventTransferConfirm", 0);	// "No" on "new game?": enter a code
+		Find<TitleTopController>().OnClickButton();
+		Find<AppDialog>().OnClickButtonNo();	// "No" on "new game?": enter a code
+		var input = Find<TransferCodeInputController>();
 		UIInput field = input.GetComponentInChildren<UIInput>();
 		field.value = "CODE-1";
 

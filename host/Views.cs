@@ -1,0 +1,103 @@
+using System;
+using UnityEngine;
+using ElveVia;
+
+/// <summary>
+/// The views table: the plainest form of what the game's scenes and prefabs hold that its code needs (no Unity
+/// scene or prefab file, no art is here). A scene: its root class, the UI root with the UI camera and its panel
+/// (where screens, dialogs and widgets go), the objects its code finds, and its LinkPrefab entries (the screens
+/// its code makes by name through CreateLinkPrefab). A prefab: its root components and the named children its
+/// scripts find. What a view does not set is a blank child, as the engine stand-in builds a saved prefab.
+/// </summary>
+public static class Views
+{
+	/// <summary>
+	/// A scene with its UI root, the background, UI and front cameras each with its panel, and the screens made on
+	/// request under the UI camera's panel.
+	/// </summary>
+	public static View Scene(Type root, params string[] screens)
+	{
+		View v = new View(root).Child("UI Root", typeof(UIRoot)).Ref("m_UIRoot", "UI Root");
+		foreach (string camera in new[] { "BG Camera", "UI Camera", "Front Camera" })
+			v.Child("UI Root/" + camera, typeof(Camera), typeof(UICamera)).Child("UI Root/" + camera + "/Panel", typeof(UIPanel));
+		foreach (string s in screens) v.Link("UI Root/UI Camera/Panel/" + s, s);
+		return v;
+	}
+
+	/// <summary>
+	/// A LinkPrefab at the path that makes the prefab (awake: when it wakes, else when its owner asks for it by
+	/// name), sending the made object to the object at target (a path, "" the root) by the function's name.
+	/// </summary>
+	public static View Link(this View v, string path, string prefab, string function = "", string target = "", bool awake = false, string rename = "", int number = -1)
+	{
+		v.Child(path, typeof(LinkPrefab)).Value(path + ":prefabName", prefab).Value(path + ":m_LinkAwake", awake)
+			.Value(path + ":m_ChangeName", rename).Value(path + ":number", number).None(path + ":prefab");
+		return function == "" ? v.None(path + ":target") : v.Ref(path + ":target", target).Value(path + ":functionName", function);
+	}
+
+	public static readonly View Title = Scene(typeof(TitleScene), "TitleTop", "TitleNotice", "CmnTitleMaintenanceWindow", "CmnTransferCodeInputWindow", "CmnTransferCodePublishWindow");
+	public static readonly View Startup = Scene(typeof(StartupScene)).Child("NoticeManager", typeof(NoticeManager));
+	public static readonly View Home = Scene(typeof(HomeScene), "HomeTop");
+
+	public static void Register()
+	{
+		View.Container(typeof(ListItemAdapter), typeof(UIPanel), typeof(CMNUIScrollView));
+		// the system prefabs
+		Prefab("Prefabs/Common/CmnAppSystem", new View(typeof(AppSystem)).Child("Camera", typeof(Camera)).Child("Camera/Panel", typeof(UIPanel)));
+		Prefab("Prefabs/Common/CmnLoading", new View(typeof(ConnectingGadget)));
+		Prefab("Prefabs/Common/CmnTips", new View(typeof(NowLoadingController)));
+		Prefab("Prefabs/Common/CmnFade", new View(typeof(DWFade)));
+		Prefab("Prefabs/Dialog/BackGround", new View(typeof(UITexture)));
+		Prefab("Prefabs/Dialog/[Dialog]AppSystem", new View(typeof(AppSystemDialog), typeof(Animation)).Child("Left", typeof(UIButton)).Child("Right", typeof(UIButton)));
+		foreach (string d in new[] { "[Dialog]Large", "[Dialog]Middle", "[Dialog]Small" }) {
+			Prefab("Prefabs/Dialog/" + d, new View(typeof(AppDialog)).Child("ScrollView", typeof(UIPanel), typeof(CMNUIScrollView)).Ref("m_ScrollView", "ScrollView")
+				.Child("ScrollView/Message2", typeof(CMNUILabel), typeof(BoxCollider)).Ref("m_LabelMessage2", "ScrollView/Message2")
+				.Link("CmnButtonYes", "CmnButtonYes").Link("CmnButtonNo", "CmnButtonNo").Link("CmnButtonClose", "CmnButtonClose").Link("CmnButtonDecide", "CmnButtonDecide"));
+		}
+		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider)));
+		Prefab("Prefabs/Common/WebViewDialog", Page(typeof(WebViewDialog)).Link("LeftButton", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "LeftButton")
+			.Link("RightButton", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "RightButton"));
+		// title
+		Prefab("TitleTop", Page(typeof(TitleTopController)).Link("ButtonCS", "ButtonCS", "ReceiveLinkPrefab", awake: true));
+		Prefab("ButtonCS", new View(typeof(CMNUILabel)));
+		Prefab("TitleNotice", Page(typeof(TitleNoticeContoroller)));
+		Prefab("CmnTitleMaintenanceWindow", Page(typeof(TitleMaintenanceDialog)));
+		Prefab("CmnTransferCodeInputWindow", Page(typeof(TransferCodeInputController)));
+		Prefab("CmnTransferCodePublishWindow", Page(typeof(TransferCodePublishController)));
+		// home
+		Prefab("HomeTop", Page(typeof(HomeTopController)).Asset("m_Adapter.m_Prefab", "CmnBannerListItem"));
+		Prefab("CmnBannerListItem", new View(typeof(CmnBannerListItem)));
+		// the widgets WidgetEngine puts on each page
+		Prefab("Prefabs/Common/[Widget]AppMenu", new View(typeof(AppMenuWidget)));
+		Prefab("Prefabs/Common/[Widget]Caption", new View(typeof(CaptionWidget)).Link("ReturnBtn", "ReturnBtn", "CreateLinkPrefab", awake: true)
+			.Link("HomeBtn", "HomeBtn", "CreateLinkPrefab", awake: true).Link("HelpBtn", "HelpBtn", "CreateLinkPrefab", awake: true)
+			.Link("ExpWindow", "ExpWindow", "CreateLinkPrefab", awake: true));
+		Prefab("ReturnBtn", new View(typeof(CmnButton), typeof(BoxCollider)));
+		Prefab("HomeBtn", new View(typeof(CaptionMenuButton)).Child("Badge", typeof(Badge)));
+		Prefab("HelpBtn", new View(typeof(CmnButton), typeof(BoxCollider)));
+		Prefab("ExpWindow", Page(typeof(ExpViewWindow)));
+		Prefab("Prefabs/Common/[Widget]UserInfo", new View(typeof(UserInfoWidget)));
+		Prefab("Prefabs/Common/[Widget]Marquee", new View(typeof(MarqueeWidget)));
+		Prefab("Prefabs/Common/[Widget]Notice", new View(typeof(NoticeWidget)).Clips("", "NoticeIn").Ref("m_Animation", ""));
+		Prefab("Prefabs/Common/[Widget]TeamMenu", new View(typeof(TeamMenuWidget)));
+		View menu = new View(typeof(MenuWidget));
+		for (int i = 0; i < 9; i++) menu.Link("Button" + i, "MenuButton", "CreateLinkPrefab", awake: true, number: i);
+		for (int i = 0; i < 2; i++) menu.Link("Banner" + i, "MenuBanner", "CreateLinkBannerPrefab", awake: true, number: i);
+		Prefab("Prefabs/Common/[Widget]HomeMenuLarge", menu.Link("LobiButton", "LobiButton", "CreateLinkLobiPrefab", awake: true)
+			.Link("LobiOfficialButton", "LobiOfficialButton", "CreateLinkLobiPrefab", awake: true));
+		Prefab("MenuButton", new View(typeof(BoxCollider)).Child("Item", typeof(UISprite)).Child("Item/Label", typeof(CMNUILabel)).Child("Badge", typeof(Badge)));
+		Prefab("MenuBanner", new View(typeof(DWLoadTexture)));
+		Prefab("LobiButton", new View(typeof(CMNUILabel)));
+		Prefab("LobiOfficialButton", new View(typeof(CMNUILabel), typeof(Animation)));
+	}
+
+	static void Prefab(string path, View view) { EngineLoop.RegisterPrefab(path, view); }
+
+	/// <summary>A page or dialog: its controller on a root with its own UIPanel.</summary>
+	static View Page(Type controller, params Type[] more)
+	{
+		View v = new View(controller).Child("", typeof(UIPanel));
+		foreach (Type t in more) v.Child("", t);
+		return v;
+	}
+}
