@@ -645,7 +645,6 @@ public class BattleMainGadgetController : WindowBase
 		// Speeds below 1.5 count as normal speed.
 		bool is1Speed = (BattleManager.PreserveDefaultGameSpeed < 1.5f) ? true : false;
 		m_PlaySpeedOn1.SafeActive(is1Speed);
-		m_PlaySpeedOn1.SafeActive(!is1Speed);
 	}
 
 	public void ReceiveLinkPrefab(LinkPrefab.SendParam param)
@@ -1452,7 +1451,6 @@ public class BattleMainGadgetController : WindowBase
 		bool is1Speed = (preserveSpeed < 1.5f) ? true : false;
 
 		m_PlaySpeedOn1.SafeActive(is1Speed);
-		m_PlaySpeedOn1.SafeActive(!is1Speed);
 
 		//! 文字列を更新する
 		string preSpaceString = preserveSpeed < 1.5f ? ">  " : ">> "; //! 等幅非対応フォントなので空白で揃える

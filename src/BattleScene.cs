@@ -22,7 +22,7 @@ public class BattleScene : AppScene
 	{
 		get
 		{
-			return ((BattleScene)SceneBase.Instance).m_CurrentPhase == BattleScene.Phase.COMMAND_WAIT || ((BattleScene)SceneBase.Instance).m_CurrentPhase == BattleScene.Phase.COMMAND_WAIT;
+			return ((BattleScene)SceneBase.Instance).m_CurrentPhase == BattleScene.Phase.COMMAND_WAIT || ((BattleScene)SceneBase.Instance).m_CurrentPhase == BattleScene.Phase.COMMAND_WAIT_POLLING;
 		}
 	}
 
@@ -433,6 +433,7 @@ public class BattleScene : AppScene
 		// result that follows.
 		mt19937.sgenrand(_initData.random_seed);
 		mt19937b.sgenrand((uint)mt19937.irand());
+		BattleUtil.ResetRandomCount();
 		// Single-play resume depends on the saved battle id matching a non-zero current id.
 		if (!BattleData.multiPlay)
 		{
@@ -523,13 +524,12 @@ public class BattleScene : AppScene
 		else
 		{
 			int ballOwnerUnitClogsNo = BattleData.firstBallOwnerUnitNo;
-			// The first-attack team key is taken before the offset below, so it comes from the raw
-			// number. If the first owner is not this user, 10 is added, so unit 3 becomes 13.
-			BattlePhase.SetFirstAttackTeamKey(ballOwnerUnitClogsNo % 10);
+			// If the first owner is not this user, 10 is added, so unit 3 becomes 13 (team 1).
 			if (BattleData.firstBallOwnerUuseId != RuntimeData.UserId)
 			{
 				ballOwnerUnitClogsNo += 10;
 			}
+			BattlePhase.SetFirstAttackTeamKey(ballOwnerUnitClogsNo / 10);
 			BattleBall.SetBattleStartBallOwnerShip(ballOwnerUnitClogsNo);
 		}
 		GC.Collect();

@@ -152,9 +152,8 @@ public class BattleTeamManager : CMNBehaviour<BattleTeamManager>
 			infieldNum[i] = tmp;
 		}
 		if(infieldNum[0]==0 && infieldNum[1]==0){
-			// Owner numbers below 10 are team 0, so with both sides empty the first-turn ball
-			// owner's team loses.
-			return BattleData.firstBallOwnerUnitNo < 10 ? 0 : 1;	// 最終的には第1ターンでボール保持者だったチームの負け
+			// With both sides empty the first-turn ball owner's team loses.
+			return (BattleData.firstBallOwnerUuseId == Cosmicball.RuntimeData.UserId)?0:1;	// 最終的には第1ターンでボール保持者だったチームの負け
 		} else if(infieldNum[0]==0){
 			return 0;	// 負け
 		} else if(infieldNum[1]==0){

@@ -49,6 +49,8 @@ public static class BattleUtil
 	public static int useRandomValue { get { return s_UseRandomValue; } }
 	/// <summary>AI乱数を使った回数</summary>
 	public static int useRandomAIValue { get { return s_UseRandomAIValue; } }
+	/// <summary>使用回数を0に戻す(バトル開始でシードを設定し直した時)</summary>
+	public static void ResetRandomCount() { s_UseRandomValue = 0; s_UseRandomAIValue = 0; }
 
 	//-----------------------------------------------------------------------------------------------
 	// 汎用

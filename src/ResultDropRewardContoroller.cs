@@ -59,7 +59,7 @@ public class ResultDropRewardContoroller : AppWindowBase
 				dropList.Add(data);
 
 				// カテゴリ 200/201 はユニット.
-				UnitData unit = (object)data as UnitData;
+				UnitData unit = data.unit_data;
 				if ((data.category == 200 || data.category == 201) && unit != null)
 				{
 					m_NewUnitList.Add(unit);

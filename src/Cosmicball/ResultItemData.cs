@@ -6,7 +6,7 @@ namespace Cosmicball
 	/// バトル結果で受け取るアイテム.
 	/// </summary>
 	[Serializable]
-	public class ResultItemData : ItemData
+	public class ResultItemData : MultiItemData
 	{
 		/// <summary>取得理由(1～9)</summary>
 		public int reason_id;

@@ -110,6 +110,49 @@ public class BattleTests : GameTest
 		Assert.Equal(phase == BattlePhase.Type.GAME_SET ? BattleResult.WIN : BattleResult.NONE, RuntimeData.CurrentBattleResult);
 	}
 
+	/// Both teams out at once: the team whose user held the ball at the first turn loses.
+	[Theory]
+	[InlineData(0u, BattleResult.LOSE)]
+	[InlineData(9u, BattleResult.WIN)]
+	public void DoubleKnockOutLosesForTheFirstBallOwner(uint firstOwner, int result)
+	{
+		StartBattle();
+		BattleData.firstBallOwnerUuseId = firstOwner;
+		foreach (BattleUnit u in new[] { 0, 1 }.SelectMany(t => BattleManager.GetUnitList(t))) Set(u, "m_Removed", true);
+		BattlePhase.SetIsInputtablePhase(false);
+		BattleManager.TurnFinish();
+		Assert.Equal(BattlePhase.Type.GAME_SET, BattlePhase.NowPhase);
+		Assert.Equal(result, RuntimeData.CurrentBattleResult);
+	}
+
+	/// A skill that fires at battle start reads the first attacking team, here that of unit 3 holding the ball first.
+	[Fact]
+	public void BattleStartSkillRunsWhenUnit3HoldsTheBallFirst()
+	{
+		StartBattle(init => {
+			init.first_ball_owner_unit_no = 3;
+			init.special_skills = init.special_skills.Append(new BattleSpecialSkillData { special_skill_id = 2, special_skill_level = 1, activate_timing = (int)FightingSpiritActivateTiming.BATTLE_START, condition_id = 1 }).ToArray();
+			init.special_skill_conditions = new[] { new BattleSpecialSkillConditionData { condition_id = 1, condition_type = (int)SkillConditionType.TRUE } };
+			init.my_team_unit_list[0].property_skill_ids = new[] { 2 };
+			init.my_team_unit_list[0].unique_flag_list = new[] { false };
+			init.my_team_unit_list[0].special_skill_level = new[] { 1, 1 };
+		});
+		Assert.Equal(3, BattleBall.ownershipUnitClogsNo);
+		Assert.True(BattleManager.GetUnit(0, 0).GetPropertySkillEnable(0, 1));
+	}
+
+	/// Each battle counts the random draws it saves for a resume from its own seed: a second battle of the run counts as the first did.
+	[Fact]
+	public void SecondBattleCountsItsDrawsFromZero()
+	{
+		StartBattle();
+		var first = (BattleUtil.useRandomValue, BattleUtil.useRandomAIValue);
+		BattleUiManager.SwitchAutoBattleInfo(true);
+		Assert.True(Step(2000, () => BattlePhase.turnNum == 3));
+		StartBattle();
+		Assert.Equal(first, (BattleUtil.useRandomValue, BattleUtil.useRandomAIValue));
+	}
+
 	/// The tutorial battle plays its script: each turn's shot result, damage and knock-out come from TutorialBattle.
 	[Theory]
 	[InlineData(1, ShotResult.IS_HIT, 500, CurbType.NONE)]

@@ -97,6 +97,20 @@ public class ResultTests : ResultSceneTest
 		Assert.Equal(new[] { eventId, scheduleType, 32 }, new[] { param.eventId, (int)param.scheduleType, param.eventStageId });
 	}
 
+	/// A unit dropped in single mode: the exp screen hands on to the drop list, which shows the unit's new-unit reveal.
+	[Fact]
+	public void DroppedUnitGetsItsNewUnitShow()
+	{
+		StartResult(new ResponseData_ResultInit { roomType = 1, win = true, stage_mission = new ResultStageMissionData { clear_mission_flg_1 = 1, clear_mission_flg_2 = 1, clear_mission_flg_3 = 1 },
+			rewardArray = new[] { new ResultItemData { reason_id = ResultScene.REASON_ID_SINGLE_NPC_DROP, category = 200, unit_data = new UnitData { character_id = 105, rarity = 2 } } } });
+		Items<SingleModeStageSelectReward>(Screen<ResultDropRewardContoroller>(m_Scene, "ResultDropItem"));
+		var show = Screen<GachaNewUnitContoroller>(m_Scene, "NewUnitProduction");
+		Set(show, "m_AnimRarity", new[] { "n", "r", "sr", "ur" });
+		var exp = Find<ResultExpController>();
+		Assert.True(StepUntil(() => { exp.OnClickScreen(); return m_Scene.MenuId == (int)ResultScene.EMenu.eNewUnit; }, 300));
+		Assert.Equal(105, ((UnitData)Get(show, "m_UnitData")).character_id);
+	}
+
 	[Theory]
 	[InlineData(150, 3, "150", false)]	// no exp gained: the bar stays
 	[InlineData(250, 3, "50", false)]	// within the level: 50 left to the next
