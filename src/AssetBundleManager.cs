@@ -213,6 +213,7 @@ public class AssetBundleManager : CMNBehaviour<AssetBundleManager>
                         m_ReadListSize = GetTotalSize(read_list); 
                         m_ReadList = read_list; 
                         m_ReadCount = 0;
+                        m_isPause = false;
                         // i advances only on success. A failed file keeps the same index and is
                         // retried after an error pause, or at once when downloadError returns
                         // false.

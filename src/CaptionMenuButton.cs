@@ -13,9 +13,10 @@ public class CaptionMenuButton : MonoBehaviour
 	[SerializeField]
 	private GameObject m_ObjClose;
 
+	/// <summary>true: the button opens the menu (the menu is closed), as MenuWidget calls it on closing.</summary>
 	public void SetOpen(bool open)
 	{
-		m_ObjOpen.SafeActive(open);
-		m_ObjClose.SafeActive(!open);
+		m_ObjOpen.SafeActive(!open);
+		m_ObjClose.SafeActive(open);
 	}
 }

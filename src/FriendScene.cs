@@ -163,6 +163,7 @@ public class FriendScene : AppScene
 			m_CtrlFriend.ClickBattleLog = () => { ChangeScene("Colosseum", new SceneParam((int)ColosseumScene.EMenu.eBattleLog, null)); };
 			m_CtrlFriend.ClickVsFriend = (FriendData data) => { OpenMenu((int)SceneMode.FriendPvPHubBefore); };
 			m_CtrlFriend.ToFriendMatch = ToFriendMatch;
+			m_CtrlFriend.ClickFriendUnitDetail = OpenFriendUnitDetailAction;
 			// 助っ人が差し替えられて断ったら、助っ人選択からやり直す.
 			m_CtrlFriend.HelperChangeClose = () =>
 			{
@@ -287,14 +288,6 @@ public class FriendScene : AppScene
 	{
 		m_DetailMode = UnitDetailWindow.EControllMode.FriendUnit;
 		OpenUnitDetailAction(unit);
-	}
-
-	/// <summary>
-	/// チームメニューのチーム選択: クラブハウスのチーム編成へ.
-	/// </summary>
-	public void OnClickTeamMenu(TeamMenuWidget widget, TeamData team)
-	{
-		widget.ToTeamEditWindow(widget, team);
 	}
 
 	//-------------------------------------------------------

@@ -295,6 +295,7 @@ public class HomeScene : AppScene
 		{
 			RuntimeData.RealMoney = resData.vmoney_data.vmoney_total;
 		}
+		RuntimeData.SubTutorialFlag = resData.sub_tutorial_flag;
 
 		if (!RuntimeData.IsExistsCacheTeamData || resData.teamArray != null)
 		{

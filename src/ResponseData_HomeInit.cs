@@ -33,6 +33,8 @@ public class ResponseData_HomeInit : ResponseData_Base
 	public int guerrilla_sec;
 	public int request_friend_num;
 	public bool free_gacha;
+	// 既読サブチュートリアル(ビットフラグ)
+	public int sub_tutorial_flag;
 	public HomeBannerData[] menuBannerData;
 	// クラブ情報
 	public ClubData clubData;

@@ -133,16 +133,9 @@ public class SingleModeScene : AppScene
 
 		if (toStage && m_CtrlArea != null)
 		{
-			if (m_CtrlParam.eventId > 0 || m_CtrlParam.scheduleType != EScheduleType.eNon)
-			{
-				m_CtrlArea.MomentNextMenu(m_ServerData, m_CtrlParam);
-				OpenMenu((int)EMenu.eStage, m_CtrlParam);
-			}
-			else
-			{
-				// エリアにカメラを寄せてステージ選択を開く.
-				m_CtrlArea.MomentNextMenu(m_ServerData, m_CtrlParam);
-			}
+			// エリアにカメラを寄せてステージ選択を開く.
+			m_CtrlArea.MomentNextMenu(m_ServerData, m_CtrlParam);
+			OpenMenu((int)EMenu.eStage, m_CtrlParam);
 		}
 		StartCoroutine(AfterStart());
 	}

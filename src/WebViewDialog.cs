@@ -60,9 +60,10 @@ public class WebViewDialog : WindowBase
         m_ObjLeftButton.collider.enabled = true;
         m_ObjRightButton.collider.enabled = true;
 
-        // The default layout has a single button; SetButtonData turns the right one back on and
-        // must be called after SetData to keep it visible.
+        // The default layout has a single button and no callbacks; SetButtonData turns the right one
+        // back on and sets them, and must be called after SetData.
         m_ObjRightButton.SafeActive(false);
+        m_FuncDecision = m_FuncClose = null;
         m_TitleLabel.SafeText(title);
         m_TitleShadowLabel.SafeText(title);
         // テキストの設定

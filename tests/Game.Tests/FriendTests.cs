@@ -53,6 +53,19 @@ public class FriendTests : GameTest
 	}
 
 	[Fact]
+	public void TappingAFriendsRowOpensItsUnitDetail()
+	{
+		var list = OpenFriends(FriendScene.SceneMode.Friend);
+		var detail = Screen<UnitDetailView>((FriendScene)ElveVia.SceneBase.Instance, "CmnUnitDetail");
+		UnitData captain = Friend(21).captain_unit;
+
+		list.OnClickListItem(captain);
+		EngineLoop.Step(3);
+		Assert.True(detail.WindowBase.IsOpen);
+		Assert.Same(captain, Get(detail.WindowBase, "m_UnitData"));
+	}
+
+	[Fact]
 	public void AFriendMatchPollsUntilCancelledAndARefusedCancelKeepsItStopped()
 	{
 		var entries = new[] { ColosseumTests.Entry(1, "mine", 5), ColosseumTests.Entry(2, "friend", 6) };

@@ -60,6 +60,21 @@ public class HomeTests : GameTest
 		Assert.Contains("\"useTeamCache\":true", Server.Sent("home/Init")[1]);
 	}
 
+	[Fact]
+	public void HomeInitsSubTutorialFlagPlaysAnUnseenSubTutorialAndItsCloseIsSent()
+	{
+		var type = SubTutorialManager.EType.FriendTop;
+		HomeScene home = OpenHome(new ResponseData_HomeInit { sub_tutorial_flag = 0xFFFFFF & ~(1 << (int)type) });
+		Set(home, "m_FrontPanel", home.Panel2D());
+		Fill(Prefab<SubTutorialManager>("Prefabs/Common/Tutorial/TutorialSub"));
+
+		Build<CaptionWidget>().SetSubTutorialType(type);
+		Assert.True(SubTutorialManager.IsExist && SubTutorialManager.Instance.IsPlaying());
+		EngineLoop.Step(5);
+		SubTutorialManager.Instance.OnClickButtonClose();
+		Assert.Equal("[" + (int)type + "]", Posted("tutorial/SetSubTutorial"));
+	}
+
 	[Theory]
 	[InlineData(4, 4)]
 	[InlineData(5, 10)]

@@ -38,6 +38,27 @@ public class ResourceTests : GameTest
 	}
 
 	[Fact]
+	public void ADownloadAfterAPausedOneLoadsEveryFileAndFinishes()
+	{
+		byte[] a = { 1 }, b = { 2, 3 };
+		Server.Files["resource/v5/Android/A.bin"] = a;
+		Server.Files["resource/v5/Android/B.bin"] = b;
+		CMNResources.SetVersionFolder("v5");
+		var list = new[] { new FILE_LIST { name = "A", type = "bin", size = 1, hash = Md5(a) }, new FILE_LIST { name = "B", type = "bin", size = 2, hash = Md5(b) } };
+		bool paused = false, finished = false;
+		AssetBundleManager.LoadAll(list, null, f => !(paused = true), () => finished = true, () => true);	// paused after its first file (low disk)
+		Assert.True(StepUntil(() => paused));
+		EngineLoop.Step(10);
+		Assert.False(finished);
+
+		int loaded = 0;
+		AssetBundleManager.LoadAll(list, null, f => ++loaded > 0, () => finished = true, () => true);
+		Assert.True(StepUntil(() => finished));
+		Assert.Equal(2, loaded);
+		Assert.Equal(b, File.ReadAllBytes(Stored(list[1])));
+	}
+
+	[Fact]
 	public void OnlyFilesNotStoredUnderTheirListedHashAreDownloadedAndZipsAlways()
 	{
 		var stored = new FILE_LIST { name = "Common", type = "unity3d", hash = "AA11" };

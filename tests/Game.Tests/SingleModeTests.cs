@@ -58,7 +58,8 @@ public class SingleModeTests : GameTest
 			userData = new UserData { stamina_data = stamina ?? new StaminaData { stamina = 50, stamina_max = 50 } } });
 		m_Scene = LoadScene<SingleModeScene>(SceneName.SingleMode, menu: menu, param: m_Param);
 		Child(m_Scene.gameObject, "3D Camera", typeof(Camera), typeof(DWAimCamera));
-		Screen<SingleModeAreaController>(m_Scene, "SingleModeAreaTop");
+		var area = Screen<SingleModeAreaController>(m_Scene, "SingleModeAreaTop");
+		Set(area, "m_WorldChangeButton", Child(area.gameObject, "WorldChangeButton", typeof(SingleModeWorldChangeButton), typeof(BoxCollider)).GetComponent<SingleModeWorldChangeButton>());	// its link part
 		var top = Screen<SingleModeStageSelectController>(m_Scene, "SingleModeStageTop", 0);
 		Set(top, "m_ObjCost", Child(top.gameObject, "Cost", typeof(CMNUILabel)));
 		Fill(Prefab<TabButton>("MissionTab"));
@@ -206,6 +207,21 @@ public class SingleModeTests : GameTest
 		Assert.True(StepUntil(() => m_Scene.MenuId == (int)SingleModeScene.EMenu.eStage, 30));
 		Assert.Equal(area, m_Param.selArea.area_id);
 		Assert.Equal(stage, m_Param.selStage.stage_id);
+	}
+
+	[Fact]
+	public void OpenedAtTheStageOfAnOrdinaryAreaShowsItsStageSelect()
+	{
+		var world = new WorldData { world_id = 1, map_list = new[] { new MapData { map_id = 1, area_list = new[] { Area(1, Stage(11)) } } } };
+		m_Param.selArea = world.map_list[0].area_list[0];
+		GameObject map = Prefab("World01", typeof(Animation));	// the map's 3D prefab with its one area
+		Child(map, "Camera_Aim_root/Camera_Aim_Area01");
+		Child(map, "Area_root/Area01");
+		Prefab("PlanetArea01", typeof(SingleMode3DAreaObject), typeof(Animator));
+		Fill(Prefab<SingleModeAreaNewComplate>("SingleModeAreaStatus"));
+		StartSingleMode(new ResponseData_SingleModeGetWorld { world = world }, menu: (int)SingleModeScene.EMenu.eStage);
+		Assert.True(StepUntil(() => m_Scene.MenuId == (int)SingleModeScene.EMenu.eStage, 30));
+		Assert.True(Find<SingleModeStageSelectController>().IsOpen);
 	}
 
 	[Fact]

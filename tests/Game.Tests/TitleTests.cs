@@ -86,6 +86,23 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
+	public void TheNoticesButtonAfterDeclinedTermsDoesNotStartTheGame()
+	{
+		Assert.True(OpenTitle());
+		GameObject prefab = Fill(Prefab<WebViewDialog>("WebViewDialog")).gameObject;
+		foreach (string name in new[] { "LeftButton", "RightButton" }) Link(prefab, new GameObject(name, typeof(CmnButton), typeof(BoxCollider)), prefab, "ReceiveLinkPrefab");
+		var top = Find<TitleTopController>();
+		Call(top, "OnDialogButtonEventTransferConfirm", 1);	// "Yes" on "new game?": the terms
+		var dialog = Find<WebViewDialog>();
+		dialog.OnClickButtonClose();	// declined
+
+		top.OnClickButtonNotice();
+		dialog.OnClickButtonDecision();
+		EngineLoop.Step(10);
+		Assert.Empty(Server.Sent("filelist/Android"));
+	}
+
+	[Fact]
 	public void WrongTransferCodeKeepsTheInputOpenAndARightOneRestoresTheUser()
 	{
 		Assert.True(OpenTitle());
