@@ -9,17 +9,28 @@ using ElveVia;
 /// its code makes by name through CreateLinkPrefab). A prefab: its root components and the named children its
 /// scripts find. What a view does not set is a blank child, as the engine stand-in builds a saved prefab.
 /// </summary>
-public static class Views
+public static partial class Views
 {
+	static readonly System.Collections.Generic.Dictionary<string, View> s_Scenes = new System.Collections.Generic.Dictionary<string, View>();
+
 	/// <summary>
-	/// A scene with its UI root, the background, UI and front cameras each with its panel, and the screens made on
-	/// request under the UI camera's panel.
+	/// A scene of the scene table: its root class, the UI root, the background, UI and front cameras each with its
+	/// panel. The views below add what else it holds.
 	/// </summary>
-	public static View Scene(Type root, params string[] screens)
+	public static View Scene(string name, Type root)
 	{
 		View v = new View(root).Child("UI Root", typeof(UIRoot)).Ref("m_UIRoot", "UI Root");
 		foreach (string camera in new[] { "BG Camera", "UI Camera", "Front Camera" })
 			v.Child("UI Root/" + camera, typeof(Camera), typeof(UICamera)).Child("UI Root/" + camera + "/Panel", typeof(UIPanel));
+		return s_Scenes[name] = v;
+	}
+
+	/// <summary>The scene of that name, as the scene table registered it.</summary>
+	static View Of(string scene) { return s_Scenes[scene]; }
+
+	/// <summary>The screens (LinkPrefab entries under the UI camera's panel) the scene's code makes by name through CreateLinkPrefab.</summary>
+	static View Screens(this View v, params string[] screens)
+	{
 		foreach (string s in screens) v.Link("UI Root/UI Camera/Panel/" + s, s);
 		return v;
 	}
@@ -35,12 +46,28 @@ public static class Views
 		return function == "" ? v.None(path + ":target") : v.Ref(path + ":target", target).Value(path + ":functionName", function);
 	}
 
-	public static readonly View Title = Scene(typeof(TitleScene), "TitleTop", "TitleNotice", "CmnTitleMaintenanceWindow", "CmnTransferCodeInputWindow", "CmnTransferCodePublishWindow");
-	public static readonly View Startup = Scene(typeof(StartupScene)).Child("NoticeManager", typeof(NoticeManager));
-	public static readonly View Home = Scene(typeof(HomeScene), "HomeTop");
+	// Each part of the game adds its scenes' contents and its prefabs (host/Views.<Part>.cs).
+	static partial void RegisterTitle();
+	static partial void RegisterHome();
+	static partial void RegisterEtcMenu();
+	static partial void RegisterSingleMode();
+	static partial void RegisterBattle();
+	static partial void RegisterColosseum();
+	static partial void RegisterClubHouse();
+	static partial void RegisterGacha();
+	static partial void RegisterViewers();
 
 	public static void Register()
 	{
+		RegisterTitle();
+		RegisterHome();
+		RegisterEtcMenu();
+		RegisterSingleMode();
+		RegisterBattle();
+		RegisterColosseum();
+		RegisterClubHouse();
+		RegisterGacha();
+		RegisterViewers();
 		View.Container(typeof(ListItemAdapter), typeof(UIPanel), typeof(CMNUIScrollView));
 		// the system prefabs
 		Prefab("Prefabs/Common/CmnAppSystem", new View(typeof(AppSystem)).Child("Camera", typeof(Camera)).Child("Camera/Panel", typeof(UIPanel)));
@@ -54,19 +81,9 @@ public static class Views
 				.Child("ScrollView/Message2", typeof(CMNUILabel), typeof(BoxCollider)).Ref("m_LabelMessage2", "ScrollView/Message2")
 				.Link("CmnButtonYes", "CmnButtonYes").Link("CmnButtonNo", "CmnButtonNo").Link("CmnButtonClose", "CmnButtonClose").Link("CmnButtonDecide", "CmnButtonDecide"));
 		}
-		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider)));
+		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
 		Prefab("Prefabs/Common/WebViewDialog", Page(typeof(WebViewDialog)).Link("LeftButton", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "LeftButton")
 			.Link("RightButton", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "RightButton"));
-		// title
-		Prefab("TitleTop", Page(typeof(TitleTopController)).Link("ButtonCS", "ButtonCS", "ReceiveLinkPrefab", awake: true));
-		Prefab("ButtonCS", new View(typeof(CMNUILabel)));
-		Prefab("TitleNotice", Page(typeof(TitleNoticeContoroller)));
-		Prefab("CmnTitleMaintenanceWindow", Page(typeof(TitleMaintenanceDialog)));
-		Prefab("CmnTransferCodeInputWindow", Page(typeof(TransferCodeInputController)));
-		Prefab("CmnTransferCodePublishWindow", Page(typeof(TransferCodePublishController)));
-		// home
-		Prefab("HomeTop", Page(typeof(HomeTopController)).Asset("m_Adapter.m_Prefab", "CmnBannerListItem"));
-		Prefab("CmnBannerListItem", new View(typeof(CmnBannerListItem)));
 		// the widgets WidgetEngine puts on each page
 		Prefab("Prefabs/Common/[Widget]AppMenu", new View(typeof(AppMenuWidget)));
 		Prefab("Prefabs/Common/[Widget]Caption", new View(typeof(CaptionWidget)).Link("ReturnBtn", "ReturnBtn", "CreateLinkPrefab", awake: true)
@@ -91,6 +108,7 @@ public static class Views
 		Prefab("LobiOfficialButton", new View(typeof(CMNUILabel), typeof(Animation)));
 	}
 
+	/// <summary>A prefab that the code loads by its path (or by its last part).</summary>
 	static void Prefab(string path, View view) { EngineLoop.RegisterPrefab(path, view); }
 
 	/// <summary>A page or dialog: its controller on a root with its own UIPanel.</summary>
