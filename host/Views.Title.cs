@@ -14,6 +14,7 @@ public static partial class Views
 		Prefab("TitleNotice", Page(typeof(TitleNoticeContoroller)));
 		Prefab("CmnTitleMaintenanceWindow", Page(typeof(TitleMaintenanceDialog)));
 		Prefab("CmnTransferCodeInputWindow", Page(typeof(TransferCodeInputController)));
-		Prefab("CmnTransferCodePublishWindow", Page(typeof(TransferCodePublishController)));
+		Prefab("CmnTransferCodePublishWindow", Page(typeof(TransferCodePublishController)).Link("ButtonClose", "CmnButtonClose", "CreateLinkPrefab", awake: true, rename: "ButtonClose")
+			.Link("ButtonCopy", "CmnButtonDecide", "CreateLinkPrefab", awake: true, rename: "ButtonCopy"));
 	}
 }

@@ -82,8 +82,10 @@ public static partial class Views
 				.Link("CmnButtonYes", "CmnButtonYes").Link("CmnButtonNo", "CmnButtonNo").Link("CmnButtonClose", "CmnButtonClose").Link("CmnButtonDecide", "CmnButtonDecide"));
 		}
 		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
-		Prefab("Prefabs/Common/WebViewDialog", Page(typeof(WebViewDialog)).Link("LeftButton", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "LeftButton")
-			.Link("RightButton", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "RightButton"));
+		View webView = Page(typeof(WebViewDialog)).Link("LeftButton", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "LeftButton")
+			.Link("RightButton", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "RightButton");
+		Prefab("Prefabs/Common/WebViewDialog", webView);
+		Prefab("Prefabs/Home/WebViewDialog", webView);
 		// the widgets WidgetEngine puts on each page
 		Prefab("Prefabs/Common/[Widget]AppMenu", new View(typeof(AppMenuWidget)));
 		Prefab("Prefabs/Common/[Widget]Caption", new View(typeof(CaptionWidget)).Link("ReturnBtn", "ReturnBtn", "CreateLinkPrefab", awake: true)
@@ -97,6 +99,10 @@ public static partial class Views
 		Prefab("Prefabs/Common/[Widget]Marquee", new View(typeof(MarqueeWidget)));
 		Prefab("Prefabs/Common/[Widget]Notice", new View(typeof(NoticeWidget)).Clips("", "NoticeIn").Ref("m_Animation", ""));
 		Prefab("Prefabs/Common/[Widget]TeamMenu", new View(typeof(TeamMenuWidget)));
+		// the sub tutorial a page's caption plays on the front panel
+		Prefab("Prefabs/Common/Tutorial/TutorialSub", new View(typeof(SubTutorialManager)).Asset("m_Adapter.m_Prefab", "SubTutorialListItem")
+			.Link("CloseButton", "CmnButtonClose", "ReceiveLinkPrefab", awake: true));
+		Prefab("SubTutorialListItem", new View(typeof(SubTutorialListItem)));
 		View menu = new View(typeof(MenuWidget));
 		for (int i = 0; i < 9; i++) menu.Link("Button" + i, "MenuButton", "CreateLinkPrefab", awake: true, number: i);
 		for (int i = 0; i < 2; i++) menu.Link("Banner" + i, "MenuBanner", "CreateLinkBannerPrefab", awake: true, number: i);

@@ -75,6 +75,7 @@ public static class HttpRequestDefine
 	public static readonly HttpRequest HOME_MAIL_DELETE = new HttpRequest("home/MailDelete", IndicatorType.Normal, true, true);
 	public static readonly HttpRequest HOME_NOTICE = new HttpRequest("home/Notice", IndicatorType.Normal, true, true);
 	public static readonly HttpRequest HOME_RECEIVE_PRESENT = new HttpRequest("home/ReceivePresent", IndicatorType.Normal, true, true);
+	public static readonly HttpRequest HOME_SERIAL_CODE = new HttpRequest("home/SerialCode", IndicatorType.Normal, true, true);
 	public static readonly HttpRequest HOME_SINGLE_BATTLE_RESIGN = new HttpRequest("home/SingleBattleResign", IndicatorType.Normal, true, true);
 	public static readonly HttpRequest HOME_TRANSFER_CODE = new HttpRequest("home/TransferCode", IndicatorType.Normal, true, true);
 

@@ -45,6 +45,9 @@ public class VariousMenuController : AppWindowBase
 	// 非対応ダイアログ
 	private AppDialog m_NotSupportDialog = null;
 
+	// シリアルコード入力ダイアログ
+	private HomeSerialCodeInputDialog m_SerialCode = null;
+
 
     /// <summary>
     /// The label is looked up before the switch, so a button with no CMNUILabel child would fail on
@@ -325,6 +328,31 @@ public class VariousMenuController : AppWindowBase
 
 
 	/// <summary>
+	/// シリアルコード入力ボタン押下
+	/// </summary>
+	public void OnClickSerialCode()
+	{
+		if (m_SerialCode == null)
+		{
+			AppScene monobeHavinngObject = ElveVia.SceneBase.Instance as AppScene;
+			var linkPrefab = monobeHavinngObject.CreateLinkPrefab("[Dialog]SerialCodeInput");
+			m_SerialCode = linkPrefab.GetComponent<HomeSerialCodeInputDialog>();
+		}
+
+		if (null != m_SerialCode)
+		{
+			// 背景を入力禁止にする
+			m_SerialCode.BackGround = AppUtil.CreateBackGround( new Color(0,0,0,0.5f), null);
+
+			// 開く
+			m_SerialCode.Open();
+
+			// OKで入力したコードを送信する
+			m_SerialCode.SetData(RequestSerialCode);
+		}
+	}
+
+	/// <summary>
 	/// 公式サイトボタン押下
 	/// </summary>
 	public void OnClickOfficialSite()
@@ -469,6 +497,42 @@ public class VariousMenuController : AppWindowBase
 		if (resCardSetData != null && resCardSetData.isSuccess)
 		{
 			CMNDebug.Log("成功 option/SetOption");
+		}
+	}
+
+	/// <summary>
+	/// シリアルコードのリクエスト
+	/// </summary>
+	/// <param name="_code"> 入力したシリアルコード </param>
+	public void RequestSerialCode(string _code)
+	{
+		var requestData = new RequestData_HomeSerialCode();
+		requestData.serial_code = _code;
+
+		// 失敗は入力ダイアログに出すので、エラーダイアログは出さない
+		HttpRequestManager.ErrorResponse = null;
+		HttpRequestManager.Request(HttpRequestDefine.HOME_SERIAL_CODE, requestData, ResponseSerialCode);
+	}
+
+	/// <summary>
+	/// シリアルコードのレスポンス受け取り
+	/// </summary>
+	private void ResponseSerialCode(HttpMsgPackRequest response)
+	{
+		var scene = ElveVia.SceneBase.Instance as AppScene;
+		HttpRequestManager.ErrorResponse = scene.DefaultErrorResponse;
+		if( response.isSuccess )
+		{
+			var responseData = response.GetResponseData<ResponseData_HomeSerialCode>();
+			CMNDebug.Log("成功 home/SerialCode");
+
+			m_SerialCode.Close(false);
+			CreateInputSuccessDialog(responseData.serial_code_result.item.name);
+		}
+		else
+		{
+			// 入力ダイアログを開いたまま、コードに応じた文言を出す
+			m_SerialCode.SetDataWarning(response.ResponseCode);
 		}
 	}
 

@@ -4,68 +4,100 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 22: the other menu (option settings, data backup code, help and contact pages, SNS).</summary>
+/// <summary>Jobs 9 and 22: the other menu (option settings, data backup code, serial code, help and contact pages, SNS).</summary>
 public class EtcMenuTests : GameTest
 {
-	[Fact]
-	public void TransferCodeIsRequestedForTheSavedUserAndShownInGroupsOfFour()
+	/// <summary>The other-menu scene up to its top menu (VariousMenu), open; home/Init answered with a user.</summary>
+	VariousMenuController OpenOtherMenu()
+	{
+		Server.Answer("home/Init", new ResponseData_HomeInit { userData = new Cosmicball.UserData(), vmoney_data = new Cosmicball.ShopVMoneyData() });
+		var scene = LoadScene<EtcMenuScene>(SceneName.EtcMenu);
+		Assert.True(StepUntil(() => Find<VariousMenuController>()?.IsOpen == true && !scene.IsLockInput(), 300));
+		return Find<VariousMenuController>();
+	}
+
+	/// <summary>Texts of the game's text table (the table asset is not shipped), as "Sheet/id", text, ...</summary>
+	static void Texts(params string[] texts)
+	{
+		var data = ElveVia.TextData.GetText() ?? new LitJson.JsonData();
+		for (int i = 0; i < texts.Length; i += 2) {
+			string[] key = texts[i].Split('/');
+			if (!data.ContainsKey(key[0])) data[key[0]] = new LitJson.JsonData();
+			data[key[0]][key[1]] = texts[i + 1];
+		}
+		Set(ElveVia.TextData.Instance, "m_Data", data);
+	}
+
+	[Theory]
+	[InlineData("AB12CD34EF56", "AB12-CD34-EF56")]
+	[InlineData("123456789", "1234-5678-9")]
+	[InlineData("1234567890123", "")]	// not three groups: not shown
+	public void TransferCodeIsRequestedForTheSavedUserAndShownInThreeGroupsOfFour(string code, string shown)
 	{
 		SaveDataAccessor<SDUserData>.Load();
 		SaveDataAccessor<SDUserData>.Data.user.userID = 77;
 		SaveDataAccessor<SDUserData>.Save();
-		Server.Answer("home/TransferCode", new ResponseData_TransferCode { code = "AB12CD34EF56" });
-		var (scene, top) = OpenEtcMenu();
-		var menu = Screen<UserDataMenuContoroller>(scene, "[Various]UserDateMenu");
-		var window = TransferWindow(Screen<TransferCodePublishController>(scene, "CmnTransferCodePublishWindow"));
+		Server.Answer("home/TransferCode", new ResponseData_TransferCode { code = code });
+		Texts("Home/60402", "{0}-{1}-{2}");
+		var top = OpenOtherMenu();
 
 		top.OnClickUserDate();
-		Assert.True(StepUntil(() => menu.IsOpen, 300));
-		menu.OnClickBackUp();
+		Assert.True(StepUntil(() => Find<UserDataMenuContoroller>()?.IsOpen == true, 300));
+		Find<UserDataMenuContoroller>().OnClickBackUp();
 
-		Assert.True(StepUntil(() => window.IsOpen, 300));
+		Assert.True(StepUntil(() => Find<TransferCodePublishController>()?.IsOpen == true, 300));
 		Assert.Contains(Server.Sent("home/TransferCode"), p => p.Contains("\"user_id\":77"));
-		Assert.Equal("AB12-CD34-EF56", ((UILabel)Get(window, "m_CodeLavel")).text);
+		Assert.Equal(shown, ((UILabel)Get(Find<TransferCodePublishController>(), "m_CodeLavel")).text);
 	}
 
-	/// <summary>The window with the code format of the game's text table (the table asset is not shipped).</summary>
-	static TransferCodePublishController TransferWindow(TransferCodePublishController window)
+	[Fact]
+	public void SerialCodeFromTheMenusDialogIsSentAndItsAnswerShownButAnEmptyOneIsNot()
 	{
-		var data = ElveVia.TextData.GetText() ?? new LitJson.JsonData();
-		data["Home"] = new LitJson.JsonData();
-		data["Home"]["60402"] = "{0}-{1}-{2}";
-		Set(ElveVia.TextData.Instance, "m_Data", data);
-		return window;
+		Texts("Home/60301", "enter a code", "Home/60305", "someone else's code", "Home/60304", "received: ");
+		var top = OpenOtherMenu();
+		top.OnClickSerialCode();
+		var dialog = Find<HomeSerialCodeInputDialog>();
+		Assert.True(dialog.IsOpen);
+		var message = (UILabel)Get(dialog, "m_uiMessage");
+		UIInput input = dialog.GetComponentInChildren<UIInput>();
+
+		dialog.OnClickOK();
+		EngineLoop.Step(5);
+		Assert.Empty(Server.Sent("home/SerialCode"));
+		Assert.Equal("enter a code", message.text);
+
+		Server.Answer("home/SerialCode", null, HttpResponseDefine.CODE_FAILED_SERIALCODE_ALREADY_INPUT);
+		input.value = "SERIAL-41";
+		dialog.OnClickOK();
+		Assert.Equal("{\"serial_code\":\"SERIAL-41\"}", Posted("home/SerialCode"));
+		Assert.True(dialog.IsOpen);
+		Assert.Equal("someone else's code", message.text);
+		Assert.False(AppSystem.Instance.SystemDialog.IsOpen);	// not the general error dialog
+
+		Server.Answer("home/SerialCode", new ResponseData_HomeSerialCode { serial_code_result = new Cosmicball.SerialCodeResult {
+			input_count = 1, item = new Cosmicball.ItemData { name = "crystal x5" } } });
+		input.value = "SERIAL-42";
+		dialog.OnClickOK();
+		Assert.Equal("{\"serial_code\":\"SERIAL-42\"}", Posted("home/SerialCode"));
+		Assert.True(StepUntil(() => !dialog.IsOpen));
+		Assert.True(Dialog("CfmDialog").IsOpen);
+		Assert.Equal("received: crystal x5", Dialog("CfmDialog").Message);
 	}
 
-	[Theory]
-	[InlineData("123456789", "1234-5678-9")]
-	[InlineData("1234567890123", "")]
-	public void TransferCodeIsShownOnlyWhenItSplitsIntoThreeGroups(string code, string shown)
-	{
-		var window = TransferWindow(Build<TransferCodePublishController>());
-
-		window.SetData("title", "top", "bottom", code);
-
-		Assert.Equal(shown, ((UILabel)Get(window, "m_CodeLavel")).text);
-	}
-
-	/// <summary>The top menu's option dialog, opened over the saved BGM volume, its sliders wired as in the prefab.</summary>
+	/// <summary>The top menu's option dialog, opened over the saved BGM volume.</summary>
 	(OptionMenuDialogController, UISlider bgm, UISlider se, UIToggle push) OpenOptions()
 	{
 		SaveDataAccessor<SDUserData>.Load();
 		SaveDataAccessor<SDUserData>.Data.user.bgmVolume = 0.75f;
 		SaveDataAccessor<SDUserData>.Save();
-		var (scene, top) = OpenEtcMenu();
-		var dialog = Screen<OptionMenuDialogController>(scene, "CmnOptionMenu");
-		var bgm = (UISlider)Get(dialog, "m_SliderBgm");
-		var se = (UISlider)Get(dialog, "m_SliderSe");
-		EventDelegate.Add(bgm.onChange, dialog.OnChangeBgm);
-		EventDelegate.Add(se.onChange, dialog.OnChangeSe);
+		var top = OpenOtherMenu();
 		top.OnClickOption();
-		Assert.True(StepUntil(() => dialog.IsOpen, 300));
+		Assert.True(StepUntil(() => Find<OptionMenuDialogController>()?.IsOpen == true, 300));
+		var dialog = Find<OptionMenuDialogController>();
+		var bgm = (UISlider)Get(dialog, "m_SliderBgm");
 		Assert.Equal(0.75f, bgm.value);
 		Assert.Equal(0.75f, SoundPlayer.BgmObject.audio.volume);
-		return (dialog, bgm, se, (UIToggle)Get(dialog, "m_TogglePush"));
+		return (dialog, bgm, (UISlider)Get(dialog, "m_SliderSe"), (UIToggle)Get(dialog, "m_TogglePush"));
 	}
 
 	[Fact]
@@ -99,6 +131,7 @@ public class EtcMenuTests : GameTest
 		var (dialog, bgm, _, _) = OpenOptions();
 
 		bgm.value = 0.1f;
+		dialog.OnChangeBgm();	// the slider's change
 		Assert.Equal(0.1f, SoundPlayer.BgmObject.audio.volume);
 		dialog.OnClickButton_Cancel();
 		EngineLoop.Step(10);
@@ -110,7 +143,7 @@ public class EtcMenuTests : GameTest
 	[Fact]
 	public void HelpOpensTheResourceServersHelpPageInTheWebViewAndClosingHidesIt()
 	{
-		var (_, top) = OpenEtcMenu();
+		var top = OpenOtherMenu();
 
 		top.OnClickHelp();
 		var dialog = Find<WebViewDialog>();
@@ -126,7 +159,7 @@ public class EtcMenuTests : GameTest
 	public void ContactPageCarriesTheFriendCodeAndEscapedUserNameFromTheServer()
 	{
 		Server.Answer("home/FriendCode", new ResponseData_HomeFriendCode { friend_code = "F01", user_name = "A&B C" });
-		var (_, top) = OpenEtcMenu();
+		var top = OpenOtherMenu();
 
 		top.OnClickContact();
 		Assert.True(StepUntil(() => Find<WebView>()?.Visible == true, 300));

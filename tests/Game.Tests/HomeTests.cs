@@ -4,25 +4,34 @@ using ElveVia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5-9: home, missions, login stamps, present box, serial code.</summary>
+/// <summary>Jobs 5-8: home, missions, login stamps, present box.</summary>
 public class HomeTests : GameTest
 {
 	HomeGadget m_Gadget;
 
 	/// <summary>
-	/// Home with its top menu (team drawer, banner list, menu badges) once home/Init is answered with init;
-	/// screens adds the other screens the scene links to.
+	/// Home, once home/Init is answered with init (with a user, a banner and a mail list, which the real server always sends)
+	/// and its top menu is open.
 	/// </summary>
-	HomeScene OpenHome(ResponseData_HomeInit init, System.Action<HomeScene> screens = null)
+	HomeScene OpenHome(ResponseData_HomeInit init)
 	{
+		init.userData ??= new UserData();
+		init.vmoney_data ??= new ShopVMoneyData();
+		init.bannerData ??= new[] { new HomeBannerData { resource = "b0" } };
+		init.mailData ??= new MailBoxData { mail_list = new MailData[0] };
 		Server.Answer("home/Init", init);
 		var home = LoadScene<HomeScene>(SceneName.Home);
-		var top = Screen<HomeTopController>(home, "HomeTop");
-		Items<CmnBannerListItem>(top);
-		m_Gadget = top.GetComponentInChildren<HomeGadget>(true);
-		screens?.Invoke(home);
-		Assert.True(StepUntil(() => top.IsOpen));
+		Assert.True(StepUntil(() => Find<HomeTopController>()?.IsOpen == true && !home.IsLockInput()));
+		m_Gadget = Find<HomeTopController>().GetComponentInChildren<HomeGadget>(true);
 		return home;
+	}
+
+	/// <summary>Taps a home top button; gives the screen it opens once open.</summary>
+	static T Open<T>(System.Action tap) where T : WindowBase
+	{
+		tap();
+		Assert.True(StepUntil(() => Find<T>()?.IsOpen == true));
+		return Find<T>();
 	}
 
 	/// <summary>The number a menu badge shows, "" while hidden.</summary>
@@ -63,12 +72,10 @@ public class HomeTests : GameTest
 	[Fact]
 	public void HomeInitsSubTutorialFlagPlaysAnUnseenSubTutorialAndItsCloseIsSent()
 	{
-		var type = SubTutorialManager.EType.FriendTop;
-		HomeScene home = OpenHome(new ResponseData_HomeInit { sub_tutorial_flag = 0xFFFFFF & ~(1 << (int)type) });
-		Set(home, "m_FrontPanel", home.Panel2D());
-		Fill(Prefab<SubTutorialManager>("Prefabs/Common/Tutorial/TutorialSub"));
+		var type = SubTutorialManager.EType.GiftBox;
+		OpenHome(new ResponseData_HomeInit { sub_tutorial_flag = 0xFFFFFF & ~(1 << (int)type) });
 
-		Build<CaptionWidget>().SetSubTutorialType(type);
+		Open<MailBoxController>(Find<HomeTopController>().OnPressMailBoxButton);	// the present box's page plays its sub tutorial
 		Assert.True(SubTutorialManager.IsExist && SubTutorialManager.Instance.IsPlaying());
 		EngineLoop.Step(5);
 		SubTutorialManager.Instance.OnClickButtonClose();
@@ -87,7 +94,7 @@ public class HomeTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("Gacha", typeof(GachaScene))]
+	[InlineData("EtcMenu", typeof(EtcMenuScene))]
 	[InlineData("NoSuchScene", typeof(HomeScene))]
 	public void BannerTapGoesToItsSceneWhenTheNameIsAScene(string sceneName, System.Type scene)
 	{
@@ -100,23 +107,21 @@ public class HomeTests : GameTest
 	[Fact]
 	public void ClaimingAReachedMissionSendsItsIdShowsItAndReloadsTheMail()
 	{
-		HomeScene home = OpenHome(new ResponseData_HomeInit {
+		OpenHome(new ResponseData_HomeInit {
 			missionData = new MissionListData { daily = new[] { Mission(5, 0) }, nowPlay = new[] { Mission(6, 1) }, receipt = new MissionData[0] },
 			mailData = new MailBoxData { mail_num = 1 },
 		});
-		var missions = Screen<HomeMissionController>(home, "HomeMissionList");
-		Part(Items<HomeMissionListItem>(missions, "m_MissionAdapter"), "MissionReward", typeof(RewardGadget), "CreateLinkPrefab");
-		var dialog = Screen<HomeMissionDialogController>(home, "[Dialog]MissionAchievementCondition");
 		Server.Answer("home/AchievementReward", new ResponseData_Achievement {
 			achievement_list = new MissionListData { nowPlay = new[] { Mission(6, 1) } }, achievement_data = Mission(5, 0) });
 		Server.Answer("home/Present", new ResponseData_HomeGetPresentList { mailData = new MailBoxData { mail_num = 4 } });
-		home.OpenMenu((int)HomeScene.EMenu.eMission);
-		EngineLoop.Step(5);
+		var missions = Open<HomeMissionController>(Find<HomeTopController>().OnClickButtonMissionList);
 
 		missions.OnClickButtonTab(2);	// in progress: pressing one only shows its conditions
 		Find<HomeMissionListItem>().OnClickNowPlayButton();
 		EngineLoop.Step(5);
 		Assert.Empty(Server.Sent("home/AchievementReward"));
+		var dialog = Find<HomeMissionDialogController>();
+		Assert.Equal("mission 6", ((UILabel)Get(dialog, "m_MissionTitleLabel")).text);
 		missions.OnClickButtonTab(1);
 		Find<HomeMissionListItem>().OnClickReceiptButton();
 
@@ -131,16 +136,11 @@ public class HomeTests : GameTest
 	public void UnseenStampShowsItsRewardOnceAndThePopupClosesOnlyAfterIt()
 	{
 		var stamp = new StampAttachmentData { status = StampData.SendStatus.NoWatchStamp, name = "coin", num = 300 };
-		OpenHome(new ResponseData_HomeInit { stampData = new StampData { attachment = new[] { stamp } } }, home => {
-			var popup = Screen<HomeStampController>(home, "HomeStamp");
-			Part(Items<HomeStampItem>(popup), "StampRewardIcon", typeof(RewardGadget), "CreateRewardLinkPrefab");
-			Part(popup, "CloseButton", typeof(BoxCollider), "CreateLinkPrefab");
-			Part(Screen<HomeStampRewardDialog>(home, "[Dialog]StampReward"), "RewardIcon", typeof(RewardGadget), "CreateRewardLinkPrefab");
-		});
+		OpenHome(new ResponseData_HomeInit { stampData = new StampData { attachment = new[] { stamp } } });
 
 		Assert.True(Find<HomeStampController>().IsOpen);
 		Assert.True(StepUntil(() => Find<HomeStampRewardDialog>() != null && Find<HomeStampRewardDialog>().IsOpen));
-		BoxCollider close = Find<HomeStampController>().GetComponentInChildren<BoxCollider>(true);
+		BoxCollider close = ((GameObject)Get(Find<HomeStampController>(), "m_CloseBtnObj")).GetComponent<BoxCollider>();
 		Assert.False(close.enabled);
 
 		Find<HomeStampRewardDialog>().OnCloseButton();
@@ -153,43 +153,24 @@ public class HomeTests : GameTest
 	{
 		PresentAttachmentData Item(int category, int num, int has, int max) { return new PresentAttachmentData { category = category, num = num, has_num = has, num_max = max }; }
 		MailData Mail(int id, int type, PresentAttachmentData attachment) { return new MailData { mail_id = id, mail_type = type, attachment = new[] { attachment } }; }
-		HomeScene home = OpenHome(new ResponseData_HomeInit { mailData = new MailBoxData { mail_num = 5, unit_num = 9, unit_limit = 10, mail_list = new[] {
+		OpenHome(new ResponseData_HomeInit { mailData = new MailBoxData { mail_num = 5, unit_num = 9, unit_limit = 10, mail_list = new[] {
 			Mail(1, 1, Item(1, 100, 0, 999)),			// fits
 			Mail(2, 1, Item(1, 100, 899, 999)),			// reaches the limit: left
 			Mail(3, 2, Item(1, 1, 0, 9)),				// a message: left
 			Mail(4, 1, new PresentAttachmentData { category = 200, unit_data = new UnitData() }),	// the tenth unit: fits
 			Mail(5, 1, new PresentAttachmentData { category = 200, unit_data = new UnitData() }),	// an eleventh: left
 		} } });
-		var box = Screen<MailBoxController>(home, "MailBox");
-		Part(box, "CmnPagination", typeof(CmnPagination), "ReceiveLinkPrefab");
 		Server.Answer("home/ReceivePresent", new ResponseData_HomeReceivePresent {
 			userData = new UserData { game_money = 700 }, vmoney_data = new ShopVMoneyData(), mailData = new MailBoxData { mail_num = 3, mail_list = new MailData[0] },
 			mail_list_success = new MailData[0] });
 		Server.Answer("home/GetAchievement", new ResponseData_GetAchievement { achievement_list = new MissionListData { receipt = new[] { Mission(7, 0) } } });
-		home.OpenMenu((int)HomeScene.EMenu.eMailBox);
-		EngineLoop.Step(5);
+		var box = Open<MailBoxController>(Find<HomeTopController>().OnPressMailBoxButton);
 
-		Find<MailBoxController>().OnClickReceiveAllButton();
+		box.OnClickReceiveAllButton();
 
 		Assert.True(StepUntil(() => BadgeOf("m_MissionBadge") == "1"));
 		Assert.Equal(new[] { "{\"mail_id_list\":[1,4]}" }, Server.Sent("home/ReceivePresent"));
 		Assert.Equal(700, RuntimeData.GameMoney);
 		Assert.Equal("3", BadgeOf("m_BoxBadge"));
-	}
-
-	[Fact]
-	public void SerialCodeDialogHandsOnTheTypedCodeButNotAnEmptyOne()
-	{
-		var dialog = Build<HomeSerialCodeInputDialog>();
-		Part(dialog, "UseButton", typeof(CMNUILabel), "CreateLinkPrefab");
-		string sent = null;
-		dialog.SetData(code => sent = code);
-		UIInput input = dialog.GetComponentInChildren<UIInput>();
-
-		dialog.OnClickOK();
-		Assert.Null(sent);
-		input.value = "SERIAL-42";
-		dialog.OnClickOK();
-		Assert.Equal("SERIAL-42", sent);
 	}
 }
