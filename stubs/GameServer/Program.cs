@@ -1,18 +1,22 @@
-// Stands in for the game's server: answers every action with success codes and a body read as defaults; GET serves files of an optional folder.
+// Stands in for the game's server: answers every action with success codes and a body read as defaults, or from a data file where a screen needs data; GET serves files of an optional folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Text.Json.Nodes;
 using System.Threading;
 using MessagePack;
 
 namespace GameServer
 {
 	/// <summary>
-	/// Usage: GameServer [port (8080)] [resource folder].
+	/// Usage: GameServer [port (8080)] [resource folder] [answers folder] ("" for a folder left out).
 	/// POST to any path: the body must be one MessagePack value; the action path and the request as
 	/// JSON go to stdout, and the answer is 200 with RESPONSE-CODE 1, DETAIL-RESPONSE-CODE 1 and the
 	/// map {"response_code": 1} (the client's success code; every other member keeps its default).
+	/// Where `<action>.json` (e.g. home/Init.json) stands in the answers folder, or else in the
+	/// `answers` folder beside the program, the map is that JSON object with response_code 1, keyed by
+	/// the response class's field names.
 	/// GET: the file at that path under the resource folder, else 404.
 	/// </summary>
 	public static class Program
@@ -23,16 +27,19 @@ namespace GameServer
 			new Dictionary<string, int> { { "response_code", CODE_SUCCESS } });
 
 		static string s_ResourceRoot;
+		static string[] s_AnswerRoots;
 
 		public static void Main(string[] args)
 		{
 			int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
-			s_ResourceRoot = args.Length > 1 ? Path.GetFullPath(args[1]) : null;
+			s_ResourceRoot = Folder(args, 1);
+			s_AnswerRoots = Array.FindAll(new[] { Folder(args, 2), Path.Combine(AppContext.BaseDirectory, "answers") }, r => r != null);
 
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
-			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/" + (s_ResourceRoot != null ? " resources " + s_ResourceRoot : ""));
+			Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/" + (s_ResourceRoot != null ? " resources " + s_ResourceRoot : "")
+				+ " answers " + string.Join(", ", s_AnswerRoots));
 			while (true) {
 				HttpListenerContext context = listener.GetContext();
 				ThreadPool.QueueUserWorkItem(_ => Handle(context));
@@ -76,12 +83,34 @@ namespace GameServer
 				return;
 			}
 			Console.WriteLine("POST " + path + " " + json);
+			byte[] answer = Answer(path);
 			response.StatusCode = 200;
 			response.Headers["RESPONSE-CODE"] = CODE_SUCCESS.ToString();
 			response.Headers["DETAIL-RESPONSE-CODE"] = CODE_SUCCESS.ToString();
 			response.ContentType = "application/x-msgpack";
-			response.ContentLength64 = s_ResponseBody.Length;
-			response.OutputStream.Write(s_ResponseBody, 0, s_ResponseBody.Length);
+			response.ContentLength64 = answer.Length;
+			response.OutputStream.Write(answer, 0, answer.Length);
+		}
+
+		/// <summary>The body of the action's data file, first found under the answers folders, else the default body.</summary>
+		static byte[] Answer(string path)
+		{
+			foreach (string root in s_AnswerRoots) {
+				string file = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(path) + ".json"));
+				if (file.StartsWith(root + Path.DirectorySeparatorChar) && File.Exists(file)) {
+					JsonObject body = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+					body["response_code"] = CODE_SUCCESS;
+					string json = body.ToJsonString();
+					Console.WriteLine("answer " + file + " " + json);
+					return MessagePackSerializer.ConvertFromJson(json);
+				}
+			}
+			return s_ResponseBody;
+		}
+
+		static string Folder(string[] args, int index)
+		{
+			return args.Length > index && args[index] != "" ? Path.TrimEndingDirectorySeparator(Path.GetFullPath(args[index])) : null;
 		}
 
 		static void HandleResource(string path, HttpListenerResponse response)
