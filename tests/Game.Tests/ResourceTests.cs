@@ -159,17 +159,14 @@ public class ResourceTests : GameTest
 	[Fact]
 	public void LoadingTipsComeFromTheListOfTheirScreen()
 	{
-		var go = new GameObject("NowLoading");
-		go.SetActive(false);
-		var loading = go.AddComponent<NowLoadingController>();
-		Set(loading, "m_Text", new TextAsset("1,Battle,B,in battle,r\n2,Menu,M,in menus\\nonly,r\n"));
-		var content = new GameObject("Content").AddComponent<CMNUILabel>();
-		Set(loading, "m_Tips", new NowLoadingController.Tips { content = content });
-		go.SetActive(true);
+		var tips = Resources.Load<GameObject>("Prefabs/Common/CmnTips").GetComponent<NowLoadingController>();
+		Set(tips, "m_Text", new TextAsset("1,Battle,B,in battle,r\n2,Menu,M,in menus\\nonly,r\n"));
+		AppSystem system = CMNBehaviour<AppSystem>.LoadInstance("AppSystem", "Prefabs/Common/CmnAppSystem");
 
-		loading.SetData("Battle");
+		system.StartCoroutine(system.OpenNowLoading("Battle"));
+		var content = ((NowLoadingController.Tips)Get(Find<NowLoadingController>(), "m_Tips")).content;
 		Assert.Equal("in battle", content.text);
-		loading.SetData("Home");
+		system.StartCoroutine(system.OpenNowLoading("Home"));
 		Assert.Equal("in menus\nonly", content.text);
 	}
 }

@@ -79,10 +79,9 @@ public class TitleTests : GameTest
 	public void TheNoticesButtonAfterDeclinedTermsDoesNotStartTheGame()
 	{
 		Assert.True(OpenTitle());
-		GameObject prefab = Fill(Prefab<WebViewDialog>("WebViewDialog")).gameObject;
-		foreach (string name in new[] { "LeftButton", "RightButton" }) Link(prefab, new GameObject(name, typeof(CmnButton), typeof(BoxCollider)), prefab, "ReceiveLinkPrefab");
 		var top = Find<TitleTopController>();
-		Call(top, "OnDialogButtonEventTransferConfirm", 1);	// "Yes" on "new game?": the terms
+		top.OnClickButton();
+		Find<AppDialog>().OnClickButtonYes();	// "Yes" on "new game?": the terms
 		var dialog = Find<WebViewDialog>();
 		dialog.OnClickButtonClose();	// declined
 
