@@ -81,7 +81,7 @@ public static partial class Views
 				.Child("ScrollView/Message2", typeof(CMNUILabel), typeof(BoxCollider)).Ref("m_LabelMessage2", "ScrollView/Message2")
 				.Link("CmnButtonYes", "CmnButtonYes").Link("CmnButtonNo", "CmnButtonNo").Link("CmnButtonClose", "CmnButtonClose").Link("CmnButtonDecide", "CmnButtonDecide"));
 		}
-		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
+		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider), typeof(UIPlaySoundExtension)).Child("Label", typeof(CMNUILabel)));
 		View webView = Page(typeof(WebViewDialog)).Link("LeftButton", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "LeftButton")
 			.Link("RightButton", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "RightButton");
 		Prefab("Prefabs/Common/WebViewDialog", webView);

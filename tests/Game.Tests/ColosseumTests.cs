@@ -24,18 +24,16 @@ public class ColosseumTests : GameTest
 	{
 		Server.Answer("colosseum/EntryFreeMatch", new ResponseData_ColosseumEntryFreeMatch { regulation_check = true,
 			battle_id = 77, entry_users = new[] { Entry(1, "mine", 5), Entry(2, "rival", 6) } });
-		var scene = Open(0, null, new ColosseumData { colosseum_id = 12, mode = 1 }, new ColosseumData { colosseum_id = 11, mode = 0 });
-		var top = Screen<ColosseumTopController>(scene, "ColosseumTop");
-		var freeMatch = Screen<ColosseumFreeMatchController>(scene, "ColosseumFreeMatch");
-		Screen<MatchingController>(scene, "CmnMatching");
-		Assert.True(StepUntil(() => top.IsOpen && !scene.IsLockInput()));
+		var scene = Open(0, null, new ColosseumData { colosseum_id = 12, mode = 1 },
+			new ColosseumData { colosseum_id = 11, mode = 0, reward_data = new[] { new MultiItemData() } });
+		Assert.True(StepUntil(() => Find<ColosseumTopController>()?.IsOpen == true && !scene.IsLockInput()));
 
-		top.OnClickButtonFreeMatch();
-		Assert.True(StepUntil(() => freeMatch.IsOpen && !scene.IsLockInput()));
+		Find<ColosseumTopController>().OnClickButtonFreeMatch();
+		Assert.True(StepUntil(() => Find<ColosseumFreeMatchController>()?.IsOpen == true && !scene.IsLockInput()));
 		var team = new TeamData { team_id = 3 };
 		foreach (var f in team.formations) f.unit_id = 5;
-		freeMatch.DecideTeam(team);
-		Call(freeMatch, "OnClickDialogButtonConfirm", 1);	// Yes on the entry confirm dialog
+		Find<ColosseumFreeMatchController>().DecideTeam(team);	// the team edit's sortie
+		Dialog("DialogConfirm").OnClickButtonYes();
 		Assert.True(StepUntil(() => Server.Count("colosseum/WaitMatchingPolling") >= 2));
 
 		Assert.Contains("colosseum/EntryFreeMatch [11,3,0,0]", Server.Posts);
@@ -48,9 +46,10 @@ public class ColosseumTests : GameTest
 	/// <summary>The colosseum scene reopened at its matching menu with the entries of an entry answer.</summary>
 	MatchingController OpenMatching(MatchingController.Conduct conduct)
 	{
-		var scene = Open((int)ColosseumScene.EMenu.eMatching, new ColosseumScene.ColosseumCtrlParam { entryArray = s_Entries, selConduct = conduct });
+		Open((int)ColosseumScene.EMenu.eMatching, new ColosseumScene.ColosseumCtrlParam { entryArray = s_Entries, selConduct = conduct });
 		RuntimeData.CurrentBattleId = 77;
-		return Screen<MatchingController>(scene, "CmnMatching");
+		Assert.True(StepUntil(() => Find<MatchingController>() != null));
+		return Find<MatchingController>();
 	}
 
 	[Fact]
@@ -122,18 +121,25 @@ public class ColosseumTests : GameTest
 	public void AnNpcBattleCreatesItsRoomBeforeTheBattleAndAMoneyMatchGoesStraightOn(MatchingController.Conduct conduct, string roomPost)
 	{
 		foreach (string room in new[] { "singlemode/CreateScheduledRoom", "event/CreateNpcRoom" }) Server.Answer(room, new ResponseData_SingleModeCreateRoom { battle_id = 90 });
-		Open();
-		Assert.True(StepUntil(() => Server.Count("colosseum/Init") == 1));
-		var matching = new GameObject("CmnMatching").AddComponent<MatchingController>();
-		EntryData[] next = null;
-		ClubData own = s_Entries[0].club_data, rival = s_Entries[1].club_data;
-		if (conduct == MatchingController.Conduct.ScheduledSingle) matching.SetDataScheduledSingle(own, rival, e => next = e ?? new EntryData[0], 4, 9, new int[0]);
-		else if (conduct == MatchingController.Conduct.EventMatching) matching.SetDataEventNpc(own, rival, e => next = e ?? new EntryData[0], 3, 9, new int[0]);
-		else matching.SetData(conduct, own, rival, e => next = e ?? new EntryData[0]);
-		matching.Open();
+		if (conduct == MatchingController.Conduct.MoneyMatching) {
+			Open((int)ColosseumScene.EMenu.eMatching, new ColosseumScene.ColosseumCtrlParam { entryArray = s_Entries, selConduct = conduct });
+			Assert.True(StepUntil(() => Server.Count("colosseum/Init") == 1));
+		} else {
+			// the single mode's NPC stage (a scheduled area's or an event's) after its story: the own club's team against the stage's
+			var param = new SingleModeScene.SingleModeCtrlParam { selStage = new StageData { stage_id = 9, npc_team_data = s_Entries[1].club_data } };
+			if (conduct == MatchingController.Conduct.ScheduledSingle) {
+				param.scheduleType = SingleModeScene.EScheduleType.eWeek;
+				param.selArea = new AreaData { area_id = 4 };
+			} else {
+				param.eventId = 3;
+			}
+			Server.Answer("home/Init", new ResponseData_HomeInit { userData = new UserData(), clubData = s_Entries[0].club_data });
+			LoadScene<SingleModeScene>(SceneName.SingleMode, "singlemode/GetWorld", param: param).OpenMenuAnimWait((int)SingleModeScene.EMenu.eMatching, true, true);
+		}
+		int posts = Server.Posts.Length;
 
-		Assert.True(StepUntil(() => next != null));
-		Assert.Equal(roomPost, Server.Posts.Skip(1).SingleOrDefault()?.Replace("\"", "'"));
+		Assert.True(StepUntil(() => AppScene.ActiveSceneName == "Battle", 900));
+		Assert.Equal(roomPost, Server.Posts.Skip(posts).SingleOrDefault()?.Replace("\"", "'"));
 		Assert.Equal(roomPost != null ? 90 : 0, RuntimeData.CurrentBattleId);
 	}
 }

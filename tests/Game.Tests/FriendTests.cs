@@ -6,17 +6,24 @@ using Xunit;
 /// <summary>Job 20: friends (list, requests, search, friend match) in the friend scene.</summary>
 public class FriendTests : GameTest
 {
-	static FriendData Friend(int id) { return new FriendData { friend_user_id = id, club_name = "club" + id, captain_unit = new UnitData { unit_id = id } }; }
+	static FriendData Friend(int id)
+	{
+		return new FriendData { friend_user_id = id, club_name = "club" + id, last_login_datetime = "2024-01-01 10:00", request_time = "2024-01-01 10:00",
+			captain_unit = new UnitData { unit_id = id } };
+	}
 
-	/// <summary>The friend scene at the given tab, its list screen with the parts its code reaches.</summary>
+	/// <summary>The friend scene at the given tab; its list screen once open.</summary>
 	FriendListController OpenFriends(FriendScene.SceneMode mode)
 	{
 		var scene = LoadScene<FriendScene>(SceneName.Friend, menu: (int)mode);
-		var list = Screen<FriendListController>(scene, "FriendTop");
-		foreach (string part in new[] { "m_ObjSearchInput", "m_ObjAllDenialButton", "m_ObjAllCheerButton" }) Set(list, part, Child(list.gameObject, part));
-		Set(list, "m_LabelNotice", Child<CMNUILabel>(list.gameObject));
-		Assert.True(StepUntil(() => list.IsOpen && !scene.IsLockInput()));
-		return list;
+		Assert.True(StepUntil(() => Find<FriendListController>()?.IsOpen == true && !scene.IsLockInput()));
+		return Find<FriendListController>();
+	}
+
+	/// <summary>The shown row of that friend.</summary>
+	static FriendListItem Row(int id)
+	{
+		return Object.FindObjectsOfType<FriendListItem>().Single(r => ((FriendData)Get(r, "m_FriendData"))?.friend_user_id == id);
 	}
 
 	[Fact]
@@ -29,7 +36,7 @@ public class FriendTests : GameTest
 		var list = OpenFriends(FriendScene.SceneMode.FriendRequest);
 		Assert.Equal(2, RuntimeData.RequestFriendNum);
 
-		list.OnClickApproval(Friend(22));
+		Row(22).OnClickYes();
 		Assert.True(StepUntil(() => Server.Count("friend/Approval") == 1 && RuntimeData.RequestFriendNum == 1));
 
 		Assert.Equal("friend/Approval {\"op_user_id\":22}", Server.Posts.Last());
@@ -45,9 +52,15 @@ public class FriendTests : GameTest
 	public void AFriendRequestIsSentOnlyBelowTheFriendLimit(int friendNum, bool sent)
 	{
 		Server.Answer("colosseum/InitFriendMatch", new ResponseData_ColosseumInitFriendMatch { friendNum = friendNum, friendMaxNum = 20, friendLimitMax = 50 });
+		Server.Answer("friend/Search", new ResponseData_FriendSearch { seachFriend = Friend(30) });
+		Server.Answer("friend/Request", new ResponseData_FriendRequest { requestFriendData = Friend(30) });
 		var list = OpenFriends(FriendScene.SceneMode.Friend);
+		list.OnClickButtonTab((int)AppDefine.EFriendMode.Search);
+		Find<UIInput>().value = "F30";
+		list.OnClickSeach();
+		Assert.Equal("{\"friend_code\":\"F30\"}", Posted("friend/Search"));
 
-		list.OnClickRequest(Friend(30));
+		Row(30).OnClickYes();
 		EngineLoop.Step(10);
 		Assert.Equal(sent, Server.Posts.Contains("friend/Request {\"op_user_id\":30}"));
 	}
@@ -55,26 +68,25 @@ public class FriendTests : GameTest
 	[Fact]
 	public void TappingAFriendsRowOpensItsUnitDetail()
 	{
-		var list = OpenFriends(FriendScene.SceneMode.Friend);
-		var detail = Screen<UnitDetailView>((FriendScene)ElveVia.SceneBase.Instance, "CmnUnitDetail");
-		UnitData captain = Friend(21).captain_unit;
+		Server.Answer("colosseum/InitFriendMatch", new ResponseData_ColosseumInitFriendMatch { friendData = new[] { Friend(21) } });
+		OpenFriends(FriendScene.SceneMode.Friend);
 
-		list.OnClickListItem(captain);
+		Row(21).OnClickBtn();
 		EngineLoop.Step(3);
+		var detail = Find<UnitDetailView>();
 		Assert.True(detail.WindowBase.IsOpen);
-		Assert.Same(captain, Get(detail.WindowBase, "m_UnitData"));
+		Assert.Equal(21, ((UnitData)Get(detail.WindowBase, "m_UnitData")).unit_id);
 	}
 
 	[Fact]
 	public void AFriendMatchPollsUntilCancelledAndARefusedCancelKeepsItStopped()
 	{
 		var entries = new[] { ColosseumTests.Entry(1, "mine", 5), ColosseumTests.Entry(2, "friend", 6) };
-		var scene = LoadScene<FriendScene>(SceneName.Friend, menu: (int)FriendScene.SceneMode.Matching, param: new FriendScene.FriendCtrlParam { entryArray = entries });
-		var matching = Screen<MatchingController>(scene, "CmnMatching");
+		LoadScene<FriendScene>(SceneName.Friend, menu: (int)FriendScene.SceneMode.Matching, param: new FriendScene.FriendCtrlParam { entryArray = entries });
 		RuntimeData.CurrentBattleId = 77;
 		Assert.True(StepUntil(() => Server.Sent("colosseum/WaitMatchingPolling").Count(p => p == "[4,77]") >= 3, 300));
 
-		matching.OnClickButtonCancel();	// answered is_canceld false: the friend stays waiting, no poll resumes
+		Find<MatchingController>().OnClickButtonCancel();	// answered is_canceld false: the friend stays waiting, no poll resumes
 		Assert.True(StepUntil(() => Server.Posts.Contains("colosseum/CancelFriendMatch [77]")));
 		int count = Server.Count("colosseum/WaitMatchingPolling");
 		EngineLoop.Step(120);
