@@ -12,7 +12,8 @@ public static partial class Views
 				"[Dialog]MissionAchievementCondition", "CmnOptionMenu", "[ClubHouse]UnitCatalog", "CmnUnitDetail");
 		Prefab("HomeTop", Page(typeof(HomeTopController)).Value("m_WidgetConfig", new WidgetEngine.Config(false, true, true, true, true, true, SubTutorialManager.EType.None))
 			.Asset("m_Adapter.m_Prefab", "CmnBannerListItem").Link("ChangeCaptain", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ChangeCaptain"));
-		Prefab("CmnBannerListItem", new View(typeof(CmnBannerListItem)));
+		Prefab("CmnBannerListItem", new View(typeof(CmnBannerListItem)).Child("Banner", typeof(DWLoadTexture)).Child("Banner/Texture", typeof(UITexture)).Ref("m_BannerTex", "Banner")
+			.Ref("Banner:m_uiTextures", "Banner/Texture"));
 		// missions: four tabs (daily, in progress, to receive, finished), the daily/achievement switch and the condition dialog
 		View missions = Page(typeof(HomeMissionController)).Value("m_WidgetConfig", new WidgetEngine.Config(true, false, true, true, false, false, SubTutorialManager.EType.Achievement))
 			.Asset("m_MissionAdapter.m_Prefab", "HomeMissionListItem").Link("CloseButton", "CmnButtonClose", "CreateLinkPrefab", awake: true)

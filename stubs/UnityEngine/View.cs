@@ -41,8 +41,8 @@ namespace UnityEngine
 		// A field is named "path:field.member": the field of the first component of the object at the slash path
 		// ("" or no path: the root) that has it, then members of what it holds ("m_Adapter.m_Prefab").
 
-		/// <summary>The serialized field set to the object at the path (its component of the field's type).</summary>
-		public View Ref(string field, string path) { m_refs.Add((field, path, 0)); return this; }
+		/// <summary>The serialized field set to the object at the path (its component of the field's type); an array field to those at the paths.</summary>
+		public View Ref(string field, params string[] paths) { m_refs.Add((field, paths, 0)); return this; }
 
 		/// <summary>The serialized field set to the prefab of that name in the table.</summary>
 		public View Asset(string field, string prefab) { m_refs.Add((field, prefab, 1)); return this; }
@@ -113,12 +113,24 @@ namespace UnityEngine
 			if (owner == null || f == null) return false;
 			object v = value;
 			if (kind == 2) empty.Add((owner, f.Name));
-			else if (kind == 1) v = Resources.Load((string)value, typeof(GameObject));
-			else if (kind == 0) v = Child(root.transform, (string)value).gameObject;
-			if (kind < 2 && v is GameObject go && f.FieldType != typeof(GameObject) && f.FieldType != typeof(Object))
-				v = f.FieldType == typeof(Transform) ? go.transform : go.GetComponent(f.FieldType);
+			else if (kind == 1) v = As(Resources.Load((string)value, typeof(GameObject)), f.FieldType);
+			else if (kind == 0 && f.FieldType.IsArray)
+			{
+				var paths = (string[])value;
+				var a = Array.CreateInstance(f.FieldType.GetElementType(), paths.Length);
+				for (int i = 0; i < paths.Length; i++) a.SetValue(As(Child(root.transform, paths[i]).gameObject, a.GetType().GetElementType()), i);
+				v = a;
+			}
+			else if (kind == 0) v = As(Child(root.transform, ((string[])value)[0]).gameObject, f.FieldType);
 			f.SetValue(owner, v);
 			return true;
+		}
+
+		/// <summary>The object as a value of that type: itself, its transform or its component of the type.</summary>
+		static object As(Object o, Type type)
+		{
+			if (!(o is GameObject go) || type == typeof(GameObject) || type == typeof(Object)) return o;
+			return type == typeof(Transform) ? go.transform : go.GetComponent(type);
 		}
 
 		static FieldInfo Field(Type type, string name)

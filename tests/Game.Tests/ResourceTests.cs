@@ -132,28 +132,25 @@ public class ResourceTests : GameTest
 		return new byte[] { 0x89, 80, 78, 71, 13, 10, 26, 10 }.Concat(ihdr).Concat(new byte[] { 0, 0, 0, 0, 73, 69, 78, 68, 0, 0, 0, 0 }).ToArray();
 	}
 
-	[Fact]
-	public void WebTextureIsShownAndCachedAndAMissingOneStaysHidden()
+	[Theory]
+	[InlineData("b1", true)]
+	[InlineData("none", false)]
+	public void HomeBannerTextureIsShownAndCachedAndAMissingOneStaysHidden(string banner, bool shown)
 	{
-		EngineLoop.LoadScene("Home");
 		byte[] png = Png(3, 5);
-		Server.Files["banner/b1.png"] = png;
-		var loader = new GameObject("Banner").AddComponent<DWLoadTexture>();
-		var texture = new GameObject("Texture").AddComponent<UITexture>();
-		texture.transform.parent = loader.transform;
-		loader.m_uiTextures = new[] { texture };
-		string url = HttpMsgPackRequest.GetResourceUrl("banner/");
+		Server.Files["resource/img/Banner/b1.png"] = png;
+		Server.Answer("home/Init", new ResponseData_HomeInit { userData = new Cosmicball.UserData(), vmoney_data = new Cosmicball.ShopVMoneyData(),
+			bannerData = new[] { new Cosmicball.HomeBannerData { resource = banner } }, mailData = new Cosmicball.MailBoxData { mail_list = new Cosmicball.MailData[0] } });
+		LoadScene<HomeScene>(SceneName.Home);
+		UITexture texture = null;
+		Assert.True(StepUntil(() => (texture = Find<CmnBannerListItem>()?.GetComponentInChildren<UITexture>(true)) != null));
+		EngineLoop.Step(10);
 
-		loader.WWWChangeTexture(url + "b1.png");
-
-		Assert.True(StepUntil(() => texture.mainTexture != null && texture.gameObject.activeSelf));
+		Assert.Equal(shown, texture.gameObject.activeSelf);
+		if (!shown) return;
 		Assert.Equal(3, texture.mainTexture.width);
 		string cached = FileAccessor.CachePath + "/wwwTex/" + CMNScriptableObject<NetworkSetting>.Instance.useNetworkName + "/b1.png";
 		Assert.Equal(png, File.ReadAllBytes(cached));
-
-		loader.WWWChangeTexture(url + "none.png");
-		EngineLoop.Step(10);
-		Assert.False(texture.gameObject.activeSelf);
 	}
 
 	[Fact]
