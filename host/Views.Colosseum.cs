@@ -28,19 +28,16 @@ public static partial class Views
 			string c = mode.ToString();
 			free.Child(c, typeof(ColosseumContents)).Ref("m_Contents" + c, c).Value(c + ":m_Mode", mode);
 			foreach (string b in new[] { "BtnRegulation", "BtnReward", "BtnDecide", "BtnMovieOption" }) free.Link(c + "/" + b, "CmnButtonDecide", "ReceiveLinkPrefab", c, true, b);
-			free.Link(c + "/RankIcon", "[Gadget]RankIcon", "ReceiveLinkPrefab", c, true, "RankIcon").Link(c + "/Reward", "CmnRewardInfo", "ReceiveLinkPrefab", c, true);
+			free.Link(c + "/RankIcon", "[Gadget]RankIcon", "ReceiveLinkPrefab", c, true, "RankIcon").Link(c + "/Reward", "[Gadget]Reward", "ReceiveLinkPrefab", c, true);
 		}
 		Prefab("ColosseumFreeMatch", free);
 		Prefab("ColosseumListItem", new View(typeof(ColosseumFreeMatchListItem), typeof(BoxCollider)));
-		Prefab("[Gadget]RankIcon", new View(typeof(DWLoadTexture)));
-		Prefab("CmnRewardInfo", new View(typeof(RewardGadget)));
 
 		// rating match: its buttons by name; the rank icon comes last (each other part resets the icon)
 		View rating = Page(typeof(ColosseumRatingMatchContoroller));
 		foreach (string b in new[] { "LogButton", "RankingButton", "RewardButton", "OKButton", "RegulationButton" }) rating.Link(b, "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: b);
-		Prefab("RatingMatch", rating.Link("Period", "CmnPeriod", "ReceiveLinkPrefab", awake: true).Link("Reward", "CmnRewardInfo", "ReceiveLinkPrefab", awake: true, rename: "Reward")
+		Prefab("RatingMatch", rating.Link("Period", "CmnPeriod", "ReceiveLinkPrefab", awake: true, rename: "Period").Link("Reward", "[Gadget]Reward", "ReceiveLinkPrefab", awake: true, rename: "Reward")
 			.Link("RankIcon", "[Gadget]RankIcon", "ReceiveLinkPrefab", awake: true, rename: "RankIcon"));
-		Prefab("CmnPeriod", new View(typeof(CmnPeriod), typeof(CMNUILabel)).Ref("m_PeriodLabel", ""));
 
 		// money match: the list, the selected match's info with its three buttons; the result after a closed match
 		View money = Page(typeof(ColosseumMoneyMatchController)).List("m_Adapter", "MoneyMatchListItem")
@@ -58,7 +55,7 @@ public static partial class Views
 		// battle log and its detail
 		Prefab("BattleLog", Page(typeof(BattleLogController)).List("m_Adapter", "BattleLogItem"));
 		Prefab("BattleLogItem", new View(typeof(BattleLogItem), typeof(BoxCollider)));
-		Prefab("BattleLogDetail", Page(typeof(BattleLogDetail)).List("m_AdapterOwn", "CmnEditUnit", "Own").List("m_AdapterEnemy", "CmnEditUnit", "Enemy")
+		Prefab("BattleLogDetail", Page(typeof(BattleLogDetail)).List("m_AdapterOwn", "ClubHouseListUnit", "Own").List("m_AdapterEnemy", "ClubHouseListUnit", "Enemy")
 			.Link("ViewChange", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ViewChange"));
 
 		// soul event: top (ticket count choice, period, next reward), difficulty choice, ticket shop
@@ -80,7 +77,6 @@ public static partial class Views
 		Prefab("LeagueEnemySelect", league);
 		Prefab("LeagueEnemyDetail", new View(typeof(ColosseumLeagueEventRivalSelectItem)).Link("Button", "CmnButtonDecide", "NotifyCreateLinkPrefab", awake: true)
 			.Link("UnitIcon", "[Gadget]UnitIcon", "NotifyCreateLinkPrefab", awake: true));
-		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget), typeof(BoxCollider)));
 
 		// the helper (a friend's captain) choice and the movie option dialog, shared with other scenes
 		Prefab("HelperList", Page(typeof(HelperListController)).List("m_Adapter", "FriendListItem"));
@@ -96,19 +92,23 @@ public static partial class Views
 		foreach (string b in new[] { "AllDenialButton", "AllCheerButton", "BackButton", "ButtonSearch", "BattleLogBtn" }) friends.Link(b, "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: b);
 		for (int i = 1; i <= 4; i++) friends.Link("Tab" + i, "CmnButtonTab", "ReceiveLinkPrefab", awake: true, number: i);
 		Prefab("FriendTop", friends);
-		Prefab("CmnButtonTab", new View(typeof(UIToggle), typeof(TabButton), typeof(BoxCollider)));
 		Prefab("FriendListItem", new View(typeof(FriendListItem), typeof(BoxCollider)).Link("ButtonYes", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "ButtonYes")
 			.Link("ButtonNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "ButtonNo").Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
 
-		// until the single mode developer lands: the matching screen (and the single mode's entry of it)
+		// until the single mode developer lands: the matching screen (and the single mode's entry of it), the period part
 		Prefab("CmnMatching", Page(typeof(MatchingController)));
 		Of(SceneName.SingleMode).Screens("CmnMatching");
-		// until the club house developer lands: the unit detail, the team edit (its sortie button) and the unit list item
+		Prefab("CmnPeriod", new View(typeof(CmnPeriod)));
+		// until the club house developer lands: the unit detail, the team edit, the unit list item and the gadgets, the tab button
 		Prefab("CmnUnitDetail", new View(typeof(UnitDetailView)));
 		Prefab("CmnTeamEdit", Page(typeof(TeamEditController)).Link("ButtonSortie", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonSortie"));
-		Prefab("CmnEditUnit", new View(typeof(UnitCatalogListItem), typeof(BoxCollider)));
-		// until the shop developer lands: the goods list item
-		Prefab("[ListItem]Goods", new View(typeof(GoodsListItem), typeof(BoxCollider)));
+		Prefab("ClubHouseListUnit", new View(typeof(UnitCatalogListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
+		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget), typeof(BoxCollider)));
+		Prefab("[Gadget]Reward", new View(typeof(RewardGadget), typeof(BoxCollider)));
+		Prefab("[Gadget]RankIcon", new View(typeof(DWLoadTexture)));
+		Prefab("CmnButtonTab", new View(typeof(TabButton), typeof(UIToggle), typeof(BoxCollider)));
+		// until the gacha and shop developer lands: the goods list item
+		Prefab("[ListItem]Goods", new View(typeof(GoodsListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
 	}
 
 	/// <summary>A list: its adapter in a clipped scroll view at the path, making items of that prefab.</summary>
@@ -118,10 +118,10 @@ public static partial class Views
 			.Child(path + "/List", typeof(ListItemAdapter)).Ref(adapter, path + "/List").Asset(adapter + ".m_Prefab", item);
 	}
 
-	/// <summary>An event top: the period part, the next reward with its item and the rank status.</summary>
+	/// <summary>An event top: the period part and the next reward with its item.</summary>
 	static View Event(View v)
 	{
 		return v.Link("Period", "CmnPeriod", "NotifyCreatePeriodLinkPrefab", awake: true).Child("NextReward", typeof(ColosseumNextRewardInfo)).Ref("m_NextReward", "NextReward")
-			.Link("NextReward/Item", "CmnRewardInfo", "NotifyCreateLinkPrefab", "NextReward", true);
+			.Link("NextReward/Item", "[Gadget]Reward", "NotifyCreateLinkPrefab", "NextReward", true);
 	}
 }
