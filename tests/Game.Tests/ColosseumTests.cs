@@ -125,7 +125,7 @@ public class ColosseumTests : GameTest
 			Open((int)ColosseumScene.EMenu.eMatching, new ColosseumScene.ColosseumCtrlParam { entryArray = s_Entries, selConduct = conduct });
 			Assert.True(StepUntil(() => Server.Count("colosseum/Init") == 1));
 		} else {
-			// the single mode's NPC stage (a scheduled area's or an event's) after its story: the own club's team against the stage's
+			// the single mode's NPC stage (a scheduled area's or an event's): the own club's team against the stage's
 			var param = new SingleModeScene.SingleModeCtrlParam { selStage = new StageData { stage_id = 9, npc_team_data = s_Entries[1].club_data } };
 			if (conduct == MatchingController.Conduct.ScheduledSingle) {
 				param.scheduleType = SingleModeScene.EScheduleType.eWeek;
@@ -134,12 +134,14 @@ public class ColosseumTests : GameTest
 				param.eventId = 3;
 			}
 			Server.Answer("home/Init", new ResponseData_HomeInit { userData = new UserData(), clubData = s_Entries[0].club_data });
-			LoadScene<SingleModeScene>(SceneName.SingleMode, "singlemode/GetWorld", param: param).OpenMenuAnimWait((int)SingleModeScene.EMenu.eMatching, true, true);
+			var scene = LoadScene<SingleModeScene>(SceneName.SingleMode, "singlemode/GetWorld", param: param);
+			Assert.True(StepUntil(() => !scene.IsLockInput()));
+			scene.OpenMenuAnimWait((int)SingleModeScene.EMenu.eMatching, true, true);	// as the story's end does
 		}
 		int posts = Server.Posts.Length;
 
 		Assert.True(StepUntil(() => AppScene.ActiveSceneName == "Battle", 900));
-		Assert.Equal(roomPost, Server.Posts.Skip(posts).SingleOrDefault()?.Replace("\"", "'"));
+		Assert.Equal(roomPost, Server.Posts.Skip(posts).Where(p => !p.StartsWith("battle/")).SingleOrDefault()?.Replace("\"", "'"));
 		Assert.Equal(roomPost != null ? 90 : 0, RuntimeData.CurrentBattleId);
 	}
 }
