@@ -126,14 +126,17 @@ public class ColosseumTests : GameTest
 			Assert.True(StepUntil(() => Server.Count("colosseum/Init") == 1));
 		} else {
 			// the single mode's NPC stage (a scheduled area's or an event's): the own club's team against the stage's
-			var param = new SingleModeScene.SingleModeCtrlParam { selStage = new StageData { stage_id = 9, npc_team_data = s_Entries[1].club_data } };
+			var stage = new StageData { stage_id = 9, npc_team_data = s_Entries[1].club_data };
+			var area = new AreaData { area_id = 4, stage_list = new[] { stage } };
+			var param = new SingleModeScene.SingleModeCtrlParam { selStage = stage };
 			if (conduct == MatchingController.Conduct.ScheduledSingle) {
 				param.scheduleType = SingleModeScene.EScheduleType.eWeek;
-				param.selArea = new AreaData { area_id = 4 };
+				param.selArea = area;
 			} else {
 				param.eventId = 3;
 			}
 			Server.Answer("home/Init", new ResponseData_HomeInit { userData = new UserData(), clubData = s_Entries[0].club_data });
+			Server.Answer("singlemode/GetWorld", new ResponseData_SingleModeGetWorld { world = new WorldData { map_list = new[] { new MapData { area_list = new[] { area } } } } });
 			var scene = LoadScene<SingleModeScene>(SceneName.SingleMode, "singlemode/GetWorld", param: param);
 			Assert.True(StepUntil(() => !scene.IsLockInput()));
 			scene.OpenMenuAnimWait((int)SingleModeScene.EMenu.eMatching, true, true);	// as the story's end does
