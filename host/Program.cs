@@ -9,8 +9,8 @@ using UnityEngine;
 /// The start: does the Unity player's part. Registers the scene and views tables, creates the player's first
 /// scene (Title, or the scene named by an optional first argument), steps the given number of frames (default
 /// 300), then takes the player's taps, each followed by a number of frames:
-///   Type.Method[:arg]  calls that public method (no argument, or one int or string) on the live, active object
-///                      of that type, as the button's onClick in its prefab would;
+///   Type.Method[:arg]  calls that method (no argument, or one int or string) on the live, active object of that
+///                      type, as the button's onClick in its prefab would (or NGUI's OnClick message, private or not);
 ///   input:text         types the text into the selected UIInput, else the first active one.
 /// The log goes to the console, then the scene and the objects kept at the end.
 /// </summary>
@@ -53,7 +53,7 @@ public static class Program
 		string arg = colon < 0 ? null : tap.Substring(colon + 1);
 		string typeName = dot < 0 ? tap : tap.Substring(0, dot), methodName = dot < 0 ? "" : tap.Substring(dot + 1, (colon < 0 ? tap.Length : colon) - dot - 1);
 		Type type = typeof(AppScene).Assembly.GetType(typeName) ?? typeof(UIInput).Assembly.GetType(typeName);
-		MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+		MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1)
 				&& (arg == null || m.GetParameters()[0].ParameterType == typeof(string) || m.GetParameters()[0].ParameterType == typeof(int)));
 		if (method == null) {

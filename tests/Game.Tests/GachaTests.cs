@@ -5,36 +5,34 @@ using Xunit;
 /// <summary>Job 17: the gacha scene's init, the buy dialog's draw request and what the game does with its answer.</summary>
 public class GachaTests : GameTest
 {
-	static GachaData.GachaButton Button(int reason = 0) => new GachaData.GachaButton {
-		gacha_id = 71, payment_id = 9, price = 300, play_count_min = 1, play_count_max = 1, draw_count = 1, has_num = 500,
+	static GachaData.GachaButton Button(int reason) => new GachaData.GachaButton {
+		gacha_id = 71, payment_id = 9, price = 300, play_count = 1, play_count_min = 1, play_count_max = 1, draw_count = 1, has_num = 500,
 		unavailable_reason = reason, item = new ItemData { category = (int)AppDefine.ItemCategory.eChargeStone, name = "crystal" },
 	};
 
-	static ResponseData_GachaInit Init() => new ResponseData_GachaInit {
+	static ResponseData_GachaInit Init(int reason) => new ResponseData_GachaInit {
 		unit_num = 10, unit_limit = 50, friend_code = "F1",
 		userData = new UserData { game_money = 100, exchange_money = 5, stamina_data = new StaminaData(), level_data = new LevelData() },
 		vmoney_data = new ShopVMoneyData { vmoney_total = 500 },
-		gachaList = new[] { new GachaData { gacha_schedule_id = 7, gacha_name = "Premium", available_button = new[] { Button() } } },
+		gachaList = new[] { new GachaData { gacha_schedule_id = 7, gacha_name = "Premium", available_button = new[] { Button(reason) } } },
 	};
 
-	/// <summary>The scene after gacha/Init, its draw chosen as the top screen does and the button set as GachaBayButton.OnClick does.</summary>
+	/// <summary>The scene after gacha/Init with its top screen open, the draw's button (its reason given) shown as the one buy button.</summary>
 	GachaScene OpenGacha(int reason = 0)
 	{
-		SystemPrefab();
-		Server.Answer("gacha/Init", Init());
+		Server.Answer("gacha/Init", Init(reason));
 		GachaScene scene = LoadScene<GachaScene>(SceneName.Gacha, "gacha/Init");
-		scene.m_CtrlParam.currentGacha = scene.m_ServerDara.gachaArray[0];
-		scene.m_CtrlParam.currentButton = Button(reason);
+		Assert.True(StepUntil(() => Find<GachaTopController>()?.IsOpen == true));
 		return scene;
 	}
 
-	/// <summary>The buy dialog as the scene opens it for the button (its prefab gives the labels and the reward gadget).</summary>
-	static GachaBuyDialogController BuyDialog(GachaScene scene)
+	/// <summary>Taps the buy button (NGUI sends it OnClick), then OK in the buy dialog it opens.</summary>
+	static void Draw()
 	{
-		var dialog = Build<GachaBuyDialogController>();
-		dialog.LinkReward(new LinkPrefab.SendParam { gmo = Build<RewardGadget>().gameObject });
-		dialog.SetData(scene.m_ServerDara, scene.m_CtrlParam, 1, 1, 300, null);
-		return dialog;
+		Find<GachaBayButton>().gameObject.SendMessage("OnClick");
+		var dialog = Find<GachaBuyDialogController>();
+		Assert.True(dialog.IsOpen);
+		dialog.OnClick();
 	}
 
 	static ResponseData_GachaPlay Play(GachaScene scene) => new ResponseData_GachaPlay {
@@ -52,7 +50,7 @@ public class GachaTests : GameTest
 		Assert.Equal(10, scene.m_ServerDara.unit_num);
 
 		Server.Answer("gacha/Play", Play(scene));
-		BuyDialog(scene).OnClick();
+		Draw();
 		Assert.True(StepUntil(() => scene.m_CtrlParam.prizeUnitArray != null, 60));
 
 		Assert.Equal(new[] { "[7,71,9,1]" }, Server.Sent("gacha/Play"));
@@ -60,6 +58,35 @@ public class GachaTests : GameTest
 		Assert.Equal(200, RuntimeData.RealMoney);
 		Assert.Equal(11, scene.m_ServerDara.unit_num);
 		Assert.Equal(7, RuntimeData.PlayGachaID);
+	}
+
+	/// <summary>The draw plays the movie with the prize, the movie hands on to the result showing it, and the result goes back to the top.</summary>
+	[Fact]
+	public void DrawPlaysTheMovieThenTheResultShowsThePrizeAndGoesBackToTheTop()
+	{
+		GachaScene scene = OpenGacha();
+		Server.Answer("gacha/Play", Play(scene));
+		Draw();
+
+		Assert.True(StepUntil(() => Find<GachaMovieScene>() != null));
+		var movie = Find<GachaMovieScene>();
+		Assert.False(scene.gameObject.activeSelf);
+		Assert.NotNull(((GameObject)Get(movie, "m_ObjItem")).transform.Find("model"));	// the one prize's model
+
+		Assert.True(StepUntil(() => !AppSystem.IsFading));	// the movie's fade-in
+		movie.OnTouchScreen();
+		movie.OnClickButtonSkip();
+		Assert.True(StepUntil(() => Find<GachaResultController>()?.IsOpen == true));
+		Assert.True(scene.gameObject.activeSelf);
+		Assert.Null(Find<GachaMovieScene>());
+		Assert.Equal(901, ((UnitData)Get(Find<GachaResultItem>(), "m_UnitData")).unit_id);
+
+		var result = Find<GachaResultController>();
+		result.OnClickButtonSkip();
+		Assert.True(StepUntil(() => scene.m_CtrlParam.finishResult && !scene.IsLockInput()));
+		result.OnClickCloseButton();
+		Assert.True(StepUntil(() => Find<GachaTopController>()?.IsOpen == true && !result.IsOpen));
+		Assert.Equal((int)GachaScene.EMenu.eTop, scene.MenuId);
 	}
 
 	/// <summary>A button the server marks unavailable (too few crystals, VIP rank, daily limit) sends no draw.</summary>
@@ -72,7 +99,7 @@ public class GachaTests : GameTest
 		GachaScene scene = OpenGacha((int)reason);
 		Server.Answer("gacha/Play", Play(scene));
 
-		BuyDialog(scene).OnClick();
+		Draw();
 		EngineLoop.Step(10);
 
 		Assert.Empty(Server.Sent("gacha/Play"));
@@ -87,7 +114,7 @@ public class GachaTests : GameTest
 		GachaScene scene = OpenGacha();
 		Server.Answer("gacha/Play", Play(scene), HttpResponseDefine.CODE_MAINTENANCE_GACHA);
 
-		BuyDialog(scene).OnClick();
+		Draw();
 		EngineLoop.Step(10);
 
 		Assert.Single(Server.Sent("gacha/Play"));

@@ -11,37 +11,43 @@ public class ShopTests : GameTest
 		shop_product_id = 11, product_id = CrystalId, title = "100 crystals", num = 100, price = price,
 	};
 
+	/// <summary>The shop scene after shop/Init with its top menu open.</summary>
 	ShopScene OpenShop(int billing = 0)
 	{
-		SystemPrefab();
 		Server.Answer("shop/Init", new ResponseData_ShopInit {
 			billing_amount = billing, crystal_max = 100000, manny_max = 1000000,
 			user_data = new UserData { game_money = 100, stamina_data = new StaminaData(), level_data = new LevelData() },
 			vmoney_data = new ShopVMoneyData { vmoney_total = 500 }, user_vip_data = new UserVipData { level = 1 },
 		});
-		return LoadScene<ShopScene>(SceneName.Shop, "shop/Init");
+		ShopScene scene = LoadScene<ShopScene>(SceneName.Shop, "shop/Init");
+		Assert.True(StepUntil(() => Find<ShopTopController>()?.IsOpen == true));
+		return scene;
 	}
 
-	/// <summary>The goods list of a shop mode with its product list loaded, and the purchase dialog its prefab gives.</summary>
-	GoodsListController Goods(ShopScene scene, GoodsListController.SHOP_MODE mode, params ShopStoreProduct[] items)
+	/// <summary>Taps crystal on the top menu and the age band's button (0 to 2), and yes where the agreement dialog asks.</summary>
+	static void ChooseAge(AppDefine.EAgeType age)
+	{
+		Find<ShopTopController>().OnClickButtonAgeCreate();
+		Find<ShopAgeConfirmController>().OnClickButton((int)age);
+		if (age != AppDefine.EAgeType.AgeL) Dialog("AgreementDialog").OnClickButtonYes();
+	}
+
+	/// <summary>The goods list that the tap opens, once its product list (these items) is loaded.</summary>
+	GoodsListController Goods(System.Action tap, params ShopStoreProduct[] items)
 	{
 		Server.Answer("shop/List", new ResponseData_ShopGetProductList { itemList = items });
-		var goods = Build<GoodsListController>();
-		Set(goods, "m_Adapter", Build<ListItemAdapter>());
-		var dialog = Set(goods, "m_PurchaseDialog", Build<PurchaseDialog>());
-		dialog.OpenFunction = dialog.OnOpen;
-		goods.SetData(scene.m_ServerDara, scene.m_CtrlParam, mode, null);
-		Assert.True(StepUntil(() => Get(goods, "m_ItemList") != null, 60));
-		return goods;
+		tap();
+		Assert.True(StepUntil(() => Find<GoodsListController>() != null && Get(Find<GoodsListController>(), "m_ItemList") != null, 60));
+		return Find<GoodsListController>();
 	}
 
 	static PurchaseDialog Dialog(GoodsListController goods) => (PurchaseDialog)Get(goods, "m_PurchaseDialog");
 
 	/// <summary>Taps the first product and answers yes in the purchase dialog.</summary>
-	static void BuyFirst(GoodsListController goods, string onClick)
+	static void BuyFirst(GoodsListController goods)
 	{
-		Call(goods, onClick, 0);
-		Assert.True(StepUntil(() => Dialog(goods).IsOpen, 10));
+		Find<GoodsListItem>().OnClickButton();
+		Assert.True(StepUntil(() => Dialog(goods)?.IsOpen == true, 10));
 		EngineLoop.Step(30);
 		Dialog(goods).OnClickButtonYes();
 		EngineLoop.Step(30);
@@ -53,10 +59,9 @@ public class ShopTests : GameTest
 		ShopScene scene = OpenShop();
 		Assert.Equal(500, RuntimeData.RealMoney);
 		AppSystem.Instance.Begin(new[] { CrystalId }, null);	// as StartupScene starts the store
-		GoodsListController goods = Goods(scene, GoodsListController.SHOP_MODE.CHARGE_SHOP, Crystal());
-		scene.m_CtrlParam.ageType = AppDefine.EAgeType.AgeL;
+		GoodsListController goods = Goods(() => ChooseAge(AppDefine.EAgeType.AgeL), Crystal());
 
-		BuyFirst(goods, "OnClickButtonProductList");
+		BuyFirst(goods);
 
 		Assert.NotNull(Get(AppSystem.Instance, "m_PurchaseBuyResult"));	// the store was asked
 		Assert.Empty(Server.Sent("shop/BuyStone"));
@@ -71,15 +76,14 @@ public class ShopTests : GameTest
 	{
 		ShopScene scene = OpenShop();
 		AppSystem.Instance.Begin(new[] { CrystalId }, null);
-		GoodsListController goods = Goods(scene, GoodsListController.SHOP_MODE.CHARGE_SHOP, Crystal());
-		scene.m_CtrlParam.ageType = AppDefine.EAgeType.AgeL;
+		GoodsListController goods = Goods(() => ChooseAge(AppDefine.EAgeType.AgeL), Crystal());
 		Server.Answer("shop/BuyStone", new ResponseData_BuyCrystal {
 			billing_amount = 1200, purchase_list = new[] { new ItemData { num = 100, category = 131 } },
 			user_vip_data = new UserVipData { level = 2 }, vmoney_data = new ShopVMoneyData { vmoney_total = 600 },
 		});
 		StoreManager.SetNextPurchaseResultForTests(StoreManager.PurchaseResultForTests.Paid);
 
-		BuyFirst(goods, "OnClickButtonProductList");
+		BuyFirst(goods);
 
 		string receipt = Assert.Single(Server.Sent("shop/BuyStone"));
 		Assert.Contains("\"productId\":\"" + CrystalId + "\"", receipt);
@@ -97,14 +101,9 @@ public class ShopTests : GameTest
 	public void AgeConfirmationComesBeforeTheCrystalShop(int button, AppDefine.EAgeType age, bool opensShop)
 	{
 		ShopScene scene = OpenShop();
-		var top = Build<ShopTopController>();
-		var ageDialog = Set(top, "m_AgeDialog", Build<ShopAgeConfirmController>());
-		foreach (string box in new[] { "m_BoxCrystal", "m_BoxMoney", "m_BoxItem", "m_BoxSoul" }) Set(top, box, Child<BoxCollider>(top.gameObject, box));
-		Set(ageDialog, "m_CloseCollider", Child<BoxCollider>(ageDialog.gameObject));
-		top.SetData(scene.m_ServerDara, scene.m_CtrlParam);
 
-		top.OnClickButtonAgeCreate();
-		ageDialog.OnClickButton(button);
+		Find<ShopTopController>().OnClickButtonAgeCreate();
+		Find<ShopAgeConfirmController>().OnClickButton(button);
 		EngineLoop.Step(30);
 
 		Assert.Equal(age, scene.m_CtrlParam.ageType);
@@ -119,13 +118,12 @@ public class ShopTests : GameTest
 	[InlineData(AppDefine.EAgeType.AgeL, 100000, true)]
 	public void AgeBandSpendingLimitDecidesWhetherThePurchaseDialogOpens(AppDefine.EAgeType age, int billing, bool opens)
 	{
-		ShopScene scene = OpenShop(billing);
-		GoodsListController goods = Goods(scene, GoodsListController.SHOP_MODE.CHARGE_SHOP, Crystal(1200));
-		scene.m_CtrlParam.ageType = age;
+		OpenShop(billing);
+		GoodsListController goods = Goods(() => ChooseAge(age), Crystal(1200));
 
-		Call(goods, "OnClickButtonProductList", 0);
+		Find<GoodsListItem>().OnClickButton();
 
-		Assert.Equal(opens, Dialog(goods).IsOpen);
+		Assert.Equal(opens, Dialog(goods)?.IsOpen == true);
 	}
 
 	/// <summary>An exchange paid in crystals is sent only when the crystals held cover its price.</summary>
@@ -134,15 +132,15 @@ public class ShopTests : GameTest
 	[InlineData(800, false)]
 	public void ExchangeIsRequestedOnlyWithEnoughCrystals(int price, bool sent)
 	{
-		ShopScene scene = OpenShop();
-		GoodsListController goods = Goods(scene, GoodsListController.SHOP_MODE.MANNY_SHOP,
+		OpenShop();
+		GoodsListController goods = Goods(Find<ShopTopController>().OnClickButtonMoneyShop,
 			new ShopStoreProduct { shop_product_id = 2001, shop_schedule_id = 5, shop_payment_id = 6, price = price, num = 1000, cost_name = "crystal" });
 		Server.Answer("shop/BuyProduct", new ResponseData_ShopBuyProduct {
 			user_data = new UserData { game_money = 1100, stamina_data = new StaminaData(), level_data = new LevelData() },
 			vmoney_data = new ShopVMoneyData { vmoney_total = 500 - price }, itemList = new ShopStoreProduct[0],
 		});
 
-		BuyFirst(goods, "OnClickButtonItemList");
+		BuyFirst(goods);
 
 		Assert.Equal(sent ? 1 : 0, Server.Count("shop/BuyProduct"));
 		Assert.Equal(sent ? 1100 : 100, RuntimeData.GameMoney);
