@@ -11,7 +11,8 @@ using UnityEngine;
 /// 300), then takes the player's taps, each followed by a number of frames:
 ///   Type.Method[:arg]  calls that public method (no argument, or one int or string) on the live, active object
 ///                      of that type, as the button's onClick in its prefab would;
-///   input:text         types the text into the selected UIInput, else the first active one.
+///   input:text         types the text into the selected UIInput, else the first active one;
+///   gui:Label          clicks the immediate-mode GUI button of that label (the first one drawn in the next OnGUI pass).
 /// The log goes to the console, then the scene and the objects kept at the end.
 /// </summary>
 public static class Program
@@ -47,6 +48,10 @@ public static class Program
 			UIInput input = UIInput.selection ?? UnityEngine.Object.FindObjectOfType<UIInput>();
 			if (input == null) Debug.Log("host: no live UIInput");
 			else input.value = tap.Substring(6);
+			return;
+		}
+		if (tap.StartsWith("gui:")) {
+			EngineLoop.ClickGUI(tap.Substring(4));
 			return;
 		}
 		int colon = tap.IndexOf(':'), dot = tap.LastIndexOf('.', colon < 0 ? tap.Length - 1 : colon);

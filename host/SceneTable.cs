@@ -23,6 +23,8 @@ public static class SceneTable
 		EngineLoop.RegisterScene(SceneName.Friend, Views.Scene(SceneName.Friend, typeof(FriendScene)));
 		EngineLoop.RegisterScene(SceneName.Training, Views.Scene(SceneName.Training, typeof(TrainingScene)));
 		EngineLoop.RegisterScene(SceneName.EtcMenu, Views.Scene(SceneName.EtcMenu, typeof(EtcMenuScene)));
+		EngineLoop.RegisterScene(nameof(MotionTest), Views.Scene(nameof(MotionTest), typeof(MotionTest)));
+		EngineLoop.RegisterScene(nameof(TestCharaViewerModelController), Views.Scene(nameof(TestCharaViewerModelController), typeof(TestCharaViewerModelController)));
 		Views.Register();
 	}
 }

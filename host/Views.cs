@@ -14,12 +14,13 @@ public static partial class Views
 	static readonly System.Collections.Generic.Dictionary<string, View> s_Scenes = new System.Collections.Generic.Dictionary<string, View>();
 
 	/// <summary>
-	/// A scene of the scene table: its root class, the UI root, the background, UI and front cameras each with its
-	/// panel. The views below add what else it holds.
+	/// A scene of the scene table: its root class, the UI root (a SceneBase's m_UIRoot), the background, UI and front
+	/// cameras each with its panel. The views below add what else it holds.
 	/// </summary>
 	public static View Scene(string name, Type root)
 	{
-		View v = new View(root).Child("UI Root", typeof(UIRoot)).Ref("m_UIRoot", "UI Root");
+		View v = new View(root).Child("UI Root", typeof(UIRoot));
+		if (typeof(SceneBase).IsAssignableFrom(root)) v.Ref("m_UIRoot", "UI Root");
 		foreach (string camera in new[] { "BG Camera", "UI Camera", "Front Camera" })
 			v.Child("UI Root/" + camera, typeof(Camera), typeof(UICamera)).Child("UI Root/" + camera + "/Panel", typeof(UIPanel));
 		return s_Scenes[name] = v;
@@ -70,7 +71,8 @@ public static partial class Views
 		RegisterViewers();
 		View.Container(typeof(ListItemAdapter), typeof(UIPanel), typeof(CMNUIScrollView));
 		// the system prefabs
-		Prefab("Prefabs/Common/CmnAppSystem", new View(typeof(AppSystem)).Child("Camera", typeof(Camera)).Child("Camera/Panel", typeof(UIPanel)));
+		Prefab("Prefabs/Common/CmnAppSystem", new View(typeof(AppSystem)).Child("Camera", typeof(Camera)).Child("Camera/Panel", typeof(UIPanel))
+			.Child("DebugDisp", typeof(AppDebugDisp)));	// the debug overlay: kept with the system, over whichever scene runs (SceneBase.Instance)
 		Prefab("Prefabs/Common/CmnLoading", new View(typeof(ConnectingGadget)));
 		Prefab("Prefabs/Common/CmnTips", new View(typeof(NowLoadingController)));
 		Prefab("Prefabs/Common/CmnFade", new View(typeof(DWFade)));

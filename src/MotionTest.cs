@@ -103,6 +103,7 @@ public class MotionTest : ElveVia.CMNBehaviour
 
         m_Animator = go.GetComponent<Animator>();
         m_State = go.GetComponent<BattleUnitState>();
+        m_State.Initialize( null );
 
     }
 

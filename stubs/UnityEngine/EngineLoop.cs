@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Drives the engine: host/ and tests call this, the game's code never does.
 	/// Each Step is one frame: time advances by FrameSeconds (scaled by Time.timeScale), then Start, FixedUpdate,
-	/// Update, Invoke, coroutines, animations, LateUpdate, end-of-frame coroutines, pending Destroy, a pending
+	/// Update, Invoke, coroutines, animations, LateUpdate, OnGUI, end-of-frame coroutines, pending Destroy, a pending
 	/// level load; finally, when WaitForWebRequests is set, it waits for WWW requests still running.
 	/// </summary>
 	public static class EngineLoop
@@ -41,6 +41,9 @@ namespace UnityEngine
 		public static void Step() { Engine.Frame(); }
 		public static void Step(int frames) { for (int i = 0; i < frames && !Engine.s_quitRequested; i++) Engine.Frame(); }
 
+		/// <summary>A click on the immediate-mode GUI control with that label: the first button so labelled in the next OnGUI pass returns true.</summary>
+		public static void ClickGUI(string label) { GUI.s_click = label; }
+
 		/// <summary>Sends OnApplicationPause(paused) to every active script.</summary>
 		public static void SendApplicationPause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
 		public static void SendApplicationFocus(bool focus) { Engine.Broadcast("OnApplicationFocus", focus); }
@@ -71,6 +74,7 @@ namespace UnityEngine
 			Resources.ClearCache();
 			Time.ResetInternal();
 			Input.ResetInputForTests();
+			GUI.s_click = null;
 		}
 	}
 
@@ -503,6 +507,9 @@ namespace UnityEngine
 			foreach (Component c in s_tickers.ToArray())
 				if (!c.m_destroyed && c.gameObject != null && c.gameObject.activeInHierarchy) c.TickInternal(Time.deltaTime);
 			RunMessage("LateUpdate");
+			RunMessage("OnGUI");
+			if (GUI.s_click != null) Debug.Log("GUI: no control labelled \"" + GUI.s_click + "\" was drawn");
+			GUI.s_click = null;
 			RunCoroutines(true);
 			ProcessDestroys();
 			if (s_pendingScene != null && (s_pendingSceneOp == null || s_pendingSceneOp.allowSceneActivation)) DoPendingScene();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine) for this project: immediate-mode GUI (calls do nothing, buttons are never pressed).
+// Stand-in for the Unity engine (UnityEngine) for this project: immediate-mode GUI (nothing is drawn; a button is pressed once by the click EngineLoop.ClickGUI names by its label).
 namespace UnityEngine
 {
 	public class GUIContent
@@ -52,12 +52,21 @@ namespace UnityEngine
 		public static bool enabled { get; set; } = true;
 		public static int depth { get; set; }
 
+		/// <summary>The label of the click for the next OnGUI pass (EngineLoop.ClickGUI); the first button so labelled takes it.</summary>
+		internal static string s_click;
+		internal static bool Clicked(string text)
+		{
+			if (s_click == null || s_click != text) return false;
+			s_click = null;
+			return true;
+		}
+
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static void Box(Rect position, string text) { }
 		public static void Box(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		public static bool Button(Rect position, string text) { return Clicked(text); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(text); }
 		public static bool Toggle(Rect position, bool value, string text) { return value; }
 		public static string TextField(Rect position, string text) { return text; }
 		public static void DrawTexture(Rect position, Texture image) { }
@@ -72,8 +81,8 @@ namespace UnityEngine
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void Box(string text, params GUILayoutOption[] options) { }
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
 		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
 		public static void Space(float pixels) { }

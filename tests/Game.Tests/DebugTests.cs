@@ -1,17 +1,26 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 25: debug overlay and the chara viewer.</summary>
+/// <summary>Job 25: debug overlay, the motion test and the chara viewer.</summary>
 public class DebugTests : GameTest
 {
+	/// <summary>The viewer scene, its root (turned 30 degrees) handed to it as its owner would, with a model under it or none.</summary>
 	static (TestCharaViewerModelController, Transform) Viewer(bool withModel)
 	{
-		var viewer = new GameObject("Viewer").AddComponent<TestCharaViewerModelController>();
-		var root = new GameObject("ModelRoot").transform;
+		EngineLoop.LoadScene(nameof(TestCharaViewerModelController));
+		var viewer = Find<TestCharaViewerModelController>();
+		Transform root = viewer.transform.Find("ModelRoot");
 		root.localEulerAngles = new Vector3(0f, 30f, 0f);
 		viewer.ModelRoot = root;
 		if (withModel) new GameObject("Model").transform.parent = root;
 		return (viewer, root);
+	}
+
+	/// <summary>Clicks the overlay's or the motion test's button of that label and steps a frame.</summary>
+	static void Click(string label)
+	{
+		EngineLoop.ClickGUI(label);
+		EngineLoop.Step();
 	}
 
 	[Fact]
@@ -42,12 +51,27 @@ public class DebugTests : GameTest
 	[Fact]
 	public void TutorialClearButtonSendsTheTutorialProgress()
 	{
-		OpenEtcMenu();
-		var disp = new GameObject("Debug").AddComponent<AppDebugDisp>();
+		Server.Answer("home/Init", new ResponseData_HomeInit { userData = new Cosmicball.UserData(), vmoney_data = new Cosmicball.ShopVMoneyData() });
+		LoadScene<HomeScene>(SceneName.Home);
+		EngineLoop.Step(30);
 
-		disp.SendMessage("TutorialClear");
+		Click("Detail");
+		Click("TutorialClear");
 
 		Assert.True(StepUntil(() => Server.Posts.Length > 1, 300));
 		Assert.Contains("tutorial/SetProgress [10]", Server.Posts);
+	}
+
+	[Fact]
+	public void MotionTestWinButtonFlipsTheUnitsWinLoopAndShowsIt()
+	{
+		EngineLoop.LoadScene(nameof(MotionTest));
+		EngineLoop.Step();
+		Animator animator = Find<MotionTest>().GetComponentInChildren<Animator>();
+
+		Click("勝利: False");
+		Assert.True(animator.GetBool("WinLoop"));
+		Click("勝利: True");
+		Assert.False(animator.GetBool("WinLoop"));
 	}
 }

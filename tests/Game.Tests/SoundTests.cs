@@ -26,7 +26,8 @@ public class SoundTests : GameTest
 		SaveDataAccessor<SDUserData>.Data.user.bgmVolume = 0.4f;
 		SaveDataAccessor<SDUserData>.Save();
 
-		OpenEtcMenu();
+		Server.Answer("home/Init", new ResponseData_HomeInit { userData = new Cosmicball.UserData(), vmoney_data = new Cosmicball.ShopVMoneyData() });
+		LoadScene<HomeScene>(SceneName.Home);
 		EngineLoop.Step(60);
 
 		Assert.Equal("bgm_002_menu", SoundPlayer.BgmName);
@@ -92,12 +93,11 @@ public class SoundTests : GameTest
 	public void VoiceOfLowerPriorityIsDroppedWhileAHigherOneSpeaks()
 	{
 		SoundManager.Instance.Init();
-		var go = new GameObject("Chara");
-		go.SetActive(false);
-		var voices = go.AddComponent<CharaVoiceList>();
-		voices.m_ShotArray = Voices<CharaVoiceList.CharaVoiceInfo>(1, Clip("shot", 0.2f));
-		voices.m_DamageLArray = Voices<CharaVoiceList.CharaVoiceInfo>(5, Clip("damage", 0.5f));
-		go.SetActive(true);
+		var prefab = (GameObject)Resources.Load("Sounds/VOICE/Character/voice_v", typeof(GameObject));
+		prefab.GetComponent<CharaVoiceList>().m_ShotArray = Voices<CharaVoiceList.CharaVoiceInfo>(1, Clip("shot", 0.2f));
+		prefab.GetComponent<CharaVoiceList>().m_DamageLArray = Voices<CharaVoiceList.CharaVoiceInfo>(5, Clip("damage", 0.5f));
+		GameObject go = CMNUtil.InstantiatePrefub(prefab, "v");
+		var voices = go.GetComponent<CharaVoiceList>();
 
 		Assert.Equal(0, voices.Play(CharaVoiceList.EVoiceType.eDamageL));
 		Assert.Equal(-1, voices.Play(CharaVoiceList.EVoiceType.eShot));
@@ -111,7 +111,8 @@ public class SoundTests : GameTest
 	public void SystemVoiceArrayPlaysEachLineAfterTheLastEndsAndItsWait()
 	{
 		SoundManager.Instance.Init();
-		Prefab<AppVoiceList>("voice_app").m_SystemArray = Voices<AppVoiceList.AppVoiceInfo>(0, Clip("vo_a", 0.5f), Clip("vo_b", 0.5f));
+		((GameObject)Resources.Load("Sounds/VOICE/System/voice_app", typeof(GameObject))).GetComponent<AppVoiceList>().m_SystemArray
+			= Voices<AppVoiceList.AppVoiceInfo>(0, Clip("vo_a", 0.5f), Clip("vo_b", 0.5f));
 		AppSystem app = AppSystem.Instance;
 		AudioSource source = app.GetComponentInChildren<AppVoiceList>().GetComponent<AudioSource>();
 
