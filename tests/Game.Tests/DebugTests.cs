@@ -52,7 +52,7 @@ public class DebugTests : GameTest
 	public void TutorialClearButtonSendsTheTutorialProgress()
 	{
 		Server.Answer("home/Init", new ResponseData_HomeInit { userData = new Cosmicball.UserData(), vmoney_data = new Cosmicball.ShopVMoneyData() });
-		LoadScene<HomeScene>(SceneName.Home);
+		LoadScene<EtcMenuScene>(SceneName.EtcMenu);
 		EngineLoop.Step(30);
 
 		Click("Detail");

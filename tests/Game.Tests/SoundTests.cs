@@ -27,7 +27,7 @@ public class SoundTests : GameTest
 		SaveDataAccessor<SDUserData>.Save();
 
 		Server.Answer("home/Init", new ResponseData_HomeInit { userData = new Cosmicball.UserData(), vmoney_data = new Cosmicball.ShopVMoneyData() });
-		LoadScene<HomeScene>(SceneName.Home);
+		LoadScene<EtcMenuScene>(SceneName.EtcMenu);
 		EngineLoop.Step(60);
 
 		Assert.Equal("bgm_002_menu", SoundPlayer.BgmName);
