@@ -14,12 +14,13 @@ public static partial class Views
 	static readonly System.Collections.Generic.Dictionary<string, View> s_Scenes = new System.Collections.Generic.Dictionary<string, View>();
 
 	/// <summary>
-	/// A scene of the scene table: its root class, the UI root, the background, UI and front cameras each with its
-	/// panel. The views below add what else it holds.
+	/// A scene of the scene table: its root class, the UI root (a SceneBase's m_UIRoot), the background, UI and front
+	/// cameras each with its panel. The views below add what else it holds.
 	/// </summary>
 	public static View Scene(string name, Type root)
 	{
-		View v = new View(root).Child("UI Root", typeof(UIRoot)).Ref("m_UIRoot", "UI Root");
+		View v = new View(root).Child("UI Root", typeof(UIRoot));
+		if (typeof(SceneBase).IsAssignableFrom(root)) v.Ref("m_UIRoot", "UI Root");
 		foreach (string camera in new[] { "BG Camera", "UI Camera", "Front Camera" })
 			v.Child("UI Root/" + camera, typeof(Camera), typeof(UICamera)).Child("UI Root/" + camera + "/Panel", typeof(UIPanel));
 		return s_Scenes[name] = v;
@@ -70,7 +71,8 @@ public static partial class Views
 		RegisterViewers();
 		View.Container(typeof(ListItemAdapter), typeof(UIPanel), typeof(CMNUIScrollView));
 		// the system prefabs
-		Prefab("Prefabs/Common/CmnAppSystem", new View(typeof(AppSystem)).Child("Camera", typeof(Camera)).Child("Camera/Panel", typeof(UIPanel)));
+		Prefab("Prefabs/Common/CmnAppSystem", new View(typeof(AppSystem)).Child("Camera", typeof(Camera)).Child("Camera/Panel", typeof(UIPanel))
+			.Child("DebugDisp", typeof(AppDebugDisp)));	// the debug overlay: kept with the system, over whichever scene runs (SceneBase.Instance)
 		Prefab("Prefabs/Common/CmnLoading", new View(typeof(ConnectingGadget)));
 		Prefab("Prefabs/Common/CmnTips", new View(typeof(NowLoadingController)));
 		Prefab("Prefabs/Common/CmnFade", new View(typeof(DWFade)));
@@ -82,8 +84,10 @@ public static partial class Views
 				.Link("CmnButtonYes", "CmnButtonYes").Link("CmnButtonNo", "CmnButtonNo").Link("CmnButtonClose", "CmnButtonClose").Link("CmnButtonDecide", "CmnButtonDecide"));
 		}
 		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
-		Prefab("Prefabs/Common/WebViewDialog", Page(typeof(WebViewDialog)).Link("LeftButton", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "LeftButton")
-			.Link("RightButton", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "RightButton"));
+		View webView = Page(typeof(WebViewDialog)).Link("LeftButton", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "LeftButton")
+			.Link("RightButton", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "RightButton");
+		Prefab("Prefabs/Common/WebViewDialog", webView);
+		Prefab("Prefabs/Home/WebViewDialog", webView);
 		// the widgets WidgetEngine puts on each page
 		Prefab("Prefabs/Common/[Widget]AppMenu", new View(typeof(AppMenuWidget)));
 		Prefab("Prefabs/Common/[Widget]Caption", new View(typeof(CaptionWidget)).Link("ReturnBtn", "ReturnBtn", "CreateLinkPrefab", awake: true)
@@ -97,6 +101,10 @@ public static partial class Views
 		Prefab("Prefabs/Common/[Widget]Marquee", new View(typeof(MarqueeWidget)));
 		Prefab("Prefabs/Common/[Widget]Notice", new View(typeof(NoticeWidget)).Clips("", "NoticeIn").Ref("m_Animation", ""));
 		Prefab("Prefabs/Common/[Widget]TeamMenu", new View(typeof(TeamMenuWidget)));
+		// the sub tutorial a page's caption plays on the front panel
+		Prefab("Prefabs/Common/Tutorial/TutorialSub", new View(typeof(SubTutorialManager)).Asset("m_Adapter.m_Prefab", "SubTutorialListItem")
+			.Link("CloseButton", "CmnButtonClose", "ReceiveLinkPrefab", awake: true));
+		Prefab("SubTutorialListItem", new View(typeof(SubTutorialListItem)));
 		View menu = new View(typeof(MenuWidget));
 		for (int i = 0; i < 9; i++) menu.Link("Button" + i, "MenuButton", "CreateLinkPrefab", awake: true, number: i);
 		for (int i = 0; i < 2; i++) menu.Link("Banner" + i, "MenuBanner", "CreateLinkBannerPrefab", awake: true, number: i);
