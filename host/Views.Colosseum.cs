@@ -28,7 +28,7 @@ public static partial class Views
 			string c = mode.ToString();
 			free.Child(c, typeof(ColosseumContents)).Ref("m_Contents" + c, c).Value(c + ":m_Mode", mode);
 			foreach (string b in new[] { "BtnRegulation", "BtnReward", "BtnDecide", "BtnMovieOption" }) free.Link(c + "/" + b, "CmnButtonDecide", "ReceiveLinkPrefab", c, true, b);
-			free.Link(c + "/RankIcon", "[Gadget]RankIcon", "ReceiveLinkPrefab", c, true, "RankIcon").Link(c + "/Reward", "[Gadget]Reward", "ReceiveLinkPrefab", c, true);
+			free.Link(c + "/RankIcon", "[Gadget]RankIcon", "ReceiveLinkPrefab", c, true, "RankIcon").Link(c + "/Reward", "CmnRewardGadget", "ReceiveLinkPrefab", c, true);
 		}
 		Prefab("ColosseumFreeMatch", free);
 		Prefab("ColosseumListItem", new View(typeof(ColosseumFreeMatchListItem), typeof(BoxCollider)));
@@ -36,7 +36,7 @@ public static partial class Views
 		// rating match: its buttons by name; the rank icon comes last (each other part resets the icon)
 		View rating = Page(typeof(ColosseumRatingMatchContoroller));
 		foreach (string b in new[] { "LogButton", "RankingButton", "RewardButton", "OKButton", "RegulationButton" }) rating.Link(b, "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: b);
-		Prefab("RatingMatch", rating.Link("Period", "CmnPeriod", "ReceiveLinkPrefab", awake: true, rename: "Period").Link("Reward", "[Gadget]Reward", "ReceiveLinkPrefab", awake: true, rename: "Reward")
+		Prefab("RatingMatch", rating.Link("Period", "CmnPeriod", "ReceiveLinkPrefab", awake: true, rename: "Period").Link("Reward", "CmnRewardGadget", "ReceiveLinkPrefab", awake: true, rename: "Reward")
 			.Link("RankIcon", "[Gadget]RankIcon", "ReceiveLinkPrefab", awake: true, rename: "RankIcon"));
 
 		// money match: the list, the selected match's info with its three buttons; the result after a closed match
@@ -99,16 +99,13 @@ public static partial class Views
 		Prefab("CmnMatching", Page(typeof(MatchingController)));
 		Of(SceneName.SingleMode).Screens("CmnMatching");
 		Prefab("CmnPeriod", new View(typeof(CmnPeriod)));
-		// until the club house developer lands: the unit detail, the team edit, the unit list item and the gadgets, the tab button
+		// until the club house developer lands: the unit detail, the team edit, the unit list item, the unit and rank icons, the tab button
 		Prefab("CmnUnitDetail", new View(typeof(UnitDetailView)));
 		Prefab("CmnTeamEdit", Page(typeof(TeamEditController)).Link("ButtonSortie", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonSortie"));
 		Prefab("ClubHouseListUnit", new View(typeof(UnitCatalogListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
 		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget), typeof(BoxCollider)));
-		Prefab("[Gadget]Reward", new View(typeof(RewardGadget), typeof(BoxCollider)));
 		Prefab("[Gadget]RankIcon", new View(typeof(DWLoadTexture)));
 		Prefab("CmnButtonTab", new View(typeof(TabButton), typeof(UIToggle), typeof(BoxCollider)));
-		// until the gacha and shop developer lands: the goods list item
-		Prefab("[ListItem]Goods", new View(typeof(GoodsListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
 	}
 
 	/// <summary>A list: its adapter in a clipped scroll view at the path, making items of that prefab.</summary>
@@ -122,6 +119,6 @@ public static partial class Views
 	static View Event(View v)
 	{
 		return v.Link("Period", "CmnPeriod", "NotifyCreatePeriodLinkPrefab", awake: true).Child("NextReward", typeof(ColosseumNextRewardInfo)).Ref("m_NextReward", "NextReward")
-			.Link("NextReward/Item", "[Gadget]Reward", "NotifyCreateLinkPrefab", "NextReward", true);
+			.Link("NextReward/Item", "CmnRewardGadget", "NotifyCreateLinkPrefab", "NextReward", true);
 	}
 }
