@@ -13,7 +13,7 @@ public static class SceneTable
 		EngineLoop.RegisterScene(SceneName.Startup, Views.Scene(SceneName.Startup, typeof(StartupScene)));
 		EngineLoop.RegisterScene(SceneName.Home, Views.Scene(SceneName.Home, typeof(HomeScene)));
 		EngineLoop.RegisterScene(SceneName.SingleMode, Views.Scene(SceneName.SingleMode, typeof(SingleModeScene)));
-		EngineLoop.RegisterScene(SceneName.Battle, typeof(BattleScene));
+		EngineLoop.RegisterScene(SceneName.Battle, Views.Scene(SceneName.Battle, typeof(BattleScene)));
 		EngineLoop.RegisterScene(SceneName.ClubHouse, Views.Scene(SceneName.ClubHouse, typeof(ClubHouseScene)));
 		EngineLoop.RegisterScene(SceneName.Colosseum, Views.Scene(SceneName.Colosseum, typeof(ColosseumScene)));
 		EngineLoop.RegisterScene(SceneName.Gacha, Views.Scene(SceneName.Gacha, typeof(GachaScene)));

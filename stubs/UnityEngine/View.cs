@@ -21,6 +21,7 @@ namespace UnityEngine
 		readonly List<(string path, Type[] components, bool active)> m_children = new List<(string, Type[], bool)>();
 		readonly List<(string field, object value, int kind)> m_refs = new List<(string, object, int)>();
 		readonly List<(string path, string[] clips)> m_clips = new List<(string, string[])>();
+		readonly List<(string path, int layer)> m_layers = new List<(string, int)>();
 		internal bool m_bare;	// TODO drop with the tests' own prefabs
 		static readonly Dictionary<Type, Type[]> s_containers = new Dictionary<Type, Type[]>();
 
@@ -37,6 +38,9 @@ namespace UnityEngine
 
 		/// <summary>The object at the path plays these (blank) animation clips by name.</summary>
 		public View Clips(string path, params string[] clips) { m_clips.Add((path, clips)); return this; }
+
+		/// <summary>The object at the path is in that layer (raycasts pick their objects by layer).</summary>
+		public View Layer(string path, int layer) { m_layers.Add((path, layer)); return this; }
 
 		// A field is named "path:field.member": the field of the first component of the object at the slash path
 		// ("" or no path: the root) that has it, then members of what it holds ("m_Adapter.m_Prefab").
@@ -69,6 +73,7 @@ namespace UnityEngine
 				Animation a = Child(go.transform, c.path, typeof(Animation)).GetComponent<Animation>();
 				foreach (string clip in c.clips) a.AddClip((AnimationClip)Resources.Placeholder(typeof(AnimationClip), clip), clip);
 			}
+			foreach (var l in m_layers) Child(go.transform, l.path).gameObject.layer = l.layer;
 			var empty = new HashSet<(object, string)>();
 			var later = new List<(string, object, int)>();
 			foreach (var r in m_refs) if (!Apply(go, r.field, r.value, r.kind, empty)) later.Add(r);
@@ -111,7 +116,7 @@ namespace UnityEngine
 				f = owner == null ? null : Field(owner.GetType(), parts[i]);
 			}
 			if (owner == null || f == null) return false;
-			object v = value;
+			object v = value is Array a ? a.Clone() : value;	// each build its own copy, as each load of a saved one
 			if (kind == 2) empty.Add((owner, f.Name));
 			else if (kind == 1) v = Resources.Load((string)value, typeof(GameObject));
 			else if (kind == 0) v = Child(root.transform, (string)value).gameObject;

@@ -170,7 +170,7 @@ public class BattleTests : GameTest
 	}
 
 	//-------------------------------------------------------------------------------------------------------------
-	// The battle scene: what the Unity scene and its prefabs hold is built here from what the scripts read.
+	// The battle's init answer (two teams of six), the player's input and the frames with the clips' events.
 	//-------------------------------------------------------------------------------------------------------------
 
 	static BattleUnitParamData Unit(int panel)
@@ -200,8 +200,7 @@ public class BattleTests : GameTest
 	{
 		Server.Answer("battle/Init", InitData(edit, turnMax));
 		RuntimeData.CurrentBattleId = 5;
-		EngineLoop.LoadScene(SceneName.Battle);
-		BuildScene(Find<BattleScene>());
+		LoadScene<BattleScene>(SceneName.Battle);
 		Assert.True(StepUntil(() => BattlePhase.NowPhase == BattlePhase.Type.ATK_OPERATION, 900));
 	}
 
@@ -232,129 +231,5 @@ public class BattleTests : GameTest
 			}
 		}
 		return until();
-	}
-
-	/// The Battle scene's objects under its root, each wired as the scene saves them.
-	static void BuildScene(BattleScene scene)
-	{
-		GameObject unitBase = Prefab("BattleUnitBase", typeof(BattleUnit), typeof(BoxCollider));
-		var unit = unitBase.GetComponent<BattleUnit>();
-		Set(unit, "m_UnitPosition", Child(unitBase, "Pos").transform);
-		Set(unit, "m_UnitVertical", Child(unitBase, "Pos/Vertical").transform);
-		Set(unit, "m_UnitDirection", Child(unitBase, "Pos/Vertical/Direction").transform);
-		GameObject model = Prefab("UnitModel", typeof(BattleUnitState), typeof(Animator));
-		foreach (string bone in new[] { "Ball_Attach", "Bn_Head", "Bn_Spine", "Bn_HeadNub" }) Child(model, bone);
-		Prefab("BattlePanelCollider", typeof(BattlePanel), typeof(BoxCollider)).layer = 15;
-		Prefab("PanelCF", typeof(BattleFieldChangeTexture));
-		Prefab("PanelCF_number", typeof(UILabelChangeColorGradient));
-		Prefab("Stage01", typeof(MeshRenderer));
-		Prefab("BattleBallShadow", typeof(MeshRenderer));
-		Prefab("BattleUnitShadow", typeof(MeshRenderer));
-		Prefab("BattleTotalDamageGadget", typeof(BattleTotalDamageGadgetController));
-		Prefab("BattleFireGadget", typeof(BattleDragDropItem));
-		Prefab("BattleDamagePopup", typeof(DamagePopup));
-		foreach (string effect in ("PanelBreak00_red Landing01 Landing02 respawn00 favorable00 fatigue01 CosmoGaugeStart CosmoGaugeEnd GaugeMax01 ball_appear ball_vanish chain chain02 "
-			+ "chain03 chain50 aura01 aura02 BattleLineEnd LooseBall hit01 hit02 tornado01 catch01 catch02 catchback01 death01 confetti01").Split(' '))
-			Prefab("ef_btl_" + effect, typeof(ParticleSystem), typeof(Animation));
-		Child(Prefab("BattleBallObject", typeof(MeshRenderer)), "Trail", typeof(TrailRenderer));
-		GameObject marker = Prefab("BattleSelectMarker", typeof(BattleSelectMarker));
-		Child(marker, "outer_frame", typeof(Animator));
-		Child(marker, "SpringManager", typeof(Animator), typeof(MeshRenderer), typeof(TextureScroll));
-		GameObject direction = Prefab("BattleDirection", typeof(MeshRenderer));
-		Child(direction, "BattleReady");
-		Child(direction, "BattleFight");
-		Prefab("BattleMoveLine", typeof(BattleMoveLine));
-
-		// windows the scene opens by name
-		string[] windows = { "BattleMainGadget", "BattlePowerGadget2", "[Widget]UnitMenuOwn", "[Widget]UnitMenuEnemy", "BattleHelpTextGadget", "BattleResultGadget" };
-		Type[] windowTypes = { typeof(BattleMainGadgetController), typeof(BattlePowerGadgetController), typeof(BattleTeamUnitWidget), typeof(BattleTeamUnitWidget), typeof(BattleHelpTextGadgetController), typeof(BattleResultGadget) };
-		for (int i = 0; i < windows.Length; i++) {
-			GameObject window = Prefab(windows[i], windowTypes[i]);
-			Fill(window);
-			Link(scene.gameObject, windows[i], awake: false);
-			if (i >= 2 && i <= 3) ((Component)Get(window.GetComponent<BattleTeamUnitWidget>(), "m_FrontSprite")).gameObject.AddComponent<BoxCollider>();
-		}
-		GameObject main = (GameObject)Resources.Load("BattleMainGadget", typeof(GameObject));
-		((Component)Get(main.GetComponent<BattleMainGadgetController>(), "m_RestTime")).gameObject.AddComponent<Animation>();
-		Prefab("BattleTurnButton", typeof(BattleTurnButton), typeof(BoxCollider));
-		Link(main, "BattleTurnButton", main, "ReceiveLinkPrefab");
-		Child(Prefab("BtnAuto", typeof(UIToggle)), "Label", typeof(CMNUILabel));
-		Link(main, "BtnAuto", main, "ReceiveLinkPrefab");
-		GameObject speed = Prefab("BtnPlaySpeed", typeof(BoxCollider), typeof(UIButton));
-		Child(speed, "ON/x1.0");
-		Child(speed, "OFF");
-		Child(speed, "[Label]FilterName", typeof(CMNUILabel));
-		Link(main, "BtnPlaySpeed", main, "ReceiveLinkPrefabPlaySpeed");
-		Prefab("Emblem", typeof(DWLoadTexture));
-		Link(main, "Emblem", main, "ReceiveLinkPrefab_Emblem", 0);
-		Link(main, "Emblem", main, "ReceiveLinkPrefab_Emblem", 1);
-		Prefab("BtnMenu", typeof(UIChangeColorTint), typeof(BoxCollider));
-		Link(main, "BtnMenu", main, "ReceiveLinkPrefab_Menu");
-		Prefab("BtnSwitch", typeof(UIChangeColorTint));
-		Link(main, "BtnSwitch", main, "ReceiveLinkPrefab_Switch");
-		Child(Prefab("ScorePt", typeof(MeshRenderer)), "[Sprite]Pt", typeof(Animation));
-		for (int i = 0; i < 6; i++) Link(main, "ScorePt", main, "ReceiveLinkPrefabScoreAnimList", rename: i / 3 + "_" + i % 3);
-		GameObject power = (GameObject)Resources.Load("BattlePowerGadget2", typeof(GameObject));
-		foreach (string label in new[] { "DmgText", "HitRateText", "SkillText", "SkillCosmoText", "SkillCosmoInjected" }) Child(power, "[Label]" + label, typeof(CMNUILabel));
-		Child(power, "CosmoOFF");
-		Child(power, "CosmoON");
-		GameObject revision = Prefab("PowerRevision", typeof(MeshRenderer));
-		foreach (string path in new[] { "Value/[Label]PlusValue", "Value/[Label]MinusValue" }) Child(revision, path, typeof(CMNUILabel));
-		Child(revision, "Arrow/UP");
-		Child(revision, "Arrow/DOWN");
-		Link(power, "PowerRevision", power, "ReceiveLinkPrefab_PowerRevision");
-		Link(power, "PowerRevision", power, "ReceiveLinkPrefab_HitRevision");
-		((GameObject)Resources.Load("BattleHelpTextGadget", typeof(GameObject))).AddComponent<UIPanel>();
-
-		// the battle objects
-		GameObject root = Prefab("BattleRoot", typeof(BattleManager), typeof(BattleUnitUiManager));
-		var manager = root.GetComponent<BattleManager>();
-		Child(root, "DefaultEffectRoot");
-		GameObject stage = Child(root, "Stage", typeof(BattleStageManager));
-		Child(stage, "Panels/Team0");
-		Child(stage, "Panels/Team1");
-		GameObject teams = Child(root, "Teams", typeof(BattleTeamManager));
-		var team1 = Child(teams, "Team1", typeof(BattleTeam)).GetComponent<BattleTeam>();
-		Set(team1, "m_TeamKey", 1);
-		Set(teams.GetComponent<BattleTeamManager>(), "m_UnitPrefabBase", unitBase);
-		Set(teams.GetComponent<BattleTeamManager>(), "m_TeamList", new[] { Child(teams, "Team0", typeof(BattleTeam)).GetComponent<BattleTeam>(), team1 });
-		var ui = Child(root, "UI", typeof(BattleUiManager)).GetComponent<BattleUiManager>();
-		Child(root, "UI/UI Camera/Panel");
-		Child(root, "UI/UI Camera", typeof(Camera));
-		Child(root, "Front Camera/Panel");
-		Child(root, "Front Camera", typeof(Camera));
-		Set(ui, "m_BattleScene", scene);
-		Set(ui, "m_BattleManager", manager);
-		Set(manager, "m_BattleScene", scene);
-		Set(manager, "m_TeamManager", teams.GetComponent<BattleTeamManager>());
-		Set(manager, "m_UIManager", ui);
-		var camera = Child(root, "Camera", typeof(BattleCameraManager)).GetComponent<BattleCameraManager>();
-		camera.m_AimCamera = Child(root, "Camera/Aim", typeof(DWAimCamera)).GetComponent<DWAimCamera>();
-		Child(root, "Camera/Aim/CameraRoot/UnitCamera", typeof(Camera));
-		camera.m_CameraPosList = new Vector3[3];
-		camera.m_TargetPosList = new Vector3[3];
-		GameObject ball = Child(root, "Ball", typeof(BattleBall));
-		GameObject phase = Child(root, "Phase", typeof(BattlePhase));
-		GameObject input = Child(root, "Input", typeof(BattleInput));
-		Child(root, "Time", typeof(BattleTime));
-		Child(root, "EffectClose", typeof(BattleEffectClose));
-		Child(root, "OuterWall", typeof(BoxCollider), typeof(BattleOuterWall));
-		Child(root, "LoseBall", typeof(BattleCurveHermite), typeof(BattleLoseBall));
-		var sequence = Child(root, "Sequence", typeof(BattleBallSequence)).GetComponent<BattleBallSequence>();
-		var line = Child(root, "Sequence/Line", typeof(BattleLineManager)).GetComponent<BattleLineManager>();
-		Set(sequence, "m_BallTransitionLine", line);
-		Set(line, "m_LinePrefab", Prefab("BattleLine", typeof(BattleLine)));
-		FillPrefabs();
-		Link(root, "BattleBallObject", ball, "CreateLinkPrefabBall");
-		Link(root, "BattleSelectMarker", ball, "CreateLinkPrefabBallOwnerMarker");
-		Link(root, "BattleSelectMarker", stage, "CreateLinkPrefabPanelMarker");
-		Link(root, "BattleSelectMarker", input, "CreateLinkPrefabTargetLock");
-		foreach (string receiver in new[] { "BattleStart", "ResultGameSet", "BattleAttackTurn", "BattleDefenseTurn", "BattleExtraAttackTurn" })
-			Link(root, "BattleDirection", phase, "CreateLinkPrefab" + receiver);
-		for (int i = 0; i < 6; i++) Link(root, "BattleMoveLine", input, "CreateLinkPrefabDefMoveLine");
-
-		var instance = (GameObject)UnityEngine.Object.Instantiate(root);
-		instance.transform.parent = scene.transform;
-		Set(scene, "m_BattleManager", instance.GetComponent<BattleManager>());
 	}
 }
