@@ -9,9 +9,10 @@ using UnityEngine;
 /// The start: does the Unity player's part. Registers the scene and views tables, creates the player's first
 /// scene (Title, or the scene named by an optional first argument), steps the given number of frames (default
 /// 300), then takes the player's taps, each followed by a number of frames:
-///   Type.Method[:arg]  calls that public method (no argument, or one int or string) on the live, active object
-///                      of that type, as the button's onClick in its prefab would;
-///   input:text         types the text into the selected UIInput, else the first active one.
+///   Type.Method[:arg]  calls that public method (no argument, or one int, bool or string) on the live, active
+///                      object of that type, as the button's onClick in its prefab would;
+///   input:text         types the text into the selected UIInput, else the first active one;
+///   click              touches the screen (the mouse button is down for one frame).
 /// The log goes to the console, then the scene and the objects kept at the end.
 /// </summary>
 public static class Program
@@ -49,13 +50,19 @@ public static class Program
 			else input.value = tap.Substring(6);
 			return;
 		}
+		if (tap == "click") {
+			Input.SetMouseButton(0, true);
+			EngineLoop.Step();
+			Input.SetMouseButton(0, false);
+			return;
+		}
 		int colon = tap.IndexOf(':'), dot = tap.LastIndexOf('.', colon < 0 ? tap.Length - 1 : colon);
 		string arg = colon < 0 ? null : tap.Substring(colon + 1);
 		string typeName = dot < 0 ? tap : tap.Substring(0, dot), methodName = dot < 0 ? "" : tap.Substring(dot + 1, (colon < 0 ? tap.Length : colon) - dot - 1);
 		Type type = typeof(AppScene).Assembly.GetType(typeName) ?? typeof(UIInput).Assembly.GetType(typeName);
 		MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1)
-				&& (arg == null || m.GetParameters()[0].ParameterType == typeof(string) || m.GetParameters()[0].ParameterType == typeof(int)));
+				&& (arg == null || new[] { typeof(string), typeof(int), typeof(bool) }.Contains(m.GetParameters()[0].ParameterType)));
 		if (method == null) {
 			Debug.Log("host: no method " + tap);
 			return;
@@ -65,7 +72,8 @@ public static class Program
 			Debug.Log("host: no live " + typeName);
 			return;
 		}
-		object[] values = arg == null ? null : new object[] { method.GetParameters()[0].ParameterType == typeof(int) ? int.Parse(arg, CultureInfo.InvariantCulture) : arg };
+		Type argType = arg == null ? null : method.GetParameters()[0].ParameterType;
+		object[] values = arg == null ? null : new object[] { argType == typeof(int) ? int.Parse(arg, CultureInfo.InvariantCulture) : argType == typeof(bool) ? bool.Parse(arg) : arg };
 		try {
 			method.Invoke(target, values);
 		} catch (TargetInvocationException e) {

@@ -23,7 +23,7 @@ public class BattleTests : GameTest
 		Assert.Equal(1, BattlePhase.turnNum);
 
 		// both teams played by the AI from here on: each turn's action ends when the ball is held and all units stand idle
-		BattleUiManager.SwitchAutoBattleInfo(true);
+		Find<UIToggle>().Set(true);	// the Auto button
 		var phases = new List<(int, BattlePhase.Type)>();
 		Assert.True(Step(4000, () => {
 			if (phases.Count == 0 || phases.Last() != (BattlePhase.turnNum, BattlePhase.NowPhase)) phases.Add((BattlePhase.turnNum, BattlePhase.NowPhase));
@@ -147,7 +147,7 @@ public class BattleTests : GameTest
 	{
 		StartBattle();
 		var first = (BattleUtil.useRandomValue, BattleUtil.useRandomAIValue);
-		BattleUiManager.SwitchAutoBattleInfo(true);
+		Find<UIToggle>().Set(true);	// the Auto button
 		Assert.True(Step(2000, () => BattlePhase.turnNum == 3));
 		StartBattle();
 		Assert.Equal(first, (BattleUtil.useRandomValue, BattleUtil.useRandomAIValue));
