@@ -12,6 +12,7 @@ using UnityEngine;
 ///   Type.Method[:arg]  calls that public method (no argument, or one int, bool or string) on the live, active
 ///                      object of that type, as the button's onClick in its prefab would;
 ///   input:text         types the text into the selected UIInput, else the first active one;
+///   gui:Label          clicks the immediate-mode GUI button of that label (the first one drawn in the next OnGUI pass);
 ///   click              touches the screen (the mouse button is down for one frame).
 /// The log goes to the console, then the scene and the objects kept at the end.
 /// </summary>
@@ -48,6 +49,10 @@ public static class Program
 			UIInput input = UIInput.selection ?? UnityEngine.Object.FindObjectOfType<UIInput>();
 			if (input == null) Debug.Log("host: no live UIInput");
 			else input.value = tap.Substring(6);
+			return;
+		}
+		if (tap.StartsWith("gui:")) {
+			EngineLoop.ClickGUI(tap.Substring(4));
 			return;
 		}
 		if (tap == "click") {

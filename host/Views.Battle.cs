@@ -74,6 +74,7 @@ public static partial class Views
 		Prefab("Prefabs/Battle/BattleUnitShadow", new View(typeof(MeshRenderer)));
 		Prefab("Maps/Stage01/Stage01", new View(typeof(MeshRenderer)));
 		for (int i = 0; i < 4; i++) Prefab("Prefabs/Battle/Item/DropItem00" + i, new View(typeof(MeshRenderer)));
+		Prefab("Sounds/VOICE/Battle/voice_battle", new View(typeof(BattleVoiceList)));	// the battle's voice list (const_values.voice_resource), no voices
 
 		// the effects the code plays by name
 		foreach (string effect in ("PanelBreak00_red PanelBreak10 PanelAbnormal_Green_00 PanelAbnormal_Red_00 PanelAbnormal_Thunder_00 PanelCF_BlueUp PanelCF_RedUp "
