@@ -96,7 +96,16 @@ public static partial class Views
 		Prefab("Prefabs/Common/[Widget]UserInfo", new View(typeof(UserInfoWidget)));
 		Prefab("Prefabs/Common/[Widget]Marquee", new View(typeof(MarqueeWidget)));
 		Prefab("Prefabs/Common/[Widget]Notice", new View(typeof(NoticeWidget)).Clips("", "NoticeIn").Ref("m_Animation", ""));
-		Prefab("Prefabs/Common/[Widget]TeamMenu", new View(typeof(TeamMenuWidget)));
+		Prefab("Prefabs/Common/[Widget]TeamMenu", new View(typeof(TeamMenuWidget)).Child("Front", typeof(UISprite), typeof(BoxCollider)).Ref("m_FrontSprite", "Front")
+			.Asset("m_TeamListAdapter.m_Prefab", "TeamMenuWidgetListItem").Value("m_TeamListAdapter.m_ItemRowCount", 3).Link("Drawer", "DrawerButton", "ReceiveLinkPrefab", awake: true)
+			.Link("ButtonRecover", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonRecover"));
+		Prefab("DrawerButton", new View(typeof(DrawerButton), typeof(BoxCollider)).Link("Badge", "CmnBadge", "ReceiveLinkPrefab", awake: true));
+		View team = new View(typeof(TeamMenuWidgetListItem), typeof(BoxCollider));
+		for (int i = 0; i < 6; i++) team.Link("Unit" + i + "/Icon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true, number: i)
+			.Link("Helper" + i, "CmnHelperIcon", "ReceiveLinkPrefab_HelperIcon", awake: true).Link("Blank" + i, "CmnBlankIcon", "ReceiveLinkPrefab_BlankIcon", awake: true);
+		Prefab("TeamMenuWidgetListItem", team);
+		Prefab("CmnHelperIcon", new View(typeof(UISprite)));
+		Prefab("CmnBlankIcon", new View(typeof(UISprite)));
 		View menu = new View(typeof(MenuWidget));
 		for (int i = 0; i < 9; i++) menu.Link("Button" + i, "MenuButton", "CreateLinkPrefab", awake: true, number: i);
 		for (int i = 0; i < 2; i++) menu.Link("Banner" + i, "MenuBanner", "CreateLinkBannerPrefab", awake: true, number: i);

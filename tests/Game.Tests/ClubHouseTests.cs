@@ -19,19 +19,17 @@ public class ClubHouseTests : GameTest
 	ClubEditController OpenClubEdit()
 	{
 		Open();
-		var top = Screen<ClubHouseTopController>(m_Scene, "ClubHouseTop");
-		var edit = Screen<ClubEditController>(m_Scene, "[ClubHouse]ClubEdit");
-		Assert.True(StepUntil(() => top.IsOpen && !m_Scene.IsLockInput()));
-		top.OnClickButtonClubEdit();
-		Assert.True(StepUntil(() => edit.IsOpen && !m_Scene.IsLockInput()));
-		return edit;
+		Assert.True(StepUntil(() => Find<ClubHouseTopController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+		Find<ClubHouseTopController>().OnClickButtonClubEdit();
+		Assert.True(StepUntil(() => Find<ClubEditController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+		return Find<ClubEditController>();
 	}
 
 	/// <summary>Types the name into the club name dialog the profile opens and presses its decide button.</summary>
 	void Rename(ClubEditController edit, string name)
 	{
-		var dialog = Screen<NameInputController>(m_Scene, "[Dialog]ClubNameChange");
 		edit.OnClickButton_ChangeName();
+		var dialog = Find<NameInputController>();
 		((UIInput)Get(dialog, "m_Input")).value = name;
 		dialog.OnClickButton_Decide();
 	}
@@ -73,16 +71,12 @@ public class ClubHouseTests : GameTest
 	public void AnEmblemChosenAndConfirmedIsSentAndTheServersEmblemIsKeptOnReturn()
 	{
 		Server.Answer("clubhouse/EditEmblem", new ResponseData_ClubHouseEditEmblem { item_id = 4 });
-		var edit = OpenClubEdit();
-		var emblems = Screen<ClubEditEmblemController>(m_Scene, "[ClubHouse]EmblemEdit");
-		Set(emblems, "m_InfoNum", Build<CmnInfoUnitNum>());
-		var confirm = Screen<ClubEditEmblemConfirmController>(m_Scene, "[Dialog]EmblemConfirm");
-		Set(confirm, "m_RewardGadget", Build<RewardGadget>());
-		edit.OnClickButton_Emblem();
-		Assert.True(StepUntil(() => emblems.IsOpen));
+		OpenClubEdit().OnClickButton_Emblem();
+		Assert.True(StepUntil(() => Find<ClubEditEmblemController>()?.IsOpen == true));
+		var emblems = Find<ClubEditEmblemController>();
 
-		emblems.OnClickButtonListItem(1);
-		confirm.OnClickButton_Decide();
+		Object.FindObjectsOfType<ClubEditEmblemListItem>().First(i => i.ItemData.data.emblem_id == 4).OnClickItem();
+		Find<ClubEditEmblemConfirmController>().OnClickButton_Decide();
 		Assert.True(StepUntil(() => Server.Count("clubhouse/EditEmblem") == 1 && !emblems.IsOpen));
 
 		Assert.Equal("clubhouse/EditEmblem [4]", Server.Posts.Last());
@@ -94,7 +88,7 @@ public class ClubHouseTests : GameTest
 	{
 		Open();
 		Assert.True(StepUntil(() => m_Scene.m_ServerData.clubData != null));
-		var colour = Build<ClubEditColorController>();
+		var colour = ((GameObject)Object.Instantiate(Resources.Load("[ClubHouse]ColorEdit"))).GetComponent<ClubEditColorController>();
 		ClubData club = m_Scene.m_ServerData.clubData;
 		club.color = new Color(0.1f, 0.2f, 0.3f, 0f);
 		Set(colour, "m_ClubData", club);	// as SetData would, without its 3D preview unit

@@ -27,24 +27,6 @@ public class TeamEditTests : GameTest
 		return Map("team_id", id, "formations", f);
 	}
 
-	/// <summary>Team edit with its linked unit icons and squares (inside 1..9, outside 11..13).</summary>
-	internal static TeamEditController TeamEdit(AppScene scene)
-	{
-		var edit = Screen<TeamEditController>(scene, "CmnTeamEdit");
-		var formation = (TeamEditFormationController)Get(edit, "m_TeamEditFormation");
-		TeamEditDragDropUnit unit = Build<TeamEditDragDropUnit>(formation.transform);
-		unit.gameObject.AddComponent<UIPanel>();
-		Build<UnitGadget>(unit.transform);
-		formation.ReceiveLinkPrefabDragItem(new LinkPrefab.SendParam { gmo = unit.gameObject });
-		foreach (int n in new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13 }) {
-			var field = Build<TeamEditFormationField>(formation.transform);
-			((GameObject)Get(field, "m_DisableObj")).SetActive(false);
-			var link = new LinkPrefab.SendParam { gmo = field.gameObject, number = n };
-			if (n < 10) formation.ReceiveLinkPrefabInsideField(link); else formation.ReceiveLinkPrefabOutsideField(link);
-		}
-		return edit;
-	}
-
 	/// <summary>Team 1 holds units 1..teamOne; units 21..26 are in no team; the team cost limit is 20.</summary>
 	void OpenTeamEdit(int teamId, int teamOne = 6)
 	{
@@ -54,11 +36,13 @@ public class TeamEditTests : GameTest
 				Unit(21, 21, 9), Unit(22, 22, 8), Unit(23, 23, 3), Unit(24, 24, 3), Unit(25, 25, 2), Unit(26, 26, 2) },
 			"teamArray", new object[] { Team(1, new[] { 1, 2, 3, 4, 5, 6 }.Take(teamOne).ToArray()), Team(2) }));
 		m_Scene = LoadScene<ClubHouseScene>(SceneName.ClubHouse, "home/Init");
-		WidgetEngine.GetWidget<TeamMenuWidget>().SetSelectTeam(RuntimeData.dictTeamDataCache[teamId]);
-		m_Edit = TeamEdit(m_Scene);
+		Assert.True(StepUntil(() => Find<ClubHouseTopController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+		Find<ClubHouseTopController>().OnClickButtonTeamEdit();
+		Assert.True(StepUntil(() => Find<TeamEditController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+		m_Edit = Find<TeamEditController>();
 		m_Formation = (TeamEditFormationController)Get(m_Edit, "m_TeamEditFormation");
-		m_Scene.OpenMenu((int)ClubHouseScene.MENU_TYPE.TEAM_EDIT, null);
-		EngineLoop.Step(2);
+		if (teamId != 1) Object.FindObjectsOfType<TeamMenuWidgetListItem>().First(i => i.ItemData.team.team_id == teamId).OnClick();	// the team in the drawer
+		Assert.Equal(teamId, m_Formation.CurrentTeam.team_id);
 	}
 
 	static string Formation(TeamData team)
@@ -128,13 +112,9 @@ public class TeamEditTests : GameTest
 	public void BattleFormationSendsTheTappedOrderThenTheRestAndStartsWithTheRoom()
 	{
 		OpenTeamEdit(1);
-		var order = Build<FormationEditController>();
-		var units = new FormationEditUnit[6];
-		for (int i = 0; i < 6; i++) {
-			units[i] = Build<FormationEditUnit>(order.transform);
-			units[i].gameObject.name = "OwnUnit" + i;
-			order.ReceiveLinkPrefab(new LinkPrefab.SendParam { gmo = units[i].gameObject, number = i });
-		}
+		var order = ((GameObject)Object.Instantiate(Resources.Load("CmnFormationEdit"))).GetComponent<FormationEditController>();
+		EngineLoop.Step();
+		var units = order.GetComponentsInChildren<FormationEditUnit>().OrderBy(u => u.name).ToArray();
 		bool started = false;
 		order.SetDataSingle(new ClubData { team = RuntimeData.dictTeamDataCache[1] }, null, () => started = true, 5, null);
 		units[3].OnClickButton();

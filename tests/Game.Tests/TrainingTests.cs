@@ -22,9 +22,8 @@ public class TrainingTests : GameTest
 			"trainingArray", new object[] { Map("training_id", 10, "name", "course", "cost_type", 101, "cost", 100) },
 			"teamMenuCost", Map("quick_cost", Map("unit_sec", 60, "unit_cost", 2))));
 		m_Scene = LoadScene<TrainingScene>(SceneName.Training, "home/Init");
-		m_Top = Screen<TrainingController>(m_Scene, "[Training]Top");
-		Screen<ResultExpController>(m_Scene, "ResultTraining");
-		m_Scene.OpenMenu((int)TrainingScene.EMenu.eTop, null);
+		Assert.True(StepUntil(() => Find<TrainingController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+		m_Top = Find<TrainingController>();
 	}
 
 	[Fact]
@@ -32,7 +31,6 @@ public class TrainingTests : GameTest
 	{
 		OpenTop();
 		Server.Answer("training/GoTraining", Map("complete_sec", 600, "game_money", 400));
-		Screen<CmnBoostContoroller>(m_Scene, "CmnBoostDialog");
 		m_Top.OnClickSortieButton(RuntimeData.dictTeamDataCache[2]);
 		Dialog("TrainingDialogConfirm").OnClickButtonYes();
 		Assert.Equal("[2,10,[]]", Posted("training/GoTraining"));
@@ -51,7 +49,7 @@ public class TrainingTests : GameTest
 		Assert.Equal(UnitData.EUnitTeamStatus.Normal, RuntimeData.dictUnitDataCache[3].team_status);
 		EngineLoop.Step(2);
 
-		((ResultExpController)Get(m_Scene, "m_CtrlResult")).OnClickReturn();
+		Find<ResultExpController>().OnClickReturn();
 		Assert.Equal(6, RuntimeData.dictUnitDataCache[3].level);
 		Assert.Equal(120, RuntimeData.dictUnitDataCache[3].exp);
 	}
@@ -62,7 +60,6 @@ public class TrainingTests : GameTest
 	public void ChallengeNeedsTheCourseMoneyBeforeATeamIsChosen(int gameMoney, int menu)
 	{
 		OpenTop(gameMoney);
-		TeamEdit(m_Scene);
 		m_Top.OnClickButtonChallenge();
 		Assert.Equal(menu, m_Scene.MenuId);
 		Assert.Equal(menu == 0, Dialog("ShortOfGameMoney")?.IsOpen == true);

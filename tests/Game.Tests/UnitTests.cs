@@ -28,13 +28,22 @@ public class UnitTests : GameTest
 				Unit(24, 24, 3, "slotArray", Slots, "hp_fusion_add", 20) },
 			"teamArray", new object[] { Team(1, 1) }));
 		m_Scene = LoadScene<ClubHouseScene>(SceneName.ClubHouse, "home/Init");
-		m_Catalog = Screen<UnitCatalogController>(m_Scene, "[ClubHouse]UnitCatalog");
+		Assert.True(StepUntil(() => Find<ClubHouseTopController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+	}
+
+	/// <summary>Opens the top's screen with that button; true once the unit catalog is open.</summary>
+	bool OpenCatalog(System.Action<ClubHouseTopController> button)
+	{
+		button(Find<ClubHouseTopController>());
+		bool open = StepUntil(() => Find<UnitCatalogController>()?.IsOpen == true && !m_Scene.IsLockInput());
+		m_Catalog = Find<UnitCatalogController>();
+		return open;
 	}
 
 	/// <summary>A tap on the catalog's list item of that unit.</summary>
 	void Tap(int unitId)
 	{
-		Call(m_Catalog, "OnClickListItem", unitId, true);
+		Object.FindObjectsOfType<UnitCatalogListItem>().First(i => i.ItemData.data.unit_id == unitId).OnClickItem();
 		EngineLoop.Step(3);
 	}
 
@@ -42,16 +51,14 @@ public class UnitTests : GameTest
 	public void CatalogOpensAUnitsDetailAndItsProfile()
 	{
 		OpenClubHouse();
-		UnitDetailView detail = Screen<UnitDetailView>(m_Scene, "CmnUnitDetail");
-		UnitProfileController profile = Build<UnitProfileController>();
-		detail.ReceiveLinkPrefab(new LinkPrefab.SendParam { gmo = profile.gameObject });
-		m_Scene.OpenMenu((int)ClubHouseScene.MENU_TYPE.UNIT_CATALOG, null);
+		Assert.True(OpenCatalog(top => top.OnClickButtonUnitCatalog()));
 		Tap(22);
-		var window = (UnitDetailWindow)detail.WindowBase;
+		var window = (UnitDetailWindow)Find<UnitDetailView>().WindowBase;
 		Assert.True(window.IsOpen);
 		Assert.Same(RuntimeData.dictUnitDataCache[22], Get(window, "m_UnitData"));
 
 		window.OnClickDetailButton();
+		UnitProfileController profile = Find<UnitProfileController>();
 		Assert.True(profile.IsOpen);
 		Assert.False(window.IsOpen);
 		Assert.Same(RuntimeData.dictUnitDataCache[22], ((UnitGadget)Get(profile, "m_UnitGadget")).GetUnitData());
@@ -63,8 +70,7 @@ public class UnitTests : GameTest
 	public void PictureBookListsTheUnitsItGetsWithTheirSkillsAndOpensTheirDetail()
 	{
 		OpenClubHouse();
-		var book = Build<BookController>();
-		Items<BookListItem>(book);
+		var book = ((GameObject)Object.Instantiate(Resources.Load("[ClubHouse]Book"))).GetComponent<BookController>();
 		var list = (ListItemAdapter)Get(book, "m_Adapter");
 		UnitData opened = null;
 		book.OpenUnitDetailAction = u => opened = u;
@@ -72,17 +78,16 @@ public class UnitTests : GameTest
 		book.RequestPictureBook();
 		Posted("clubhouse/PictureBook");
 		Assert.Equal(2, list.ItemCount);
-		Call(book, "OnClickListItem", 1, true);
+		Object.FindObjectsOfType<BookListItem>().First(i => i.ItemData.data == ((BookListItem.Data)list[1]).data).OnClickItem();
 		Assert.Equal(((BookListItem.Data)list[1]).data, opened);
 		Assert.Equal("unique", opened.GetUniquePassiveSkillSlot().skill.name);
 	}
 
 	UnitMixController PickMix(params int[] materials)
 	{
-		var mix = Screen<UnitMixController>(m_Scene, "[ClubHouse]UnitMix");
-		m_Scene.ToMixUnitBaseSelect();
-		EngineLoop.Step(3);
+		Assert.True(OpenCatalog(top => top.OnClickButtonUnitMix()));
 		Tap(21);
+		var mix = Find<UnitMixController>();
 		mix.OnClickButtonUnitMaterial();
 		EngineLoop.Step(3);
 		foreach (int id in materials) Tap(id);
@@ -96,7 +101,6 @@ public class UnitTests : GameTest
 	{
 		OpenClubHouse();
 		UnitMixController mix = PickMix(22, 23);
-		Screen<UnitDetailView>(m_Scene, "CmnUnitDetail");
 		Server.Answer("clubhouse/MixUnit", Map("unit", Unit(21, 21, 5, "slotArray", Slots, "hp", 140, "add_hp", 40, "mix_count", 1),
 			"skillArray", Skills, "dst_id_array", new[] { 22, 23 }, "game_money", 400, "hp_fusion_add", 40));
 		mix.OnClickButtonDecide();
@@ -125,15 +129,12 @@ public class UnitTests : GameTest
 
 	UnitLimitBreakMixController PickLimitBreak(int itemNum)
 	{
-		var top = Screen<ClubHouseTopController>(m_Scene, "ClubHouseTop");
-		var lb = Screen<UnitLimitBreakMixController>(m_Scene, "[ClubHouse]BreakLimitMix");
-		m_Scene.OpenMenu((int)ClubHouseScene.MENU_TYPE.CLUBHOUSE, null);
 		Server.Answer("clubhouse/GetLimitBreakMaterial", Map("item_list", new[] { Map("item_id", 500, "num", itemNum) },
 			"material_info_list", new[] { Map("limitbreak_material_id", 7, "gmoney_cost", 100, "items", new[] { Map("item_id", 500, "num", 2) }) }));
-		top.OnClickButtonLimitBreak();
-		Posted("clubhouse/GetLimitBreakMaterial");
+		Assert.True(OpenCatalog(top => top.OnClickButtonLimitBreak()));
+		Assert.Equal(1, Server.Count("clubhouse/GetLimitBreakMaterial"));
 		Tap(21);
-		return lb;
+		return Find<UnitLimitBreakMixController>();
 	}
 
 	[Fact]
@@ -155,10 +156,9 @@ public class UnitTests : GameTest
 		Assert.False(unit.IsEnoughLimitBreakMaterial);
 		Assert.Equal(400, RuntimeData.GameMoney);
 
-		var catalog = Screen<LimitBreakItemCatalogController>(m_Scene, "[ClubHouse]ItemCatalog");
-		Items<LimitBreakCatalogListItem>(catalog);
-		var items = (ListItemAdapter)Get(catalog, "m_Adapter");
 		lb.OnClickButtonSelect();
+		Assert.True(StepUntil(() => Find<LimitBreakItemCatalogController>()?.IsOpen == true));
+		var items = (ListItemAdapter)Get(Find<LimitBreakItemCatalogController>(), "m_Adapter");
 		Assert.Equal(1, ((LimitBreakCatalogListItem.Data)items[0]).itemInfo.num);
 	}
 
