@@ -294,7 +294,7 @@ public class ClubHouseScene : AppScene
 	}
 
 	/// <summary>
-	/// 素材が決まったら合成画面に戻る.
+	/// 素材が決まったら合成画面に渡す(合成画面が履歴で戻る).
 	/// </summary>
 	private void OnSelectFusionDestList(List<UnitData> destList)
 	{
@@ -302,7 +302,6 @@ public class ClubHouseScene : AppScene
 		{
 			m_CtrlUnitMix.OnSelectDestUnitList(destList);
 		}
-		BackMenu();
 	}
 
 	//-------------------------------------------------------

@@ -93,6 +93,7 @@ public class UnitTests : GameTest
 		foreach (int id in materials) Tap(id);
 		m_Catalog.OnClickButtonFusionYes();
 		EngineLoop.Step(3);
+		Assert.True(mix.IsOpen);	// the materials go back to the mix, not past it
 		return mix;
 	}
 
