@@ -14,22 +14,20 @@ public static partial class Views
 
 		// parts
 		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget), typeof(BoxCollider)));
-		Prefab("[Gadget]Reward", new View(typeof(RewardGadget), typeof(BoxCollider)));
 		Prefab("CmnBadge", new View(typeof(Badge)).Child("Label", typeof(UILabel)));
 		Prefab("CmnButtonEdit", new View(typeof(UIButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
-		Prefab("CmnButtonTab", new View(typeof(TabButton), typeof(UIToggle), typeof(BoxCollider)));
 		Prefab("CmnInfoUnitNum", new View(typeof(CmnInfoUnitNum)));
 		Prefab("[Button]ClubHouseMenu", new View(typeof(MenuButton), typeof(UIEventTrigger), typeof(BoxCollider)));
 		Prefab("Prefabs/Common/CmnSort", Page(typeof(CmnSortController)));
 
 		// club house top: its menu buttons and the new unit badge
-		View top = Page(typeof(ClubHouseTopController)).Value("m_WidgetConfig", ClubWidgets(true, true, true)).Link("BadgeUnit", "CmnBadge", "ReceiveLinkPrefab", awake: true, rename: "BadgeUnit");
+		View top = Page(typeof(ClubHouseTopController)).Value("m_WidgetConfig", ClubWidgets(true, true, true, SubTutorialManager.EType.ClubHouseTop)).Link("BadgeUnit", "CmnBadge", "ReceiveLinkPrefab", awake: true, rename: "BadgeUnit");
 		foreach (string b in new[] { "TeamEdit", "UnitCatalog", "UnitMix", "LimitBreak", "ClubEdit", "Book" })
 			top.Link(b, "[Button]ClubHouseMenu", "ReceiveLinkPrefab", awake: true, rename: b);
 		Prefab("ClubHouseTop", top);
 
 		// team edit: the formation's drag icon and squares (inside 1..9, outside 11..13), its buttons and team info
-		View edit = Page(typeof(TeamEditController)).Value("m_WidgetConfig", ClubWidgets(false, true, true)).Child("Formation", typeof(TeamEditFormationController)).Ref("m_TeamEditFormation", "Formation")
+		View edit = Page(typeof(TeamEditController)).Value("m_WidgetConfig", ClubWidgets(false, true, true, SubTutorialManager.EType.TeamEdit)).Child("Formation", typeof(TeamEditFormationController)).Ref("m_TeamEditFormation", "Formation")
 			.Link("Formation/DragUnit", "CmnEditUnit", "ReceiveLinkPrefabDragItem", "Formation", awake: true);
 		for (int n = 1; n < 14; n++)
 			if (n != 10) edit.Link("Formation/Field" + n, "CmnFormationField", n < 10 ? "ReceiveLinkPrefabInsideField" : "ReceiveLinkPrefabOutsideField", "Formation", awake: true, number: n);
@@ -70,7 +68,7 @@ public static partial class Views
 		View detail = new View(typeof(UnitDetailView)).Child("Window", typeof(UnitDetailWindow), typeof(UIPanel)).Value("Window:m_WidgetConfig", ClubWidgets(false, false, false)).Ref("m_charaDetailWindow", "Window")
 			.Child("Window/Status/UnitStatus", typeof(UnitGadget)).Ref("Window:m_ObjStatus", "Window/Status")
 			.Link("Profile", "CmnUnitProfile", "ReceiveLinkPrefab", awake: true);
-		for (int i = 1; i < 3; i++) detail.Link("Window/Tab" + i, "CmnButtonTab", "ReceiveLinkPrefab", "Window", awake: true, number: i);
+		for (int i = 1; i < 3; i++) detail.Link("Window/Tab" + i, "CmnTabButton", "ReceiveLinkPrefab", "Window", awake: true, number: i);
 		for (int i = 0; i < 3; i++) detail.Link("Window/Skill" + i, "SkillListItem", "ReceiveLinkPrefab", "Window", awake: true, number: i);
 		Prefab("CmnUnitDetail", detail);
 		Prefab("CmnUnitProfile", Page(typeof(UnitProfileController)).Link("ButtonVoice", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonVoice")
@@ -114,7 +112,7 @@ public static partial class Views
 		Prefab("ClubHouseEmblem", new View(typeof(ClubEditEmblemListItem), typeof(BoxCollider)));
 		Prefab("[Dialog]EmblemConfirm", Page(typeof(ClubEditEmblemConfirmController)).Link("BtnLeft", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "BtnLeft")
 			.Link("BtnRight", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "BtnRight")
-			.Link("Item", "[Gadget]Reward", "ReceiveLinkPrefab", awake: true));
+			.Link("Item", "CmnRewardGadget", "ReceiveLinkPrefab", awake: true));
 		Prefab("[ClubHouse]ColorEdit", Page(typeof(ClubEditColorController)).Link("ButtonDecide", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonDecide"));
 		Prefab("[ClubHouse]Book", Page(typeof(BookController)).Asset("m_Adapter.m_Prefab", "BookListItem").ClubGrid("m_Adapter", 5, 3));
 		Prefab("BookListItem", new View(typeof(BookListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
@@ -126,14 +124,14 @@ public static partial class Views
 		Prefab("FormationEditUnit", new View(typeof(FormationEditUnit), typeof(BoxCollider)));
 
 		// training: course list, boost choice, result
-		Prefab("[Training]Top", Page(typeof(TrainingController)).Value("m_WidgetConfig", ClubWidgets(true, true, true)).Asset("m_Adapter.m_Prefab", "TrainingListItem").ClubGrid("m_Adapter", 1, 5)
+		Prefab("[Training]Top", Page(typeof(TrainingController)).Value("m_WidgetConfig", ClubWidgets(true, true, true, SubTutorialManager.EType.TrainingTop)).Asset("m_Adapter.m_Prefab", "TrainingListItem").ClubGrid("m_Adapter", 1, 5)
 			.Link("ButtonChallenge", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonChallenge")
 			.Link("ButtonQuick", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonQuick")
 			.Link("ButtonResult", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonResult")
 			.Link("ButtonInfo", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonInfo")
 			.Link("ButtonCancel", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "ButtonCancel"));
 		Prefab("TrainingListItem", new View(typeof(TrainingListItem), typeof(BoxCollider)));
-		View boost = Page(typeof(CmnBoostContoroller)).Link("BtnNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "BtnNo")
+		View boost = Page(typeof(CmnBoostContoroller)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Link("BtnNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "BtnNo")
 			.Link("BtnYes", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "BtnYes");
 		for (int i = 0; i < 3; i++) boost.Link("Item" + i, "CmnBoostItem", "ReceiveLinkPrefab", awake: true, number: i);
 		Prefab("CmnBoostDialog", boost);
@@ -151,9 +149,12 @@ public static partial class Views
 		return v.Value(adapter + ".m_ItemColumnCount", columns).Value(adapter + ".m_ItemRowCount", rows);
 	}
 
-	/// <summary>The widgets a club house or training screen shows: always the caption, and the user info, bottom menu and team drawer as given.</summary>
-	static WidgetEngine.Config ClubWidgets(bool userInfo, bool menu, bool teamDrawer)
+	/// <summary>
+	/// The widgets a club house or training screen shows: always the caption (with the screen's sub tutorial), and the
+	/// user info, bottom menu and team drawer as given.
+	/// </summary>
+	static WidgetEngine.Config ClubWidgets(bool userInfo, bool menu, bool teamDrawer, SubTutorialManager.EType tutorial = SubTutorialManager.EType.None)
 	{
-		return new WidgetEngine.Config(true, false, userInfo, menu, false, teamDrawer, SubTutorialManager.EType.None);
+		return new WidgetEngine.Config(true, false, userInfo, menu, false, teamDrawer, tutorial);
 	}
 }
