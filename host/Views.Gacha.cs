@@ -39,8 +39,6 @@ public static partial class Views
 			.Value("m_NewAnimName", "New").Value("m_ViewAnimName", "View").Value("m_NewEndAnimName", "NewEnd"));
 		// until the single mode/result developer lands NewUnitProduction
 		Prefab("NewUnitProduction", Page(typeof(GachaNewUnitContoroller)).Value("m_AnimRarity", new[] { "Rarity_N", "Rarity_R", "Rarity_SR", "Rarity_UR" }));
-		// until the owner of the unit lists (club house) lands [Gadget]UnitIcon
-		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget)));
 
 		Of(SceneName.Shop).Screens("ShopTop", "[Shop]GoodsList", "ShopGiftBox", "CmnVIPMerit", "[Dialog]ShopAgeConfirm");
 		View top = Page(typeof(ShopTopController)).Value("m_WidgetConfig", Widgets(SubTutorialManager.EType.ShopTop));
