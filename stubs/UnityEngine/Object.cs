@@ -202,7 +202,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Gives a new script what Unity's serializer gives it: null strings, arrays, lists and
-		/// [Serializable] objects among its serialized fields become empty ones (Unity references stay null).
+		/// [Serializable] objects among its serialized fields become empty ones, as do the null elements of an array of a class (Unity references stay null).
 		/// </summary>
 		internal static void FillSerializedDefaults(object o, int depth = 0)
 		{
@@ -210,6 +210,8 @@ namespace UnityEngine
 			foreach (FieldInfo f in SerializedFields(o.GetType()))
 			{
 				Type ft = f.FieldType;
+				if (f.GetValue(o) is Array a && !typeof(Object).IsAssignableFrom(ft.GetElementType()) && ft.GetElementType().IsClass && ft.GetElementType() != typeof(string))
+					for (int i = 0; i < a.Length; i++) if (a.GetValue(i) == null) { object e = CreateInstance(ft.GetElementType()); FillSerializedDefaults(e, depth + 1); a.SetValue(e, i); }	// no null element in a serialized array
 				if (f.GetValue(o) != null || ft.IsValueType || typeof(Object).IsAssignableFrom(ft)) continue;
 				object v;
 				if (ft == typeof(string)) v = "";

@@ -29,7 +29,7 @@ namespace UnityEngine
 		/// <summary>The root's component class (a scene's root class).</summary>
 		public Type RootType => m_components.Length > 0 ? m_components[0] : null;
 
-		/// <summary>A child at the slash path with those components.</summary>
+		/// <summary>A child at the slash path with those components (a type named twice: two of it).</summary>
 		public View Child(string path, params Type[] components) { m_children.Add((path, components, true)); return this; }
 
 		/// <summary>An inactive child at the slash path with those components.</summary>
@@ -91,7 +91,7 @@ namespace UnityEngine
 					t = c;
 				}
 			}
-			foreach (Type type in components) if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
+			foreach (Type type in components) if (t.gameObject.GetComponents(type).Length < Array.FindAll(components, c => c == type).Length) t.gameObject.AddComponent(type);
 			return t;
 		}
 

@@ -3,12 +3,12 @@ using ElveVia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The result scene with the link prefabs of its windows.</summary>
+/// <summary>The result scene, started as the battle hands on to it.</summary>
 public abstract class ResultSceneTest : GameTest
 {
 	protected ResultScene m_Scene;
 
-	/// <summary>The result scene (entered with that menu) after its request answers res, with the dialogs and its windows.</summary>
+	/// <summary>The result scene (entered with that menu) after its request answers res.</summary>
 	protected void StartResult(ResponseData_ResultInit res, int menu = 0)
 	{
 		// What the battle leaves for the result.
@@ -19,15 +19,6 @@ public abstract class ResultSceneTest : GameTest
 		Server.Answer("result/Init", res);
 		Server.Answer("result/CreateTutorialResult", res);
 		m_Scene = LoadScene<ResultScene>(SceneName.Result, menu: menu);
-		Screen<ResultMissionContoroller>(m_Scene, "ResultStageMission");
-		Screen<ResultPointController>(m_Scene, "ResultPoint");
-		var rank = Screen<ResultRankController>(m_Scene, "ResultRank");
-		Set(rank, "m_AnimRankName", new[] { "up", "down" });
-		Part(rank, "RankIcon", typeof(DWLoadTexture), "ReceiveLinkPrefab");
-		var exp = Screen<ResultExpController>(m_Scene, "ResultExp");
-		Prefab<ResultExpItem>("ResultExpItem");
-		for (int i = 0; i < 6; i++) Link(exp.gameObject, "ResultExpItem", exp.gameObject, "ReceiveLinkPrefab", i);
-		foreach (string b in new[] { "Return", "Home", "Next" }) Part(exp, "Btn" + b, typeof(CmnButton), "ReceiveLinkPrefab_" + b);
 		Assert.True(StepUntil(() => AppScene.IsScene, 60));
 	}
 
@@ -103,12 +94,9 @@ public class ResultTests : ResultSceneTest
 	{
 		StartResult(new ResponseData_ResultInit { roomType = 1, win = true, stage_mission = new ResultStageMissionData { clear_mission_flg_1 = 1, clear_mission_flg_2 = 1, clear_mission_flg_3 = 1 },
 			rewardArray = new[] { new ResultItemData { reason_id = ResultScene.REASON_ID_SINGLE_NPC_DROP, category = 200, unit_data = new UnitData { character_id = 105, rarity = 2 } } } });
-		Items<SingleModeStageSelectReward>(Screen<ResultDropRewardContoroller>(m_Scene, "ResultDropItem"));
-		var show = Screen<GachaNewUnitContoroller>(m_Scene, "NewUnitProduction");
-		Set(show, "m_AnimRarity", new[] { "n", "r", "sr", "ur" });
 		var exp = Find<ResultExpController>();
 		Assert.True(StepUntil(() => { exp.OnClickScreen(); return m_Scene.MenuId == (int)ResultScene.EMenu.eNewUnit; }, 300));
-		Assert.Equal(105, ((UnitData)Get(show, "m_UnitData")).character_id);
+		Assert.Equal(105, ((UnitData)Get(Find<GachaNewUnitContoroller>(), "m_UnitData")).character_id);
 	}
 
 	[Theory]
@@ -117,14 +105,15 @@ public class ResultTests : ResultSceneTest
 	[InlineData(700, 5, "100", true)]	// two levels up
 	public void ClubExpBarRunsToTheNewLevel(int exp, int level, string rest, bool levelUp)
 	{
-		SoundManager.Instance.Init();
-		var club = Build<ResultClubExp>();
+		RuntimeData.Level = new LevelData { level = 3, exp = 150, exp_from = 100, exp_to = 300 };
+		RuntimeData.Stamina = new StaminaData { stamina_max = 50 };
 		var next = new ResultUserLevelData { level = level, exp = exp, exp_from = level == 3 ? 100 : 600, exp_to = level == 3 ? 300 : 800,
 			process_exp_from = new[] { 100, 300, 600 }, process_exp_to = new[] { 300, 600, 800 } };
-		EngineLoop.Step();
-		club.SetData(new LevelData { level = 3, exp = 150, exp_from = 100, exp_to = 300 }, next, 0);
-		club.runMode = ResultClubExp.RUN_MODE.EXP;
-		Assert.True(StepUntil(() => club.runMode == ResultClubExp.RUN_MODE.WAIT, 300));
+		StartResult(new ResponseData_ResultInit { after_level_data = next });
+		var screen = Find<ResultExpController>();
+		// The club bar runs first; the unit bars follow once it ends (a level up first opens its dialog).
+		Assert.True(StepUntil(() => Get(screen, "m_LevelUpDialog") != null || (ResultExpController.RUN_MODE)Get(screen, "m_RunMode") > ResultExpController.RUN_MODE.LEVEL_EXP, 300));
+		var club = (ResultClubExp)Get(screen, "m_expClub");
 		Assert.Equal(level.ToString(), ((CMNUILabel)Get(club, "m_uiLevel")).text);
 		Assert.Equal(rest, ((CMNUILabel)Get(club, "m_uiStateNextExp")).text);
 		Assert.Equal(levelUp, club.CheckLevelUp());

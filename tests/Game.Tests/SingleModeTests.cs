@@ -34,7 +34,8 @@ public class SingleModeTests : GameTest
 
 	static StageData Stage(int id, bool cleared = false)
 	{
-		return new StageData { stage_id = id, story_id = id + 100, is_story = true, clear_flg = cleared, need_stamina = 12, npc_team_data = new ClubData { team = new TeamData { team_id = 9, unitArray = Units(9) } } };
+		return new StageData { stage_id = id, story_id = id + 100, is_story = true, clear_flg = cleared, need_stamina = 12, stage_mission_data = new StageMissionData(),
+			npc_team_data = new ClubData { emblems = new[] { new EmblemData() }, team = new TeamData { team_id = 9, unitArray = Units(9) } } };
 	}
 
 	static AreaData Area(int id, params StageData[] stages) { return new AreaData { area_id = id, name = "area" + id, stage_list = stages }; }
@@ -46,9 +47,14 @@ public class SingleModeTests : GameTest
 		return new WorldData { world_id = id, map_list = list };
 	}
 
+	/// <summary>The first world with its first map (the map the views hold in 3D) of that one area.</summary>
+	static ResponseData_SingleModeGetWorld World(AreaData area)
+	{
+		return new ResponseData_SingleModeGetWorld { world = new WorldData { world_id = 1, map_list = new[] { new MapData { map_id = 1, name = "map", area_list = new[] { area } } } } };
+	}
+
 	/// <summary>
-	/// The single mode scene after home/Init (teams 1 and 2, the stamina given) and singlemode/GetWorld, with
-	/// the team menu widget, the dialogs and the link prefabs of its menus (prefabs are not written).
+	/// The single mode scene after home/Init (teams 1 and 2, the stamina given) and singlemode/GetWorld.
 	/// </summary>
 	void StartSingleMode(ResponseData_SingleModeGetWorld world, StaminaData stamina = null, int menu = 0, bool helper = false)
 	{
@@ -57,28 +63,25 @@ public class SingleModeTests : GameTest
 			clubData = new ClubData(), teamArray = new[] { Team(1), Team(2, helper) }, unitArray = Units(1, 2),
 			userData = new UserData { stamina_data = stamina ?? new StaminaData { stamina = 50, stamina_max = 50 } } });
 		m_Scene = LoadScene<SingleModeScene>(SceneName.SingleMode, menu: menu, param: m_Param);
-		Child(m_Scene.gameObject, "3D Camera", typeof(Camera), typeof(DWAimCamera));
-		var area = Screen<SingleModeAreaController>(m_Scene, "SingleModeAreaTop");
-		Set(area, "m_WorldChangeButton", Child(area.gameObject, "WorldChangeButton", typeof(SingleModeWorldChangeButton), typeof(BoxCollider)).GetComponent<SingleModeWorldChangeButton>());	// its link part
-		var top = Screen<SingleModeStageSelectController>(m_Scene, "SingleModeStageTop", 0);
-		Set(top, "m_ObjCost", Child(top.gameObject, "Cost", typeof(CMNUILabel)));
-		Fill(Prefab<TabButton>("MissionTab"));
-		for (int i = 2; i >= 0; i--) Link(top.gameObject, "MissionTab", top.gameObject, "ReceiveLinkPrefab", i);
-		Fill(Prefab<StoryMessageWindow>("StoryMesWindow"));
-		Screen<StoryController>(m_Scene, "SingleModeStory");
-		Screen<MatchingController>(m_Scene, "CmnMatching");
-		Screen<CmnRegulationViolation>(m_Scene, "[Dialog]RuleCheck");
 		Assert.True(StepUntil(() => AppScene.IsScene, 60));
 	}
 
-	/// <summary>The area's OK: the stage select of that area, with that stage chosen.</summary>
+	/// <summary>A tap on the area's planet, then the area's OK: its stage select, then a tap on that stage of its list.</summary>
 	SingleModeStageSelectController OpenStage(AreaData area, StageData stage)
 	{
-		m_Param.selArea = area;
-		m_Param.selStage = stage;
-		m_Scene.OpenMenuAnimWait((int)SingleModeScene.EMenu.eStage, true, true);
+		var planet = Array.Find(UnityEngine.Object.FindObjectsOfType<SingleMode3DAreaObject>(), a => a.areaData?.area_id == area.area_id);
+		Call(planet, "OnMouseUpAsButton");
+		EngineLoop.Step(40);	// the camera moves to the planet
+		Find<SingleModeAreaController>().OnClickOK();
 		EngineLoop.Step(3);
+		TapStage(stage);
 		return Find<SingleModeStageSelectController>();
+	}
+
+	/// <summary>A tap on the stage in the stage select's list.</summary>
+	static void TapStage(StageData stage)
+	{
+		Array.Find(UnityEngine.Object.FindObjectsOfType<SingleModeStageSelectItem>(), i => i.ItemData.data.stage_id == stage.stage_id).OnClickItem();
 	}
 
 	/// <summary>The team edit's sortie with that team, then Yes on the final confirmation.</summary>
@@ -103,18 +106,19 @@ public class SingleModeTests : GameTest
 	{
 		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = true, story = Story("hello", "bye"), rivalComment = "grr" });
 		Server.Answer("singlemode/CreateRoom", new ResponseData_SingleModeCreateRoom { battle_id = 77 });
-		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) });
 		var stage = Stage(12);
 		stage.stage_mission_data = new StageMissionData { clear_mission_flg_1 = true, clear_mission_flg_2 = true };
-		var ctrl = OpenStage(Area(2, Stage(11), stage), stage);
-		Assert.Same(stage, m_Param.selStage);
+		var area = Area(2, Stage(11), stage);
+		StartSingleMode(World(area));
+		var ctrl = OpenStage(area, stage);
+		Assert.Equal(12, m_Param.selStage.stage_id);
 		var tabs = (List<TabButton>)Get(ctrl, "m_ListTabMission");
 		Assert.Equal(new[] { true, true, false }, tabs.ConvertAll(t => ((GameObject)Get(t, "m_ObjOn")).activeSelf));
 
 		Sortie(ctrl, 2);
 		Assert.True(StepUntil(() => m_Scene.MenuId == (int)SingleModeScene.EMenu.eStory, 30));
 		Assert.Equal(new[] { "{\"stage_id\":12,\"team_no\":2,\"helper_id\":0,\"helper_unit_id\":0}" }, Server.Sent("singlemode/RegulationCheck"));
-		Assert.Equal("grr", stage.npc_team_data.team.unitArray[0].battle_start_comment);
+		Assert.Equal("grr", m_Param.selStage.npc_team_data.team.unitArray[0].battle_start_comment);
 
 		TapUntilMenu((int)SingleModeScene.EMenu.eMatching);
 		var windows = StoryManager.Instance.GetComponentsInChildren<StoryMessageWindow>(true);
@@ -130,11 +134,12 @@ public class SingleModeTests : GameTest
 	[InlineData(true, 5, 6)]
 	public void RegulationCheckNamesTheHelperOnlyWhenTheTeamHasOne(bool helper, int userId, int unitId)
 	{
-		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) }, helper: helper);
+		var stage = Stage(12);
+		var area = Area(2, stage);
+		StartSingleMode(World(area), helper: helper);
 		RuntimeData.HelperUserId = 5;
 		RuntimeData.HelperUnitId = 6;
-		var stage = Stage(12);
-		Sortie(OpenStage(Area(2, stage), stage), 2);
+		Sortie(OpenStage(area, stage), 2);
 		Assert.Contains("\"helper_id\":" + userId + ",\"helper_unit_id\":" + unitId, Server.Sent("singlemode/RegulationCheck")[0]);
 	}
 
@@ -144,9 +149,10 @@ public class SingleModeTests : GameTest
 	public void ClearedStageOrStageWithoutStoryGoesStraightToMatching(bool cleared, bool story)
 	{
 		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = true, story = story ? Story("a", "b") : new TalkStoryData() });
-		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) });
 		var stage = Stage(12, cleared);
-		Sortie(OpenStage(Area(2, stage), stage), 1);
+		var area = Area(2, stage);
+		StartSingleMode(World(area));
+		Sortie(OpenStage(area, stage), 1);
 		Assert.True(StepUntil(() => m_Scene.MenuId == (int)SingleModeScene.EMenu.eMatching, 30));
 	}
 
@@ -159,10 +165,11 @@ public class SingleModeTests : GameTest
 		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = participation, stamina_shortage = true, regulation_ids = new[] { 2 } });
 		var stamina = new StaminaData { stamina = 5, stamina_max = staminaMax };
 		stamina.shop_item.price = 1;
-		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) }, stamina);
 		var stage = Stage(12);
 		stage.regulation_data = new[] { new RegulationData { seq = 1, text = "x" }, new RegulationData { seq = 2, text = "y" } };
-		var ctrl = OpenStage(Area(2, stage), stage);
+		var area = Area(2, stage);
+		StartSingleMode(World(area), stamina);
+		var ctrl = OpenStage(area, stage);
 		Sortie(ctrl, 1);
 		Assert.True(((WindowBase)Get(ctrl, dialog)).IsOpen);
 		EngineLoop.Step(10);
@@ -173,14 +180,16 @@ public class SingleModeTests : GameTest
 	public void ClearedStageReplaysItsStoryAndResultThenGoesBack()
 	{
 		Server.Answer("singlemode/GetStory", new ResponseData_SingleModeStory { playStory = Story("p1", "p2"), resultStory = Story("r1", "r2") });
-		StartSingleMode(new ResponseData_SingleModeGetWorld { world = World(1, 1) });
 		var open = Stage(11);
-		var ctrl = OpenStage(Area(2, open, Stage(12, true)), open);
+		var cleared = Stage(12, true);
+		var area = Area(2, open, cleared);
+		StartSingleMode(World(area));
+		var ctrl = OpenStage(area, open);
 		ctrl.OnClickButtonStory();
 		EngineLoop.Step(3);
 		Assert.Empty(Server.Sent("singlemode/GetStory"));
 
-		Call(ctrl, "OnClickListItem", 12, true);
+		TapStage(cleared);
 		ctrl.OnClickButtonStory();
 		Assert.True(StepUntil(() => Server.Count("singlemode/GetStory") > 0, 30));
 		Assert.Equal((int)SingleModeScene.EMenu.eStoryReplay, m_Scene.MenuId);
@@ -212,14 +221,9 @@ public class SingleModeTests : GameTest
 	[Fact]
 	public void OpenedAtTheStageOfAnOrdinaryAreaShowsItsStageSelect()
 	{
-		var world = new WorldData { world_id = 1, map_list = new[] { new MapData { map_id = 1, area_list = new[] { Area(1, Stage(11)) } } } };
-		m_Param.selArea = world.map_list[0].area_list[0];
-		GameObject map = Prefab("World01", typeof(Animation));	// the map's 3D prefab with its one area
-		Child(map, "Camera_Aim_root/Camera_Aim_Area01");
-		Child(map, "Area_root/Area01");
-		Prefab("PlanetArea01", typeof(SingleMode3DAreaObject), typeof(Animator));
-		Fill(Prefab<SingleModeAreaNewComplate>("SingleModeAreaStatus"));
-		StartSingleMode(new ResponseData_SingleModeGetWorld { world = world }, menu: (int)SingleModeScene.EMenu.eStage);
+		var world = World(Area(1, Stage(11)));
+		m_Param.selArea = world.world.map_list[0].area_list[0];
+		StartSingleMode(world, menu: (int)SingleModeScene.EMenu.eStage);
 		Assert.True(StepUntil(() => m_Scene.MenuId == (int)SingleModeScene.EMenu.eStage, 30));
 		Assert.True(Find<SingleModeStageSelectController>().IsOpen);
 	}

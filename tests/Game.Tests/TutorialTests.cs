@@ -8,21 +8,13 @@ public class TutorialTests : ResultSceneTest
 {
 	static TutorialSetting.TutorialCommand Cmd(int type, params string[] values) { return new TutorialSetting.TutorialCommand { type = type, values = values }; }
 
-	/// <summary>The tutorial setting holding that script, and the tutorial system prefab.</summary>
+	/// <summary>The tutorial setting holding that script.</summary>
 	static void Script(string name, params TutorialSetting.TutorialCommand[] commands)
 	{
 		var setting = ScriptableObject.CreateInstance<TutorialSetting>();
 		Set(setting, "m_SerializeData", new[] { new TutorialSetting.SerializableTutorialData { name = name, commands = commands } });
 		setting.OnAfterDeserialize();
 		TutorialSetting.SetInstance(setting);
-		var m = Fill(Prefab<TutorialManager>("CmnTutorialSystem"));
-		Set(m, "m_WindowPrefab", Build<TutorialMessageWindow>(m.transform).gameObject);
-		var mask = Build<TutorialRectMask>(m.transform);
-		mask.gameObject.AddComponent<UITexture>();
-		Set(mask, "m_UseShader", Shader.Find("Mask"));
-		for (int i = 0; i < 4; i++) ((GameObject)Get(mask, "m_OutSideHitCheckPrefab")).AddComponent<BoxCollider>();
-		((GameObject)Get(mask, "m_InSideHitCheckPrefab")).AddComponent<BoxCollider>();
-		Set(m, "m_ClickWaitPrefab", mask.gameObject);
 	}
 
 	static string Shown() { return ((UILabel)Get(Get(TutorialManager.Instance, "m_CurrentWindow"), "m_LabelMessage")).text; }
@@ -30,8 +22,6 @@ public class TutorialTests : ResultSceneTest
 	/// <summary>Plays the script in the scene; done tells when it has ended.</summary>
 	Func<bool> Play(string name)
 	{
-		Set(m_Scene, "m_FrontPanel", m_Scene.Panel2D());
-		m_Scene.m_UIRoot = m_Scene.gameObject.AddComponent<UIRoot>();
 		bool done = false;
 		TutorialManager.Load().StartCoroutine(Then(TutorialManager.Instance.Play(name), () => done = true));
 		return () => done;
@@ -48,7 +38,6 @@ public class TutorialTests : ResultSceneTest
 		Assert.Equal((int)TutorialManager.ETutorialStep.FirstResult, SaveDataAccessor<SDUserData>.Data.user.tutorialNo);
 
 		var exp = Find<ResultExpController>();
-		Set(m_Scene, "m_FrontPanel", m_Scene.Panel2D());
 		// A tap skips the bars and starts the script, whose click mask then takes the taps.
 		Assert.True(StepUntil(() => { if (!TutorialManager.IsExist) exp.OnClickScreen(); return TutorialManager.IsExist && Shown() == "Well done"; }, 300));
 		var next = (GameObject)Get(exp, "m_objNextButton");
@@ -77,20 +66,18 @@ public class TutorialTests : ResultSceneTest
 	[Fact]
 	public void ButtonWaitPassesTheTapThroughTheMaskToTheButton()
 	{
-		Script("s", Cmd(21, "TargetBtn", "up", "touch here"));
-		StartResult(new ResponseData_ResultInit());
-		var target = new GameObject("TargetBtn");
-		target.AddComponent<BoxCollider>();
-		int clicks = 0;
-		target.AddComponent<UIButton>().onClick.Add(new EventDelegate(() => clicks++));
+		Script("s", Cmd(21, "ResultMissionTab", "up", "touch here"));
+		StartResult(new ResponseData_ResultInit { roomType = 1, win = true, stage_mission = new ResultStageMissionData() });	// the missions' screen
+		var target = GameObject.Find("ResultMissionTab").GetComponent<UIToggle>();
 		Func<bool> done = Play("s");
 		EngineLoop.Step(30);
 		Assert.False(done());
 		var mask = (TutorialRectMask)Get(TutorialManager.Instance, "m_RectMask");
 		mask.OutSide_OnClick();
+		Assert.False(target.value);
 		mask.InSide_OnClick();
 		Assert.True(StepUntil(done, 10));
-		Assert.Equal(1, clicks);
+		Assert.True(target.value);
 	}
 
 	[Theory]
@@ -98,12 +85,13 @@ public class TutorialTests : ResultSceneTest
 	public void SkippedMessageDropsItsWaitTags(string message, string shown)
 	{
 		RuntimeData.UserName = "Kai";
-		var w = Build<TutorialMessageWindow>();
-		w.StartCoroutine(w.ShowMessage("n", "r", message));
-		EngineLoop.Step(5);
-		w.Skip();
+		Script("s", Cmd(1, "100", "r", "n", message));
+		StartResult(new ResponseData_ResultInit());
+		Play("s");
+		Assert.True(StepUntil(() => Shown() == "a", 60));	// then it waits
+		TutorialManager.Instance.OnClick();
 		EngineLoop.Step(2);
-		Assert.Equal(shown, ((UILabel)Get(w, "m_LabelMessage")).text);
+		Assert.Equal(shown, Shown());
 	}
 
 	[Theory]
@@ -114,8 +102,8 @@ public class TutorialTests : ResultSceneTest
 	{
 		StartResult(new ResponseData_ResultInit());
 		RuntimeData.SubTutorialFlag = flags;
-		var sub = new GameObject("Sub").AddComponent<SubTutorialManager>();
-		Set(sub, "m_Type", type);
+		var sub = SubTutorialManager.Load();	// as the caption's help button does
+		m_Scene.StartCoroutine(sub.Play(type));
 		int closed = 0;
 		sub.OnClose = () => closed++;
 		sub.OnClickButtonClose();
