@@ -37,8 +37,6 @@ public static partial class Views
 		Prefab("[Gacha]Unit", new View(typeof(GachaResultItem), typeof(BoxCollider)).Clips("", "Wait", "Get", "New", "View", "NewEnd").Ref("m_Anim", "")
 			.Value("m_ItemRarity", new[] { "Rarity_N", "Rarity_R", "Rarity_SR", "Rarity_UR" }).Value("m_WaitAnimName", "Wait").Value("m_GetAnimName", "Get")
 			.Value("m_NewAnimName", "New").Value("m_ViewAnimName", "View").Value("m_NewEndAnimName", "NewEnd"));
-		// until the single mode/result developer lands NewUnitProduction
-		Prefab("NewUnitProduction", Page(typeof(GachaNewUnitContoroller)).Value("m_AnimRarity", new[] { "Rarity_N", "Rarity_R", "Rarity_SR", "Rarity_UR" }));
 		// until the owner of the unit lists (club house) lands [Gadget]UnitIcon
 		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget)));
 

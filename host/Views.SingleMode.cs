@@ -47,7 +47,6 @@ public static partial class Views
 		Prefab("CmnPeriod", new View(typeof(CmnPeriod)));
 		Prefab("EmblemTexture", new View(typeof(UITexture), typeof(DWLoadTexture)));
 		Prefab("CmnUnitGadget", new View(typeof(UnitGadget), typeof(BoxCollider)));
-		Prefab("RewardIcon", new View(typeof(RewardGadget)));
 		// the stage's dialogs
 		View rule = Page(typeof(CmnRegulationViolation)).Link("BtnClose", "CmnButtonClose", "ReceiveLinkPrefab", awake: true, rename: "BtnClose");
 		for (int i = 0; i < 6; i++) rule.Link("Unit" + i, "CmnUnitGadget", "ReceiveLinkPrefab", awake: true, number: i).Link("Helper" + i, "HelperMark", "ReceiveLinkPrefab_Helper", awake: true, number: i);
@@ -62,7 +61,7 @@ public static partial class Views
 		for (int i = 1; i <= 3; i++) mission.Link("Mission" + i, "StageMissionItem", "ReceiveLinkPrefab", awake: true, number: i);
 		Prefab("[Dialog]StageMissionDetail", mission);
 		Prefab("StageMissionItem", new View(typeof(SingleModeStageMissionItem)).Link("MissionTab", "MissionTab", "ReceiveLinkPrefab", awake: true));
-		Prefab("SingleModeStageSelectReward", new View(typeof(SingleModeStageSelectReward)).Link("Icon", "RewardIcon", "CreateItemRewardIcon", awake: true));
+		Prefab("SingleModeStageSelectReward", new View(typeof(SingleModeStageSelectReward)).Link("Icon", "CmnRewardGadget", "CreateItemRewardIcon", awake: true));
 		// the story and the matching
 		Prefab("SingleModeStory", Page(typeof(StoryController)));
 		Prefab("Prefabs/Common/Story/StoryManager", new View(typeof(StoryManager)).Link("BtnSkip", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnSkip"));
@@ -99,8 +98,8 @@ public static partial class Views
 			.Link("Tab", "ResultMissionTab", "ReceiveLinkPrefab", awake: true));
 		Prefab("ResultMissionTab", new View(typeof(TabButton), typeof(UIToggle), typeof(BoxCollider)).Clips("", "MissionClear", "MissionCleared"));
 		Prefab("ResultDropItem", Page(typeof(ResultDropRewardContoroller)).Asset("m_Adapter.m_Prefab", "SingleModeStageSelectReward"));
-		Prefab("NewUnitProduction", Page(typeof(GachaNewUnitContoroller)).Child("Anim").Clips("Anim", "NewUnitN", "NewUnitR", "NewUnitSR", "NewUnitUR")
-			.Ref("m_Anim", "Anim").Value("m_AnimRarity", new[] { "NewUnitN", "NewUnitR", "NewUnitSR", "NewUnitUR" }));
+		Prefab("NewUnitProduction", Page(typeof(GachaNewUnitContoroller)).Child("Anim").Clips("Anim", "Rarity_N", "Rarity_R", "Rarity_SR", "Rarity_UR")
+			.Ref("m_Anim", "Anim").Value("m_AnimRarity", new[] { "Rarity_N", "Rarity_R", "Rarity_SR", "Rarity_UR" }));
 		Prefab("ResultReward", Page(typeof(ResultRewardController)).Asset("m_Adapter.m_Prefab", "SingleModeStageSelectReward")
 			.Link("BtnReturn", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true));
 		Prefab("[Dialog]ResultRewardSpecial", Page(typeof(ResultRewardDialog)).Link("BtnClose", "CmnButtonClose", "ReceiveLinkPrefab", awake: true));
@@ -117,7 +116,7 @@ public static partial class Views
 		Prefab("MoneyMatchIcon", new View(typeof(UISprite)).Clips("", "ResultMoneyMatchCountWin", "ResultMoneyMatchCountLose"));
 	}
 
-	/// <summary>The tutorial's system prefab with its message window, arrows and click mask; the sub tutorial.</summary>
+	/// <summary>The tutorial's system prefab with its message window, arrows and click mask (the sub tutorial is in Views.cs).</summary>
 	static void RegisterTutorial()
 	{
 		Prefab("Prefabs/Common/Tutorial/CmnTutorialSystem", new View(typeof(TutorialManager)).Asset("m_WindowPrefab", "Prefabs/Common/Tutorial/TutorialMessageWindow")
@@ -130,8 +129,5 @@ public static partial class Views
 			.Child("OutSide", typeof(BoxCollider), typeof(BoxCollider), typeof(BoxCollider), typeof(BoxCollider)).Ref("m_OutSideHitCheckPrefab", "OutSide")
 			.Child("InSide", typeof(BoxCollider)).Ref("m_InSideHitCheckPrefab", "InSide"));
 		Prefab("Prefabs/Common/Tutorial/TutorialChar", new View(typeof(UITexture)));
-		Prefab("Prefabs/Common/Tutorial/TutorialSub", new View(typeof(SubTutorialManager), typeof(UIPanel)).Asset("m_Adapter.m_Prefab", "SubTutorialListItem")
-			.Link("BtnClose", "CmnButtonClose", "ReceiveLinkPrefab", awake: true));
-		Prefab("SubTutorialListItem", new View(typeof(SubTutorialListItem)));
 	}
 }
