@@ -72,7 +72,7 @@ public static partial class Views
 		RegisterTutorial();
 	}
 
-	/// <summary>The result scene and its screens (the training and money match results too).</summary>
+	/// <summary>The result scene and its screens (the money match result too; the training result is in Views.ClubHouse.cs).</summary>
 	static void RegisterResult()
 	{
 		Of(SceneName.Result).Screens("ResultExp", "ResultPoint", "ResultRank", "ResultStageMission", "ResultDropItem", "NewUnitProduction", "ResultScore",
@@ -81,7 +81,6 @@ public static partial class Views
 		for (int i = 0; i < 6; i++) exp.Link("Unit" + i, "ResultExpItem", "ReceiveLinkPrefab", awake: true, number: i);
 		foreach (string b in new[] { "Return", "Home", "Next" }) exp.Link("Btn" + b, "CmnButtonDecide", "ReceiveLinkPrefab_" + b, awake: true, rename: "Btn" + b);
 		Prefab("ResultExp", exp);
-		Prefab("ResultTraining", exp);
 		Prefab("ResultExpItem", new View(typeof(ResultExpItem)).Value("m_ConditionSpriteName", new[] { "condition1", "condition2", "condition3", "condition4", "condition5" })
 			.Link("UnitIcon", "CmnUnitGadget", "ReceiveLinkPrefab", awake: true));
 		Prefab("ResultPoint", Page(typeof(ResultPointController)));

@@ -84,11 +84,13 @@ public class SingleModeTests : GameTest
 		Array.Find(UnityEngine.Object.FindObjectsOfType<SingleModeStageSelectItem>(), i => i.ItemData.data.stage_id == stage.stage_id).OnClickItem();
 	}
 
-	/// <summary>The team edit's sortie with that team, then Yes on the final confirmation.</summary>
+	/// <summary>That team chosen in the team drawer, the stage's team edit, its sortie, then Yes on the final confirmation.</summary>
 	void Sortie(SingleModeStageSelectController ctrl, int team)
 	{
 		WidgetEngine.GetWidget<TeamMenuWidget>().SetSelectTeam(RuntimeData.dictTeamDataCache[team]);
-		ctrl.ChangeTeam(RuntimeData.dictTeamDataCache[team]);
+		ctrl.OnClickButtonTeamEdit();
+		EngineLoop.Step(3);
+		Find<TeamEditController>().OnClickSortie();
 		((AppDialog)Get(ctrl, "m_ConfirmationDialog")).OnClickButtonYes();
 		EngineLoop.Step(3);
 	}
@@ -160,10 +162,10 @@ public class SingleModeTests : GameTest
 	[InlineData(false, 50, "m_RegulationViolation")]	// outside the regulation
 	[InlineData(true, 10, "m_FailureDialog")]			// stamina cap below the stage's cost: no recovery helps
 	[InlineData(true, 50, "m_ShortageDialog")]			// no means of recovery: the shop is offered
-	public void RefusedSortieOpensItsDialogAndStaysOnTheStage(bool participation, int staminaMax, string dialog)
+	public void RefusedSortieOpensItsDialogAndStaysOnTheTeamSelect(bool participation, int staminaMax, string dialog)
 	{
 		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = participation, stamina_shortage = true, regulation_ids = new[] { 2 } });
-		var stamina = new StaminaData { stamina = 5, stamina_max = staminaMax };
+		var stamina = new StaminaData { stamina = 12, stamina_max = staminaMax };	// enough by the client's count
 		stamina.shop_item.price = 1;
 		var stage = Stage(12);
 		stage.regulation_data = new[] { new RegulationData { seq = 1, text = "x" }, new RegulationData { seq = 2, text = "y" } };
@@ -173,7 +175,7 @@ public class SingleModeTests : GameTest
 		Sortie(ctrl, 1);
 		Assert.True(((WindowBase)Get(ctrl, dialog)).IsOpen);
 		EngineLoop.Step(10);
-		Assert.Equal((int)SingleModeScene.EMenu.eStage, m_Scene.MenuId);
+		Assert.Equal((int)SingleModeScene.EMenu.eTeamSelect, m_Scene.MenuId);
 	}
 
 	[Fact]
