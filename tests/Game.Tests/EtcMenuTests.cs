@@ -172,7 +172,7 @@ public class EtcMenuTests : GameTest
 	[Fact]
 	public void SnsButtonSavesAScreenCaptureUnderPersistentDataPath()
 	{
-		var sns = new GameObject("Sns").AddComponent<SnsManager>();
+		var sns = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("[Dialog]SNS"))).GetComponent<SnsManager>();
 		string file = Path.Combine(Application.persistentDataPath, "screenshot.png");
 
 		sns.ClickOnTwitter();
