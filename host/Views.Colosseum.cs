@@ -94,11 +94,6 @@ public static partial class Views
 		Prefab("FriendTop", friends);
 		Prefab("FriendListItem", new View(typeof(FriendListItem), typeof(BoxCollider)).Link("ButtonYes", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "ButtonYes")
 			.Link("ButtonNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "ButtonNo").Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
-
-		// until the single mode developer lands: the matching screen (and the single mode's entry of it), the period part
-		Prefab("CmnMatching", Page(typeof(MatchingController)));
-		Of(SceneName.SingleMode).Screens("CmnMatching");
-		Prefab("CmnPeriod", new View(typeof(CmnPeriod)));
 	}
 
 	/// <summary>The widgets a colosseum or friend screen shows: the caption (with the screen's sub tutorial), the user info, the bottom menu and, as given, the team drawer.</summary>
