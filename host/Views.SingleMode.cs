@@ -108,12 +108,7 @@ public static partial class Views
 		Prefab("ResultScore", Page(typeof(ResultEventScoreController)));
 		Prefab("ResultEventPoint", Page(typeof(ResultEventSoulPointController)));
 		Prefab("ResultSoul", Page(typeof(ResultEventLeaguePointController)));
-		View money = Page(typeof(ColosseumMoneyMatchResult)).Child("Grid", typeof(CMNUIGrid)).Ref("m_UiGrid", "Grid")
-			.Link("Button1", "CmnButtonDecide", "ReceiveLinkPrefabButton", awake: true, rename: "Button1")
-			.Link("Button2", "CmnButtonDecide", "ReceiveLinkPrefabButton", awake: true, rename: "Button2");
-		for (int i = 0; i < 5; i++) money.Link("Grid/Icon" + i, "ResultMoneyMatchIcon", "ReceiveLinkPrefabIconAnimation", awake: true, number: i);
-		Prefab("ResultMoneyMatch", money);
-		Prefab("ResultMoneyMatchIcon", new View(typeof(Animation)).Clips("", "ResultMoneyMatchCountWin", "ResultMoneyMatchCountLose"));
+		// ResultMoneyMatch: the colosseum part's view
 	}
 
 	/// <summary>The tutorial's system prefab with its message window, arrows and click mask (the sub tutorial is in Views.cs).</summary>

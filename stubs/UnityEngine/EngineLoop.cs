@@ -23,8 +23,6 @@ namespace UnityEngine
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested => Engine.s_quitRequested;
 
-		/// <summary>Scene table: a scene (a level, and the scene prefab of that name) and the component class its root object gets.</summary>
-		public static void RegisterScene(string name, Type rootComponentType) { RegisterScene(name, new View(rootComponentType) { m_bare = true }); }
 		/// <summary>Scene table: a scene (a level, and the scene prefab of that name) and what it holds.</summary>
 		public static void RegisterScene(string name, View view)
 		{

@@ -22,7 +22,6 @@ namespace UnityEngine
 		readonly List<(string field, object value, int kind)> m_refs = new List<(string, object, int)>();
 		readonly List<(string path, string[] clips)> m_clips = new List<(string, string[])>();
 		readonly List<(string path, int layer)> m_layers = new List<(string, int)>();
-		internal bool m_bare;	// TODO drop with the tests' own prefabs
 		static readonly Dictionary<Type, Type[]> s_containers = new Dictionary<Type, Type[]>();
 
 		public View(params Type[] components) { m_components = components; }
@@ -78,7 +77,7 @@ namespace UnityEngine
 			var later = new List<(string, object, int)>();
 			foreach (var r in m_refs) if (!Apply(go, r.field, r.value, r.kind, empty)) later.Add(r);
 			foreach (Component c in go.GetComponentsInChildren<Component>(true))
-				if (!(c is Transform) && !m_bare) Fill(c, c.transform, DEPTH, empty);
+				if (!(c is Transform)) Fill(c, c.transform, DEPTH, empty);
 			foreach (var r in later)
 				if (!Apply(go, r.Item1, r.Item2, r.Item3, empty)) Debug.LogError("View " + name + ": no field " + r.Item1);
 			return go;

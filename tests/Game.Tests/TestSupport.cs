@@ -17,10 +17,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty engine, no save data, the settings assets as shipped, the scene table, the
-/// connecting indicator and a scripted server (Server) that the game's URLs point at. persistentDataPath is one
-/// folder for the test run (FileAccessor keeps the first path it sees), emptied before each test.
-/// The helpers below stand in the prefabs and scene objects that are not written.
+/// Each test starts from an empty engine, no save data, the settings assets as shipped, the host's scene and views
+/// tables and a scripted server (Server) that the game's URLs point at. persistentDataPath is one folder for the
+/// test run (FileAccessor keeps the first path it sees), emptied before each test. Scenes and prefabs come from the
+/// tables only: a test builds none.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -39,7 +39,6 @@ public abstract class GameTest : IDisposable
 		}
 		StoreManager.ResetForTests();
 		EngineLoop.WaitForWebRequests = true;
-		s_Prefabs.Clear();
 		Set(typeof(FileAccessor), "cachePath", Path.Combine(DataPath, "cache"));	// else a folder shared by every run
 		SceneTable.Register();
 		PointNetworkAt(Server.Url);
@@ -148,7 +147,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	//---------------------------------------------------------------------------------------------------------
-	// Reflection: private fields and handlers that the missing prefabs and their buttons would reach.
+	// Reflection: the private fields a test sets as its data or checks.
 	//---------------------------------------------------------------------------------------------------------
 
 	static FieldInfo Field(Type type, string name)
@@ -203,140 +202,9 @@ public abstract class GameTest : IDisposable
 
 	protected static string Md5(byte[] bytes) { return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(bytes)); }
 
-	//---------------------------------------------------------------------------------------------------------
-	// Prefabs and scene objects (no art, no Unity scenes): built from what the scripts read.
-	//---------------------------------------------------------------------------------------------------------
-
-	/// <summary>The child at the slash path (made as needed); the last one gets the components it lacks.</summary>
-	protected static GameObject Child(GameObject parent, string path, params Type[] components)
-	{
-		Transform t = parent.transform;
-		foreach (string part in path.Split('/')) {
-			Transform c = t.Find(part);
-			if (c == null) (c = new GameObject(part).transform).parent = t;
-			t = c;
-		}
-		foreach (Type type in components) if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
-		return t.gameObject;
-	}
-
-	protected static T Child<T>(GameObject parent, string name = null) where T : Component { return Child(parent, name ?? typeof(T).Name, typeof(T)).GetComponent<T>(); }
-
-	/// <summary>A component on a new object, its serialized references filled (Fill) before it wakes.</summary>
-	protected static T Build<T>(Transform parent = null, int depth = 3) where T : Component { return (T)Build(typeof(T), parent, depth); }
-
-	static Component Build(Type type, Transform parent, int depth)
-	{
-		var go = new GameObject(type.Name);
-		go.SetActive(false);
-		go.transform.parent = parent;
-		Component c = type == typeof(Transform) ? go.transform : go.AddComponent(type == typeof(GameObject) ? typeof(Animation) : type);
-		if (c is ListItemAdapter) {	// an adapter sits in a scroll view; its item prefab comes from Items
-			var view = new GameObject("ScrollView", typeof(UIPanel), typeof(CMNUIScrollView));
-			view.transform.parent = parent;
-			go.transform.parent = view.transform;
-		} else if (c != null) {
-			Fill(c, go.transform, depth);
-		}
-		go.SetActive(true);
-		return c;
-	}
-
 	/// <summary>
-	/// What a saved prefab holds: each unset serialized reference of the component (its base classes and
-	/// [Serializable] members too) gets a child with that component, an empty array of them two, to that depth.
-	/// </summary>
-	protected static T Fill<T>(T c, int depth = 3) where T : Component
-	{
-		Fill(c, c.transform, depth);
-		return c;
-	}
-
-	/// <summary>Fill for every component under the object.</summary>
-	protected static void Fill(GameObject go, int depth = 3)
-	{
-		foreach (Component c in go.GetComponentsInChildren<Component>(true)) if (!(c is LinkPrefab || c is Transform)) Fill(c, c.transform, depth);
-	}
-
-	static void Fill(object o, Transform parent, int depth)
-	{
-		for (Type t = o.GetType(); depth > 0 && t != null && t != typeof(MonoBehaviour) && t.Namespace != "UnityEngine" && t != typeof(object); t = t.BaseType) {
-			foreach (FieldInfo f in t.GetFields(ANY & ~BindingFlags.Static)) {
-				Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft;
-				if (f.IsInitOnly || f.IsNotSerialized || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-				object v = f.GetValue(o);
-				if (!(et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract)) {
-					if (v == null || v is IEnumerable || !ft.IsDefined(typeof(SerializableAttribute), false) || ft.IsPrimitive || ft.IsEnum) continue;
-					Fill(v, parent, depth - 1);	// a [Serializable] member's references
-					if (ft.IsValueType) f.SetValue(o, v);
-				} else if (ft.IsArray) {
-					var a = (Array)v;
-					if (a == null || a.Length == 0) a = Array.CreateInstance(et, 2);
-					for (int i = 0; i < a.Length; i++) if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Blank(et, parent, f.Name + i, depth), i);
-					f.SetValue(o, a);
-				} else if (v as UnityEngine.Object == null) {
-					f.SetValue(o, Blank(ft, parent, f.Name, depth));
-				}
-			}
-		}
-	}
-
-	static object Blank(Type type, Transform parent, string name, int depth)
-	{
-		Component c = Build(type, parent, depth - 1);
-		c.gameObject.name = name;
-		return type == typeof(GameObject) ? c.gameObject : (object)c;
-	}
-
-	static readonly List<GameObject> s_Prefabs = new List<GameObject>();
-
-	/// <summary>The prefab of that name in the scene table (an object outside the scene) with those components.</summary>
-	protected static GameObject Prefab(string name, params Type[] components)
-	{
-		EngineLoop.RegisterScene(name, components[0]);
-		var go = (GameObject)Resources.Load(name, typeof(GameObject));
-		foreach (Type t in components.Skip(1)) go.AddComponent(t);
-		s_Prefabs.Add(go);
-		return go;
-	}
-
-	/// <summary>Fill for every prefab the test has made, once their parts are added.</summary>
-	protected static void FillPrefabs() { foreach (GameObject p in s_Prefabs) Fill(p); }
-
-	protected static T Prefab<T>(string name) where T : Component { return Prefab(name, typeof(T)).GetComponent<T>(); }
-
-	/// <summary>A LinkPrefab under parent that makes the prefab (a name or an object) and hands it to target's function.</summary>
-	protected static LinkPrefab Link(GameObject parent, object prefab, GameObject target = null, string function = "", int number = -1, bool awake = true, string rename = "")
-	{
-		var go = new GameObject(prefab as string ?? "Link");
-		go.SetActive(false);
-		go.transform.parent = parent.transform;
-		var l = go.AddComponent<LinkPrefab>();
-		l.prefabName = prefab as string ?? "";
-		l.prefab = prefab as GameObject;
-		l.target = target; l.functionName = function; l.number = number; l.m_LinkAwake = awake; l.m_ChangeName = rename;
-		go.SetActive(true);
-		return l;
-	}
-
-	/// <summary>A part the owner makes when it wakes (a prefab of that name with the component), handed to its function.</summary>
-	protected static void Part(Component owner, string name, Type component, string function)
-	{
-		Link(owner.gameObject, Prefab(name, component).name, owner.gameObject, function);
-	}
-
-	/// <summary>The screen the scene creates from its link prefab of that name: a built object with the controller (filled to depth).</summary>
-	protected static T Screen<T>(AppScene scene, string prefab, int depth = 3) where T : Component
-	{
-		T c = Build<T>(scene.transform, depth);
-		((Hashtable)Get(scene, "m_Prefab"))[prefab] = c.gameObject;
-		return c;
-	}
-
-	/// <summary>
-	/// Loads the scene as a scene change to it with that menu and control parameter does, with the scene's UI camera
-	/// and panel (dialogs and widgets hang there), the team menu widget and dialog prefabs; steps until its request,
-	/// if given, is handled.
+	/// Loads the scene from the host's tables as a scene change to it with that menu and control parameter does;
+	/// steps until its request, if given, is handled.
 	/// </summary>
 	protected T LoadScene<T>(string name, string request = null, int menu = 0, AppScene.CtrlParam param = null) where T : AppScene
 	{
@@ -348,39 +216,11 @@ public abstract class GameTest : IDisposable
 		return scene;
 	}
 
-	/// <summary>The other-menu scene up to its top menu (VariousMenu), open; home/Init answered with a user.</summary>
-	protected (EtcMenuScene, VariousMenuController) OpenEtcMenu()
-	{
-		Server.Answer("home/Init", new ResponseData_HomeInit { userData = new Cosmicball.UserData(), vmoney_data = new Cosmicball.ShopVMoneyData() });
-		var scene = LoadScene<EtcMenuScene>(SceneName.EtcMenu);
-		var top = Screen<VariousMenuController>(scene, "VariousMenu");
-		Assert.True(StepUntil(() => top.IsOpen, 300));
-		return (scene, top);
-	}
-
-	/// <summary>AppSystem as its prefab (CmnAppSystem) gives it: with the camera it puts the connecting indicator and its dialog under.</summary>
-	protected static AppSystem SystemPrefab()
-	{
-		var system = new GameObject("AppSystem");
-		Child(system, "Camera", typeof(Camera));
-		system.AddComponent<AppSystem>();
-		Assert.NotNull(AppSystem.Instance);
-		return AppSystem.Instance;
-	}
-
 	/// <summary>The dialog of that name the game has made (null if none).</summary>
 	protected static AppDialog Dialog(string name)
 	{
 		EngineLoop.Step();
 		return ((Dictionary<string, AppDialog>)Get(typeof(AppDialog), "m_AllDialog")).GetValueOrDefault(name);
-	}
-
-	/// <summary>The list adapter of that field in the owner makes items of that kind; gives the item prefab.</summary>
-	protected static TItem Items<TItem>(Component owner, string field = "m_Adapter") where TItem : Component
-	{
-		TItem item = Fill(Prefab<TItem>(typeof(TItem).Name));
-		Set(Get(owner, field), "m_Prefab", item.gameObject);
-		return item;
 	}
 }
 
