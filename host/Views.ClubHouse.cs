@@ -21,13 +21,13 @@ public static partial class Views
 		Prefab("Prefabs/Common/CmnSort", Page(typeof(CmnSortController)));
 
 		// club house top: its menu buttons and the new unit badge
-		View top = Page(typeof(ClubHouseTopController)).Value("m_WidgetConfig", ClubWidgets(true, true, true, SubTutorialManager.EType.ClubHouseTop)).Link("BadgeUnit", "CmnBadge", "ReceiveLinkPrefab", awake: true, rename: "BadgeUnit");
+		View top = Page(typeof(ClubHouseTopController)).Value("m_WidgetConfig", Widgets(true, true, true, SubTutorialManager.EType.ClubHouseTop)).Link("BadgeUnit", "CmnBadge", "ReceiveLinkPrefab", awake: true, rename: "BadgeUnit");
 		foreach (string b in new[] { "TeamEdit", "UnitCatalog", "UnitMix", "LimitBreak", "ClubEdit", "Book" })
 			top.Link(b, "[Button]ClubHouseMenu", "ReceiveLinkPrefab", awake: true, rename: b);
 		Prefab("ClubHouseTop", top);
 
 		// team edit: the formation's drag icon and squares (inside 1..9, outside 11..13), its buttons and team info
-		View edit = Page(typeof(TeamEditController)).Value("m_WidgetConfig", ClubWidgets(false, true, true, SubTutorialManager.EType.TeamEdit)).Child("Formation", typeof(TeamEditFormationController)).Ref("m_TeamEditFormation", "Formation")
+		View edit = Page(typeof(TeamEditController)).Value("m_WidgetConfig", Widgets(false, true, true, SubTutorialManager.EType.TeamEdit)).Child("Formation", typeof(TeamEditFormationController)).Ref("m_TeamEditFormation", "Formation")
 			.Link("Formation/DragUnit", "CmnEditUnit", "ReceiveLinkPrefabDragItem", "Formation", awake: true);
 		for (int n = 1; n < 14; n++)
 			if (n != 10) edit.Link("Formation/Field" + n, "CmnFormationField", n < 10 ? "ReceiveLinkPrefabInsideField" : "ReceiveLinkPrefabOutsideField", "Formation", awake: true, number: n);
@@ -47,7 +47,7 @@ public static partial class Views
 		Prefab("SkillListItem", Page(typeof(SkillGadget)));
 
 		// unit catalog (list, team edit list, sell and fusion buttons, unit count) and its dialogs
-		View catalog = Page(typeof(UnitCatalogController)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Asset("m_Adapter.m_Prefab", "ClubHouseListUnit").Asset("m_AdapterEdit.m_Prefab", "ClubHouseListUnit")
+		View catalog = Page(typeof(UnitCatalogController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "ClubHouseListUnit").Asset("m_AdapterEdit.m_Prefab", "ClubHouseListUnit")
 			.ClubGrid("m_Adapter", 5, 3).ClubGrid("m_AdapterEdit", 5, 3)
 			.Link("InfoUnit", "CmnInfoUnitNum", "ReceiveLinkPrefab", awake: true, rename: "InfoUnit")
 			.Link("HelperIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefabHelperIcon", awake: true)
@@ -65,7 +65,7 @@ public static partial class Views
 			.Link("BtnYes", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "BtnYes").Link("BtnNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "BtnNo"));
 
 		// unit detail (status and skill tabs, skills, the profile it switches to)
-		View detail = new View(typeof(UnitDetailView)).Child("Window", typeof(UnitDetailWindow), typeof(UIPanel)).Value("Window:m_WidgetConfig", ClubWidgets(false, false, false)).Ref("m_charaDetailWindow", "Window")
+		View detail = new View(typeof(UnitDetailView)).Child("Window", typeof(UnitDetailWindow), typeof(UIPanel)).Value("Window:m_WidgetConfig", Widgets(false, false, false)).Ref("m_charaDetailWindow", "Window")
 			.Child("Window/Status/UnitStatus", typeof(UnitGadget)).Ref("Window:m_ObjStatus", "Window/Status")
 			.Link("Profile", "CmnUnitProfile", "ReceiveLinkPrefab", awake: true);
 		for (int i = 1; i < 3; i++) detail.Link("Window/Tab" + i, "CmnTabButton", "ReceiveLinkPrefab", "Window", awake: true, number: i);
@@ -75,14 +75,14 @@ public static partial class Views
 			.Link("ButtonDimension", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonDimension"));
 
 		// mix and limit break
-		Prefab("[ClubHouse]UnitMix", Page(typeof(UnitMixController)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Child("Base", typeof(UnitMixBaseContents)).Ref("m_ContentsSrc", "Base")
+		Prefab("[ClubHouse]UnitMix", Page(typeof(UnitMixController)).Value("m_WidgetConfig", Widgets(true, false, false)).Child("Base", typeof(UnitMixBaseContents)).Ref("m_ContentsSrc", "Base")
 			.Child("Material", typeof(UnitMixMaterialContents)).Ref("m_ContentsDest", "Material").Asset("Material:m_Adapter.m_Prefab", "[ClubHouse]UnitMixMaterialListItem").ClubGrid("Material:m_Adapter", 5, 2)
 			.Link("Base/UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", "Base", awake: true, rename: "UnitIcon")
 			.Link("Base/InfoButton", "CmnButtonDecide", "ReceiveLinkPrefab", "Base", awake: true, rename: "InfoButton")
 			.Link("BtnSelect", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnSelect")
 			.Link("ButtonMix", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonMix"));
 		Prefab("[ClubHouse]UnitMixMaterialListItem", new View(typeof(UnitMixMaterialListItem)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
-		View limitBreak = Page(typeof(UnitLimitBreakMixController)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Child("Base", typeof(UnitLimitBreakMixBaseContents)).Ref("m_BaseContents", "Base")
+		View limitBreak = Page(typeof(UnitLimitBreakMixController)).Value("m_WidgetConfig", Widgets(true, false, false)).Child("Base", typeof(UnitLimitBreakMixBaseContents)).Ref("m_BaseContents", "Base")
 			.Child("Material", typeof(UnitLimitBreakMixMaterialContents)).Ref("m_MaterialContents", "Material")
 			.Link("Base/UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", "Base", awake: true, rename: "UnitIcon")
 			.Link("ButtonMix", "CmnButtonDecide", "ReceiveLinkPrefabButton", awake: true, rename: "ButtonMix")
@@ -90,11 +90,11 @@ public static partial class Views
 		for (int i = 0; i < 3; i++) limitBreak.Link("Material/Item" + i, "ClubHouseItemIcon", "ReceiveLinkPrefabItemkIcon", "Material", awake: true, number: i);
 		Prefab("[ClubHouse]BreakLimitMix", limitBreak);
 		Prefab("ClubHouseItemIcon", new View(typeof(ClubHouseItemIcon)));
-		Prefab("[ClubHouse]ItemCatalog", Page(typeof(LimitBreakItemCatalogController)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Asset("m_Adapter.m_Prefab", "LimitBreakCatalogListItem").ClubGrid("m_Adapter", 4, 3));
+		Prefab("[ClubHouse]ItemCatalog", Page(typeof(LimitBreakItemCatalogController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "LimitBreakCatalogListItem").ClubGrid("m_Adapter", 4, 3));
 		Prefab("LimitBreakCatalogListItem", new View(typeof(LimitBreakCatalogListItem), typeof(BoxCollider)).Link("BtnInfo", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnInfo"));
 
 		// club profile, its name dialog, emblems and their confirmation, colour
-		Prefab("[ClubHouse]ClubEdit", Page(typeof(ClubEditController)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Link("ButtonClubName", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonClubName")
+		Prefab("[ClubHouse]ClubEdit", Page(typeof(ClubEditController)).Value("m_WidgetConfig", Widgets(true, false, false)).Link("ButtonClubName", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonClubName")
 			.Link("ButtonClubEmblem", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonClubEmblem")
 			.Link("ButtonVIP", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonVIP")
 			.Link("ButtonCopy", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonCopy")
@@ -105,7 +105,7 @@ public static partial class Views
 		Prefab("[Dialog]ClubNameChange", Page(typeof(NameInputController)).Child("Input", typeof(UIInput), typeof(BoxCollider)).Ref("m_Input", "Input")
 			.Link("BtnDecide", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnDecide")
 			.Link("BtnClose", "CmnButtonClose", "ReceiveLinkPrefab", awake: true, rename: "BtnClose"));
-		Prefab("[ClubHouse]EmblemEdit", Page(typeof(ClubEditEmblemController)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Asset("m_Adapter.m_Prefab", "ClubHouseEmblem").ClubGrid("m_Adapter", 4, 3)
+		Prefab("[ClubHouse]EmblemEdit", Page(typeof(ClubEditEmblemController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "ClubHouseEmblem").ClubGrid("m_Adapter", 4, 3)
 			.Link("ButtonSort", "CmnButtonSort", "ReceiveLinkPrefab", awake: true, rename: "ButtonSort")
 			.Link("InfoBar", "CmnInfoUnitNum", "ReceiveLinkPrefab", awake: true, rename: "InfoBar"));
 		Prefab("CmnButtonSort", new View(typeof(CmnButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
@@ -124,19 +124,19 @@ public static partial class Views
 		Prefab("FormationEditUnit", new View(typeof(FormationEditUnit), typeof(BoxCollider)));
 
 		// training: course list, boost choice, result
-		Prefab("[Training]Top", Page(typeof(TrainingController)).Value("m_WidgetConfig", ClubWidgets(true, true, true, SubTutorialManager.EType.TrainingTop)).Asset("m_Adapter.m_Prefab", "TrainingListItem").ClubGrid("m_Adapter", 1, 5)
+		Prefab("[Training]Top", Page(typeof(TrainingController)).Value("m_WidgetConfig", Widgets(true, true, true, SubTutorialManager.EType.TrainingTop)).Asset("m_Adapter.m_Prefab", "TrainingListItem").ClubGrid("m_Adapter", 1, 5)
 			.Link("ButtonChallenge", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonChallenge")
 			.Link("ButtonQuick", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonQuick")
 			.Link("ButtonResult", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonResult")
 			.Link("ButtonInfo", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonInfo")
 			.Link("ButtonCancel", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "ButtonCancel"));
 		Prefab("TrainingListItem", new View(typeof(TrainingListItem), typeof(BoxCollider)));
-		View boost = Page(typeof(CmnBoostContoroller)).Value("m_WidgetConfig", ClubWidgets(true, false, false)).Link("BtnNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "BtnNo")
+		View boost = Page(typeof(CmnBoostContoroller)).Value("m_WidgetConfig", Widgets(true, false, false)).Link("BtnNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "BtnNo")
 			.Link("BtnYes", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "BtnYes");
 		for (int i = 0; i < 3; i++) boost.Link("Item" + i, "CmnBoostItem", "ReceiveLinkPrefab", awake: true, number: i);
 		Prefab("CmnBoostDialog", boost);
 		Prefab("CmnBoostItem", new View(typeof(CmnBoostItem), typeof(BoxCollider)));
-		View result = Page(typeof(ResultExpController)).Value("m_WidgetConfig", ClubWidgets(false, false, false)).Link("ButtonReturn", "CmnButtonDecide", "ReceiveLinkPrefab_Return", awake: true)
+		View result = Page(typeof(ResultExpController)).Value("m_WidgetConfig", Widgets(false, false, false)).Link("ButtonReturn", "CmnButtonDecide", "ReceiveLinkPrefab_Return", awake: true)
 			.Link("ButtonHome", "CmnButtonDecide", "ReceiveLinkPrefab_Home", awake: true).Link("ButtonNext", "CmnButtonDecide", "ReceiveLinkPrefab_Next", awake: true);
 		for (int i = 0; i < 6; i++) result.Link("Unit" + i, "ResultUnitExp", "ReceiveLinkPrefab", awake: true, number: i);
 		Prefab("ResultTraining", result);
@@ -147,14 +147,5 @@ public static partial class Views
 	static View ClubGrid(this View v, string adapter, int columns, int rows)
 	{
 		return v.Value(adapter + ".m_ItemColumnCount", columns).Value(adapter + ".m_ItemRowCount", rows);
-	}
-
-	/// <summary>
-	/// The widgets a club house or training screen shows: always the caption (with the screen's sub tutorial), and the
-	/// user info, bottom menu and team drawer as given.
-	/// </summary>
-	static WidgetEngine.Config ClubWidgets(bool userInfo, bool menu, bool teamDrawer, SubTutorialManager.EType tutorial = SubTutorialManager.EType.None)
-	{
-		return new WidgetEngine.Config(true, false, userInfo, menu, false, teamDrawer, tutorial);
 	}
 }

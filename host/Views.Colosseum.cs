@@ -15,14 +15,14 @@ public static partial class Views
 			"[Dialog]FriendUnitChangeConfirm");
 
 		// top: the banner carousel, one banner a menu type (its number)
-		View top = Page(typeof(ColosseumTopController)).Value("m_WidgetConfig", ColosseumWidgets(true, SubTutorialManager.EType.ColosseumTop)).Child("MenuList", typeof(ColosseumTopMenuList)).Ref("m_MenuListController", "MenuList");
+		View top = Page(typeof(ColosseumTopController)).Value("m_WidgetConfig", Widgets(teamDrawer: true, tutorial: SubTutorialManager.EType.ColosseumTop)).Child("MenuList", typeof(ColosseumTopMenuList)).Ref("m_MenuListController", "MenuList");
 		for (int i = 0; i < 5; i++) top.Link("MenuList/Menu" + i, "ColosseumTopMenuItem", "ReceiveLinkPrefabMenuItem", "MenuList", true, number: i);
 		Prefab("ColosseumTop", top);
 		Prefab("ColosseumTopMenuItem", new View(typeof(ColosseumTopMenuItem), typeof(UIPanel), typeof(BoxCollider))
 			.None("m_SprMaskBody").None("m_SprMaskNow").None("m_SprMaskSeal").Value("m_MaskShader", Shader.Find("Unlit/Transparent Colored")));
 
 		// free match: the list of matches and one contents panel a mode
-		View free = Page(typeof(ColosseumFreeMatchController)).Value("m_WidgetConfig", ColosseumWidgets(true)).List("m_Adapter", "ColosseumListItem")
+		View free = Page(typeof(ColosseumFreeMatchController)).Value("m_WidgetConfig", Widgets(teamDrawer: true)).List("m_Adapter", "ColosseumListItem")
 			.Link("BattleLogBtn", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BattleLogBtn");
 		foreach (AppDefine.EColosseumMode mode in new[] { AppDefine.EColosseumMode.Rating, AppDefine.EColosseumMode.Free, AppDefine.EColosseumMode.Event }) {
 			string c = mode.ToString();
@@ -34,18 +34,18 @@ public static partial class Views
 		Prefab("ColosseumListItem", new View(typeof(ColosseumFreeMatchListItem), typeof(BoxCollider)));
 
 		// rating match: its buttons by name; the rank icon comes last (each other part resets the icon)
-		View rating = Page(typeof(ColosseumRatingMatchContoroller)).Value("m_WidgetConfig", ColosseumWidgets(true, SubTutorialManager.EType.RatingMatch));
+		View rating = Page(typeof(ColosseumRatingMatchContoroller)).Value("m_WidgetConfig", Widgets(teamDrawer: true, tutorial: SubTutorialManager.EType.RatingMatch));
 		foreach (string b in new[] { "LogButton", "RankingButton", "RewardButton", "OKButton", "RegulationButton" }) rating.Link(b, "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: b);
 		Prefab("RatingMatch", rating.Link("Period", "CmnPeriod", "ReceiveLinkPrefab", awake: true, rename: "Period").Link("Reward", "CmnRewardGadget", "ReceiveLinkPrefab", awake: true, rename: "Reward")
 			.Link("RankIcon", "[Gadget]RankIcon", "ReceiveLinkPrefab", awake: true, rename: "RankIcon"));
 
 		// money match: the list, the selected match's info with its three buttons; the result after a closed match
-		View money = Page(typeof(ColosseumMoneyMatchController)).Value("m_WidgetConfig", ColosseumWidgets(true, SubTutorialManager.EType.MoneyMatch)).List("m_Adapter", "MoneyMatchListItem")
+		View money = Page(typeof(ColosseumMoneyMatchController)).Value("m_WidgetConfig", Widgets(teamDrawer: true, tutorial: SubTutorialManager.EType.MoneyMatch)).List("m_Adapter", "MoneyMatchListItem")
 			.Child("Info", typeof(MoneyMatchInfo)).Ref("m_MoneyMatchInfo", "Info");
 		foreach (string b in new[] { "BtnChallenge", "BtnHold", "BtnEndNow" }) money.Link("Info/" + b, "CmnButtonDecide", "ReceiveLinkPrefab", "Info", true, b);
 		Prefab("MoneyMatch", money);
 		Prefab("MoneyMatchListItem", new View(typeof(MoneyMatchListItem), typeof(BoxCollider)));
-		View result = Page(typeof(ColosseumMoneyMatchResult)).Value("m_WidgetConfig", new WidgetEngine.Config(true, false, false, false, false, false, SubTutorialManager.EType.None)).Child("Grid", typeof(CMNUIGrid)).Ref("m_UiGrid", "Grid")
+		View result = Page(typeof(ColosseumMoneyMatchResult)).Value("m_WidgetConfig", Widgets(false, false)).Child("Grid", typeof(CMNUIGrid)).Ref("m_UiGrid", "Grid")
 			.Link("Button1", "CmnButtonDecide", "ReceiveLinkPrefabButton", awake: true, rename: "Button1")
 			.Link("Button2", "CmnButtonDecide", "ReceiveLinkPrefabButton", awake: true, rename: "Button2");
 		for (int i = 0; i < 5; i++) result.Link("Grid/Icon" + i, "ResultMoneyMatchIcon", "ReceiveLinkPrefabIconAnimation", "", true, number: i);
@@ -53,9 +53,9 @@ public static partial class Views
 		Prefab("ResultMoneyMatchIcon", new View(typeof(Animation)).Clips("", "ResultMoneyMatchCountWin", "ResultMoneyMatchCountLose"));
 
 		// battle log and its detail
-		Prefab("BattleLog", Page(typeof(BattleLogController)).Value("m_WidgetConfig", ColosseumWidgets(false)).List("m_Adapter", "BattleLogItem"));
+		Prefab("BattleLog", Page(typeof(BattleLogController)).Value("m_WidgetConfig", Widgets(teamDrawer: false)).List("m_Adapter", "BattleLogItem"));
 		Prefab("BattleLogItem", new View(typeof(BattleLogItem), typeof(BoxCollider)));
-		Prefab("BattleLogDetail", Page(typeof(BattleLogDetail)).Value("m_WidgetConfig", ColosseumWidgets(false)).List("m_AdapterOwn", "ClubHouseListUnit", "Own").List("m_AdapterEnemy", "ClubHouseListUnit", "Enemy")
+		Prefab("BattleLogDetail", Page(typeof(BattleLogDetail)).Value("m_WidgetConfig", Widgets(teamDrawer: false)).List("m_AdapterOwn", "ClubHouseListUnit", "Own").List("m_AdapterEnemy", "ClubHouseListUnit", "Enemy")
 			.Link("ViewChange", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ViewChange"));
 
 		// soul event: top (ticket count choice, period, next reward), difficulty choice, ticket shop
@@ -63,27 +63,27 @@ public static partial class Views
 		for (int i = 1; i <= 3; i++) soul.Child("Ticket" + i, typeof(ColosseumSoulEventTicketNumItem)).Link("Ticket" + i + "/Toggle", "CmnRadioButton", "NotifyCreateLinkPrefab", "Ticket" + i, true, number: i);
 		Prefab("SoulEvent", soul);
 		Prefab("CmnRadioButton", new View(typeof(UIToggle), typeof(BoxCollider)));
-		View select = Page(typeof(ColosseumSoulEventRivalSelectController)).Value("m_WidgetConfig", ColosseumWidgets(true));
+		View select = Page(typeof(ColosseumSoulEventRivalSelectController)).Value("m_WidgetConfig", Widgets(teamDrawer: true));
 		for (int i = 1; i <= 3; i++) select.Link("Difficulty" + i, "SoulEventDifficultyDetail", "NotifyCreateLinkPrefab", awake: true, number: i);
 		Prefab("SoulEventDifficultySelect", select);
 		Prefab("SoulEventDifficultyDetail", new View(typeof(ColosseumSoulEventRivalSelectItem)).Child("Icon", typeof(UISprite)).Ref("m_IconSprite", "Icon")
 			.Value("Icon:mSpriteName", "icon_condition_01").Link("Button", "CmnButtonDecide", "NotifyCreateLinkPrefab", awake: true));
-		Prefab("TicketList", Page(typeof(ColosseumSoulEventTicketListController)).Value("m_WidgetConfig", ColosseumWidgets(false)).List("m_Adapter", "[ListItem]Goods"));
+		Prefab("TicketList", Page(typeof(ColosseumSoulEventTicketListController)).Value("m_WidgetConfig", Widgets(teamDrawer: false)).List("m_Adapter", "[ListItem]Goods"));
 
 		// league event: top (rank status, period, next reward) and the rivals (numbered from 1)
 		Prefab("League", Event(Page(typeof(ColosseumLeagueEventController))));
-		View league = Page(typeof(ColosseumLeagueEventRivalSelectController)).Value("m_WidgetConfig", ColosseumWidgets(true));
+		View league = Page(typeof(ColosseumLeagueEventRivalSelectController)).Value("m_WidgetConfig", Widgets(teamDrawer: true));
 		for (int i = 1; i <= 5; i++) league.Link("Rival" + i, "LeagueEnemyDetail", "NotifyCreateLinkPrefab", awake: true, number: i);
 		Prefab("LeagueEnemySelect", league);
 		Prefab("LeagueEnemyDetail", new View(typeof(ColosseumLeagueEventRivalSelectItem)).Link("Button", "CmnButtonDecide", "NotifyCreateLinkPrefab", awake: true)
 			.Link("UnitIcon", "[Gadget]UnitIcon", "NotifyCreateLinkPrefab", awake: true));
 
 		// the helper (a friend's captain) choice and the movie option dialog, shared with other scenes
-		Prefab("HelperList", Page(typeof(HelperListController)).Value("m_WidgetConfig", ColosseumWidgets(false, SubTutorialManager.EType.HelperInfo)).List("m_Adapter", "FriendListItem"));
+		Prefab("HelperList", Page(typeof(HelperListController)).Value("m_WidgetConfig", Widgets(teamDrawer: false, tutorial: SubTutorialManager.EType.HelperInfo)).List("m_Adapter", "FriendListItem"));
 		Prefab("CmnLobiOptionMenu", Page(typeof(LobiOptionMenuDialogController)));
 
 		// friend lists (friends, requests, search, friend match): tabs numbered by EFriendMode, buttons by name
-		View friends = Page(typeof(FriendListController)).Value("m_WidgetConfig", ColosseumWidgets(false, SubTutorialManager.EType.FriendTop)).Child("Search/Input").Ref("m_ObjSearchInput", "Search/Input")
+		View friends = Page(typeof(FriendListController)).Value("m_WidgetConfig", Widgets(teamDrawer: false, tutorial: SubTutorialManager.EType.FriendTop)).Child("Search/Input").Ref("m_ObjSearchInput", "Search/Input")
 			.Child("Search/Input/Field", typeof(UIInput), typeof(BoxCollider)).Ref("m_Input", "Search/Input/Field").Child("Search/Result").Ref("m_ObjSearchResult", "Search/Result");
 		foreach (string t in new[] { "Friend", "Request", "VsMatch", "Search/Result" }) {
 			string name = t == "Search/Result" ? "Search" : t;
@@ -96,12 +96,6 @@ public static partial class Views
 			.Link("ButtonNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "ButtonNo").Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
 	}
 
-	/// <summary>The widgets a colosseum or friend screen shows: the caption (with the screen's sub tutorial), the user info, the bottom menu and, as given, the team drawer.</summary>
-	static WidgetEngine.Config ColosseumWidgets(bool teamDrawer, SubTutorialManager.EType tutorial = SubTutorialManager.EType.None)
-	{
-		return new WidgetEngine.Config(true, false, true, true, false, teamDrawer, tutorial);
-	}
-
 	/// <summary>A list: its adapter in a clipped scroll view at the path, making items of that prefab.</summary>
 	static View List(this View v, string adapter, string item, string path = "ScrollView")
 	{
@@ -112,7 +106,7 @@ public static partial class Views
 	/// <summary>An event top: the period part and the next reward with its item.</summary>
 	static View Event(View v)
 	{
-		return v.Value("m_WidgetConfig", ColosseumWidgets(true)).Link("Period", "CmnPeriod", "NotifyCreatePeriodLinkPrefab", awake: true).Child("NextReward", typeof(ColosseumNextRewardInfo)).Ref("m_NextReward", "NextReward")
+		return v.Value("m_WidgetConfig", Widgets(teamDrawer: true)).Link("Period", "CmnPeriod", "NotifyCreatePeriodLinkPrefab", awake: true).Child("NextReward", typeof(ColosseumNextRewardInfo)).Ref("m_NextReward", "NextReward")
 			.Link("NextReward/Item", "CmnRewardGadget", "NotifyCreateLinkPrefab", "NextReward", true);
 	}
 }

@@ -7,9 +7,9 @@ public static partial class Views
 	static partial void RegisterGacha()
 	{
 		// the widgets a screen shows: caption, user info and menu (the tops name their sub-tutorials)
-		WidgetEngine.Config widgets = Widgets(SubTutorialManager.EType.None);
+		WidgetEngine.Config widgets = Widgets();
 		Of(SceneName.Gacha).Screens("[Gacha]Top", "[Gacha]UnitCatalog", "[Dialog]BuyConfirmation", "NewUnitProduction", "CmnUnitDetail", "CmnUnitProfile", "[Dialog]SNS");
-		Prefab("[Gacha]Top", Page(typeof(GachaTopController)).Value("m_WidgetConfig", Widgets(SubTutorialManager.EType.GachaTop))
+		Prefab("[Gacha]Top", Page(typeof(GachaTopController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.GachaTop))
 			.Asset("m_AdapteriOS.m_Prefab", "[Button]GachaList").Asset("m_AdapterAndroid.m_Prefab", "[Button]GachaList")
 			.Child("WebViewBanner", typeof(WebView), typeof(UIWidget)).Ref("m_WebViewBanner", "WebViewBanner")
 			.Link("SingleButton", "[Button]BuyGacha", "ReceiveLinkPrefab", awake: true, rename: "SingleButton")
@@ -39,7 +39,7 @@ public static partial class Views
 			.Value("m_NewAnimName", "New").Value("m_ViewAnimName", "View").Value("m_NewEndAnimName", "NewEnd"));
 
 		Of(SceneName.Shop).Screens("ShopTop", "[Shop]GoodsList", "ShopGiftBox", "CmnVIPMerit", "[Dialog]ShopAgeConfirm");
-		View top = Page(typeof(ShopTopController)).Value("m_WidgetConfig", Widgets(SubTutorialManager.EType.ShopTop));
+		View top = Page(typeof(ShopTopController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.ShopTop));
 		string[] menus = { "Charge", "Money", "Item", "Soul", "GiftBox" };
 		for (int i = 0; i < menus.Length; i++) top.Link(menus[i], "ShopButtonL", "ReceiveLinkPrefab", awake: true, rename: menus[i], number: i + 1);
 		Prefab("ShopTop", top);
@@ -65,11 +65,6 @@ public static partial class Views
 		Prefab("ShopGiftBoxItem", new View(typeof(ShopGiftBoxItem)).Link("Reward", "CmnRewardGadget", "ReceiveLinkPrefab", awake: true));
 		Prefab("CmnVIPMerit", Page(typeof(VipDialogController)).Value("m_WidgetConfig", widgets).Asset("m_Adapter.m_Prefab", "CmnVipListItemRank"));
 		Prefab("CmnVipListItemRank", new View(typeof(VipDialogListItem), typeof(BoxCollider)));
-	}
-
-	static WidgetEngine.Config Widgets(SubTutorialManager.EType subTutorial)
-	{
-		return new WidgetEngine.Config(true, false, true, true, false, false, subTutorial);
 	}
 
 	static readonly string[] MovieItems = { "Gc_Item_N", "Gc_Item_R", "Gc_Item_SR", "Gc_Item_UR" };

@@ -15,7 +15,7 @@ public static partial class Views
 		Prefab("CmnBannerListItem", new View(typeof(CmnBannerListItem)).Child("Banner", typeof(DWLoadTexture)).Child("Banner/Texture", typeof(UITexture)).Ref("m_BannerTex", "Banner")
 			.Ref("Banner:m_uiTextures", "Banner/Texture"));
 		// missions: four tabs (daily, in progress, to receive, finished), the daily/achievement switch and the condition dialog
-		View missions = Page(typeof(HomeMissionController)).Value("m_WidgetConfig", new WidgetEngine.Config(true, false, true, true, false, false, SubTutorialManager.EType.Achievement))
+		View missions = Page(typeof(HomeMissionController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.Achievement))
 			.Asset("m_MissionAdapter.m_Prefab", "HomeMissionListItem").Link("CloseButton", "CmnButtonClose", "CreateLinkPrefab", awake: true)
 			.Link("DailyButton", "HomeMissionKindButton", "CreateDailyLinkPrefab", awake: true)
 			.Link("AchievementButton", "HomeMissionKindButton", "CreateAchievementLinkPrefab", awake: true);
@@ -27,7 +27,7 @@ public static partial class Views
 			.Link("CloseButton", "CmnButtonClose", "CreateLinkPrefab", awake: true));
 		Prefab("HomeMissionDialogListItem", new View(typeof(HomeMissionDialogListItem)).Link("Reward", "CmnRewardGadget", "CreateRewardLinkPrefab", awake: true));
 		// present box
-		Prefab("MailBox", Page(typeof(MailBoxController)).Value("m_WidgetConfig", new WidgetEngine.Config(true, false, true, true, false, false, SubTutorialManager.EType.GiftBox))
+		Prefab("MailBox", Page(typeof(MailBoxController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.GiftBox))
 			.Asset("m_Adapter.m_Prefab", "HomePresentBoxItem").Child("m_ObjAll", typeof(UIButton)).Ref("m_ObjAll", "m_ObjAll")
 			.Link("CmnPagination", "CmnPagination", "ReceiveLinkPrefab", awake: true));
 		Prefab("HomePresentBoxItem", new View(typeof(HomePresentBoxItem)).Link("Reward", "CmnRewardGadget", "CreateRewardLinkPrefab", awake: true));

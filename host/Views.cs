@@ -128,6 +128,15 @@ public static partial class Views
 	/// <summary>A prefab that the code loads by its path (or by its last part).</summary>
 	static void Prefab(string path, View view) { EngineLoop.RegisterPrefab(path, view); }
 
+	/// <summary>
+	/// The widgets a page shows: the caption with its back button (naming the page's sub tutorial), and the user info,
+	/// bottom menu and team drawer as given.
+	/// </summary>
+	static WidgetEngine.Config Widgets(bool userInfo = true, bool menu = true, bool teamDrawer = false, SubTutorialManager.EType tutorial = SubTutorialManager.EType.None)
+	{
+		return new WidgetEngine.Config(true, false, userInfo, menu, false, teamDrawer, tutorial);
+	}
+
 	/// <summary>A page or dialog: its controller on a root with its own UIPanel.</summary>
 	static View Page(Type controller, params Type[] more)
 	{
