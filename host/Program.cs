@@ -11,6 +11,8 @@ using UnityEngine;
 /// 300), then takes the player's taps, each followed by a number of frames:
 ///   Type.Method[:arg]  calls that method (no argument, or one int, bool or string) on the live, active object of
 ///                      that type, as the button's onClick in its prefab would (or NGUI's OnClick message, private or not);
+///   Type@Name.Method[:arg]  the same on the live object of that type whose GameObject has that name;
+///   slider:Name=value  sets the live UISlider of that object name to the value, as a drag would;
 ///   input:text         types the text into the selected UIInput, else the first active one;
 ///   gui:Label          clicks the immediate-mode GUI button of that label (the first one drawn in the next OnGUI pass);
 ///   click              touches the screen (the mouse button is down for one frame).
@@ -55,6 +57,13 @@ public static class Program
 			EngineLoop.ClickGUI(tap.Substring(4));
 			return;
 		}
+		if (tap.StartsWith("slider:")) {
+			int eq = tap.IndexOf('=');
+			UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == tap.Substring(7, eq - 7));
+			if (slider == null) Debug.Log("host: no live UISlider " + tap.Substring(7, eq - 7));
+			else slider.value = float.Parse(tap.Substring(eq + 1), CultureInfo.InvariantCulture);
+			return;
+		}
 		if (tap == "click") {
 			Input.SetMouseButton(0, true);
 			EngineLoop.Step();
@@ -63,7 +72,12 @@ public static class Program
 		}
 		int colon = tap.IndexOf(':'), dot = tap.LastIndexOf('.', colon < 0 ? tap.Length - 1 : colon);
 		string arg = colon < 0 ? null : tap.Substring(colon + 1);
-		string typeName = dot < 0 ? tap : tap.Substring(0, dot), methodName = dot < 0 ? "" : tap.Substring(dot + 1, (colon < 0 ? tap.Length : colon) - dot - 1);
+		string typeName = dot < 0 ? tap : tap.Substring(0, dot), objectName = null, methodName = dot < 0 ? "" : tap.Substring(dot + 1, (colon < 0 ? tap.Length : colon) - dot - 1);
+		int at = typeName.IndexOf('@');
+		if (at >= 0) {
+			objectName = typeName.Substring(at + 1);
+			typeName = typeName.Substring(0, at);
+		}
 		Type type = typeof(AppScene).Assembly.GetType(typeName) ?? typeof(UIInput).Assembly.GetType(typeName);
 		MethodInfo method = type?.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1)
@@ -72,9 +86,9 @@ public static class Program
 			Debug.Log("host: no method " + tap);
 			return;
 		}
-		UnityEngine.Object target = UnityEngine.Object.FindObjectOfType(type);
+		UnityEngine.Object target = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => objectName == null || o.name == objectName);
 		if (target == null) {
-			Debug.Log("host: no live " + typeName);
+			Debug.Log("host: no live " + typeName + (objectName == null ? "" : "@" + objectName));
 			return;
 		}
 		Type argType = arg == null ? null : method.GetParameters()[0].ParameterType;

@@ -15,8 +15,8 @@ namespace GameServer
 	/// JSON go to stdout, and the answer is 200 with RESPONSE-CODE 1, DETAIL-RESPONSE-CODE 1 and the
 	/// map {"response_code": 1} (the client's success code; every other member keeps its default).
 	/// Where `<action>.json` (e.g. home/Init.json) stands in the answers folder, or else in the
-	/// `answers` folder beside the program, the map is that JSON object with response_code 1, keyed by
-	/// the response class's field names.
+	/// `answers` folder beside the program, the map is that JSON object keyed by the response class's
+	/// field names, with its own response_code (in the body and both headers) or else 1.
 	/// GET: the file at that path under the resource folder, else 404.
 	/// </summary>
 	public static class Program
@@ -83,23 +83,24 @@ namespace GameServer
 				return;
 			}
 			Console.WriteLine("POST " + path + " " + json);
-			byte[] answer = Answer(path);
+			byte[] answer = Answer(path, out int code);
 			response.StatusCode = 200;
-			response.Headers["RESPONSE-CODE"] = CODE_SUCCESS.ToString();
-			response.Headers["DETAIL-RESPONSE-CODE"] = CODE_SUCCESS.ToString();
+			response.Headers["RESPONSE-CODE"] = code.ToString();
+			response.Headers["DETAIL-RESPONSE-CODE"] = code.ToString();
 			response.ContentType = "application/x-msgpack";
 			response.ContentLength64 = answer.Length;
 			response.OutputStream.Write(answer, 0, answer.Length);
 		}
 
-		/// <summary>The body of the action's data file, first found under the answers folders, else the default body.</summary>
-		static byte[] Answer(string path)
+		/// <summary>The body of the action's data file, first found under the answers folders, else the default body; the code it answers.</summary>
+		static byte[] Answer(string path, out int code)
 		{
+			code = CODE_SUCCESS;
 			foreach (string root in s_AnswerRoots) {
 				string file = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(path) + ".json"));
 				if (file.StartsWith(root + Path.DirectorySeparatorChar) && File.Exists(file)) {
 					JsonObject body = JsonNode.Parse(File.ReadAllText(file)).AsObject();
-					body["response_code"] = CODE_SUCCESS;
+					body["response_code"] = code = (int?)body["response_code"] ?? CODE_SUCCESS;
 					string json = body.ToJsonString();
 					Console.WriteLine("answer " + file + " " + json);
 					return MessagePackSerializer.ConvertFromJson(json);
