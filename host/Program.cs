@@ -11,7 +11,8 @@ using UnityEngine;
 /// 300), then takes the player's taps, each followed by a number of frames:
 ///   Type.Method[:arg]  calls that method (no argument, or one int, bool or string) on the live, active object of
 ///                      that type, as the button's onClick in its prefab would (or NGUI's OnClick message, private or not);
-///   Type@Name.Method[:arg]  the same on the live object of that type whose GameObject has that name;
+///   Type@Name.Method[:arg]  the same on the live object of that type whose GameObject (or its parent: a list row's
+///                      container is named by the row's index) has that name;
 ///   slider:Name=value  sets the live UISlider of that object name to the value, as a drag would;
 ///   input:text         types the text into the selected UIInput, else the first active one;
 ///   gui:Label          clicks the immediate-mode GUI button of that label (the first one drawn in the next OnGUI pass);
@@ -86,7 +87,7 @@ public static class Program
 			Debug.Log("host: no method " + tap);
 			return;
 		}
-		UnityEngine.Object target = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => objectName == null || o.name == objectName);
+		UnityEngine.Object target = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => objectName == null || o.name == objectName || ((Component)o).transform.parent?.name == objectName);
 		if (target == null) {
 			Debug.Log("host: no live " + typeName + (objectName == null ? "" : "@" + objectName));
 			return;

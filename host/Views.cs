@@ -77,7 +77,8 @@ public static partial class Views
 		Prefab("Prefabs/Common/CmnTips", new View(typeof(NowLoadingController)));
 		Prefab("Prefabs/Common/CmnFade", new View(typeof(DWFade)));
 		Prefab("Prefabs/Dialog/BackGround", new View(typeof(UITexture)));
-		Prefab("Prefabs/Dialog/[Dialog]AppSystem", new View(typeof(AppSystemDialog), typeof(Animation)).Child("Left", typeof(UIButton)).Child("Right", typeof(UIButton)));
+		Prefab("Prefabs/Dialog/[Dialog]AppSystem", new View(typeof(AppSystemDialog), typeof(Animation)).Child("Left", typeof(UIButton)).Child("Right", typeof(UIButton))
+			.Child("ScrollView", typeof(UIPanel), typeof(CMNUIScrollView)).Ref("m_ScrollView", "ScrollView").Child("ScrollView/Message2", typeof(CMNUILabel), typeof(BoxCollider)).Ref("m_LabelMessage2", "ScrollView/Message2"));
 		foreach (string d in new[] { "[Dialog]Large", "[Dialog]Middle", "[Dialog]Small" }) {
 			Prefab("Prefabs/Dialog/" + d, new View(typeof(AppDialog)).Child("ScrollView", typeof(UIPanel), typeof(CMNUIScrollView)).Ref("m_ScrollView", "ScrollView")
 				.Child("ScrollView/Message2", typeof(CMNUILabel), typeof(BoxCollider)).Ref("m_LabelMessage2", "ScrollView/Message2")

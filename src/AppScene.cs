@@ -499,6 +499,7 @@ public class AppScene : ElveVia.SceneBase
         // Unity's LoadLevel loads Title as a full level.
         if(sceneName == "Title"){
             changeSceneEnable = true;
+            m_ActiveSceneResource = null;
         }
 
         if(m_PoolSceneResource == null){
@@ -1047,9 +1048,9 @@ public class AppScene : ElveVia.SceneBase
         List<SceneBase.HistoryData> items = GetAllHistory();
         for(int n = 0; n < items.Count; n++){
             if(items[n].name == name){
-                // Assumes every entry with this name has a SceneParam. A null param throws on
-                // unboxing. Only the first match is removed.
-                if(((SceneParam)items[n].param).id == id){
+                // An entry with no SceneParam (a scene entered without one) matches no id. Only the
+                // first match is removed.
+                if(items[n].param is SceneParam && ((SceneParam)items[n].param).id == id){
                     items.RemoveAt(n);
                     break;
                 }
@@ -1067,7 +1068,7 @@ public class AppScene : ElveVia.SceneBase
     {
         List<SceneBase.HistoryData> items = GetAllHistory();
         for(int n = 0; n < items.Count; n++){
-            if(items[n].name == name){
+            if(items[n].name == name && items[n].param is SceneParam){
                 SceneParam prm = (SceneParam)items[n].param;
                 if(prm.id == id){
                     return true;

@@ -341,15 +341,23 @@ namespace UnityEngine
 		{
 			if (name == null) return null;
 			type = type ?? typeof(Object);
-			if (type == typeof(Object) || type == typeof(GameObject)) return Resources.ScenePrefab(name);
-			return Resources.Placeholder(type, Resources.LeafName(name));
+			Object o = type == typeof(Object) || type == typeof(GameObject) ? Resources.ScenePrefab(name) : Resources.Placeholder(type, Resources.LeafName(name));
+			if (o != null) m_loaded.Add(o);
+			return o;
 		}
+		readonly List<Object> m_loaded = new List<Object>();
 		public Object[] LoadAll() { return new Object[0]; }
 		public Object[] LoadAll(Type type) { return new Object[0]; }
 		public Object[] LoadAllAssets() { return new Object[0]; }
 		public Object[] LoadAllAssets(Type type) { return new Object[0]; }
 		public string[] GetAllAssetNames() { return new string[0]; }
-		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
+		/// <summary>Frees the bundle; with true, what was loaded from it is destroyed too (its objects then compare equal to null).</summary>
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects) foreach (Object o in m_loaded) Engine.DestroyNow(o);
+			m_loaded.Clear();
+			m_destroyed = true;
+		}
 	}
 }
 

@@ -75,6 +75,27 @@ public class TitleTests : GameTest
 		Assert.False(dialog.IsOpen);
 	}
 
+	/// A login error's system dialog goes back to the title, which sends no second login and keeps no dialog open.
+	[Fact]
+	public void LoginErrorDialogReturnsToTheTitleWithoutASecondLogin()
+	{
+		SaveUser("phrase-7", 7);
+		Server.Answer("title/Init", new ResponseData_TitleInit { club_id = "C7" });
+		Server.Answer("filelist/Android", new ResponseData_TitleInit { fileList = JsonMapper.ToJson(new FILE_LIST_DATA { folder = "v1", diskSize = "0", files = new FILE_LIST[0] }) });
+		Server.Answer("login/Auth", null, 101001);
+		Assert.True(OpenTitle());
+		Find<TitleTopController>().OnClickButton();
+		AppSystemDialog dialog = AppSystem.Instance.SystemDialog;
+		Assert.True(StepUntil(() => SceneBase.Instance is StartupScene && dialog.IsOpen));
+
+		EventDelegate.Execute(dialog.transform.Find("Left").GetComponent<UIButton>().onClick);
+
+		Assert.True(StepUntil(() => Find<TitleTopController>()?.IsOpen == true));
+		EngineLoop.Step(30);
+		Assert.Equal(1, Server.Count("login/Auth"));
+		Assert.False(dialog.IsOpen);
+	}
+
 	[Fact]
 	public void TheNoticesButtonAfterDeclinedTermsDoesNotStartTheGame()
 	{

@@ -13,7 +13,10 @@ public class UnitTests : GameTest
 	static readonly object[] Slots = { Map("slot_type", 1, "skill_id", 100, "skill_level", 1), Map("slot_type", 2, "skill_id", 200, "skill_level", 1) };
 	static readonly object[] Skills = { Map("skill_id", 100, "level", 1, "name", "special"), Map("skill_id", 200, "level", 1, "level_max", 5, "name", "unique") };
 
-	/// <summary>Unit 1 is in team 1; 21 is the base (mix 50 a material, limit break material 7), 22..24 are materials.</summary>
+	/// <summary>
+	/// Unit 1 is in team 1; 21 is the base (mix 50 a material, limit break material 7), 22..24 are materials. The club
+	/// house is entered from home's menu, as the player enters it (no scene param).
+	/// </summary>
 	void OpenClubHouse(int gameMoney = 500)
 	{
 		Server.Answer("home/Init", Map(
@@ -27,8 +30,12 @@ public class UnitTests : GameTest
 				Unit(22, 22, 3, "slotArray", Slots, "hp_fusion_add", 20), Unit(23, 23, 3, "slotArray", Slots, "hp_fusion_add", 20),
 				Unit(24, 24, 3, "slotArray", Slots, "hp_fusion_add", 20) },
 			"teamArray", new object[] { Team(1, 1) }));
-		m_Scene = LoadScene<ClubHouseScene>(SceneName.ClubHouse, "home/Init");
-		Assert.True(StepUntil(() => Find<ClubHouseTopController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+		LoadScene<HomeScene>(SceneName.Home, "home/Init");
+		Assert.True(StepUntil(() => Find<CaptionWidget>() != null));
+		Find<CaptionWidget>().OnClickButtonHome();
+		Assert.True(StepUntil(() => Find<MenuWidget>()?.IsOpen == true));
+		Find<MenuWidget>().OnClickButtonClubHouse();
+		Assert.True(StepUntil(() => (m_Scene = ElveVia.SceneBase.Instance as ClubHouseScene) != null && Find<ClubHouseTopController>()?.IsOpen == true && !m_Scene.IsLockInput()));
 	}
 
 	/// <summary>Opens the top's screen with that button; true once the unit catalog is open.</summary>
@@ -113,6 +120,9 @@ public class UnitTests : GameTest
 		Assert.Equal(new[] { 1, 21, 24 }, RuntimeData.dictUnitDataCache.Keys.OrderBy(k => k));
 		Assert.Equal(400, RuntimeData.GameMoney);
 		Assert.True(Dialog("UnitMixDialogResult").IsOpen);
+		// the mix result: the base unit's detail
+		Assert.True(StepUntil(() => Find<UnitDetailView>()?.WindowBase.IsOpen == true));
+		Assert.Same(unit, Get(Find<UnitDetailView>().WindowBase, "m_UnitData"));
 	}
 
 	[Theory]
