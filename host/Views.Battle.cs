@@ -47,7 +47,8 @@ public static partial class Views
 				.Asset("m_Adapter.m_Prefab", "BattleUnitListItem"));
 		Prefab("BattleUnitListItem", new View(typeof(UnitCatalogListItem)));
 		Prefab("BattleHelpTextGadget", Page(typeof(BattleHelpTextGadgetController)));
-		Prefab("BattleResultGadget", new View(typeof(BattleResultGadget)));
+		Prefab("BattleResultGadget", new View(typeof(BattleResultGadget)).Child("Win/Comment", typeof(CMNUILabel)).Child("Win/Chara", typeof(UITexture)).Ref("m_ObjWin", "Win")
+			.Child("Lose/Comment", typeof(CMNUILabel)).Child("Lose/Chara", typeof(UITexture)).Ref("m_ObjLose", "Lose"));
 		Prefab("BattleSpecialSkillDialog", Page(typeof(BattleSpecialDialogController)));
 		Prefab("TutorialArrow", new View().Child("Arrow", typeof(Animation)));
 		Prefab("Prefabs/Battle/BattleUI/BattleTotalDamageGadget", new View(typeof(BattleTotalDamageGadgetController)));

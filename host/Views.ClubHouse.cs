@@ -13,7 +13,8 @@ public static partial class Views
 		Of(SceneName.Training).Screens("[Training]Top", "CmnTeamEdit", "[ClubHouse]UnitCatalog", "CmnUnitDetail", "CmnBoostDialog", "ResultTraining");
 
 		// parts
-		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget), typeof(BoxCollider)));
+		Prefab("[Gadget]UnitIcon", new View(typeof(UnitGadget), typeof(BoxCollider)).Value("m_Behavior", UnitGadget.Behavior.Icon));
+		Prefab("[Gadget]UnitTeam", new View(typeof(UnitGadget), typeof(BoxCollider)).Value("m_Behavior", UnitGadget.Behavior.Team));	// a unit's row with its pages of values
 		Prefab("CmnBadge", new View(typeof(Badge)).Child("Label", typeof(UILabel)));
 		Prefab("CmnButtonEdit", new View(typeof(UIButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
 		Prefab("CmnInfoUnitNum", new View(typeof(CmnInfoUnitNum)));
@@ -36,7 +37,7 @@ public static partial class Views
 		edit.Link("ButtonBreakUp", "CmnButtonEdit", "ReceiveLinkPrefab", awake: true, rename: "ButtonBreakUp")
 			.Link("ButtonSuggest", "CmnButtonEdit", "ReceiveLinkPrefab", awake: true, rename: "ButtonSuggest");
 		Prefab("CmnTeamEdit", edit.Link("TeamInfo", "CmnTeamInfo", "ReceiveLinkPrefab", awake: true).Hidden("TeamInfo").Ref("m_TeamInfoLink", "TeamInfo"));
-		Prefab("CmnEditUnit", new View(typeof(TeamEditDragDropUnit), typeof(UIPanel), typeof(BoxCollider)).Child("UnitIcon", typeof(UnitGadget)));
+		Prefab("CmnEditUnit", new View(typeof(TeamEditDragDropUnit), typeof(UIPanel), typeof(BoxCollider)).Child("UnitIcon", typeof(UnitGadget)).Value("UnitIcon:m_Behavior", UnitGadget.Behavior.Icon));
 		Prefab("CmnFormationField", new View(typeof(TeamEditFormationField), typeof(BoxCollider)).Hidden("Disable").Ref("m_DisableObj", "Disable"));
 		View info = new View(typeof(TeamEditTeamInfo));
 		for (int i = 0; i < 6; i++) info.Link("Unit" + i, "CmnTeamEditUnitInfo", "ReceiveLinkPrefab", awake: true);
@@ -48,15 +49,15 @@ public static partial class Views
 
 		// unit catalog (list, team edit list, sell and fusion buttons, unit count) and its dialogs
 		View catalog = Page(typeof(UnitCatalogController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "ClubHouseListUnit").Asset("m_AdapterEdit.m_Prefab", "ClubHouseListUnit")
-			.ClubGrid("m_Adapter", 5, 3).ClubGrid("m_AdapterEdit", 5, 3)
+			.Grid("m_Adapter", 5, 3).Grid("m_AdapterEdit", 5, 3)
 			.Link("InfoUnit", "CmnInfoUnitNum", "ReceiveLinkPrefab", awake: true, rename: "InfoUnit")
 			.Link("HelperIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefabHelperIcon", awake: true)
 			.Link("ButtonRemove", "CmnButtonEdit", "ReceiveLinkPrefab", awake: true, rename: "ButtonRemove");
 		foreach (string b in new[] { "ButtonSell", "ButtonSellDecide", "ButtonSellCancel", "FusionYes", "FusionNo" })
 			catalog.Link(b, "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: b);
 		Prefab("[ClubHouse]UnitCatalog", catalog);
-		Prefab("ClubHouseListUnit", new View(typeof(UnitCatalogListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
-		Prefab("[Dialog]UnitSell", Page(typeof(UnitSellDialog)).Asset("m_Adapter.m_Prefab", "ClubHouseListUnit").ClubGrid("m_Adapter", 5, 2));
+		Prefab("ClubHouseListUnit", new View(typeof(UnitCatalogListItem), typeof(BoxCollider)).None("m_GadgetUnit").Link("UnitIcon", "[Gadget]UnitTeam", "ReceiveLinkPrefab", awake: true));
+		Prefab("[Dialog]UnitSell", Page(typeof(UnitSellDialog)).Asset("m_Adapter.m_Prefab", "ClubHouseListUnit").Grid("m_Adapter", 5, 2));
 		Prefab("Prefabs/Common/[ClubHouse]UnitEditConfirm", Page(typeof(UnitEditConfirmController)).Link("BtnLeft", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "BtnLeft")
 			.Link("BtnRight", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "BtnRight")
 			.Link("Unit1", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true, number: 1).Link("Unit2", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true, number: 2));
@@ -66,17 +67,17 @@ public static partial class Views
 
 		// unit detail (status and skill tabs, skills, the profile it switches to)
 		View detail = new View(typeof(UnitDetailView)).Child("Window", typeof(UnitDetailWindow), typeof(UIPanel)).Value("Window:m_WidgetConfig", Widgets(false, false, false)).Ref("m_charaDetailWindow", "Window")
-			.Child("Window/Status/UnitStatus", typeof(UnitGadget)).Ref("Window:m_ObjStatus", "Window/Status")
+			.Child("Window/Status/UnitStatus", typeof(UnitGadget)).Value("Window/Status/UnitStatus:m_Behavior", UnitGadget.Behavior.Status).Ref("Window:m_ObjStatus", "Window/Status")
 			.Link("Profile", "CmnUnitProfile", "ReceiveLinkPrefab", awake: true);
 		for (int i = 1; i < 3; i++) detail.Link("Window/Tab" + i, "CmnTabButton", "ReceiveLinkPrefab", "Window", awake: true, number: i);
 		for (int i = 0; i < 3; i++) detail.Link("Window/Skill" + i, "SkillListItem", "ReceiveLinkPrefab", "Window", awake: true, number: i);
 		Prefab("CmnUnitDetail", detail);
-		Prefab("CmnUnitProfile", Page(typeof(UnitProfileController)).Link("ButtonVoice", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonVoice")
+		Prefab("CmnUnitProfile", Page(typeof(UnitProfileController)).Value("m_UnitGadget.m_Behavior", UnitGadget.Behavior.Profile).Link("ButtonVoice", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonVoice")
 			.Link("ButtonDimension", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonDimension"));
 
 		// mix and limit break
 		Prefab("[ClubHouse]UnitMix", Page(typeof(UnitMixController)).Value("m_WidgetConfig", Widgets(true, false, false)).Child("Base", typeof(UnitMixBaseContents)).Ref("m_ContentsSrc", "Base")
-			.Child("Material", typeof(UnitMixMaterialContents)).Ref("m_ContentsDest", "Material").Asset("Material:m_Adapter.m_Prefab", "[ClubHouse]UnitMixMaterialListItem").ClubGrid("Material:m_Adapter", 5, 2)
+			.Child("Material", typeof(UnitMixMaterialContents)).Ref("m_ContentsDest", "Material").Asset("Material:m_Adapter.m_Prefab", "[ClubHouse]UnitMixMaterialListItem").Grid("Material:m_Adapter", 5, 2)
 			.Link("Base/UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", "Base", awake: true, rename: "UnitIcon")
 			.Link("Base/InfoButton", "CmnButtonDecide", "ReceiveLinkPrefab", "Base", awake: true, rename: "InfoButton")
 			.Link("BtnSelect", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnSelect")
@@ -90,7 +91,7 @@ public static partial class Views
 		for (int i = 0; i < 3; i++) limitBreak.Link("Material/Item" + i, "ClubHouseItemIcon", "ReceiveLinkPrefabItemkIcon", "Material", awake: true, number: i);
 		Prefab("[ClubHouse]BreakLimitMix", limitBreak);
 		Prefab("ClubHouseItemIcon", new View(typeof(ClubHouseItemIcon)));
-		Prefab("[ClubHouse]ItemCatalog", Page(typeof(LimitBreakItemCatalogController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "LimitBreakCatalogListItem").ClubGrid("m_Adapter", 4, 3));
+		Prefab("[ClubHouse]ItemCatalog", Page(typeof(LimitBreakItemCatalogController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "LimitBreakCatalogListItem").Grid("m_Adapter", 4, 3));
 		Prefab("LimitBreakCatalogListItem", new View(typeof(LimitBreakCatalogListItem), typeof(BoxCollider)).Link("BtnInfo", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnInfo"));
 
 		// club profile, its name dialog, emblems and their confirmation, colour
@@ -103,9 +104,9 @@ public static partial class Views
 		Prefab("[Gadget]EmblemIcon", new View(typeof(DWLoadTexture)));
 		Prefab("[Gadget]RankIcon", new View(typeof(DWLoadTexture)));
 		Prefab("[Dialog]ClubNameChange", Page(typeof(NameInputController)).Child("Input", typeof(UIInput), typeof(BoxCollider)).Ref("m_Input", "Input")
-			.Link("BtnDecide", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnDecide")
+			.Child("Decide", typeof(UIButton), typeof(BoxCollider)).Ref("m_ObjButton", "Decide").Link("Decide/BtnDecide", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "BtnDecide")
 			.Link("BtnClose", "CmnButtonClose", "ReceiveLinkPrefab", awake: true, rename: "BtnClose"));
-		Prefab("[ClubHouse]EmblemEdit", Page(typeof(ClubEditEmblemController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "ClubHouseEmblem").ClubGrid("m_Adapter", 4, 3)
+		Prefab("[ClubHouse]EmblemEdit", Page(typeof(ClubEditEmblemController)).Value("m_WidgetConfig", Widgets(true, false, false)).Asset("m_Adapter.m_Prefab", "ClubHouseEmblem").Grid("m_Adapter", 4, 3)
 			.Link("ButtonSort", "CmnButtonSort", "ReceiveLinkPrefab", awake: true, rename: "ButtonSort")
 			.Link("InfoBar", "CmnInfoUnitNum", "ReceiveLinkPrefab", awake: true, rename: "InfoBar"));
 		Prefab("CmnButtonSort", new View(typeof(CmnButton), typeof(BoxCollider)).Child("Label", typeof(CMNUILabel)));
@@ -114,17 +115,17 @@ public static partial class Views
 			.Link("BtnRight", "CmnButtonYes", "ReceiveLinkPrefab", awake: true, rename: "BtnRight")
 			.Link("Item", "CmnRewardGadget", "ReceiveLinkPrefab", awake: true));
 		Prefab("[ClubHouse]ColorEdit", Page(typeof(ClubEditColorController)).Link("ButtonDecide", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonDecide"));
-		Prefab("[ClubHouse]Book", Page(typeof(BookController)).Asset("m_Adapter.m_Prefab", "BookListItem").ClubGrid("m_Adapter", 5, 3));
-		Prefab("BookListItem", new View(typeof(BookListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
+		Prefab("[ClubHouse]Book", Page(typeof(BookController)).Asset("m_Adapter.m_Prefab", "BookListItem").Grid("m_Adapter", 5, 3));
+		Prefab("BookListItem", new View(typeof(BookListItem), typeof(BoxCollider)).None("m_GadgetUnit").Link("UnitIcon", "[Gadget]UnitTeam", "ReceiveLinkPrefab", awake: true));
 
 		// battle formation (the order the units go in)
 		View order = Page(typeof(FormationEditController));
 		for (int i = 0; i < 6; i++) order.Link("OwnUnit" + i, "FormationEditUnit", "ReceiveLinkPrefab", awake: true, rename: "OwnUnit" + i, number: i);
 		Prefab("CmnFormationEdit", order);
-		Prefab("FormationEditUnit", new View(typeof(FormationEditUnit), typeof(BoxCollider)));
+		Prefab("FormationEditUnit", new View(typeof(FormationEditUnit), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
 
 		// training: course list, boost choice, result
-		Prefab("[Training]Top", Page(typeof(TrainingController)).Value("m_WidgetConfig", Widgets(true, true, true, SubTutorialManager.EType.TrainingTop)).Asset("m_Adapter.m_Prefab", "TrainingListItem").ClubGrid("m_Adapter", 1, 5)
+		Prefab("[Training]Top", Page(typeof(TrainingController)).Value("m_WidgetConfig", Widgets(true, true, true, SubTutorialManager.EType.TrainingTop)).Asset("m_Adapter.m_Prefab", "TrainingListItem").Grid("m_Adapter", 1, 5)
 			.Link("ButtonChallenge", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonChallenge")
 			.Link("ButtonQuick", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonQuick")
 			.Link("ButtonResult", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonResult")
@@ -141,11 +142,5 @@ public static partial class Views
 		for (int i = 0; i < 6; i++) result.Link("Unit" + i, "ResultUnitExp", "ReceiveLinkPrefab", awake: true, number: i);
 		Prefab("ResultTraining", result);
 		Prefab("ResultUnitExp", new View(typeof(ResultExpItem)).Value("m_ConditionSpriteName", new[] { "Condition01", "Condition02", "Condition03", "Condition04", "Condition05" }).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
-	}
-
-	/// <summary>The list adapter of that field shows a page of so many columns and rows.</summary>
-	static View ClubGrid(this View v, string adapter, int columns, int rows)
-	{
-		return v.Value(adapter + ".m_ItemColumnCount", columns).Value(adapter + ".m_ItemRowCount", rows);
 	}
 }

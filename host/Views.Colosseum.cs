@@ -55,7 +55,7 @@ public static partial class Views
 		// battle log and its detail
 		Prefab("BattleLog", Page(typeof(BattleLogController)).Value("m_WidgetConfig", Widgets(teamDrawer: false)).List("m_Adapter", "BattleLogItem"));
 		Prefab("BattleLogItem", new View(typeof(BattleLogItem), typeof(BoxCollider)));
-		Prefab("BattleLogDetail", Page(typeof(BattleLogDetail)).Value("m_WidgetConfig", Widgets(teamDrawer: false)).List("m_AdapterOwn", "ClubHouseListUnit", "Own").List("m_AdapterEnemy", "ClubHouseListUnit", "Enemy")
+		Prefab("BattleLogDetail", Page(typeof(BattleLogDetail)).Value("m_WidgetConfig", Widgets(teamDrawer: false)).List("m_AdapterOwn", "ClubHouseListUnit", "Own", 6).List("m_AdapterEnemy", "ClubHouseListUnit", "Enemy", 6)
 			.Link("ViewChange", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ViewChange"));
 
 		// soul event: top (ticket count choice, period, next reward), difficulty choice, ticket shop
@@ -96,11 +96,11 @@ public static partial class Views
 			.Link("ButtonNo", "CmnButtonNo", "ReceiveLinkPrefab", awake: true, rename: "ButtonNo").Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
 	}
 
-	/// <summary>A list: its adapter in a clipped scroll view at the path, making items of that prefab.</summary>
-	static View List(this View v, string adapter, string item, string path = "ScrollView")
+	/// <summary>A list: its adapter in a clipped scroll view at the path, making items of that prefab, so many rows a page.</summary>
+	static View List(this View v, string adapter, string item, string path = "ScrollView", int rows = 4)
 	{
 		return v.Child(path, typeof(UIPanel), typeof(CMNUIScrollView)).Value(path + ":mClipping", UIDrawCall.Clipping.SoftClip)
-			.Child(path + "/List", typeof(ListItemAdapter)).Ref(adapter, path + "/List").Asset(adapter + ".m_Prefab", item);
+			.Child(path + "/List", typeof(ListItemAdapter)).Ref(adapter, path + "/List").Asset(adapter + ".m_Prefab", item).Grid(adapter, 1, rows);
 	}
 
 	/// <summary>An event top: the period part and the next reward with its item.</summary>

@@ -10,7 +10,7 @@ public static partial class Views
 		WidgetEngine.Config widgets = Widgets();
 		Of(SceneName.Gacha).Screens("[Gacha]Top", "[Gacha]UnitCatalog", "[Dialog]BuyConfirmation", "NewUnitProduction", "CmnUnitDetail", "CmnUnitProfile", "[Dialog]SNS");
 		Prefab("[Gacha]Top", Page(typeof(GachaTopController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.GachaTop))
-			.Asset("m_AdapteriOS.m_Prefab", "[Button]GachaList").Asset("m_AdapterAndroid.m_Prefab", "[Button]GachaList")
+			.Asset("m_AdapteriOS.m_Prefab", "[Button]GachaList").Asset("m_AdapterAndroid.m_Prefab", "[Button]GachaList").Grid("m_AdapteriOS", 1, 4).Grid("m_AdapterAndroid", 1, 4)
 			.Child("WebViewBanner", typeof(WebView), typeof(UIWidget)).Ref("m_WebViewBanner", "WebViewBanner")
 			.Link("SingleButton", "[Button]BuyGacha", "ReceiveLinkPrefab", awake: true, rename: "SingleButton")
 			.Link("MultiButton", "[Button]BuyGacha", "ReceiveLinkPrefab", awake: true, rename: "MultiButton")
@@ -36,7 +36,7 @@ public static partial class Views
 		Prefab("[Gacha]Result", row);
 		Prefab("[Gacha]Unit", new View(typeof(GachaResultItem), typeof(BoxCollider)).Clips("", "Wait", "Get", "New", "View", "NewEnd").Ref("m_Anim", "")
 			.Value("m_ItemRarity", new[] { "Rarity_N", "Rarity_R", "Rarity_SR", "Rarity_UR" }).Value("m_WaitAnimName", "Wait").Value("m_GetAnimName", "Get")
-			.Value("m_NewAnimName", "New").Value("m_ViewAnimName", "View").Value("m_NewEndAnimName", "NewEnd"));
+			.Value("m_NewAnimName", "New").Value("m_ViewAnimName", "View").Value("m_NewEndAnimName", "NewEnd").Link("UnitIcon", "[Gadget]UnitIcon", "CreateLinkPrefab", awake: true));
 
 		Of(SceneName.Shop).Screens("ShopTop", "[Shop]GoodsList", "ShopGiftBox", "CmnVIPMerit", "[Dialog]ShopAgeConfirm");
 		View top = Page(typeof(ShopTopController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.ShopTop));
@@ -44,7 +44,7 @@ public static partial class Views
 		for (int i = 0; i < menus.Length; i++) top.Link(menus[i], "ShopButtonL", "ReceiveLinkPrefab", awake: true, rename: menus[i], number: i + 1);
 		Prefab("ShopTop", top);
 		Prefab("ShopButtonL", new View(typeof(MenuButton), typeof(UIEventTrigger), typeof(BoxCollider)));
-		Prefab("[Shop]GoodsList", Page(typeof(GoodsListController)).Value("m_WidgetConfig", widgets).Asset("m_Adapter.m_Prefab", "[ListItem]Goods")
+		Prefab("[Shop]GoodsList", Page(typeof(GoodsListController)).Value("m_WidgetConfig", widgets).Asset("m_Adapter.m_Prefab", "[ListItem]Goods").Grid("m_Adapter", 1, 4)
 			.Link("ButtonAOS", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonAOS")
 			.Link("ButtonACS", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonACS"));
 		Prefab("[ListItem]Goods", new View(typeof(GoodsListItem), typeof(BoxCollider)).Link("UnitIcon", "[Gadget]UnitIcon", "ReceiveLinkPrefab", awake: true));
@@ -63,7 +63,7 @@ public static partial class Views
 		for (int i = 0; i < 5; i++) gift.Link("Items/Item" + i, "ShopGiftBoxItem", "ReceiveLinkPrefab", awake: true, number: i);
 		Prefab("ShopGiftBox", gift);
 		Prefab("ShopGiftBoxItem", new View(typeof(ShopGiftBoxItem)).Link("Reward", "CmnRewardGadget", "ReceiveLinkPrefab", awake: true));
-		Prefab("CmnVIPMerit", Page(typeof(VipDialogController)).Value("m_WidgetConfig", widgets).Asset("m_Adapter.m_Prefab", "CmnVipListItemRank"));
+		Prefab("CmnVIPMerit", Page(typeof(VipDialogController)).Value("m_WidgetConfig", widgets).Asset("m_Adapter.m_Prefab", "CmnVipListItemRank").Grid("m_Adapter", 1, 4));
 		Prefab("CmnVipListItemRank", new View(typeof(VipDialogListItem), typeof(BoxCollider)));
 	}
 

@@ -16,7 +16,7 @@ public static partial class Views
 			.Ref("Banner:m_uiTextures", "Banner/Texture"));
 		// missions: four tabs (daily, in progress, to receive, finished), the daily/achievement switch and the condition dialog
 		View missions = Page(typeof(HomeMissionController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.Achievement))
-			.Asset("m_MissionAdapter.m_Prefab", "HomeMissionListItem").Link("CloseButton", "CmnButtonClose", "CreateLinkPrefab", awake: true)
+			.Asset("m_MissionAdapter.m_Prefab", "HomeMissionListItem").Grid("m_MissionAdapter", 1, 4).Link("CloseButton", "CmnButtonClose", "CreateLinkPrefab", awake: true)
 			.Link("DailyButton", "HomeMissionKindButton", "CreateDailyLinkPrefab", awake: true)
 			.Link("AchievementButton", "HomeMissionKindButton", "CreateAchievementLinkPrefab", awake: true);
 		for (int i = 1; i <= 4; i++) missions.Link("Tab" + i, "CmnTabButton", "ReceiveLinkPrefab", awake: true, number: i);
@@ -28,7 +28,7 @@ public static partial class Views
 		Prefab("HomeMissionDialogListItem", new View(typeof(HomeMissionDialogListItem)).Link("Reward", "CmnRewardGadget", "CreateRewardLinkPrefab", awake: true));
 		// present box
 		Prefab("MailBox", Page(typeof(MailBoxController)).Value("m_WidgetConfig", Widgets(tutorial: SubTutorialManager.EType.GiftBox))
-			.Asset("m_Adapter.m_Prefab", "HomePresentBoxItem").Child("m_ObjAll", typeof(UIButton)).Ref("m_ObjAll", "m_ObjAll")
+			.Asset("m_Adapter.m_Prefab", "HomePresentBoxItem").Grid("m_Adapter", 1, 4).Child("m_ObjAll", typeof(UIButton)).Ref("m_ObjAll", "m_ObjAll")
 			.Link("CmnPagination", "CmnPagination", "ReceiveLinkPrefab", awake: true));
 		Prefab("HomePresentBoxItem", new View(typeof(HomePresentBoxItem)).Link("Reward", "CmnRewardGadget", "CreateRewardLinkPrefab", awake: true));
 		// login stamps: the popup, its reward dialog and the unit status popup
@@ -37,11 +37,11 @@ public static partial class Views
 		Prefab("HomeStampItem", new View(typeof(HomeStampItem)).Link("Reward", "CmnRewardGadget", "CreateRewardLinkPrefab", awake: true));
 		Prefab("[Dialog]StampReward", Page(typeof(HomeStampRewardDialog)).Link("CloseButton", "CmnButtonClose", "CreateLinkPrefab", awake: true)
 			.Link("Reward", "CmnRewardGadget", "CreateRewardLinkPrefab", awake: true));
-		Prefab("[Dialog]StampUnitDetail", Page(typeof(HomeStampUnitDetailController)));
+		Prefab("[Dialog]StampUnitDetail", Page(typeof(HomeStampUnitDetailController)).Value("m_Unit.m_Behavior", UnitGadget.Behavior.Stamp));
 		// the option dialog (home and the other menu)
 		Prefab("CmnOptionMenu", Page(typeof(OptionMenuDialogController)));
 		// parts
-		Prefab("CmnRewardGadget", new View(typeof(RewardGadget)));
+		Prefab("CmnRewardGadget", new View(typeof(RewardGadget)).Value("m_UnitGadget.m_Behavior", UnitGadget.Behavior.RewardIcon));
 		Prefab("CmnTabButton", new View(typeof(TabButton), typeof(UIToggle), typeof(BoxCollider)));
 		Prefab("CmnPagination", new View(typeof(CmnPagination)));
 	}

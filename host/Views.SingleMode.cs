@@ -10,7 +10,7 @@ public static partial class Views
 			.Screens("SingleModeAreaTop", "SingleModeStageTop", "SingleModeStory", "CmnMatching", "CmnTeamEdit", "[ClubHouse]UnitCatalog", "CmnUnitDetail",
 				"[Dialog]RuleCheck", "[Dialog]FriendUnitChangeConfirm", "CmnLobiOptionMenu", "CmnEnemyInfo", "[Dialog]StageMissionDetail");
 		// the world (area select) and its 3D map
-		Prefab("SingleModeAreaTop", Page(typeof(SingleModeAreaController)).Value("m_WidgetConfig", Widgets(menu: false, teamDrawer: true, tutorial: SubTutorialManager.EType.SingleModeTop)).Asset("m_Adapter.m_Prefab", "CmnBannerListItem").Asset("m_AdapterMapChange.m_Prefab", "SingleModeMapNameList")
+		Prefab("SingleModeAreaTop", Page(typeof(SingleModeAreaController)).Value("m_WidgetConfig", Widgets(menu: false, teamDrawer: true, tutorial: SubTutorialManager.EType.SingleModeTop)).Asset("m_Adapter.m_Prefab", "CmnBannerListItem").Asset("m_AdapterMapChange.m_Prefab", "SingleModeMapNameList").Grid("m_AdapterMapChange", 1, 4)
 			.Link("WorldChangeButton", "WorldChangeButton", "ReceiveLinkPrefab", awake: true).Link("MapChangeButton", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "MapChangeButton"));
 		Prefab("WorldChangeButton", new View(typeof(SingleModeWorldChangeButton), typeof(BoxCollider), typeof(UIEventTrigger)));
 		Prefab("SingleModeMapNameList", new View(typeof(SingleModeMapNameList), typeof(BoxCollider)));
@@ -27,7 +27,7 @@ public static partial class Views
 		Prefab("Prefabs/SingleMode/Line", new View(typeof(SingleMode3DAreaObject), typeof(Animator)));
 		Prefab("Prefabs/SingleMode/SingleModeAreaStatus", new View(typeof(SingleModeAreaNewComplate)));
 		// the stage select
-		View stage = Page(typeof(SingleModeStageSelectController)).Value("m_WidgetConfig", Widgets(menu: false, teamDrawer: true, tutorial: SubTutorialManager.EType.None)).Asset("m_Adapter.m_Prefab", "SingleModeStageSelectItem")
+		View stage = Page(typeof(SingleModeStageSelectController)).Value("m_WidgetConfig", Widgets(menu: false, teamDrawer: true, tutorial: SubTutorialManager.EType.None)).Asset("m_Adapter.m_Prefab", "SingleModeStageSelectItem").Grid("m_Adapter", 1, 4)
 			.Child("Cost", typeof(CMNUILabel)).Ref("m_ObjCost", "Cost");
 		foreach (string b in new[] { "BtnDecide", "BtnRule", "BtnStory" }) stage.Link(b, "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: b);
 		stage.Link("Term", "CmnPeriod", "ReceiveLinkPrefab", awake: true, rename: "Term").Link("BtnReward", "CmnButtonDecide", "RewardLinkPrefab", awake: true, rename: "BtnReward");
@@ -46,7 +46,7 @@ public static partial class Views
 		Prefab("MissionTab", new View(typeof(TabButton), typeof(UIToggle)));
 		Prefab("CmnPeriod", new View(typeof(CmnPeriod)));
 		Prefab("EmblemTexture", new View(typeof(UITexture), typeof(DWLoadTexture)));
-		Prefab("CmnUnitGadget", new View(typeof(UnitGadget), typeof(BoxCollider)));
+		Prefab("CmnUnitGadget", new View(typeof(UnitGadget), typeof(BoxCollider)).Value("m_Behavior", UnitGadget.Behavior.Icon));
 		// the stage's dialogs
 		View rule = Page(typeof(CmnRegulationViolation)).Link("BtnClose", "CmnButtonClose", "ReceiveLinkPrefab", awake: true, rename: "BtnClose");
 		for (int i = 0; i < 6; i++) rule.Link("Unit" + i, "CmnUnitGadget", "ReceiveLinkPrefab", awake: true, number: i).Link("Helper" + i, "HelperMark", "ReceiveLinkPrefab_Helper", awake: true, number: i);

@@ -13,7 +13,7 @@ public static partial class Views
 			.Link("ButtonCS", "CmnButtonDecide", "ReceiveLinkPrefab", awake: true, rename: "ButtonCS"));
 		Prefab("TitleNotice", Page(typeof(TitleNoticeContoroller)));
 		Prefab("CmnTitleMaintenanceWindow", Page(typeof(TitleMaintenanceDialog)));
-		Prefab("CmnTransferCodeInputWindow", Page(typeof(TransferCodeInputController)));
+		Prefab("CmnTransferCodeInputWindow", Page(typeof(TransferCodeInputController)).Child("ButtonYes", typeof(UIButton), typeof(BoxCollider)).Ref("m_YesButtonObj", "ButtonYes"));
 		Prefab("CmnTransferCodePublishWindow", Page(typeof(TransferCodePublishController)).Link("ButtonClose", "CmnButtonClose", "CreateLinkPrefab", awake: true, rename: "ButtonClose")
 			.Link("ButtonCopy", "CmnButtonDecide", "CreateLinkPrefab", awake: true, rename: "ButtonCopy"));
 	}

@@ -69,7 +69,7 @@ public static partial class Views
 		RegisterClubHouse();
 		RegisterGacha();
 		RegisterViewers();
-		View.Container(typeof(ListItemAdapter), typeof(UIPanel), typeof(CMNUIScrollView));
+		View.Container(typeof(ListItemAdapter), new View(typeof(UIPanel), typeof(CMNUIScrollView)).Value("mClipping", UIDrawCall.Clipping.SoftClip));
 		// the system prefabs
 		Prefab("Prefabs/Common/CmnAppSystem", new View(typeof(AppSystem)).Child("Camera", typeof(Camera)).Child("Camera/Panel", typeof(UIPanel))
 			.Child("DebugDisp", typeof(AppDebugDisp)));	// the debug overlay: kept with the system, over whichever scene runs (SceneBase.Instance)
@@ -77,10 +77,9 @@ public static partial class Views
 		Prefab("Prefabs/Common/CmnTips", new View(typeof(NowLoadingController)));
 		Prefab("Prefabs/Common/CmnFade", new View(typeof(DWFade)));
 		Prefab("Prefabs/Dialog/BackGround", new View(typeof(UITexture)));
-		Prefab("Prefabs/Dialog/[Dialog]AppSystem", new View(typeof(AppSystemDialog), typeof(Animation)).Child("Left", typeof(UIButton)).Child("Right", typeof(UIButton)));
+		Prefab("Prefabs/Dialog/[Dialog]AppSystem", new View(typeof(AppSystemDialog), typeof(Animation)).Child("Left", typeof(UIButton)).Child("Right", typeof(UIButton)).Message2());
 		foreach (string d in new[] { "[Dialog]Large", "[Dialog]Middle", "[Dialog]Small" }) {
-			Prefab("Prefabs/Dialog/" + d, new View(typeof(AppDialog)).Child("ScrollView", typeof(UIPanel), typeof(CMNUIScrollView)).Ref("m_ScrollView", "ScrollView")
-				.Child("ScrollView/Message2", typeof(CMNUILabel), typeof(BoxCollider)).Ref("m_LabelMessage2", "ScrollView/Message2")
+			Prefab("Prefabs/Dialog/" + d, new View(typeof(AppDialog)).Message2()
 				.Link("CmnButtonYes", "CmnButtonYes").Link("CmnButtonNo", "CmnButtonNo").Link("CmnButtonClose", "CmnButtonClose").Link("CmnButtonDecide", "CmnButtonDecide"));
 		}
 		foreach (string b in new[] { "CmnButtonYes", "CmnButtonNo", "CmnButtonClose", "CmnButtonDecide" }) Prefab(b, new View(typeof(CmnButton), typeof(BoxCollider), typeof(UIPlaySoundExtension)).Child("Label", typeof(CMNUILabel)));
@@ -135,6 +134,19 @@ public static partial class Views
 	static WidgetEngine.Config Widgets(bool userInfo = true, bool menu = true, bool teamDrawer = false, SubTutorialManager.EType tutorial = SubTutorialManager.EType.None)
 	{
 		return new WidgetEngine.Config(true, false, userInfo, menu, false, teamDrawer, tutorial);
+	}
+
+	/// <summary>The list adapter of that field shows a page of so many columns and rows.</summary>
+	static View Grid(this View v, string adapter, int columns, int rows)
+	{
+		return v.Value(adapter + ".m_ItemColumnCount", columns).Value(adapter + ".m_ItemRowCount", rows);
+	}
+
+	/// <summary>A dialog's second message: a label with its collider in the scroll view the dialog stretches to fit it.</summary>
+	static View Message2(this View v)
+	{
+		return v.Child("ScrollView", typeof(UIPanel), typeof(CMNUIScrollView)).Ref("m_ScrollView", "ScrollView")
+			.Child("ScrollView/Message2", typeof(CMNUILabel), typeof(BoxCollider)).Ref("m_LabelMessage2", "ScrollView/Message2");
 	}
 
 	/// <summary>A page or dialog: its controller on a root with its own UIPanel.</summary>

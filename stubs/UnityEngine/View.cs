@@ -22,7 +22,7 @@ namespace UnityEngine
 		readonly List<(string field, object value, int kind)> m_refs = new List<(string, object, int)>();
 		readonly List<(string path, string[] clips)> m_clips = new List<(string, string[])>();
 		readonly List<(string path, int layer)> m_layers = new List<(string, int)>();
-		static readonly Dictionary<Type, Type[]> s_containers = new Dictionary<Type, Type[]>();
+		static readonly Dictionary<Type, View> s_containers = new Dictionary<Type, View>();
 
 		public View(params Type[] components) { m_components = components; }
 
@@ -56,8 +56,8 @@ namespace UnityEngine
 		/// <summary>The serialized field set to a plain value (a name, a number, a flag).</summary>
 		public View Value(string field, object value) { m_refs.Add((field, value, 3)); return this; }
 
-		/// <summary>A blank component of that type stands in a parent with those components (a list adapter in its scroll view).</summary>
-		public static void Container(Type type, params Type[] parentComponents) { s_containers[type] = parentComponents; }
+		/// <summary>A blank component of that type stands in a parent with the root components and values of that view (a list adapter in its scroll view).</summary>
+		public static void Container(Type type, View parent) { s_containers[type] = parent; }
 
 		internal static void ClearContainers() { s_containers.Clear(); }
 
@@ -181,7 +181,11 @@ namespace UnityEngine
 		/// <summary>A blank child named after the field with a component of that type (an Animation for a GameObject).</summary>
 		static object Blank(Type type, Transform parent, string name, int depth, HashSet<(object, string)> empty)
 		{
-			if (s_containers.TryGetValue(type, out Type[] around)) parent = Child(parent, name + "View", around);
+			if (s_containers.TryGetValue(type, out View around))
+			{
+				parent = Child(parent, name + "View", around.m_components);
+				foreach (var r in around.m_refs) Apply(parent.gameObject, r.field, r.value, r.kind, empty);
+			}
 			Transform t = Child(parent, name);
 			Component c = type == typeof(Transform) ? t : t.gameObject.AddComponent(type == typeof(GameObject) ? typeof(Animation) : type);
 			if (c != null && !s_containers.ContainsKey(type)) Fill(c, t, depth - 1, empty);
