@@ -56,9 +56,16 @@ public static partial class Views
 			.Clips("", "DamagePopup").Value("m_clip", Resources.Load("DamagePopup", typeof(AnimationClip))));	// its clip plays on PopupStart
 
 		// the battle objects: units and their models, ball, markers, direction, lines, panels, shadows, stage
-		Prefab("BattleUnitBase", new View(typeof(BattleUnit), typeof(BoxCollider)).Child("Pos/Vertical/Direction")
-			.Ref("m_UnitPosition", "Pos").Ref("m_UnitVertical", "Pos/Vertical").Ref("m_UnitDirection", "Pos/Vertical/Direction"));
-		View model = new View(typeof(BattleUnitState), typeof(Animator));
+		// a unit's collider is on its own object, which is its position (the outer wall and a tap take the BattleUnit from
+		// the collider they meet), in the layer the unit rays look for, on a body (Unity sends trigger contacts to bodies);
+		// 0.3 wide, so that a loose ball's catch-back step (0.3) from an edge panel stays off the wall, which logs it
+		Prefab("BattleUnitBase", new View(typeof(BattleUnit), typeof(BoxCollider), typeof(Rigidbody)).Child("Vertical/Direction")
+			.Ref("m_UnitPosition", "").Ref("m_UnitVertical", "Vertical").Ref("m_UnitDirection", "Vertical/Direction")
+			.Value("m_Center", new Vector3(0f, 0.5f, 0f)).Value("m_Size", new Vector3(0.3f, 1f, 0.3f)).Layer("", LayerMask.NameToLayer("Unit")));
+		// the hit's clip of a blow-off (HitType 2; a bend-back ends by HitStartMotionFinish): its start and get-up
+		// (BattleConst MOTION_FRAME_HIT_*) around the loop the unit flies in (IsLooping0), then the get-up's event
+		View model = new View(typeof(BattleUnitState), typeof(Animator))
+			.ClipEvent("", "HitStart", BattleConst.MOTION_FRAME_HIT_START_TOTAL + BattleConst.MOTION_FRAME_HIT_LANDING_TOTAL, "HitGetUpFinish", "HitType=2", "IsLooping0");
 		foreach (string bone in new[] { "Ball_Attach", "Bn_Head", "Bn_Spine", "Bn_HeadNub" }) model.Child(bone);
 		Prefab("Characters/UnitModel", model);
 		Prefab("BattleBallObject", new View(typeof(MeshRenderer)).Child("Trail", typeof(TrailRenderer)));
@@ -100,7 +107,7 @@ public static partial class Views
 			.Value(root + "/Camera:m_CameraPosList", new Vector3[3]).Value(root + "/Camera:m_TargetPosList", new Vector3[3])
 			.Child(root + "/Ball", typeof(BattleBall)).Child(root + "/Phase", typeof(BattlePhase)).Child(root + "/Input", typeof(BattleInput))
 			.Child(root + "/Time", typeof(BattleTime)).Child(root + "/EffectClose", typeof(BattleEffectClose))
-			.Child(root + "/OuterWall", typeof(BoxCollider), typeof(BattleOuterWall)).Child(root + "/LoseBall", typeof(BattleCurveHermite), typeof(BattleLoseBall))
+			.Child(root + "/LoseBall", typeof(BattleCurveHermite), typeof(BattleLoseBall))
 			.Child(root + "/Sequence", typeof(BattleBallSequence)).Child(root + "/Sequence/Line", typeof(BattleLineManager))
 			.Ref(root + "/Sequence:m_BallTransitionLine", root + "/Sequence/Line").Asset(root + "/Sequence/Line:m_LinePrefab", "BattleLine")
 			// the parts made when BattleRoot wakes, each handed to its owner
@@ -111,5 +118,9 @@ public static partial class Views
 		foreach (string receiver in new[] { "BattleStart", "ResultGameSet", "BattleAttackTurn", "BattleDefenseTurn", "BattleExtraAttackTurn" })
 			v.Link(root + "/" + receiver, "BattleDirection", "CreateLinkPrefab" + receiver, root + "/Phase", awake: true);
 		for (int i = 0; i < 6; i++) v.Link(root + "/MoveLine" + i, "BattleMoveLine", "CreateLinkPrefabDefMoveLine", root + "/Input", awake: true);
+		// the outer walls: triggers along the courts' outer edges (back x = ±3, sides z = ±1.5: BattlePanel's infield)
+		foreach (var (wall, x, z, w, d) in new[] { ("Back0", -3.5f, 0f, 1f, 5f), ("Back1", 3.5f, 0f, 1f, 5f), ("Side0", 0f, -2f, 8f, 1f), ("Side1", 0f, 2f, 8f, 1f) })
+			v.Child(root + "/OuterWall/" + wall, typeof(BoxCollider), typeof(BattleOuterWall)).Value(root + "/OuterWall/" + wall + ":m_IsTrigger", true)
+				.Value(root + "/OuterWall/" + wall + ":m_Center", new Vector3(x, 1f, z)).Value(root + "/OuterWall/" + wall + ":m_Size", new Vector3(w, 2f, d));
 	}
 }

@@ -285,11 +285,18 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Keeps its parameters, and per layer the state last played; a state lasts one second (no clips here),
-	/// its normalizedTime grows with the frame time times speed.
+	/// its normalizedTime grows with the frame time times speed. A state whose clip carries an event (the views
+	/// table declares it, View.ClipEvent) calls the event's method as the player does (SendMessage) once it has
+	/// played that many frames.
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		sealed class LayerState { public string name = ""; public int hash; public float time; public float weight = 1f; }
+		sealed class LayerState { public string name = ""; public int hash; public float time; public float weight = 1f; public float played; public int fired; }
+
+		/// <summary>A clip event: after that many frames (30 a second) of the state, while the int parameter has
+		/// that value (when one is named); the state's time holds while its loop bool (when named) is true.</summary>
+		internal struct ClipEvent { public string state, method, param, loop; public int frames, value; }
+		internal List<ClipEvent> m_events = new List<ClipEvent>();
 		readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
 		readonly Dictionary<int, LayerState> m_layers = new Dictionary<int, LayerState>();
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -353,6 +360,7 @@ namespace UnityEngine
 			s.hash = StringToHash(shortName);
 			if (!float.IsNegativeInfinity(normalizedTime)) s.time = normalizedTime;
 			else if (!same) s.time = 0f;
+			if (!same || !float.IsNegativeInfinity(normalizedTime)) { s.played = 0f; s.fired = 0; }	// played (again): its events come again
 		}
 		public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
 		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
@@ -392,7 +400,20 @@ namespace UnityEngine
 
 		void Advance(float dt)
 		{
-			foreach (LayerState s in m_layers.Values) s.time += dt * speed;
+			foreach (LayerState s in new List<LayerState>(m_layers.Values))
+			{
+				s.time += dt * speed;
+				bool held = false;
+				foreach (ClipEvent e in m_events) held |= e.state == s.name && e.loop != null && GetBool(e.loop);
+				if (!held) s.played += dt * speed;
+				for (int i = 0; i < m_events.Count; i++)
+				{
+					ClipEvent e = m_events[i];
+					if (e.state != s.name || (s.fired & 1 << i) != 0 || s.played * 30f < e.frames) continue;
+					s.fired |= 1 << i;
+					if (fireEvents && (e.param == null || GetInteger(e.param) == e.value)) gameObject.SendMessage(e.method);
+				}
+			}
 		}
 		internal override void TickInternal(float dt)
 		{

@@ -8,9 +8,10 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Drives the engine: host/ and tests call this, the game's code never does.
-	/// Each Step is one frame: time advances by FrameSeconds (scaled by Time.timeScale), then Start, FixedUpdate,
-	/// Update, Invoke, coroutines, animations, LateUpdate, OnGUI, end-of-frame coroutines, pending Destroy, a pending
-	/// level load; finally, when WaitForWebRequests is set, it waits for WWW requests still running.
+	/// Each Step is one frame: time advances by FrameSeconds (scaled by Time.timeScale), then Start, FixedUpdate
+	/// (each fixed step with its trigger contacts), Update, Invoke, coroutines, animations, LateUpdate, OnGUI,
+	/// end-of-frame coroutines, pending Destroy, a pending level load; finally, when WaitForWebRequests is set, it
+	/// waits for WWW requests still running.
 	/// </summary>
 	public static class EngineLoop
 	{
@@ -69,6 +70,8 @@ namespace UnityEngine
 			Engine.s_loadedLevelName = "";
 			Engine.s_loadedLevel = -1;
 			Engine.s_fixedAccumulator = 0f;
+			Physics.s_colliders.Clear();
+			Physics.s_touching.Clear();
 			Resources.ClearCache();
 			Time.ResetInternal();
 			Input.ResetInputForTests();
@@ -498,6 +501,7 @@ namespace UnityEngine
 				s_fixedAccumulator -= Time.fixedDeltaTime;
 				fixedSteps++;
 				RunMessage("FixedUpdate");
+				Physics.StepTriggers();
 			}
 			RunMessage("Update");
 			RunInvokes();

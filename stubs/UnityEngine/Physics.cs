@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine) for this project: colliders, Physics raycasts against collider bounds, LayerMask.
+// Stand-in for the Unity engine (UnityEngine) for this project: colliders, Rigidbody, Physics raycasts against collider bounds and trigger contacts, LayerMask.
 using System;
 using System.Collections.Generic;
 
@@ -20,8 +20,11 @@ namespace UnityEngine
 	/// <summary>A collider's volume is its world-space bounds (an axis-aligned box); raycasts hit that box.</summary>
 	public class Collider : Component
 	{
+		[SerializeField] bool m_IsTrigger;
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
+		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+
+		internal override void OnAddedInternal() { Physics.s_colliders.Add(this); }
 
 		/// <summary>Box in the collider's local space.</summary>
 		internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.zero);
@@ -69,8 +72,9 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; } = Vector3.zero;
-		public Vector3 size { get; set; } = Vector3.one;
+		[SerializeField] Vector3 m_Center = Vector3.zero, m_Size = Vector3.one;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
 		internal override Bounds LocalBox => new Bounds(center, size);
 	}
@@ -98,6 +102,9 @@ namespace UnityEngine
 			}
 		}
 	}
+
+	/// <summary>A body the physics moves: plain state. Unity reports trigger contacts only for pairs of which one collider is on a Rigidbody (its object or a parent).</summary>
+	public class Rigidbody : Component { }
 
 	public static class Physics
 	{
@@ -145,6 +152,49 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(new Ray(origin, direction), maxDistance, layerMask);
+		}
+
+		internal static readonly List<Collider> s_colliders = new List<Collider>();
+		internal static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>
+		/// The fixed step's trigger contacts, as Unity's: an enabled trigger collider and another enabled collider of
+		/// active objects whose world bounds overlap, on two bodies of which one is a Rigidbody, send OnTriggerEnter
+		/// at the first step, OnTriggerStay at the next ones and OnTriggerExit when they part, to the scripts of
+		/// both objects. A collider disabled or destroyed while touching leaves without OnTriggerExit, as in Unity.
+		/// </summary>
+		internal static void StepTriggers()
+		{
+			s_colliders.RemoveAll(c => c.m_destroyed);
+			var all = new List<(Collider c, Component body)>();
+			foreach (Collider c in s_colliders)
+				if (c.enabled && c.gameObject.activeInHierarchy)
+				{
+					Component body = null;
+					for (Transform p = c.transform; p != null && body == null; p = p.m_parent) body = p.m_gameObject.GetComponent(typeof(Rigidbody));
+					all.Add((c, body));
+				}
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (var (t, bt) in all)
+			{
+				if (!t.isTrigger) continue;
+				Bounds tb = t.bounds;
+				foreach (var (o, bo) in all)
+				{
+					if (o == t || o.isTrigger && o.GetInstanceID() < t.GetInstanceID() || bt == bo || !tb.Intersects(o.bounds)) continue;
+					now.Add((t, o));
+					string message = s_touching.Contains((t, o)) ? "OnTriggerStay" : "OnTriggerEnter";
+					Engine.SendMessageTo(t.gameObject, message, o);
+					Engine.SendMessageTo(o.gameObject, message, t);
+				}
+			}
+			foreach (var (t, o) in s_touching)
+				if (!now.Contains((t, o)) && all.Exists(a => a.c == t) && all.Exists(a => a.c == o))
+				{
+					Engine.SendMessageTo(t.gameObject, "OnTriggerExit", o);
+					Engine.SendMessageTo(o.gameObject, "OnTriggerExit", t);
+				}
+			s_touching = now;
 		}
 	}
 

@@ -22,6 +22,7 @@ namespace UnityEngine
 		readonly List<(string field, object value, int kind)> m_refs = new List<(string, object, int)>();
 		readonly List<(string path, string[] clips)> m_clips = new List<(string, string[])>();
 		readonly List<(string path, int layer)> m_layers = new List<(string, int)>();
+		readonly List<(string path, Animator.ClipEvent e)> m_events = new List<(string, Animator.ClipEvent)>();
 		static readonly Dictionary<Type, Type[]> s_containers = new Dictionary<Type, Type[]>();
 
 		public View(params Type[] components) { m_components = components; }
@@ -40,6 +41,18 @@ namespace UnityEngine
 
 		/// <summary>The object at the path is in that layer (raycasts pick their objects by layer).</summary>
 		public View Layer(string path, int layer) { m_layers.Add((path, layer)); return this; }
+
+		/// <summary>
+		/// The Animator at the path plays a state whose clip carries an event: the method is called once the state has
+		/// played that many frames (30 a second), if then the int parameter of <paramref name="when"/> ("Name=value")
+		/// has that value; the state's time holds while the bool parameter <paramref name="loop"/> is true.
+		/// </summary>
+		public View ClipEvent(string path, string state, int frames, string method, string when = null, string loop = null)
+		{
+			string[] w = when?.Split('=');
+			m_events.Add((path, new Animator.ClipEvent { state = state, frames = frames, method = method, param = w?[0], value = w == null ? 0 : int.Parse(w[1]), loop = loop }));
+			return this;
+		}
 
 		// A field is named "path:field.member": the field of the first component of the object at the slash path
 		// ("" or no path: the root) that has it, then members of what it holds ("m_Adapter.m_Prefab").
@@ -73,6 +86,7 @@ namespace UnityEngine
 				foreach (string clip in c.clips) a.AddClip((AnimationClip)Resources.Placeholder(typeof(AnimationClip), clip), clip);
 			}
 			foreach (var l in m_layers) Child(go.transform, l.path).gameObject.layer = l.layer;
+			foreach (var e in m_events) Child(go.transform, e.path, typeof(Animator)).GetComponent<Animator>().m_events.Add(e.e);
 			var empty = new HashSet<(object, string)>();
 			var later = new List<(string, object, int)>();
 			foreach (var r in m_refs) if (!Apply(go, r.field, r.value, r.kind, empty)) later.Add(r);

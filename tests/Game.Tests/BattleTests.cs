@@ -15,23 +15,30 @@ public class BattleTests : GameTest
 	[Fact]
 	public void BattleStartsFromItsInitResponseAndStepsTurnsToTheResult()
 	{
-		StartBattle(turnMax: 6);
+		StartBattle(init => {	// a stronger team against a weaker one, with shots that land
+			init.random_seed = 2024;
+			foreach (var u in init.my_team_unit_list) { u.str = 400; u.dex = 300; }
+			foreach (var u in init.op_team_unit_list) { u.hp = 600; u.str = 200; u.dex = 300; }
+		}, turnMax: 6);
 		Assert.Equal(new[] { "battle/Init", "battle/Ready" }, Server.Posts.Select(p => p.Split(' ')[0]));
 		Assert.Equal(5, BattleData.battleID);
 		Assert.Equal(8, BattleManager.GetUnit(1, 2).M_HomePanel);
-		Assert.Equal(1000, BattleManager.GetUnit(1, 2).hpNow);
+		Assert.Equal(600, BattleManager.GetUnit(1, 2).hpNow);
 		Assert.Equal(1, BattlePhase.turnNum);
 
-		// both teams played by the AI from here on: each turn's action ends when the ball is held and all units stand idle
+		// both teams played by the AI from here on: each turn's action ends when the ball is held and all units stand
+		// idle (a hit unit once its get-up motion has played, a knocked-out one once it has left the court)
 		Find<UIToggle>().Set(true);	// the Auto button
 		var phases = new List<(int, BattlePhase.Type)>();
-		Assert.True(Step(4000, () => {
+		Assert.True(StepUntil(() => {
 			if (phases.Count == 0 || phases.Last() != (BattlePhase.turnNum, BattlePhase.NowPhase)) phases.Add((BattlePhase.turnNum, BattlePhase.NowPhase));
 			return BattlePhase.NowPhase == BattlePhase.Type.GO_TO_RESULT;
-		}));
+		}, 4000));
 		Assert.Equal(Enumerable.Range(1, 6), phases.Select(p => p.Item1).Distinct());
 		Assert.Contains((2, BattlePhase.Type.ACTION_BALL), phases);
 		Assert.Contains((6, BattlePhase.Type.GAME_SET), phases);
+		Assert.Contains(BattleManager.GetUnitList(1), u => u.removed);
+		Assert.Equal(BattleResult.WIN, RuntimeData.CurrentBattleResult);
 	}
 
 	/// The ball flies from the pitcher to the catcher, who takes the damage of the result and is pushed.
@@ -44,7 +51,7 @@ public class BattleTests : GameTest
 		BattleUnit pitcher = BattleManager.GetUnit(0, 0), catcher = BattleManager.GetUnit(1, 2);
 		ShootAt(pitcher, 8);
 		var path = new List<Vector3>();
-		Assert.True(Step(600, () => {
+		Assert.True(StepUntil(() => {
 			if (BattleBall.state == BallState.InNShot) path.Add(BattleBall.BallShow.position);
 			return catcher.hpNow < 1000 && catcher.forceMoveType != ForceMoveType.NONE;
 		}));
@@ -56,23 +63,27 @@ public class BattleTests : GameTest
 		Assert.Equal(1000 - damage, catcher.hpNow);
 		Assert.Equal(move, catcher.forceMoveType);
 		Assert.Equal(CurbType.NONE, catcher.curbType);
+		// then it stands at its home panel again (the hit one once its get-up motion has played)
+		Assert.True(StepUntil(() => catcher.state == UnitState.Idle && !catcher.M_IsMoving, 300));
+		Assert.Equal(BattleStageManager.GetPanelPosForUnit(1, catcher.M_HomePanel), catcher.unitPosition);
 	}
 
-	/// A hit that empties the HP knocks the unit out: it flies to the outer wall, which sends it off the court.
+	/// A hit that empties the HP knocks the unit out: it flies toward the court's edge (x = 3) and leaves at the outer
+	/// wall there, which lets the outfielder standing at it be.
 	[Fact]
 	public void KnockedOutUnitLeavesTheCourtAtTheOuterWall()
 	{
 		StartBattle(init => { init.my_team_unit_list[0].dex = 1000; init.op_team_unit_list[2].agi = 0; init.op_team_unit_list[2].hp = 300; });
-		BattleUnit catcher = BattleManager.GetUnit(1, 2), other = BattleManager.GetUnit(1, 1);
+		BattleUnit catcher = BattleManager.GetUnit(1, 2), outfielder = BattleManager.GetUnit(0, 4);
 		ShootAt(BattleManager.GetUnit(0, 0), 8);
 		Assert.True(StepUntil(() => catcher.hpNow == 0));
 		Assert.Equal(CurbType.HIT_BACK, catcher.curbType);
 		Assert.True(catcher.infield && !catcher.removed);
-		var wall = Find<BattleOuterWall>();
-		wall.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
-		wall.SendMessage("OnTriggerEnter", catcher.GetComponent<Collider>());
-		Assert.True(StepUntil(() => catcher.removed, 300));
-		Assert.False(other.removed);
+		float x = 0f;
+		Assert.True(StepUntil(() => { if (!catcher.removed) x = catcher.unitPosition.x; return catcher.removed; }, 300));
+		Assert.InRange(x, 2.5f, 3f);	// in flight to x = 3.5, before it crosses the edge
+		Assert.Equal(3.5f, outfielder.unitPosition.x);
+		Assert.False(outfielder.removed);
 		Assert.Equal(0, catcher.hpNow);
 	}
 
@@ -148,7 +159,7 @@ public class BattleTests : GameTest
 		StartBattle();
 		var first = (BattleUtil.useRandomValue, BattleUtil.useRandomAIValue);
 		Find<UIToggle>().Set(true);	// the Auto button
-		Assert.True(Step(2000, () => BattlePhase.turnNum == 3));
+		Assert.True(StepUntil(() => BattlePhase.turnNum == 3, 2000));
 		StartBattle();
 		Assert.Equal(first, (BattleUtil.useRandomValue, BattleUtil.useRandomAIValue));
 	}
@@ -170,7 +181,7 @@ public class BattleTests : GameTest
 	}
 
 	//-------------------------------------------------------------------------------------------------------------
-	// The battle's init answer (two teams of six), the player's input and the frames with the clips' events.
+	// The battle's init answer (two teams of six) and the player's input.
 	//-------------------------------------------------------------------------------------------------------------
 
 	static BattleUnitParamData Unit(int panel)
@@ -212,24 +223,5 @@ public class BattleTests : GameTest
 		BattleBallSequence.SetLockOnPanelNo(panelNo);
 		BattleBallSequence.SetShotPanel(panelNo, Vector3.zero);
 		Assert.True(BattleManager.SetCompleteInputCommand());
-	}
-
-	/// Steps frames; the animation events the motion clips would send (the engine stand-in plays no clips) and the
-	/// outer wall's trigger (no physics) are sent when a unit has waited in that state for 30 frames.
-	static bool Step(int max, Func<bool> until)
-	{
-		var since = new Dictionary<BattleUnit, (UnitState, int)>();
-		var wall = Find<BattleOuterWall>();
-		for (int frame = 0; frame < max; frame++) {
-			if (until()) return true;
-			EngineLoop.Step();
-			foreach (BattleUnit u in new[] { 0, 1 }.SelectMany(t => BattleManager.GetUnitList(t)).Where(u => !u.removed)) {
-				if (!since.TryGetValue(u, out var s) || s.Item1 != u.state) since[u] = s = (u.state, frame);
-				if (frame - s.Item2 < 30) continue;
-				if (u.curbType == CurbType.HIT_BACK) wall.SendMessage("OnTriggerEnter", u.GetComponent<Collider>());
-				else if (u.state == UnitState.HitLanding) u.GetComponentInChildren<BattleUnitState>().SendMessage("HitGetUpFinish");
-			}
-		}
-		return until();
 	}
 }
