@@ -294,7 +294,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 				break;
 		}
 
-		// A curbed catcher is always pushed one full panel distance. Otherwise the push depends on
+		// A curbed catcher is always pushed the battle panel distance. Otherwise the push depends on
 		// the damage.
 		switch (tmpCatcher.curbType)
 		{
@@ -325,7 +325,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 		}
 		else
 		{
-			// A curbed catcher keeps its home panel. Its target is one panel distance straight
+			// A curbed catcher keeps its home panel. Its target is the battle panel distance straight
 			// away from the pitcher on the XZ plane.
 			Instance.m_knockBackClosePanelNo = tmpCatcher.M_HomePanel;
 			Instance.m_knockBackClosePosion = tmpCatcher.unitPosition + BattleUtil.ProjectToXzPlane3(tmpCatcher.unitPosition - tmpPitcher.unitPosition).normalized * BattleConst.BATTLE_PANEL_DISTANCE;

@@ -123,7 +123,7 @@ public class BattleConst : ElveVia.CMNBehaviour< BattleConst >
 	public const int	UNIT_NUM_IN_FIELD						= TEAM_MAX_NUM_INFIELD;
 	public const int	MAX_FIELD_PANEL							= PANEL_NUM_INFIELD;		// 内野パネルの最大番号
 	public const int	CLOGS_NO_MAX_UNIT_NO					= OP_TEAM_UNIT_CLOGS;		// クロッグ番号 = チーム * 10 + ユニット番号
-	public const float	BATTLE_PANEL_DISTANCE					= PANEL_SIZE;				// パネル1つ分の距離
+	public const float	BATTLE_PANEL_DISTANCE					= PANEL_SIZE * 3;			// 内野の奥行き(パネル3つ分): 場外のユニットが飛ばされる距離(2.5以上: 場外判定コライダーへ届くトルネード)
 
 	// ベジェ曲線の制御点(始点、中間、終点)
 	public const int	CTRL_PT_START							= 0;

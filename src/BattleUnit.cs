@@ -1814,9 +1814,9 @@ public class BattleUnit : UnitBase
 				// 軸回転を戻す
 				this.unitDirection.SetLocalEulerAnglesZ(0f);
 				this.LimitedChangeState(Battle.UnitState.HitLanding);
-				// A tornado knock-off, or a knocked-out unit's flight, should already have reached the
-				// curb collider. When it lands instead, the curb process is run from here.
-				if(preForceMoveType == Battle.ForceMoveType.HIT_AERIAL_TORNADO_ON || m_CurbType != Battle.CurbType.NONE)
+				// A tornado knock-off should already have reached the curb collider. When it lands
+				// instead, the curb process is run from here.
+				if(preForceMoveType == Battle.ForceMoveType.HIT_AERIAL_TORNADO_ON)
 				{
 					BattleDebug.LogError("場外判定コライダーをすり抜けたので直接CurbProcessを呼出します");
 					this.CurbProcess();

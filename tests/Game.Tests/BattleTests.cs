@@ -81,7 +81,7 @@ public class BattleTests : GameTest
 		Assert.True(catcher.infield && !catcher.removed);
 		float x = 0f;
 		Assert.True(StepUntil(() => { if (!catcher.removed) x = catcher.unitPosition.x; return catcher.removed; }, 300));
-		Assert.InRange(x, 2.5f, 3f);	// in flight to x = 3.5, before it crosses the edge
+		Assert.InRange(x, 2.5f, 3f);	// in flight past the edge, met by the wall there
 		Assert.Equal(3.5f, outfielder.unitPosition.x);
 		Assert.False(outfielder.removed);
 		Assert.Equal(0, catcher.hpNow);
