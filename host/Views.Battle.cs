@@ -45,7 +45,7 @@ public static partial class Views
 		foreach (string menu in new[] { "[Widget]UnitMenuOwn", "[Widget]UnitMenuEnemy" })
 			Prefab(menu, new View(typeof(BattleTeamUnitWidget)).Child("FrontSprite", typeof(UISprite), typeof(BoxCollider)).Ref("m_FrontSprite", "FrontSprite")
 				.Asset("m_Adapter.m_Prefab", "BattleUnitListItem"));
-		Prefab("BattleUnitListItem", new View(typeof(UnitCatalogListItem)));
+		Prefab("BattleUnitListItem", new View(typeof(UnitCatalogListItem)).None("m_GadgetUnit").Link("UnitIcon", "[Gadget]UnitTeam", "ReceiveLinkPrefab", awake: true));
 		Prefab("BattleHelpTextGadget", Page(typeof(BattleHelpTextGadgetController)));
 		Prefab("BattleResultGadget", new View(typeof(BattleResultGadget)).Child("Win/Comment", typeof(CMNUILabel)).Child("Win/Chara", typeof(UITexture)).Ref("m_ObjWin", "Win")
 			.Child("Lose/Comment", typeof(CMNUILabel)).Child("Lose/Chara", typeof(UITexture)).Ref("m_ObjLose", "Lose"));
