@@ -60,8 +60,9 @@ public static class Program
 		}
 		if (tap.StartsWith("slider:")) {
 			int eq = tap.IndexOf('=');
-			UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == tap.Substring(7, eq - 7));
-			if (slider == null) Debug.Log("host: no live UISlider " + tap.Substring(7, eq - 7));
+			string name = tap.Substring(7, eq - 7);
+			UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == name);
+			if (slider == null) Debug.Log("host: no live UISlider " + name);
 			else slider.value = float.Parse(tap.Substring(eq + 1), CultureInfo.InvariantCulture);
 			return;
 		}

@@ -400,9 +400,10 @@ namespace UnityEngine
 
 		void Advance(float dt)
 		{
-			foreach (LayerState s in new List<LayerState>(m_layers.Values))
+			foreach (LayerState s in m_layers.Values) s.time += dt * speed;
+			if (m_events.Count == 0) return;
+			foreach (LayerState s in new List<LayerState>(m_layers.Values))	// an event may play a state on a new layer
 			{
-				s.time += dt * speed;
 				bool held = false;
 				foreach (ClipEvent e in m_events) held |= e.state == s.name && e.loop != null && GetBool(e.loop);
 				if (!held) s.played += dt * speed;

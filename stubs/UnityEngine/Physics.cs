@@ -166,6 +166,7 @@ namespace UnityEngine
 		internal static void StepTriggers()
 		{
 			s_colliders.RemoveAll(c => c.m_destroyed);
+			if (s_touching.Count == 0 && !s_colliders.Exists(c => c.isTrigger)) return;	// no trigger, nothing to leave: no contact
 			var all = new List<(Collider c, Component body)>();
 			foreach (Collider c in s_colliders)
 				if (c.enabled && c.gameObject.activeInHierarchy)
