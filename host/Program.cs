@@ -16,11 +16,15 @@ using UnityEngine;
 ///   slider:Name=value  sets the live UISlider of that object name to the value, as a drag would;
 ///   input:text         types the text into the selected UIInput, else the first active one;
 ///   gui:Label          clicks the immediate-mode GUI button of that label (the first one drawn in the next OnGUI pass);
-///   click              touches the screen (the mouse button is down for one frame).
+///   click              touches the screen (the mouse button is down for one frame);
+///   drag:x,y>x,y[>...] touches at the first screen point (pixels, from the bottom left), moves to each next point
+///                      over a few frames as a finger would, and lets go at the last (one point: a touch in place).
 /// The log goes to the console, then the scene and the objects kept at the end.
 /// </summary>
 public static class Program
 {
+	const int DragFrames = 6;	// a finger's move from one point of a drag to the next (0.2 s)
+
 	public static int Main(string[] args)
 	{
 		int next = 0;
@@ -64,6 +68,20 @@ public static class Program
 			UISlider slider = UnityEngine.Object.FindObjectsOfType<UISlider>().FirstOrDefault(s => s.name == name);
 			if (slider == null) Debug.Log("host: no live UISlider " + name);
 			else slider.value = float.Parse(tap.Substring(eq + 1), CultureInfo.InvariantCulture);
+			return;
+		}
+		if (tap.StartsWith("drag:")) {
+			Vector3[] points = tap.Substring(5).Split('>').Select(p => p.Split(','))
+				.Select(xy => new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f)).ToArray();
+			Input.SetMousePosition(points[0]);
+			Input.SetMouseButton(0, true);
+			EngineLoop.Step();
+			for (int i = 1; i < points.Length; i++)
+				for (int f = 1; f <= DragFrames; f++) {
+					Input.SetMousePosition(Vector3.Lerp(points[i - 1], points[i], (float)f / DragFrames));
+					EngineLoop.Step();
+				}
+			Input.SetMouseButton(0, false);
 			return;
 		}
 		if (tap == "click") {

@@ -70,12 +70,15 @@ public static partial class Views
 		foreach (string bone in new[] { "Ball_Attach", "Bn_Head", "Bn_Spine", "Bn_HeadNub" }) model.Child(bone);
 		Prefab("Characters/UnitModel", model);
 		Prefab("BattleBallObject", new View(typeof(MeshRenderer)).Child("Trail", typeof(TrailRenderer)));
-		Prefab("BattleSelectMarker", new View(typeof(BattleSelectMarker)).Child("outer_frame", typeof(Animator))
-			.Child("SpringManager", typeof(Animator), typeof(MeshRenderer), typeof(TextureScroll)));
+		Prefab("BattleSelectMarker", new View(typeof(BattleSelectMarker), typeof(Animation)).Child("outer_frame", typeof(Animator))
+			.Child("SpringManager", typeof(Animator), typeof(MeshRenderer), typeof(TextureScroll))
+			.Value("SpringManager:m_MatList", new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) }));	// scrolling, stopped
 		Prefab("BattleDirection", new View(typeof(MeshRenderer)).Child("BattleReady").Child("BattleFight"));
 		Prefab("BattleMoveLine", new View(typeof(BattleMoveLine)));
 		Prefab("BattleLine", new View(typeof(BattleLine)));
-		Prefab("Prefabs/Battle/BattlePanelCollider", new View(typeof(BattlePanel), typeof(BoxCollider)).Layer("", LayerMask.NameToLayer("Stage")));	// the layer the knock-back ray looks for
+		// a flat panel (an outfield one takes its place and size from BattlePanel), in the layer the knock-back and touch rays look for
+		Prefab("Prefabs/Battle/BattlePanelCollider", new View(typeof(BattlePanel), typeof(BoxCollider)).Value("m_Size", new Vector3(1f, 0f, 1f))
+			.Layer("", LayerMask.NameToLayer("Stage")));
 		Prefab("Prefabs/Battle/PanelCF", new View(typeof(BattleFieldChangeTexture)));
 		Prefab("Prefabs/Battle/PanelCF_number", new View(typeof(UILabelChangeColorGradient)));
 		Prefab("Prefabs/Battle/BattleBallShadow", new View(typeof(MeshRenderer)));
@@ -104,8 +107,11 @@ public static partial class Views
 			.Child(root + "/Teams/Team0", typeof(BattleTeam)).Child(root + "/Teams/Team1", typeof(BattleTeam)).Value(root + "/Teams/Team1:m_TeamKey", 1)
 			.Ref(root + "/Teams:m_TeamList", root + "/Teams/Team0", root + "/Teams/Team1")
 			.Child(root + "/Camera", typeof(BattleCameraManager)).Child(root + "/Camera/Aim", typeof(DWAimCamera)).Ref(root + "/Camera:m_AimCamera", root + "/Camera/Aim")
-			.Child(root + "/Camera/Aim/CameraRoot/UnitCamera", typeof(Camera))
-			.Value(root + "/Camera:m_CameraPosList", new Vector3[3]).Value(root + "/Camera:m_TargetPosList", new Vector3[3])
+			.Child(root + "/Camera/Aim/CameraRoot/UnitCamera", typeof(Camera)).Ref(root + "/Camera/Aim:cameraTransform", root + "/Camera/Aim/CameraRoot")
+			// the unit camera (normal, input, focus) behind the player's court (team 0, x < 0), above it, aiming past the
+			// centre line: both courts and their outfields stand on the portrait screen, the player's court below
+			.Value(root + "/Camera:m_CameraPosList", new[] { new Vector3(-8f, 9f, 0f), new Vector3(-8f, 9f, 0f), new Vector3(-8f, 9f, 0f) })
+			.Value(root + "/Camera:m_TargetPosList", new[] { new Vector3(0.5f, 0f, 0f), new Vector3(0.5f, 0f, 0f), new Vector3(0.5f, 0f, 0f) })
 			.Child(root + "/Ball", typeof(BattleBall)).Child(root + "/Phase", typeof(BattlePhase)).Child(root + "/Input", typeof(BattleInput))
 			.Child(root + "/Time", typeof(BattleTime)).Child(root + "/EffectClose", typeof(BattleEffectClose))
 			.Child(root + "/LoseBall", typeof(BattleCurveHermite), typeof(BattleLoseBall))

@@ -356,7 +356,7 @@ public class BattleInput : CMNBehaviour<BattleInput> {
 			BattleUiManager.CollectInjectedCosmo();
 
             // 計算
-            m_IsValidCommandInput = BattleBallSequence.SetNextUnit(nowTouchingUnit, m_TurnStartFsValue, m_TurnStartFsValue, nowTouchingUnit.unitPosition) == BattleBallSequence.SetResult.SetPassUnit;
+            m_IsValidCommandInput = BattleBallSequence.SetNextUnit(nowTouchingUnit, m_TurnStartFsValue, m_TurnStartFsValue, nowTouchingUnit.unitPosition) == BattleBallSequence.SetResult.SetInitUnit;
 		} else { //ボールに触れていないなら
 			
 			m_IsValidCommandInput = false;

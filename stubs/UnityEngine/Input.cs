@@ -26,12 +26,14 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Reads what was set: the Set* members (not part of Unity's API) are for host/ and tests. A press or release
-	/// set between frames counts as "Down"/"Up" during the next frame.
+	/// set between frames counts as "Down"/"Up" during the next frame, and a move of the pointer set between frames while it
+	/// is pressed is its movement in the next frame ("Mouse X"/"Mouse Y", as Unity's default input axes give it).
 	/// </summary>
 	public static class Input
 	{
 		static Touch[] s_touches = new Touch[0];
-		static Vector3 s_mouse;
+		static Vector3 s_mouse, s_mouseBefore;
+		static int s_mouseFrame;
 		static readonly Dictionary<int, (bool pressed, int frame)> s_buttons = new Dictionary<int, (bool, int)>();
 		static readonly Dictionary<KeyCode, (bool pressed, int frame)> s_keys = new Dictionary<KeyCode, (bool, int)>();
 		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
@@ -40,7 +42,12 @@ namespace UnityEngine
 
 		// ---- setting (host/tests) ----
 		public static void SetTouches(params Touch[] touches) { s_touches = touches ?? new Touch[0]; }
-		public static void SetMousePosition(Vector3 position) { s_mouse = position; }
+		public static void SetMousePosition(Vector3 position)
+		{
+			if (s_mouseFrame <= Time.frameCount) s_mouseBefore = Held(s_buttons, 0) ? s_mouse : position;	// a finger that lands has not moved
+			s_mouse = position;
+			s_mouseFrame = Time.frameCount + 1;
+		}
 		public static void SetMouseButton(int button, bool pressed) { s_buttons[button] = (pressed, Time.frameCount + 1); }
 		public static void SetKey(KeyCode key, bool pressed) { s_keys[key] = (pressed, Time.frameCount + 1); }
 		public static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
@@ -48,7 +55,7 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 acceleration) { s_acceleration = acceleration; }
 		public static void ResetInputForTests()
 		{
-			s_touches = new Touch[0]; s_mouse = Vector3.zero; s_buttons.Clear(); s_keys.Clear(); s_axes.Clear();
+			s_touches = new Touch[0]; s_mouse = s_mouseBefore = Vector3.zero; s_mouseFrame = 0; s_buttons.Clear(); s_keys.Clear(); s_axes.Clear();
 			s_orientation = DeviceOrientation.Portrait; s_acceleration = new Vector3(0f, -1f, 0f);
 		}
 
@@ -94,7 +101,13 @@ namespace UnityEngine
 		}
 		public static bool anyKey { get { foreach (var s in s_keys.Values) if (s.pressed) return true; foreach (var s in s_buttons.Values) if (s.pressed) return true; return false; } }
 		public static bool anyKeyDown { get { foreach (var s in s_keys.Values) if (s.pressed && s.frame == Time.frameCount) return true; foreach (var s in s_buttons.Values) if (s.pressed && s.frame == Time.frameCount) return true; return false; } }
-		public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
+		public static float GetAxis(string axisName)
+		{
+			if (s_axes.TryGetValue(axisName, out float v)) return v;
+			// the mouse axes: the pointer's movement in this frame times the default sensitivity (0.1)
+			if (s_mouseFrame != Time.frameCount) return 0f;
+			return axisName == "Mouse X" ? (s_mouse.x - s_mouseBefore.x) * 0.1f : axisName == "Mouse Y" ? (s_mouse.y - s_mouseBefore.y) * 0.1f : 0f;
+		}
 		public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0f ? 1f : (v < 0f ? -1f : 0f); }
 		public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
 		public static bool GetButtonDown(string buttonName) { return false; }

@@ -68,6 +68,28 @@ public class BattleTests : GameTest
 		Assert.Equal(BattleStageManager.GetPanelPosForUnit(1, catcher.M_HomePanel), catcher.unitPosition);
 	}
 
+	/// The player's attack by touch (BattleInput): a drag from the ball holder to an enemy's panel, seen through the unit
+	/// camera, locks the shot on that panel; the decide button sends it and it lands on the unit there.
+	[Fact]
+	public void TouchDragFromTheBallHolderToAnEnemyPanelShootsAtIt()
+	{
+		StartBattle();
+		EngineLoop.Step(30);	// the camera's move to its input place
+		BattleUnit catcher = BattleManager.GetUnit(1, 2);
+		Camera camera = BattleCameraManager.unitCamera;
+		Vector3 from = camera.WorldToScreenPoint(BattleManager.GetUnit(0, 0).unitPosition), to = camera.WorldToScreenPoint(catcher.unitPosition);
+		Input.SetMouseButton(0, true);
+		for (int f = 0; f <= 6; f++) {
+			Input.SetMousePosition(Vector3.Lerp(from, to, f / 6f));
+			EngineLoop.Step();
+		}
+		Input.SetMouseButton(0, false);
+		EngineLoop.Step();
+		Assert.Equal(8, BattleBallSequence.lockOnPanelNo);
+		Find<BattleMainGadgetController>().OnClickButton_OK();
+		Assert.True(StepUntil(() => catcher.hpNow < 1000));
+	}
+
 	/// A hit that empties the HP knocks the unit out: it flies toward the court's edge (x = 3) and leaves at the outer
 	/// wall there, which lets the outfielder standing at it be.
 	[Fact]
@@ -197,7 +219,7 @@ public class BattleTests : GameTest
 			battle_id = 5, random_seed = 12345, stage_data = new BattleStageData { resource = "Stage01", bgm = "Bgm01" },
 			entry_users = new[] { new BattleEntryUserData(), new BattleEntryUserData() },
 			const_values = new BattleConstValueData { turn_max = turnMax, input_limit_time = 30, condition_correction_info = new[] { 80, 90, 100 } },
-			special_skills = new[] { new BattleSpecialSkillData { special_skill_id = 1, special_skill_level = 1, activate_timing = 4, need_fs_value = 300, special_power = 100, motion_resource = "SkillShot01" } },
+			special_skills = new[] { new BattleSpecialSkillData { special_skill_id = 1, skill_name = "Power Shot", special_skill_level = 1, activate_timing = 4, need_fs_value = 300, special_power = 100, motion_resource = "SkillShot01" } },
 			drop_item_list = panels.Select(p => new BattleDropItem()).ToArray(),
 			my_team_unit_list = panels.Select(Unit).ToArray(),
 			op_team_unit_list = panels.Select(Unit).ToArray(),
