@@ -1,5 +1,6 @@
 // Stands in for the game's server: answers every action with success codes and a body read as defaults, or from a data file where a screen needs data; GET serves files of an optional folder.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -17,6 +18,7 @@ namespace GameServer
 	/// Where `<action>.json` (e.g. home/Init.json) stands in the answers folder, or else in the
 	/// `answers` folder beside the program, the map is that JSON object keyed by the response class's
 	/// field names, with its own response_code (in the body and both headers) or else 1.
+	/// battle/WaitCommandPolling also hands back both players' commands of the turn (PutCommands).
 	/// GET: the file at that path under the resource folder, else 404.
 	/// </summary>
 	public static class Program
@@ -28,6 +30,8 @@ namespace GameServer
 
 		static string s_ResourceRoot;
 		static string[] s_AnswerRoots;
+		/// <summary>The last battle/Command request of each battle, by its battle_id.</summary>
+		static readonly ConcurrentDictionary<string, JsonNode> s_Commands = new ConcurrentDictionary<string, JsonNode>();
 
 		public static void Main(string[] args)
 		{
@@ -83,7 +87,11 @@ namespace GameServer
 				return;
 			}
 			Console.WriteLine("POST " + path + " " + json);
-			byte[] answer = Answer(path, out int code);
+			if (path == "battle/Command") {
+				JsonNode posted = JsonNode.Parse(json);
+				s_Commands[posted["battle_id"].ToJsonString()] = posted;
+			}
+			byte[] answer = Answer(path, out int code, path == "battle/WaitCommandPolling" ? body => PutCommands(body, json, request.Headers["User-Id"]) : null);
 			response.StatusCode = 200;
 			response.Headers["RESPONSE-CODE"] = code.ToString();
 			response.Headers["DETAIL-RESPONSE-CODE"] = code.ToString();
@@ -92,8 +100,8 @@ namespace GameServer
 			response.OutputStream.Write(answer, 0, answer.Length);
 		}
 
-		/// <summary>The body of the action's data file, first found under the answers folders, else the default body; the code it answers.</summary>
-		static byte[] Answer(string path, out int code)
+		/// <summary>The body of the action's data file (as edit leaves it), first found under the answers folders, else the default body; the code it answers.</summary>
+		static byte[] Answer(string path, out int code, Action<JsonObject> edit = null)
 		{
 			code = CODE_SUCCESS;
 			foreach (string root in s_AnswerRoots) {
@@ -101,12 +109,29 @@ namespace GameServer
 				if (file.StartsWith(root + Path.DirectorySeparatorChar) && File.Exists(file)) {
 					JsonObject body = JsonNode.Parse(File.ReadAllText(file)).AsObject();
 					body["response_code"] = code = (int?)body["response_code"] ?? CODE_SUCCESS;
+					edit?.Invoke(body);
 					string json = body.ToJsonString();
 					Console.WriteLine("answer " + file + " " + json);
 					return MessagePackSerializer.ConvertFromJson(json);
 				}
 			}
 			return s_ResponseBody;
+		}
+
+		/// <summary>
+		/// battle/WaitCommandPolling: get_data and the two commands of the turn that the player last posted to
+		/// battle/Command for that battle, its own (user_id: the User-Id header's id) and the other player's of that
+		/// turn from the file's `commands` (keyed by turn number); get_data false while the file has none for it.
+		/// </summary>
+		static void PutCommands(JsonObject body, string request, string userId)
+		{
+			s_Commands.TryGetValue(JsonNode.Parse(request)["battle_id"].ToJsonString(), out JsonNode posted);
+			JsonNode other = posted != null ? body["commands"]?[posted["turn_num"].ToJsonString()] : null;
+			body["get_data"] = other != null;
+			body["commands"] = other != null ? new JsonArray(posted["command"].DeepClone(), other.DeepClone()) : null;
+			if (other != null) {
+				body["commands"][0]["user_id"] = uint.Parse(userId ?? "0");
+			}
 		}
 
 		static string Folder(string[] args, int index)

@@ -164,6 +164,26 @@ public class BattleTests : GameTest
 		Assert.Equal(first, (BattleUtil.useRandomValue, BattleUtil.useRandomAIValue));
 	}
 
+	/// A multi play turn: the player's command goes to battle/Command; the polling answer hands back both players'
+	/// commands (the other player's first, told apart by user_id), which the two teams take before the action starts.
+	[Fact]
+	public void MultiPlayTurnAppliesBothPolledCommandsAndStartsTheAction()
+	{
+		RuntimeData.UserId = 7;
+		var other = new BattleCommand { user_id = 2, phase_id = 4, turn_start_fs_for_op = 200, home_panel_list = new[] { 2, 4, 7, 11, 12, 13 } };
+		Server.Answer("battle/WaitReadyPolling", new ResponseData_BattleWaitReadyPolling { is_start = true });
+		Server.Answer("battle/WaitCommandPolling", () => new ResponseData_BattleWaitCommandPolling { get_data = true, commands = new[] { other,
+			new MsgPack.ObjectPacker().Unpack<RequestData_BattleCommand>(MessagePack.MessagePackSerializer.ConvertFromJson(Server.Sent("battle/Command").Last())).command } });
+		StartBattle(init => { init.is_multi_play = true; init.first_ball_owner_user_id = 7; });
+		Assert.Equal(1, Server.Count("battle/WaitReadyPolling"));
+
+		ShootAt(BattleManager.GetUnit(0, 0), 8);
+		Assert.StartsWith("{\"battle_id\":5,\"command\":{\"user_id\":7,\"phase_id\":3,", Posted("battle/Command"));
+		Assert.True(StepUntil(() => BattlePhase.NowPhase == BattlePhase.Type.ACTION_BALL, 300));
+		Assert.Equal(1, Server.Count("battle/WaitCommandPolling"));
+		Assert.Equal(7, BattleManager.GetUnit(1, 2).M_HomePanel);	// the other player's defender moved as it chose
+	}
+
 	/// The tutorial battle plays its script: each turn's shot result, damage and knock-out come from TutorialBattle.
 	[Theory]
 	[InlineData(1, ShotResult.IS_HIT, 500, CurbType.NONE)]
