@@ -8,9 +8,10 @@ public static partial class Views
 	static partial void RegisterClubHouse()
 	{
 		// the unit profile and the club's colour edit show their unit on the 3D camera's unit base
-		Of(SceneName.ClubHouse).Child("3D Camera", typeof(Camera), typeof(CmnMenuCamera3D)).Child("3D Camera/UnitBase", typeof(UnitBase)).Screens("ClubHouseTop", "CmnTeamEdit", "[ClubHouse]UnitCatalog", "CmnUnitDetail", "[ClubHouse]UnitMix",
-			"[ClubHouse]BreakLimitMix", "[ClubHouse]ItemCatalog", "[ClubHouse]ClubEdit", "[ClubHouse]EmblemEdit", "CmnVIPMerit",
-			"[Dialog]ClubNameChange", "[Dialog]EmblemConfirm", "[Dialog]UnitSell");
+		Of(SceneName.ClubHouse).Child("3D Camera", typeof(Camera), typeof(CmnMenuCamera3D)).Child("3D Camera/UnitBase", typeof(UnitBase))
+			.Screens("ClubHouseTop", "CmnTeamEdit", "[ClubHouse]UnitCatalog", "CmnUnitDetail", "[ClubHouse]UnitMix",
+				"[ClubHouse]BreakLimitMix", "[ClubHouse]ItemCatalog", "[ClubHouse]ClubEdit", "[ClubHouse]EmblemEdit", "CmnVIPMerit",
+				"[Dialog]ClubNameChange", "[Dialog]EmblemConfirm", "[Dialog]UnitSell");
 		Of(SceneName.Training).Screens("[Training]Top", "CmnTeamEdit", "[ClubHouse]UnitCatalog", "CmnUnitDetail", "CmnBoostDialog", "ResultTraining");
 
 		// parts
