@@ -480,8 +480,8 @@ namespace AI
 		protected void CalcMove(MOVE_PANEL_TYPE panelType, MOVE_COND_TYPE condType, float condParam, int paramType, int moveNum = 3)
 		{
 			// This spends from a local copy of the points. Each accepted move takes off a flat 100
-			// regardless of its real path cost, while the real cost sits in the queued
-			// AIPanelData.
+			// regardless of its real path cost; CalcMoveUnit checks the real cost, which sits in the
+			// queued AIPanelData, against the points left.
 			int myTeamKey = m_MyGroup[0].M_TeamKey;
 			int cosmo     = GetFightingSpiritPoint(myTeamKey);	// 現在のコズモ
 			int moveCount = 0;									// 移動させたキャラの数
@@ -594,6 +594,9 @@ namespace AI
 							// Cost = path length × unit cost × 100. For example, a 2-step path
 							// with cost 1 gives 200.
 							int fightingSpiritPoint = shortesPathList[tmpUnit.M_UnitNo, cfData[j].panelNo, 0] * tmpUnit.cost * FIGHT_SPIRIT_SMALL;
+							if ( GetFightingSpiritPoint(m_MyGroup[0].M_TeamKey) < fightingSpiritPoint ) {
+								continue;
+							}
 							m_HomePanelList.Add( new AIPanelData( tmpUnit.M_UnitNo, cfData[j].panelNo, fightingSpiritPoint ) );	// 移動パネルリストへ追加
 						}
 						return true;
@@ -610,6 +613,9 @@ namespace AI
 						int[,,] shortesPathList = GetShortesPathList(tmpUnit.M_TeamKey);
 						if ( shortesPathList[tmpUnit.M_UnitNo, cfData[listNo].panelNo, 0] > 0 ) {
 							int fightingSpiritPoint = shortesPathList[tmpUnit.M_UnitNo, cfData[listNo].panelNo, 0] * tmpUnit.cost * FIGHT_SPIRIT_SMALL;
+							if ( GetFightingSpiritPoint(m_MyGroup[0].M_TeamKey) < fightingSpiritPoint ) {
+								continue;
+							}
 							m_HomePanelList.Add( new AIPanelData( tmpUnit.M_UnitNo, cfData[listNo].panelNo, fightingSpiritPoint ) );
 						}
 						return true;
@@ -1874,7 +1880,7 @@ namespace AI
 			// 戦気が足りないなら必殺技を使用できない
 			if ( GetFightingSpiritPoint(m_MyGroup[0].M_TeamKey) < FIGHT_SPIRIT_SMALL ) {
 				// This is the inverse of Cnd022 for the low-points case. Past that early exit,
-				// though, it returns CheckSpecial unchanged.
+				// it returns the inverse of CheckSpecial.
 				return true;
 			}
 			if ( m_StrategyType == STRATEGY_TYPE_ATK ) {
@@ -1882,10 +1888,10 @@ namespace AI
 				int tmpUnitNo	= BattleBall.ownershipUnitClogsNo % 10;
 				BattleUnit tmpUnit = BattleManager.GetUnit(teamKey, tmpUnitNo);
 				if (tmpUnit.removed) {
-					return false;
+					return true;
 				}
 
-				return CheckSpecial( m_StrategyType, tmpUnit );
+				return !CheckSpecial( m_StrategyType, tmpUnit );
 			} else {
 				for ( int i = 0; i < 6; ++i ) {
 					BattleUnit tmpUnit = m_MyGroup[i];
@@ -1893,7 +1899,7 @@ namespace AI
 						continue;
 					}
 					if (tmpUnit.infield) {
-						return CheckSpecial( m_StrategyType, tmpUnit );
+						return !CheckSpecial( m_StrategyType, tmpUnit );
 					}
 				}
 			}
@@ -3005,6 +3011,9 @@ namespace AI
 						m_PanelShot = GetRandomPanel(m_EnemyGroup[0].M_TeamKey);
 						return true;
 					}
+				} else {
+					m_PanelShot = GetRandomPanel(m_EnemyGroup[0].M_TeamKey);
+					return true;
 				}
 				int homePanel = BattleInput.homePanelList(m_EnemyGroup[shotedPanel].M_TeamKey, m_EnemyGroup[shotedPanel].M_UnitNo);
 				if (homePanel > 0 &&
