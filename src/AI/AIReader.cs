@@ -10,8 +10,8 @@ namespace AI
 		private bool ReadHead(byte[] byteData)
 		{
 			System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("utf-8");
-			string head = encoding.GetString(byteData, 0, 6);
-			if(head == "AI")
+			string head = encoding.GetString(byteData, 0, 2);
+			if(head != "AI")
 			{
 				return false;
 			}
