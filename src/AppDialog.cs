@@ -240,6 +240,10 @@ public class AppDialog : WindowBase
 				dialog.gameObject.name = dialog.gameObject.name + "_clone";
 				dialog = m_AllDialog[name];
 			}
+			else if (dialog.m_DialogType != type) {
+				dialog.m_DialogType = type;
+				dialog.CreateButton(type);
+			}
 		}
 
 		//閉じるボタンがある場合は、ボタンの名前を閉じるに変更
@@ -291,16 +295,19 @@ public class AppDialog : WindowBase
 			GameObject obj	= (GameObject)Instantiate( prefab );
 			if (obj != null ) {
 
-				// trans is dereferenced for the layer without a check, so a parent must be passed
-				// even though the parameter defaults to null.
+				// The layer is copied from trans only when a parent is passed.
 				obj.transform.parent	= trans;
 				obj.name				= name;
-				obj.SetLayer( trans.gameObject.layer );
+				if (trans != null) {
+					obj.SetLayer( trans.gameObject.layer );
+				}
 
 				dialog					= obj.GetComponent<AppDialog>();
 				if (dialog != null ) {
 					GameObject backGround	= AppUtil.CreateBackGround( new Color(0.0f, 0.0f, 0.0f, 0.5f), null );
-					backGround.SetLayer( trans.gameObject.layer );
+					if (trans != null) {
+						backGround.SetLayer( trans.gameObject.layer );
+					}
 
 					dialog.BackGround		= backGround;
 					// The prefab's own component is kept as the layout template that Reset copies
@@ -342,8 +349,7 @@ public class AppDialog : WindowBase
 				break;
 
 			case EDialogType.eClose:
-				// In this case the close button is created but never activated here. SafeActive
-				// also tolerates buttons that were not created yet.
+				// SafeActive also tolerates buttons that were not created yet.
 				m_ObjButtonLeft.SafeActive( false );
 				m_ObjButtonRight.SafeActive( false );
 				m_ObjButtonCenter.SafeActive( false );
@@ -351,6 +357,7 @@ public class AppDialog : WindowBase
 				if (m_ObjButtonClose == null) {
 					m_ObjButtonClose = GetLinkPrefab( CLOSE_BUTTON ).Create();
 				}
+				m_ObjButtonClose.SetActive( true );
 				break;
 
 			case EDialogType.eYesNo:
@@ -384,8 +391,11 @@ public class AppDialog : WindowBase
 				}
 				m_ObjButtonRight.SetActive( true );
 
-				// Yes/No/Close leaves the close button hidden and only creates Yes and No.
-				m_ObjButtonClose.SafeActive( false );
+				// Yes/No/Close shows the close button next to Yes and No.
+				if (m_ObjButtonClose == null) {
+					m_ObjButtonClose = GetLinkPrefab( CLOSE_BUTTON ).Create();
+				}
+				m_ObjButtonClose.SetActive( true );
 				break;
 		}
 	}
@@ -842,11 +852,11 @@ public class AppDialog : WindowBase
 					if (m_ScrollView.verticalScrollBar.thumb != null)
 					{
 						var boxScroll = m_ScrollView.verticalScrollBar.thumb.GetComponent<BoxCollider>();
-						if (boxScroll != null)
+						if (boxScroll != null && messageHeight2 != 0.0f)
 						{
 							// The thumb collider height is scaled by the ratio of visible height
 							// to text height. A message 2 exactly one line high gives
-							// messageHeight2 of zero, which divides by zero here.
+							// messageHeight2 of zero, and the scaling is skipped then.
 							boxScroll.size = new Vector3(boxScroll.size.x,
 															(boxScroll.size.y + scroolSize) * ((boxScroll.size.y + scroolSize) / messageHeight2),
 															boxScroll.size.z);
