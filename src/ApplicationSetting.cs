@@ -185,10 +185,10 @@ public class ApplicationSetting : CMNScriptableObject<ApplicationSetting> {
       // at the design size.
       screenActualSize.x = screenWidth / screenRatioSize.width;
       screenActualSize.y = screenHeight / screenRatioSize.height;
-      if (screenActualSize.x > screenWidth) {
+      if (screenActualSize.x < screenWidth) {
         screenActualSize.x = screenWidth;
       }
-      if (screenActualSize.y > screenHeight) {
+      if (screenActualSize.y < screenHeight) {
         screenActualSize.y = screenHeight;
       }
       
