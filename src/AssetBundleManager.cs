@@ -444,9 +444,9 @@ public class AssetBundleManager : CMNBehaviour<AssetBundleManager>
                                                         FILE_LIST filelist = new FILE_LIST(); 
                                                         filelist.path = "/"; 
                                                         filelist.name = Path.GetFileNameWithoutExtension(entry.FileName); 
-                                                        // Substring(1) strips the dot from the extension. An
-                                                        // entry with no extension makes this throw.
-                                                        filelist.type = Path.GetExtension(entry.FileName).Substring(1); 
+                                                        // TrimStart strips the dot from the extension. An
+                                                        // entry with no extension gets an empty type.
+                                                        filelist.type = Path.GetExtension(entry.FileName).TrimStart('.'); 
                                                         filelist.ver = fileData.ver;
                                                         filelist.date = fileData.date;
                                                         filelist.time = fileData.time;
