@@ -1228,15 +1228,15 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 
 
 			// ショット相手を更新
-			if (Instance.m_ShotResult == ShotResult.IS_HIT)
+			if (Instance.m_ResultInfo[_shotCenterPanelNo].m_ShotResult == ShotResult.IS_HIT)
 			{
 				Instance.m_OldHitPitcher[pitcher.M_TeamKey] = Instance.m_Pitcher % BattleConst.CLOGS_NO_MAX_UNIT_NO;
-				Instance.m_OldHitCatcher[pitcher.M_TeamKey] = Instance.m_Catcher % BattleConst.CLOGS_NO_MAX_UNIT_NO;
+				Instance.m_OldHitCatcher[pitcher.M_TeamKey] = _catcherUnitClogsNo % BattleConst.CLOGS_NO_MAX_UNIT_NO;
 			}
 			Instance.m_OldPitcher[pitcher.M_TeamKey] = Instance.m_Pitcher % BattleConst.CLOGS_NO_MAX_UNIT_NO;
-			Instance.m_OldCatcher[pitcher.M_TeamKey] = Instance.m_Catcher % BattleConst.CLOGS_NO_MAX_UNIT_NO;
+			Instance.m_OldCatcher[pitcher.M_TeamKey] = _catcherUnitClogsNo % BattleConst.CLOGS_NO_MAX_UNIT_NO;
 			// ショットの結果を記憶
-			Instance.m_OldShotResult[pitcher.M_TeamKey] = Instance.m_ShotResult;
+			Instance.m_OldShotResult[pitcher.M_TeamKey] = Instance.m_ResultInfo[_shotCenterPanelNo].m_ShotResult;
 		}
 	}
 
@@ -1589,7 +1589,7 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 
 		if (BattleData.isTutorial && TutorialBattle.ShotReachTutorialHappen(BattlePhase.turnNum))
 		{
-			BattleManager.TutorialBattleStep((Instance.m_ShotResult == Battle.ShotResult.IS_HIT)
+			BattleManager.TutorialBattleStep((Instance.m_ResultInfo[shotCenterPanelNo].m_ShotResult == Battle.ShotResult.IS_HIT)
 				? TutorialTiming.SHOT_HIT : TutorialTiming.SHOT_CATCH);
 		}
 	}
