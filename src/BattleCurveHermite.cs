@@ -28,6 +28,7 @@ public class BattleCurveHermite : ElveVia.CMNBehaviour
 		if( _endPtList.Length != 2 || _tangentVecList.Length != 2 ) BattleDebug.LogError( "Length : " + _endPtList.Length + " : " + _tangentVecList.Length );
 		// This is the cubic Hermite in power form a + b·t + c·t² + d·t³. At t = 1 it equals
 		// _endPtList[1], and its slopes at the ends equal the two tangents.
+		if( m_CoefList == null ) m_CoefList = new Vector3[ 4 ];
 		m_CoefList[ 0 ] = _endPtList[ 0 ] * 1.0f;
 		m_CoefList[ 1 ] = _tangentVecList[ 0 ] * 1.0f;
 		m_CoefList[ 2 ] = _tangentVecList[ 0 ] * ( -2.0f ) + _tangentVecList[ 1 ] * ( -1.0f ) + _endPtList[ 0 ] * ( -3.0f ) + _endPtList[ 1 ] * 3.0f;
@@ -40,10 +41,12 @@ public class BattleCurveHermite : ElveVia.CMNBehaviour
 
 	private void Start()
 	{
-		// The coefficient array exists only after Start, so SetCurveInfo must not be called before
-		// Start has run.
-		m_CoefList = new Vector3[ 4 ];
-		m_DoMove = false;
+		// The coefficient array is created here unless SetCurveInfo already created it before Start.
+		if( m_CoefList == null )
+		{
+			m_CoefList = new Vector3[ 4 ];
+			m_DoMove = false;
+		}
 	}
 
 	private void Update()
