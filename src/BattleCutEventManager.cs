@@ -1014,6 +1014,7 @@ public class BattleCutEventManager : CMNBehaviour
 
 		case Battle.SkillConditionType.AT_TURN:		// 攻撃ターン中
 			// 全ての影響を受けるタイミング的に判定パスすることはなかった
+			if (targetUnit == null) break;
 			if(BattlePhase.NowPhase == BattlePhase.Type.ATK_OPERATION)
 			{// 攻撃ターン中は攻撃側が適用
 				if(unit.M_TeamKey == targetUnit.M_TeamKey)
@@ -1033,6 +1034,7 @@ public class BattleCutEventManager : CMNBehaviour
 
 		case Battle.SkillConditionType.DF_TURN:		// 守備ターン中
 			// 全ての影響を受けるタイミング的に判定パスすることはなかった
+			if (targetUnit == null) break;
 			if(BattlePhase.NowPhase == BattlePhase.Type.ATK_OPERATION)
 			{// 攻撃ターン中は攻撃側が適用
 				if(unit.M_TeamKey != targetUnit.M_TeamKey)
@@ -3235,14 +3237,13 @@ public class BattleCutEventManager : CMNBehaviour
 				}
 
 				// パネル強化
+				paramDataTmp = GetPropertyParam(Battle.SkillParamType.PANEL_PLUS, unit, true);
+				if (paramDataTmp.param1 > 0)
+				{
+					BattleStageManager.AddCosmoField(unit.M_TeamKey, unit.M_HomePanel, paramDataTmp.param1);
+				}
 				if (!bChangePanelPlus)
 				{
-					paramDataTmp = GetPropertyParam(Battle.SkillParamType.PANEL_PLUS, unit, true);
-					if (paramDataTmp.param1 > 0)
-					{
-						BattleStageManager.AddCosmoField(unit.M_TeamKey, unit.M_HomePanel, paramDataTmp.param1);
-					}
-
 					// 対象パネルの計算
 					RunPropertyParamPanel(Battle.SkillParamType.PANEL_PLUS);
 
@@ -3251,14 +3252,13 @@ public class BattleCutEventManager : CMNBehaviour
 
 				// パネル弱化
 				// マイナスはr18からハイスコアは出ない方針になったのでハイスコア無し
+				paramDataTmp = GetPropertyParam(Battle.SkillParamType.PANEL_MINUS, unit, true);
+				if (paramDataTmp.param1 > 0)
+				{
+					BattleStageManager.AddCosmoField(unit.M_TeamKey, unit.M_HomePanel, -paramDataTmp.param1);
+				}
 				if (!bChangePanelMinus)
 				{
-					paramDataTmp = GetPropertyParam(Battle.SkillParamType.PANEL_MINUS, unit, true);
-					if (paramDataTmp.param1 > 0)
-					{
-						BattleStageManager.AddCosmoField(unit.M_TeamKey, unit.M_HomePanel, -paramDataTmp.param1);
-					}
-
 					// 対象パネルの計算
 					RunPropertyParamPanel(Battle.SkillParamType.PANEL_MINUS);
 
@@ -3411,7 +3411,7 @@ public class BattleCutEventManager : CMNBehaviour
 				Cosmicball.ParamData paramData = null;
 
 				// Battle.SkillParamType.PANEL_ST_BREAK <--> Battle.SkillParamType.PAHEL_ST_BARRIR
-				for (int _paramType = FIRST_PARAMTYPE_MINE; _paramType < LAST_PARAMTYPE_MINE; _paramType++)
+				for (int _paramType = FIRST_PARAMTYPE_MINE; _paramType <= LAST_PARAMTYPE_MINE; _paramType++)
 				{
 					// 射手のみに限定しない(トレイルブレイザー対応)
 					paramData = GetPropertyParam((Battle.SkillParamType) _paramType, tmpUnit, true);
@@ -3757,6 +3757,7 @@ public class BattleCutEventManager : CMNBehaviour
 		// The follow-up runs only after every started controller has reported its end.
 		if (m_CutInEndCount >= m_CutInCount)
 		{
+			bool actionSet = false;
 			for (int i = 0; i < 2; i++)
 			{
 				if (m_SkillDatas[i] == null ||  m_SkillDatas[i][0] == null)
@@ -3765,7 +3766,7 @@ public class BattleCutEventManager : CMNBehaviour
 				}
 
 				// cut_in_type 2 plays a cut scene, which calls SetAction when it ends. Other types
-				// call SetAction here, once per team that has data.
+				// call SetAction here, once for both teams, as it serves both.
 				if (m_SkillDatas[i][0].cut_in_type == 2)
 				{// カットイン後にカットシーン再生
 					
@@ -3776,7 +3777,11 @@ public class BattleCutEventManager : CMNBehaviour
 				}
 				else
 				{// カットインアクションの表示
-					SetAction();
+					if (!actionSet)
+					{
+						actionSet = true;
+						SetAction();
+					}
 				}
 			}
 		}
@@ -4035,6 +4040,7 @@ public class BattleCutEventManager : CMNBehaviour
 		// 開始時に生成したオブジェクトは削除します
 		foreach (Transform child in transform)
 		{
+			if (child.GetComponent<BattleEffectData>() != null) continue;
 			Destroy(child.gameObject);
 		}
 
