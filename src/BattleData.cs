@@ -176,7 +176,7 @@ public class BattleData : ElveVia.CMNBehaviour< BattleData > {
 			//ダメージ率(%管理)
 			Instance.m_DamageRate = new int[] { 100, 100 }; //初期化
 			for ( int i=0; i < 2; i++ ) {
-				if ( data.damage_rate_list != null && 0 < data.damage_rate_list[i] ) {
+				if ( data.damage_rate_list != null && i < data.damage_rate_list.Length && 0 < data.damage_rate_list[i] ) {
 					Instance.m_DamageRate[i] = data.damage_rate_list[i];
 				}
 			}
