@@ -16,11 +16,11 @@ public class BattleEffectClose : ElveVia.CMNBehaviour< BattleEffectClose > {
 	/// Reused for each matched effect and overwritten on every match.
 	/// </summary>
 	private UnityEngine.ParticleSystem[] m_PartSysList = null;
-	List<EffectCloseInfo> m_ReservedList = null;
+	List<EffectCloseInfo> m_ReservedList = new List<EffectCloseInfo> ();
 
 	void Start () {
-		// The list exists only after Start, so SetCloseTiming called before then would fail.
-		m_ReservedList = new List<EffectCloseInfo> ();
+		// The list is created with the component, so entries registered before Start are kept.
+		if ( m_ReservedList == null ) m_ReservedList = new List<EffectCloseInfo> ();
 	}
 
 	/// <summary>
