@@ -691,7 +691,7 @@ public partial class BattleEffectData : ElveVia.CMNBehaviour
         // RELATIVE landing scales the frames left until contact, so a landing time of 1.0 arrives
         // on the contact frame; if the start frame is already at or past contact, the end frame is
         // not ahead of the start.
-        int tmpCountCloseFrame = data.m_LandingType == LANDING_TYPE.ABSOLUTE ? tmpCountStartFrame + (int)(data.m_LandingTime * (1.0f / BattleTime.updateTime)) : tmpCountStartFrame + (int)(data.m_LandingTime * (tmpContactFrame - tmpCountStartFrame));
+        int tmpCountCloseFrame = data.m_LandingType == LANDING_TYPE.ABSOLUTE ? tmpCountStartFrame + (int)(data.m_LandingTime * (1.0f / BattleTime.updateTime)) : tmpCountStartFrame + (int)(data.m_LandingTime * Mathf.Max(0, tmpContactFrame - tmpCountStartFrame));
         // When the close frame equals the start frame this is zero and the first rate is NaN or
         // infinite, so the loop body may never run and the landing effect plays at once.
         float denominator = tmpCountCloseFrame - tmpCountStartFrame;
