@@ -76,7 +76,8 @@ public class BattleHelpTextGadgetController : WindowBase
 		if(m_Closing)
 			return;
 		
-		// While a delay is pending, the queued list is reloaded from the first line every frame.
+		// While a delay is pending nothing runs; when the window opens, the queued list, if any,
+		// takes the place of the current one, which then starts from the first line.
 		if(m_WaitSec > 0)
 		{
 			//経過時間が残り時間を超えたら表示を開始させる.
@@ -85,10 +86,18 @@ public class BattleHelpTextGadgetController : WindowBase
 				UIPanel panel = gameObject.GetComponent<UIPanel>();
 				panel.enabled = true;
 				Open();
+				if(m_WaitTextList != null)
+				{
+					m_TextList	= m_WaitTextList;
+					m_WaitTextList	= null;
+				}
+				m_uiText.SetText(m_TextList[0]);
+				m_TextCount = 0;
 			}
-			m_TextList	= m_WaitTextList;
-			m_uiText.SetText(m_TextList[0]);
-			m_TextCount = 0;
+			else
+			{
+				return;
+			}
 		}
 		
 		// When the current line finishes, the controller moves on; after the last line it wraps to
