@@ -758,13 +758,15 @@ public class BattleInput : CMNBehaviour<BattleInput> {
 		// The last chain entry must be an enemy entry, offset by BALL_SEQUENCE_ADD_CLOGS, and the
 		// one before it an ally unit from 0 to 5.
 		if (null == BattleBallSequence.M_Order ||
-			BattleBallSequence.M_Order.Count < 1 ||
+			BattleBallSequence.M_Order.Count < 2 ||
 			6 <= BattleBallSequence.M_Order[BattleBallSequence.M_Order.Count - 2] ||
 			BattleLogicConst.BALL_SEQUENCE_ADD_CLOGS >= BattleBallSequence.M_Order[BattleBallSequence.M_Order.Count - 1]
 		) {
 			BattleDebug.LogError("BattleBallSequence.M_Order " + BattleBallSequence.M_Order);
-			BattleDebug.LogError("pitcher " + BattleBallSequence.M_Order[BattleBallSequence.M_Order.Count - 2]);
-			BattleDebug.LogError("catcher " + BattleBallSequence.M_Order[BattleBallSequence.M_Order.Count - 1]);
+			if (null != BattleBallSequence.M_Order && 2 <= BattleBallSequence.M_Order.Count) {
+				BattleDebug.LogError("pitcher " + BattleBallSequence.M_Order[BattleBallSequence.M_Order.Count - 2]);
+				BattleDebug.LogError("catcher " + BattleBallSequence.M_Order[BattleBallSequence.M_Order.Count - 1]);
+			}
 			return;
 		}
 		
