@@ -209,7 +209,7 @@ public class BattleLoseBall : ElveVia.CMNBehaviour< BattleLoseBall >
                 continue;
 
             // ボール所有者本人は除外する
-            if ( ( _type == Battle.LoseBallType.CURB_NR || _type == Battle.LoseBallType.BATTLE_START || _type == Battle.LoseBallType.CURB_SP || _type == Battle.LoseBallType.SHOT_HIT_SP ) && ( BattleBall.ownershipUnitClogsNo % 10 == clogsId ) )
+            if ( ( _type == Battle.LoseBallType.CURB_NR || _type == Battle.LoseBallType.BATTLE_START || _type == Battle.LoseBallType.CURB_SP || _type == Battle.LoseBallType.SHOT_HIT_SP ) && ( BattleBall.ownershipUnitClogsNo == turnTeamKey * 10 + clogsId ) )
                 continue;
 
             if ( isOutField )
