@@ -175,7 +175,7 @@ public class BattleMenuDialogController : WindowBase
 			m_Adapter.Create(datas);
 		}
 		
-		m_Adapter.ScrollByPage(m_SelectTeamNo);
+		m_Adapter.ScrollByPage(m_SelectTeamNo - 1);
 	}
 	
 	// ユニットのギャジェットの表示タイプ変更イベント
