@@ -12,6 +12,7 @@ public class BattlePolling : ElveVia.CMNBehaviour<BattlePolling>
 	private float m_AddOpUserExitTimeClogs;					//!< 切断猶予時間.
 	private float m_LastPollingResponseTime = 0f;			//!< 前回ポーリングレスポンスを受けた時間.
 	private bool m_IsRequesting = false;					//!< リクエスト送信中のフラグ.
+	private float m_LastPollingRequestStartTime = 0f;		//!< 前回ポーリングリクエストを開始した時間.
 	
 //=============================================================================
 	/*!
@@ -33,7 +34,7 @@ public class BattlePolling : ElveVia.CMNBehaviour<BattlePolling>
 		// リクエスト中は処理しない.
 		if( ElveVia.CMNBehaviour<BattlePolling>.Instance.m_IsRequesting ) {
 			// 通信が帰ってこない場合はタイムアウトエラーとする.
-			if( BAD_ENVIRONMENT_SEC < Time.realtimeSinceStartup - ElveVia.CMNBehaviour<BattlePolling>.Instance.m_LastPollingResponseTime - POLLING_INTERVAL_SEC) {
+			if( BAD_ENVIRONMENT_SEC < Time.realtimeSinceStartup - ElveVia.CMNBehaviour<BattlePolling>.Instance.m_LastPollingRequestStartTime) {
 				return Battle.PollingCheckResult.TimeOutError;
 			}
 			else {
@@ -67,6 +68,10 @@ public class BattlePolling : ElveVia.CMNBehaviour<BattlePolling>
 		}
 		
 		ElveVia.CMNBehaviour<BattlePolling>.Instance.m_IsRequesting = _isRequest;
+
+		if(_isRequest) {
+			ElveVia.CMNBehaviour<BattlePolling>.Instance.m_LastPollingRequestStartTime = Time.realtimeSinceStartup;
+		}
 
 		// リクエスト要求終了が通ったときだけポーリング間隔に時間を記録する.
 		// 詳しくは設計書『対戦中の処理について』の通信のイメージの図を見てほしい.
