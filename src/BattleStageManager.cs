@@ -436,10 +436,11 @@ public class BattleStageManager : CMNBehaviour<BattleStageManager> {
 		}
 
 		// After the search, any inner panel (1..9) still at distance 0 that is not the unit's own
-		// panel was never reached and is marked -2; panels 10..13 keep 0. Removed or null units
-		// also reach this loop, and a null entry would be dereferenced here.
+		// panel was never reached and is marked -2; panels 10..13 keep 0. Removed units also
+		// reach this loop; null entries are skipped.
 		for (int panelNo = 1; panelNo <= 9; panelNo++) {
 			for (int unitNo = 0; unitNo < 6; unitNo++) {
+				if (unitList[unitNo] == null) { continue; }
 				if (PathList[unitNo, panelNo, 0] == 0 && panelNo != unitList[unitNo].M_HomePanel) {
 					PathList[unitNo, panelNo, 0] = -2;
 				}
@@ -670,7 +671,7 @@ public class BattleStageManager : CMNBehaviour<BattleStageManager> {
 		for (int teamKey = 0; teamKey < 2;teamKey++ ) {
 			unitList = BattleManager.GetUnitList(teamKey);
 			for (int i = 0; i < 6; i++) {
-				if (unitList[i].removed == false)
+				if (unitList[i] != null && unitList[i].removed == false)
 					PanelStatusInfectCheck(unitList[i], unitList[i].M_HomePanel);
 			}
 		}
