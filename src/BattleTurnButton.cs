@@ -89,11 +89,12 @@ public class BattleTurnButton : WindowBase
 	{
 		// The newly chosen variant takes over the active state of the other variant, which is then
 		// hidden.
-		m_ObjAttack[ m_CurrentRefKey ].SafeActive( m_ObjAttack[ 1 - m_CurrentRefKey ].activeSelf );
-		m_ObjDefense[ m_CurrentRefKey ].SafeActive( m_ObjDefense[ 1 - m_CurrentRefKey ].activeSelf );
+		int key = _activeColor == true ? 0 : 1;
+		m_ObjAttack[ key ].SafeActive( m_ObjAttack[ 1 - key ].activeSelf );
+		m_ObjDefense[ key ].SafeActive( m_ObjDefense[ 1 - key ].activeSelf );
 		
-		m_ObjAttack[ 1 - m_CurrentRefKey ].SetActive( false );
-		m_ObjDefense[ 1 - m_CurrentRefKey ].SetActive( false );
+		m_ObjAttack[ 1 - key ].SetActive( false );
+		m_ObjDefense[ 1 - key ].SetActive( false );
 	}
 	
 	private IEnumerator SwitchCoroutine( bool _activeColor )
