@@ -116,7 +116,7 @@ public class BookListItem : ListItemGeneric<BookListItem.Data>
 		m_FuncLongPressItem = item.onLongPressItem;
 		
 		// ユニットゲージに表示モードを設定
-		m_GadgetUnit.SetDispMode(item.dispMode, item.maxEnable);
+		if (m_GadgetUnit != null) m_GadgetUnit.SetDispMode(item.dispMode, item.maxEnable);
 		// ユニットゲージにユニットのデータを設定
 		if (m_GadgetUnit != null)
 		{
@@ -215,7 +215,8 @@ public class BookListItem : ListItemGeneric<BookListItem.Data>
 		if (x.data == null || y.data == null)
 		{
 			// An item without unit data always compares as smaller.
-			return -1;
+			if (x.data == null && y.data == null) return 0;
+			return x.data == null ? -1 : 1;
 		}
 		
 		UnitData d1 = x.data;
