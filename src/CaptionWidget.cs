@@ -333,7 +333,7 @@ public class CaptionWidget : WindowBase
 			m_LabelStamina.gameObject.SafeActive(false);
 			m_GaugeStamina.gameObject.SafeActive(false);
 			m_GaugeLevel.gameObject.SafeActive(false);
-			m_LabelLevel.gameObject.SafeActive(true);
+			m_LabelLevel.gameObject.SafeActive(false);
 		}
 	}
 
