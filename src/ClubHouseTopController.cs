@@ -296,8 +296,8 @@ public class ClubHouseTopController : AppWindowBase
 		// レスポンスデータが失敗
 		if(response.isSuccess == false)
 		{
-			// On failure m_LockInput stays true, so the club house buttons stay dead until SetData
-			// runs again.
+			// On failure m_LockInput is cleared so the club house buttons accept input again.
+			m_LockInput = false;
 			return;
 		}
 		
@@ -305,6 +305,7 @@ public class ClubHouseTopController : AppWindowBase
 		ResponseData_ClubHouseGetLimitbreakMaterial responseData = response.GetResponseData<ResponseData_ClubHouseGetLimitbreakMaterial>();
 		if(responseData == null)
 		{
+			m_LockInput = false;
 			return;
 		}
 
