@@ -62,6 +62,7 @@ public class CmnCosmoFieldController : CMNBehaviour {
 			// Copies share the original's parent so local positions line up with the background
 			// children.
 			_effect.transform.parent = _effectOrigin.transform.parent;
+			_effect.transform.localScale = _effectOrigin.transform.localScale;
 
 			m_EffectList.Add(new EffectPanel(_effect));
 		}
