@@ -350,10 +350,10 @@ public class CmnRegulationViolation : WindowBase
 					if (m_ScrollView.verticalScrollBar.thumb != null)
 					{
 						BoxCollider col2 = m_ScrollView.verticalScrollBar.thumb.GetComponent<BoxCollider>();
-						if (col2 != null)
+						if (col2 != null && regPosY != 0f)
 						{
 							// Divides by regPosY. When the rule text prints on exactly one line
-							// this is zero, and the size is no longer finite.
+							// this is zero, and the size is left as it is.
 							col2.size = new Vector3(col2.size.x, (col2.size.y + regY) * ((col2.size.y + regY) / regPosY), col2.size.z); 
 						}
 					}
