@@ -122,6 +122,7 @@ public class CmnVoiceList : MonoBehaviour {
 		// 最後のボイスを途中停止する
 		if( m_MyAudio.clip != null)
 		{
+			m_VoiceEndFunc = null;
 			m_MyAudio.Stop();
 		}
 		// 再生するボイスを選ぶ
@@ -172,6 +173,7 @@ public class CmnVoiceList : MonoBehaviour {
 		// 最後のボイスを途中停止する
 		if( m_MyAudio.clip != null)
 		{
+			m_VoiceEndFunc = null;
 			m_MyAudio.Stop();
 		}
 		// 再生するボイスを選ぶ
@@ -236,8 +238,8 @@ public class CmnVoiceList : MonoBehaviour {
 	{
 		for( int i = 0 ; i < list.Length ; i ++ )
 		{
-			// A null clip in the list throws here.
-			if( list[ i ].m_Clip.name == nm )
+			// An entry without a clip is skipped here.
+			if( list[ i ].m_Clip != null && list[ i ].m_Clip.name == nm )
 			{
 				return i;	// 見つかった
 			}
