@@ -353,11 +353,11 @@ public abstract class ColosseumEventControllerBase : AppWindowBase
 
 				if(_shadow)
 				{
-					m_DialogHelperChange.ButtonFunction = new Action<int>(OnClickDialogButtonHelperShadow);
+					m_HelperChange.ButtonFunction = new Action<int>(OnClickDialogButtonHelperShadow);
 				}
 				else
 				{
-					m_DialogHelperChange.ButtonFunction = new Action<int>(OnClickDialogButtonHelper);
+					m_HelperChange.ButtonFunction = new Action<int>(OnClickDialogButtonHelper);
 				}
 
 				m_HelperChange.SetData(_beforeUnit, _afterUnit);
