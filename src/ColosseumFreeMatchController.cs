@@ -488,7 +488,7 @@ public class ColosseumFreeMatchController : AppWindowBase
 
 	/// <summary>
 	/// Input stays locked until a response handler unlocks it. The Event case sends no request and
-	/// never unlocks input.
+	/// unlocks input at once.
 	/// </summary>
 	private void RequestEntry()
 	{
@@ -519,6 +519,7 @@ public class ColosseumFreeMatchController : AppWindowBase
 			}
 			break;
 		case AppDefine.EColosseumMode.Event:
+			SceneBase.Instance.UnLockInput();
 			break;
 		}
 	}
