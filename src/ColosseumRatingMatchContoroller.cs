@@ -114,10 +114,9 @@ public class ColosseumRatingMatchContoroller : AppWindowBase
             }
         }
         
-        // This chain is separate from the one above, so any object not named RegulationButton,
-        // Period or Reward, including LogButton, RankingButton, RewardButton and OKButton, falls
-        // to the else and overwrites m_LoadTexture with its DWLoadTexture, null if it has none.
-        if (param.gmo.name == "RegulationButton")
+        // Any object not named above or RegulationButton, Period or Reward falls to the else and
+        // overwrites m_LoadTexture with its DWLoadTexture, null if it has none.
+        else if (param.gmo.name == "RegulationButton")
         {
             var labels = param.gmo.GetComponentInChildren<CMNUILabel>();
             labels.SafeText(TextData.GetText("Colosseum", 40408));
