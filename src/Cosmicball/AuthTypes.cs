@@ -184,7 +184,7 @@ namespace Cosmicball {
 
         public virtual bool IsProtect { get { return protect; } }
         public virtual bool IsNew { get { return isNew; } }
-        public virtual bool IsHighRarity { get { return rarity >= 0; } }
+        public virtual bool IsHighRarity { get { return rarity > 1; } }
     }
     /// <summary>ポイント交換で受け取る報酬アイテム</summary>
     [Serializable]
