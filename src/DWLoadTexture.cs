@@ -48,11 +48,11 @@ public class DWLoadTexture : MonoBehaviour
 			m_wbNowLoading.Close(false);
 		}
 
-		// Work requested while inactive is resumed here; bundled paths restart from the texture
-		// index that was in progress.
+		// Work requested while inactive is resumed here; bundled paths restart from the first
+		// texture.
 		if(m_FilePaths != null)
         {
-			StartCoroutine(yieldChangeTexture(m_uiTextures, m_FilePaths, m_FilePathNo));
+			StartCoroutine(yieldChangeTexture(m_uiTextures, m_FilePaths, 0));
 		}
 		else if(m_FileUrls != null)
         {
