@@ -59,7 +59,7 @@ public class DWRoot3D : MonoBehaviour
 			{
 				m_ScreenRate = baseScreenH / Screen.height;
 				//拡大差ないならそのまま
-				if(m_ScreenRate < 1.0f) vecScale = new Vector3(m_ScreenRate,m_ScreenRate,1f);
+				if(m_ScreenRate > 1.0f) vecScale = new Vector3(1.0f/m_ScreenRate, 1.0f/m_ScreenRate, 1f);
 				break;
 			}
 			
