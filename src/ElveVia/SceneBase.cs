@@ -295,6 +295,12 @@ namespace ElveVia
 						// Stops any earlier load on this widget and drops its pending entry, so
 						// the newest request wins.
 						uiTexture.StopAllCoroutines();
+						IEnumerator sceneRoutine;
+						if (m_SceneChangeTextureRoutines.TryGetValue(uiTexture, out sceneRoutine))
+						{
+							StopCoroutine(sceneRoutine);
+							m_SceneChangeTextureRoutines.Remove(uiTexture);
+						}
 						m_ChangeTextureList.RemoveAll(s => s.tex == uiTexture);
 						
 						if (uiTexture.gameObject.activeInHierarchy)
@@ -306,7 +312,9 @@ namespace ElveVia
 						}
 						else
 						{
-							StartCoroutine(yieldChangeTexture(uiTexture, path, gameObject));
+							IEnumerator routine = yieldChangeTexture(uiTexture, path, gameObject);
+							m_SceneChangeTextureRoutines[uiTexture] = routine;
+							StartCoroutine(routine);
 						}
 					}
 					else
@@ -526,5 +534,6 @@ namespace ElveVia
 		}
 
 		private List<ChangeTextureData> m_ChangeTextureList = new List<ChangeTextureData>();
+		private Dictionary<UITexture, IEnumerator> m_SceneChangeTextureRoutines = new Dictionary<UITexture, IEnumerator>();
 	}
 }
