@@ -1067,6 +1067,7 @@ public class FriendListController : AppWindowBase
 				m_DialogYesNo.Open();
 				m_DialogYesNo.SetData(caption, message, null);
 				m_DialogYesNo.SetButtonText(close, null);
+				m_DialogYesNo.ButtonFunction = null;
 			}
 		}
 		else
