@@ -142,6 +142,7 @@ public class FriendListItem : ListItemGeneric<FriendListItem.Data>
         // Yes button and No sound object are turned back on each show because VsMatching and
         // Helper hide them and the item may be reused in another mode.
         m_BtnYes.SafeActive(true);
+        m_BtnYes.Enable();
 
         // サウンド初期化
         if (null != m_UiSoundNo)
