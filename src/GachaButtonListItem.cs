@@ -116,13 +116,19 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
     protected override void OnItemShow(int index, Data item)
     {
         // データ設定
-        if (item.gachaDara.available_button == null)
-        {
-            // Items without button data leave all labels as they were from the last bound item.
-            return;
-        }
         m_FuncClickItem = item.onClickItem;
         m_Index = item.selectNumber;
+        if (item.gachaDara.available_button == null)
+        {
+            // Items without button data show only the name, selection and texture.
+            m_LabelGachaName.SafeText(item.gachaDara.gacha_name);
+            m_LabelGachaLimit.SafeText(string.Empty);
+            m_LabelPrice.SafeText(string.Empty);
+            m_SpritePrice.gameObject.SafeActive(false);
+            m_ObjSelect.SafeActive(item.selected);
+            AppUtil.ChangeGachaButtonTexture(m_TexButton, item.gachaDara.resource);
+            return;
+        }
 
         // 無料有り無しで使用ボタン変更
         Cosmicball.GachaData.GachaButton button = item.gachaDara.available_button[0];
@@ -207,7 +213,7 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
         for (int i = 0, size = parentAdapter.ItemCount; i < size; ++i)
         {
             GachaButtonListItem.Data data = (GachaButtonListItem.Data)parentAdapter[i];
-            if (i == m_Index)
+            if (i == itemIndex)
             {
                 data.selected = selected;
             }
