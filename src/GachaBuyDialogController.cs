@@ -100,8 +100,8 @@ public class GachaBuyDialogController : AppWindowBase
 
     public void LinkReward(LinkPrefab.SendParam param)
     {
-        // Assumes the linked prefab contains a RewardGadget; SetData uses m_Reward without a null
-        // check first.
+        // Assumes the linked prefab contains a RewardGadget; SetData checks m_Reward for null
+        // before use.
         m_Reward =  param.gmo.GetComponentInChildren<RewardGadget>();
     }
 
@@ -151,9 +151,12 @@ public class GachaBuyDialogController : AppWindowBase
         ItemData item = new ItemData();
         item.category = m_GachaButton.item.category;
         item.resource = m_GachaButton.item.resource;
-        // Hidden first, then shown only when no icon sprite name exists; m_Reward must already be
-        // linked.
-        GameObjectExtension.SafeActive(m_Reward.gameObject, false);
+        // Hidden first, then shown only when no icon sprite name exists; skipped while m_Reward is
+        // not yet linked.
+        if (m_Reward != null)
+        {
+            GameObjectExtension.SafeActive(m_Reward.gameObject, false);
+        }
 
         string iconName = AppUtil.GetIconSpriteName(item);
         if (string.IsNullOrEmpty(iconName) && m_Reward != null)
