@@ -30,7 +30,6 @@ public class GachaResultUnitContoroller : CMNBehaviour
 	/// <param name="param"></param>
 	public void CreateLinkPrefab( LinkPrefab.SendParam param )
 	{
-		param.gmo.GetComponentInChildren<CMNUILabel>().SafeText( ElveVia.TextData.GetText("System", 10100) );
 		if(param.gmo.name == "ButtonOK")
 		{
 			CMNUILabel infoLabel = param.gmo.GetComponentInChildren<CMNUILabel>();
