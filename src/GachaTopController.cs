@@ -793,7 +793,7 @@ public class GachaTopController : AppWindowBase
 			MenuWidget menu = WidgetEngine.GetWidget<MenuWidget>();
 			CaptionWidget caption = WidgetEngine.GetWidget<CaptionWidget>();
 
-			if (menu != null && menu.IsOpen == false &&
+			if (m_BannerMode == EBannerMode.WEB_VIEW && menu != null && menu.IsOpen == false &&
 				AppDialog.GetOpenAppDialogCount() == 0)
 			{
 				if (!SubTutorialManager.IsExist || !SubTutorialManager.Instance.IsPlaying())
