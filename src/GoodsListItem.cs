@@ -108,9 +108,10 @@ public class GoodsListItem : ListItemGeneric<GoodsListItem.Data>
         else {
             GameObjectExtension.SafeActive(m_GoodsTecture.gameObject, true);
             m_GoodsTecture.ChangeTexture(AppUtil.GetPathItemTexture(m_StoreProduct.resource_goods));
-            // m_UnitGadget is dereferenced here without the null check used in the 201 branch, so
-            // non-201 rows rely on ReceiveLinkPrefab having run.
-            GameObjectExtension.SafeActive(m_UnitGadget.gameObject, false);
+            // m_UnitGadget is only hidden when one was linked, as in the 201 branch.
+            if (m_UnitGadget != null) {
+                GameObjectExtension.SafeActive(m_UnitGadget.gameObject, false);
+            }
             GameObjectExtension.SafeActive(m_GoodsSprite.gameObject, false);
         }
 
