@@ -64,14 +64,14 @@ public class HomeStampItem : ListItemGeneric<HomeStampItem.Data>
 			// A zero count is shown as 1.
 			int num = m_Attachment.emblemData.num != 0 ? m_Attachment.emblemData.num : 1;	// 今数がなぜか異常な数字来るのでチューニング.
 
+			m_NumLabel.gameObject.SafeActive(true);
 			m_NumLabel.SafeText(num.ToString());	// 報酬数
 
 			m_Reward.SetData(m_Attachment.emblemData, RewardGadget.ViewContent.Face, true);	// 立ち絵.
 		}
 		else
 		{
-			// Only this branch re-enables the count label; the unit branch hides it and the emblem
-			// branch leaves it as is.
+			// This branch and the emblem branch show the count label; the unit branch hides it.
 			m_NumLabel.gameObject.SafeActive(true);
 
 			m_NumLabel.SafeText(m_Attachment.num.ToString());							// 報酬数表示.
