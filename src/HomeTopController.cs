@@ -52,6 +52,8 @@ public class HomeTopController : AppWindowBase
 	// 3Dキャラクター用UnitBase.
 	private UnitBase			m_UnitBase = null;
 	private bool				m_IsScroll = false;
+	// Incremented each time a resume timer starts; only the newest timer resumes scrolling.
+	private int					m_ReleaseScrollSerial = 0;
 
 	private bool m_IsTrainingFinish = false;
 	private bool m_IsMoneyMatchFinish = false;
@@ -987,10 +989,8 @@ public class HomeTopController : AppWindowBase
 	/// </summary>
 	public void ReleaseScroll()
 	{
-		// Stops every coroutine on this object, which includes the character and voice loads and
-		// the battle return dialog wait, so that only one resume timer is running.
-		StopAllCoroutines();
-
+		// Starting a new resume timer supersedes any earlier one, so that only one resume timer
+		// takes effect.
 		StartCoroutine(ReleaseScrollWait());
 	}
 
@@ -999,7 +999,12 @@ public class HomeTopController : AppWindowBase
 	/// </summary>
 	System.Collections.IEnumerator ReleaseScrollWait()
 	{
+		int serial = ++m_ReleaseScrollSerial;
 		yield return new WaitForSeconds(m_ScrollWaitTime);
+
+		if (serial != m_ReleaseScrollSerial) {
+			yield break;
+		}
 
 		m_IsScroll = false;
 		// Scrolling resumes from where the user left the list. The sign is flipped because Update
