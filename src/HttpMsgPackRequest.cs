@@ -80,11 +80,13 @@ public class HttpMsgPackRequest
 		// or less waits without limit.
 		float timeout = Time.realtimeSinceStartup;
 		float progress = 0.0f;
+		bool timedOut = false;
 		while (!www.isDone && www.error == null) {
 			if (progress < www.progress) {
 				progress = www.progress;
 				timeout = Time.realtimeSinceStartup;
 			} else if (Time.realtimeSinceStartup - timeout >= NetworkSetting.Instance.timeout && NetworkSetting.Instance.timeout > 0.0f) {
+				timedOut = true;
 				break;
 			}
 			
@@ -93,7 +95,11 @@ public class HttpMsgPackRequest
 
 		int response_code = -1;
 		int detail_response_code = -1;
-		if (!string.IsNullOrEmpty(www.error)) {
+		if (timedOut) {
+			// A stalled transfer is reported as a network error, as when the connection fails.
+			detail_response_code = response_code = 10;
+			CMNDebug.LogError("timeout: " + url);
+		} else if (!string.IsNullOrEmpty(www.error)) {
 			CMNDebug.Log (url);
 			if (www.responseHeaders.ContainsKey ("STATUS")) {
 				// The match must lie past the first character, as in "HTTP/1.1 401 Unauthorized".
@@ -136,7 +142,7 @@ public class HttpMsgPackRequest
 		m_responseCode = response_code;
 		m_detailResponseCode = detail_response_code;
 		m_responseData = null;
-		if (string.IsNullOrEmpty (www.error)) {
+		if (!timedOut && string.IsNullOrEmpty (www.error)) {
 			m_responseData = www.bytes;
 		}
 		
