@@ -762,7 +762,10 @@ public class ListItemAdapter : CMNBehaviour, IEnumerable
         }
         index = Mathf.Clamp(index, 0, ItemCount - 1);
 
-        index /= ItemPerLine;
+        if (m_ScrollDir == m_ItemDir)
+            index = (index / ItemPerPage) * LinePerPage + (index % ItemPerPage) % LinePerPage;
+        else
+            index /= ItemPerLine;
 
         SmoothScrollByLine(index);
     }
