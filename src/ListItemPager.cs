@@ -100,6 +100,12 @@ public class ListItemPager : CMNBehaviour
 	
 	void OnEnable()
 	{
+		// The serialized reference wins; the component on the same object is only a fallback.
+		if( null == m_Adapter )
+		{
+		    m_Adapter = GetComponent<ListItemAdapter>();
+		}
+		
 		//-------------------------------------------------
 		// 初回は・ラベル初期値の保存
 		//-------------------------------------------------
