@@ -154,9 +154,9 @@ public static class LobiManager
     /// </summary>
     public static void RecStop()
     {
-        // GetRecEnable reloads the saved data, so turning recording off while capturing makes this
-        // return early and capture is not stopped here.
-        if (!GetRecEnable()) return;
+        // GetRecEnable reloads the saved data; capture still in progress is stopped even if
+        // recording was turned off meanwhile.
+        if (!GetRecEnable() && !IsRecording()) return;
         Kayac.Lobi.SDK.LobiRecBridge.StopCapturing();
     }
 
@@ -212,7 +212,12 @@ public static class LobiManager
     // コミュニティ起動関連 ---------------------------------------------
     public static void OpenOfficialCommunity(string gameId, string backScheme)
     {
-        // Always takes the Android path; the iOS variant is not called from here.
+        // iOS devices take the iOS path; every other platform takes the Android path.
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            OpenOfficialCommunity_iOS(gameId, backScheme);
+            return;
+        }
         OpenOfficialCommunity_android(gameId, backScheme);
     }
 
