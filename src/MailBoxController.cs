@@ -191,8 +191,8 @@ public class MailBoxController : AppWindowBase
         var nowPage = m_Page + 1;
         var maxPage = m_ServerData.mailData.page_max + 1;
 
-        // This reads mail_list.Length with no null check, while CreateList allows a null list.
-        if(m_ServerData.mailData.mail_list.Length == 0) {
+        // A null mail list is treated as an empty box, as in CreateList.
+        if(m_ServerData.mailData.mail_list == null || m_ServerData.mailData.mail_list.Length == 0) {
             nowPage = 1;
             maxPage = 1;
         }
