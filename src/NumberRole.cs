@@ -59,6 +59,7 @@ public class NumberRole : ElveVia.CMNBehaviour
 	public bool IsAnimation { get { return m_IsAnimation; } }
 
 	private double m_MoveSpeed;
+	private double m_Fraction;
 
 	private void OnDestroy()
 	{
@@ -69,8 +70,11 @@ public class NumberRole : ElveVia.CMNBehaviour
 	{
 		if (m_IsAnimation)
 		{
-			// Truncated per frame, so a small speed at a high frame rate can add zero and stall.
-			m_CurrentValue += (long)(m_MoveSpeed * Time.deltaTime);
+			// The fractional part is carried over between frames, so a small speed still advances.
+			m_Fraction += m_MoveSpeed * Time.deltaTime;
+			long step = (long)m_Fraction;
+			m_Fraction -= step;
+			m_CurrentValue += step;
 			SetLabel(m_CurrentValue);
 
 			if (0.0 < m_MoveSpeed)
