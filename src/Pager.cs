@@ -120,8 +120,9 @@ public class Pager : CMNBehaviour
     [ContextMenu("Execute")]
     public void Reposition()
     {
-        // Hidden marks stay in the list, so they still count toward the spacing.
-        int tmpMax = m_List.Count;
+        // Hidden marks stay at the end of the list; only the active ones count toward the spacing.
+        int tmpMax = 0;
+        while (tmpMax < m_List.Count && m_List[tmpMax].gmo.activeSelf) tmpMax++;
         for (int i = 0; i < tmpMax; i++)
         {
             Transform trans = m_List[i].gmo.transform;
