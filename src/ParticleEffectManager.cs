@@ -361,8 +361,8 @@ public class ParticleEffectManager : ElveVia.CMNBehaviour
 
         if (0f < aliveSec)
         {
-            // The timed return does not check whether the effect was already pooled or reused by
-            // then, so the same instance can be pooled twice.
+            // The timed return skips effects that were already pooled or reused by then, so the
+            // same instance is not pooled twice.
             StartCoroutine(PreserveSetEffectDataToPool(data, aliveSec));
         }
 
@@ -371,8 +371,13 @@ public class ParticleEffectManager : ElveVia.CMNBehaviour
 
     private IEnumerator PreserveSetEffectDataToPool(EffectData data, float aliveSec)
     {
+        int id = ((IEffectData)data).id;
         yield return new WaitForSeconds(aliveSec);
-        SetEffectDataToPool(data);
+        if (((IEffectData)data).id == id && m_EffectData.Remove(data))
+        {
+            data.setAlive(false);
+            SetEffectDataToPool(data);
+        }
     }
 
     private EffectData GetEffectDataFromPool(string effectName)
