@@ -333,14 +333,20 @@ public class PurchaseDialog : WindowBase
 				instantiate.name				= name;
 				// The dialog and its dimmed background take the layer of the parent, so both
 				// render with the same camera.
-				instantiate.SetLayer(trans.gameObject.layer);
+				if (trans != null)
+				{
+					instantiate.SetLayer(trans.gameObject.layer);
+				}
 				// ウインドウ管理クラスを取得
 				dialog = instantiate.GetComponent<PurchaseDialog>();
 				if (dialog != null)
 				{
 					// 背景
 					var bg = AppUtil.CreateBackGround(new Color(0.0f, 0.0f, 0.0f, 0.5f));
-					bg.SetLayer(trans.gameObject.layer);
+					if (trans != null)
+					{
+						bg.SetLayer(trans.gameObject.layer);
+					}
 					dialog.BackGround		= bg;
 					// リソース
 					dialog.m_Resources		= obj.GetComponent<PurchaseDialog>();
