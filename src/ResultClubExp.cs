@@ -320,6 +320,6 @@ public class ResultClubExp : CMNBehaviour
 	/// </summary>
 	public bool CheckLevelUp()
 	{
-		return m_NextLevel.level > m_Level.level;
+		return m_Level != null && m_NextLevel.level > m_Level.level;
 	}
 }
