@@ -799,7 +799,7 @@ public class ResultExpController : AppWindowBase
 		{
 			m_ResultReward.Open();
 			m_ResultReward.BackGround = AppUtil.CreateBackGround( new Color( 0, 0, 0, 0.5f ) );
-			m_ResultReward.SetData( _items, OnClickButtonReward, _reasonType, m_ServerData.m_Win );
+			m_ResultReward.SetData( _items, OnClickButtonReward, _reasonType, m_ServerData == null || m_ServerData.m_Win );
 		}
 	}
 	//--------------------------------------------------
@@ -1033,7 +1033,7 @@ public class ResultExpController : AppWindowBase
 		}
 
 		// 次へ
-		if ( m_ServerData.m_RoomType == 2 && m_ServerData.m_RankData == null )
+		if ( m_ServerData != null && m_ServerData.m_RoomType == 2 && m_ServerData.m_RankData == null )
 		{
 			// ランキングガチャ終了中は次へ表示
 			m_objNextButton.SafeActive( true );
