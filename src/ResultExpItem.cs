@@ -237,7 +237,7 @@ public class ResultExpItem : WindowBase
 
         // Index of the last exp boundary; RunBar stops advancing m_NowNextUnitIndex here so the
         // process_exp arrays are never read past their end. An empty process_exp_from gives -1.
-        m_MaxNextUnitIndex = nextUnits.process_exp_from.Length - 1;
+        m_MaxNextUnitIndex = nextUnits != null ? nextUnits.process_exp_from.Length - 1 : 0;
 
         m_Unit = unit;
         m_NextUnit = nextUnits;
@@ -440,6 +440,11 @@ public class ResultExpItem : WindowBase
     public ResultExpController.CONDITION_TYPE SetBarLast()
     {
         ResultExpController.CONDITION_TYPE condition = ResultExpController.CONDITION_TYPE.NONE;
+        if (m_NextUnit == null)
+        {
+            m_RunMode = RUN_MODE.WAIT;
+            return condition;
+        }
 
         SetLevelDisp(m_NextUnit.level);
         m_uiGauge.value = GetExpRate(m_NextUnit);
@@ -477,7 +482,7 @@ public class ResultExpItem : WindowBase
     /// </summary>
     void CheckSkill()
     {
-        if (!string.IsNullOrEmpty(m_NextUnit.learn_ability_name))
+        if (m_NextUnit != null && !string.IsNullOrEmpty(m_NextUnit.learn_ability_name))
         {
             m_objStateSkill.SetActive(true);
             m_animStateSkill.Play();
