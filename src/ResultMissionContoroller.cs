@@ -173,6 +173,10 @@ public class ResultMissionContoroller : AppWindowBase {
     /// </summary>
     public void AllFinshMissionAnimation()
     {
+        if (m_RunMode == RUN_MODE.MISSON)
+        {
+            m_RunMode = RUN_MODE.FINISH;
+        }
         // Starts items not reached yet and any earlier item not playing, so every item can finish
         // at once.
         for (int i = 0; i < m_MissionListItem.Count; i++)
@@ -229,6 +233,10 @@ public class ResultMissionContoroller : AppWindowBase {
     IEnumerator NextMissionAnimation()
     {
         yield return new WaitForSeconds(m_IntervalMission);
+        if (m_RunMode == RUN_MODE.FINISH)
+        {
+            yield break;
+        }
         // Moves past the finished item; going past the last one ends the sequence.
         m_NowListNumber++;
         if (m_NowListNumber >= m_MissionListItem.Count)
