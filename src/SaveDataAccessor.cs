@@ -153,6 +153,7 @@ public class SaveDataAccessor {
         {
             Type[] types = SaveDataSetting.GetDataType();
             for (int i = 0; i < types.Length; i++) {
+                if (types[i] == null) continue;
                 bool isLoaded = savedata.ContainsKey(types[i]);
                 Delete(types[i]);
                 if (isLoaded) {
@@ -166,6 +167,7 @@ public class SaveDataAccessor {
         {
             Type[] types = SaveDataSetting.GetDataType();
             for (int i = 0; i < types.Length; i++) {
+                if (types[i] == null) continue;
                 Save(types[i]);
             }
         }
@@ -175,6 +177,7 @@ public class SaveDataAccessor {
         {
             Type[] types = SaveDataSetting.GetDataType();
             for (int i = 0; i < types.Length; i++) {
+                if (types[i] == null) continue;
                 Load(types[i]);
             }
         }
@@ -184,6 +187,7 @@ public class SaveDataAccessor {
         {
             Type[] types = SaveDataSetting.GetDataType();
             for (int i = 0; i < types.Length; i++) {
+                if (types[i] == null) continue;
                 Delete(types[i]);
             }
         }
