@@ -141,9 +141,9 @@ public class ScrollButton : CMNBehaviour {
 					m_ObjButtonRight.SafeActive( bCanScrollRight2 );
 					m_ObjButtonLeft.SafeActive( bCanScrollLeft2 );
 				} else {
-					// This branch passes the negated flags, unlike the other three.
-					m_ObjButtonLeft.SafeActive( !bCanScrollRight );
-					m_ObjButtonRight.SafeActive( !bCanScrollLeft );
+					// This branch passes the flags directly, like the other three.
+					m_ObjButtonLeft.SafeActive( bCanScrollLeft );
+					m_ObjButtonRight.SafeActive( bCanScrollRight );
 				}
 			}
 
