@@ -55,12 +55,12 @@ public class ShopAgeConfirmDialog : AppWindowBase {
     public void ASCTLinkPrefab(LinkPrefab.SendParam param)
     {
         CMNUILabel label = param.gmo.GetComponentInChildren<CMNUILabel>();
-        label.SafeText(ElveVia.TextData.GetText("Shop", 80206));
+        label.SafeText(ElveVia.TextData.GetText("Shop", 80203));
     }
     public void AOSLinkPrefab(LinkPrefab.SendParam param)
     {
         CMNUILabel label = param.gmo.GetComponentInChildren <CMNUILabel>();
-        label.SafeText(ElveVia.TextData.GetText("Shop", 80205));
+        label.SafeText(ElveVia.TextData.GetText("Shop", 80202));
     }
 
     /// <summary>
