@@ -79,7 +79,7 @@ public class SingleModeStageMissionController : WindowBase
 		else
 		{
 			m_LabelTitle.SafeText(CMNUtil.StrFormat(TextData.GetText("SingleMode", 90700), _stage.name));
-			if (m_MissionListItem != null && m_MissionListItem.Count >= 3)
+			if (m_MissionListItem != null && m_MissionListItem.Count >= 3 && _stage.stage_mission_data != null)
 			{
 				m_MissionListItem[0].SetData(_stage.stage_mission_data.mission_txt_1,
 											_stage.stage_mission_data.clear_mission_flg_1);
@@ -93,7 +93,8 @@ public class SingleModeStageMissionController : WindowBase
 
 		// The background follows the stage's clear flags, not _complete, so a caller could pass
 		// _complete without all three flags set and get the normal background.
-		bool all_complete = _stage.stage_mission_data.clear_mission_flg_1
+		bool all_complete = _stage.stage_mission_data != null
+							&& _stage.stage_mission_data.clear_mission_flg_1
 							&& _stage.stage_mission_data.clear_mission_flg_2
 							&& _stage.stage_mission_data.clear_mission_flg_3;
 		m_ObjCompleteBackground.SafeActive(all_complete);
