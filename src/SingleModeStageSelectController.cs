@@ -330,6 +330,7 @@ public class SingleModeStageSelectController : AppWindowBase
 			// Fallback for an unknown id, e.g. 0 from SetData. It still assumes the list holds at
 			// least one stage.
 			stage = m_Area.stage_list[0];
+			m_SelectStageID = stage.stage_id;
 		}
 
 		m_SelectStage = stage;
