@@ -307,12 +307,20 @@ public class SoundPlayer : MonoBehaviour
 			return;
 		}
 
-		// Any fade that is not zero fades the active slot and then stops it through StopPastBgm.
-		// That callback runs after PlayBGM has already switched slots, so it targets the slot that
-		// was faded.
+		// Any fade that is not zero fades the active slot and then stops that same slot, even if
+		// PlayBGM has already switched slots by then.
 		if( !Mathf.Approximately( fade, 0f ) )
 		{
-			instance.bgmObjects[ instance.avtiveBgmNum ].FadeOut( fade, StopPastBgm );
+			SoundObject faded = instance.bgmObjects[ instance.avtiveBgmNum ];
+			AudioClip fadedClip = faded.audio.clip;
+			faded.FadeOut( fade, ()=>
+			{
+				if( faded.audio.clip == fadedClip )
+				{
+					faded.Stop();
+					faded.audio.clip = null;
+				}
+			} );
 			return;
 		}
 
@@ -467,6 +475,10 @@ public class SoundPlayer : MonoBehaviour
 		{
 			instance.jingleObject.OnStopped = null;
 			instance.jingleObject.Stop();
+		}
+		if( instance.jingleObject == null )
+		{
+			instance.jingleObject = SoundObject.Create( SoundType.BGM, false, 128 );
 		}
 
 		instance.jingleObject.audio.clip = clip;
