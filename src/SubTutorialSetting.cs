@@ -4,7 +4,7 @@ using ElveVia;
 /// <summary>
 /// Asset holding one texture list per sub tutorial type, indexed by EType's integer value.
 /// </summary>
-public class SubTutorialSetting : CMNScriptableObject<TutorialSetting>
+public class SubTutorialSetting : CMNScriptableObject<SubTutorialSetting>
 {
     /// <summary>
     /// チュートリアルで使用するテクスチャリスト
