@@ -80,8 +80,7 @@ public class TabButton : CMNBehaviour
 		EventDelegate buttonevent = new EventDelegate();
 		buttonevent.target = this;
 		buttonevent.methodName = "OnChange";
-		// Awake already registers OnChange, so the later check in SetData only runs without a
-		// toggle and OnOffChange cannot be picked once Awake has run.
+		// Awake already registers OnChange; SetData adds OnOffChange when it is requested.
 		EventDelegate.Add( m_Toggle.onChange, buttonevent );
 
 		Locked = false;
@@ -104,6 +103,13 @@ public class TabButton : CMNBehaviour
 			EventDelegate buttonevent = new EventDelegate();
 			buttonevent.target = this;
 			buttonevent.methodName =  (changeOnOff) ? "OnOffChange" : "OnChange";
+			EventDelegate.Add( m_Toggle.onChange, buttonevent );
+		}
+		else if( changeOnOff )
+		{
+			EventDelegate buttonevent = new EventDelegate();
+			buttonevent.target = this;
+			buttonevent.methodName = "OnOffChange";
 			EventDelegate.Add( m_Toggle.onChange, buttonevent );
 		}
 	}
