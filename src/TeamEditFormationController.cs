@@ -190,9 +190,16 @@ public class TeamEditFormationController : CMNBehaviour
 			}
 		}
 
-		// Formation entries beyond the occupied squares keep their old unit_id; an id found in the
-		// unit dictionary or -1 for the helper is placed, any other id leaves the slot null.
-		for( int i = 0; i < MEMBER_NUMBER; ++i )
+		// Formation entries beyond the occupied squares are emptied, as SetUnit empties a slot.
+		for( int i = count; i < MEMBER_NUMBER; ++i )
+		{
+			team.formations[i].unit_id = 0;
+			team.formations[i].position_no = 0;
+		}
+
+		// Only the formation entries written above are placed; an id found in the unit dictionary
+		// or -1 for the helper is placed, any other id leaves the slot null.
+		for( int i = 0; i < count; ++i )
 		{
 			int unitID = team.formations[i].unit_id;
 			if( dictUnit.ContainsKey( unitID ) )
@@ -358,11 +365,10 @@ public class TeamEditFormationController : CMNBehaviour
 			return;
 		}
 
-		// The displayed team is the buffered copy from m_TeamDict, not the passed object; only the
-		// passed object has its slot order formatted.
-		data.FormatSlotOrder();
-
+		// The displayed team is the buffered copy from m_TeamDict, not the passed object; the
+		// buffered copy has its slot order formatted.
 		m_CurrentTeam = m_TeamDict[data.team_id];
+		m_CurrentTeam.FormatSlotOrder();
 		m_ShouldAutoFormationDialog = true;
 
 		if( OnChangeFormation != null )
