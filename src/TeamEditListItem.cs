@@ -342,7 +342,10 @@ public class TeamEditListItem : ListItemGeneric<TeamEditListItem.Data>
         // データがない場合は後方に押し込む(取り合えず).
         if (x.data == null || y.data == null)
         {
-            return -1;
+            if (x.data == null && y.data == null) {
+                return 0;
+            }
+            return (x.data == null) ? 1 : -1;
         }
 
         TeamData xData = x.data as TeamData;
