@@ -489,7 +489,7 @@ public class TeamEditRadarChart : ElveVia.CMNBehaviour
     /// </summary>
     private string GetTeamAllLevelString(TeamData data)
     {
-        if (data == null)
+        if (data == null || data.unitArray == null)
         {
             return "-";
         }
