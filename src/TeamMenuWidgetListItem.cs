@@ -143,6 +143,8 @@ public class TeamMenuWidgetListItem : ListItemGeneric<TeamMenuWidgetListItem.Dat
         // Always walks six slots, so team.unitArray and m_UnitGadget need at least six entries.
         for ( int i = 0 ; i < 6 ; ++ i ) {
             var unit = team.unitArray[ i ];
+            if ( m_HelperIcon != null && i < m_HelperIcon.Count )
+                m_HelperIcon[ i ].SafeActive( false );
             if ( locked ) {
                 m_UnitGadget[ i ].Disable();
                 if ( m_UnitGadget[ i ] != null )
@@ -217,7 +219,7 @@ public class TeamMenuWidgetListItem : ListItemGeneric<TeamMenuWidgetListItem.Dat
     {
         // Refreshes the countdown every frame while training. m_CurrentTeam is cleared on hide and
         // release, so recycled rows stop updating.
-        if ( m_CurrentTeam != null && m_CurrentTeam.IsTraining ) {
+        if ( m_CurrentTeam != null && !m_CurrentTeam.locked && m_CurrentTeam.IsTraining ) {
             SetTrainingInfo( m_CurrentTeam );
         }
     }
