@@ -35,7 +35,7 @@ public abstract  class TimeLineEvent : CMNBehaviour
 	{
 	    // Loads by concatenating prefabPath and name, so prefabPath needs its own trailing
 	    // separator if one is required.
-	    GameObject obj = CMNResources.Load(prefabPath + name) as GameObject;
+	    GameObject obj = UnityEngine.Object.Instantiate(CMNResources.Load(prefabPath + name)) as GameObject;
 
         // parentObj must be set through ParentObject beforehand; it is not taken from m_ParentObj
         // set in Awake.
