@@ -104,8 +104,8 @@ public class TrainingDummyData : CMNBehaviour<TrainingDummyData>
 		ret.resource = GetData(id, "resource").GetString();
 		ret.isNew = GetData(id, "isNew").GetBoolean();
 		ret.team_id = GetData(id, "team_id").GetInt();
-		// complete_sec is filled from the "team_id" key, so it always equals team_id.
-		ret.complete_sec = GetData(id, "team_id").GetInt();
+		// complete_sec is filled from the "complete_sec" key.
+		ret.complete_sec = GetData(id, "complete_sec").GetInt();
 		int abilityNum = GetData(id, "ability_count").GetInt();
 
 		// Ability names are numbered from 1, so a count of 3 reads "ability_name1" through
