@@ -289,9 +289,9 @@ public class TrainingListItem : ListItemGeneric<TrainingListItem.Data> {
                 }
                 else if(selectNumber > 0)
                 {
-                    // Toggled rather than set to true, so a positive number also applies when the
+                    // Set to true, so a positive number also applies when the
                     // row was already selected.
-                    tempItemData.selected = !tempItemData.selected;
+                    tempItemData.selected = true;
                     tempItemData.selectNumber = selectNumber;
                     ItemData = tempItemData;
                 }
@@ -320,7 +320,7 @@ public class TrainingListItem : ListItemGeneric<TrainingListItem.Data> {
         // A null entry always compares as smaller, whichever side it is on.
         if (x.data == null || y.data == null)
         {
-            return -1;
+            return x.data == y.data ? 0 : (x.data == null ? -1 : 1);
         }
         xSort = x.data.training_id;
         ySort = y.data.training_id;
