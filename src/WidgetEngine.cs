@@ -82,7 +82,9 @@ public class WidgetEngine : CMNBehaviour<WidgetEngine> {
 
             instance.transform.parent = defParent;
             instance.transform.localScale = Vector3.one;
-            instance.gameObject.SetLayer( go.layer );
+            if ( go != null ) {
+                instance.gameObject.SetLayer( go.layer );
+            }
 
             // 各種登録状態を解除する。
             Setting( new Config( false, false, false, false, false, false, SubTutorialManager.EType.None ) );
