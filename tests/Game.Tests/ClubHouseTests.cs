@@ -68,6 +68,21 @@ public class ClubHouseTests : GameTest
 	}
 
 	[Fact]
+	public void ALimitBreakMaterialRequestAnsweredWithAnErrorCodeLeavesTheTopsButtonsWorking()
+	{
+		Server.Answer("clubhouse/GetLimitBreakMaterial", new ResponseData_ClubHouseGetLimitbreakMaterial(), 1101);
+		Open();
+		Assert.True(StepUntil(() => Find<ClubHouseTopController>()?.IsOpen == true && !m_Scene.IsLockInput()));
+		AppSystem.Instance.IsErrorResponseDialog = false;	// the system error dialog is a prefab: the screen gets the answer
+
+		Find<ClubHouseTopController>().OnClickButtonLimitBreak();
+		Assert.True(StepUntil(() => Server.Count("clubhouse/GetLimitBreakMaterial") == 1 && !m_Scene.IsLockInput()));
+		Find<ClubHouseTopController>().OnClickButtonClubEdit();
+
+		Assert.True(StepUntil(() => Find<ClubEditController>()?.IsOpen == true));
+	}
+
+	[Fact]
 	public void AnEmblemChosenAndConfirmedIsSentAndTheServersEmblemIsKeptOnReturn()
 	{
 		Server.Answer("clubhouse/EditEmblem", new ResponseData_ClubHouseEditEmblem { item_id = 4 });
