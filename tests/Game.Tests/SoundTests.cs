@@ -125,4 +125,19 @@ public class SoundTests : GameTest
 		EngineLoop.Step(20);
 		Assert.Equal("vo_b", source.clip.name);
 	}
+
+	[Fact]
+	public void SystemVoicePlayedByNameSkipsAnEntryWithoutAClip()
+	{
+		SoundManager.Instance.Init();
+		((GameObject)Resources.Load("Sounds/VOICE/System/voice_app", typeof(GameObject))).GetComponent<AppVoiceList>().m_SystemArray
+			= Voices<AppVoiceList.AppVoiceInfo>(0, null, Clip("vo_a", 0.5f));
+		AppSystem app = AppSystem.Instance;
+		AudioSource source = app.GetComponentInChildren<AppVoiceList>().GetComponent<AudioSource>();
+
+		app.PlayVoiceArray(new[] { new Cosmicball.VoiceData { resource = "vo_a" } });
+		EngineLoop.Step();
+
+		Assert.Equal("vo_a", source.clip?.name);
+	}
 }
