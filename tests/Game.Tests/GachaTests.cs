@@ -1,3 +1,4 @@
+using System.Linq;
 using Cosmicball;
 using UnityEngine;
 using Xunit;
@@ -121,5 +122,23 @@ public class GachaTests : GameTest
 		Assert.Null(scene.m_CtrlParam.prizeUnitArray);
 		Assert.Equal(500, RuntimeData.RealMoney);
 		Assert.Equal(10, scene.m_ServerDara.unit_num);
+	}
+
+	/// <summary>A tap on a gacha in the list (the list shows them in its own order) picks that gacha and marks that item alone.</summary>
+	[Fact]
+	public void TappingAGachaInTheListPicksAndMarksThatGacha()
+	{
+		ResponseData_GachaInit init = Init(0);
+		init.gachaList = new[] { 7, 8, 9, 10 }.Select(id => new GachaData { gacha_schedule_id = id, gacha_name = "G" + id, available_button = new[] { Button(0) } }).ToArray();
+		Server.Answer("gacha/Init", init);
+		GachaScene scene = LoadScene<GachaScene>(SceneName.Gacha, "gacha/Init");
+		Assert.True(StepUntil(() => Find<GachaTopController>()?.IsOpen == true));
+
+		GachaButtonListItem[] items = Object.FindObjectsOfType<GachaButtonListItem>();
+		items.Single(i => i.ItemData.gachaDara.gacha_schedule_id == 8).gameObject.SendMessage("OnClick");
+		EngineLoop.Step(3);
+
+		Assert.Equal(8, scene.m_CtrlParam.currentGacha.gacha_schedule_id);
+		Assert.Equal(new[] { 8 }, items.Where(i => i.ItemData.selected).Select(i => i.ItemData.gachaDara.gacha_schedule_id));
 	}
 }
