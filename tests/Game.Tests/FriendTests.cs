@@ -66,6 +66,27 @@ public class FriendTests : GameTest
 	}
 
 	[Fact]
+	public void TheFriendLimitDialogAfterADeclinedDeleteDeletesNoFriend()
+	{
+		Server.Answer("colosseum/InitFriendMatch", new ResponseData_ColosseumInitFriendMatch { friendNum = 20, friendMaxNum = 20, friendLimitMax = 50, friendData = new[] { Friend(21) } });
+		Server.Answer("friend/Search", new ResponseData_FriendSearch { seachFriend = Friend(30) });
+		var list = OpenFriends(FriendScene.SceneMode.Friend);
+		Row(21).OnClickNo();	// the row's delete, answered No
+		Dialog("DialogYesNo").OnClickButtonNo();
+		list.OnClickButtonTab((int)AppDefine.EFriendMode.Search);
+		Find<UIInput>().value = "F30";
+		list.OnClickSeach();
+		Posted("friend/Search");
+
+		Row(30).OnClickYes();	// at the limit: the limit dialog in the same dialog, closed
+		AppDialog limit = Dialog("DialogYesNo");
+		limit.OnOpen();	// as its open clip's event does
+		limit.OnClickButtonYes();
+		EngineLoop.Step(10);
+		Assert.Empty(Server.Sent("friend/Delete"));
+	}
+
+	[Fact]
 	public void TappingAFriendsRowOpensItsUnitDetail()
 	{
 		Server.Answer("colosseum/InitFriendMatch", new ResponseData_ColosseumInitFriendMatch { friendData = new[] { Friend(21) } });
