@@ -41,6 +41,23 @@ public class ColosseumTests : GameTest
 		Assert.Contains("colosseum/WaitMatchingPolling [3,77]", Server.Posts);
 	}
 
+	[Fact]
+	public void AnEventEntryGoesOnThroughTheHelperChangeDialogWhenTheServerSwapsTheHelper()
+	{
+		Server.Answer("colosseum/InitEvent", new ResponseData_ColosseumInitEvent { event_data = new ShadowEventInitData {
+			event_type = 3, regulation_stage_id = 5, league_data = new LeagueEventInitData() } });
+		Server.Answer("singlemode/RegulationCheck", new ResponseData_SingleModeRegulationCheck { participation = true, helper_change_unit = new UnitData { unit_id = 9 } });
+		Open((int)ColosseumScene.EMenu.eEventTop);
+		Assert.True(StepUntil(() => Find<ColosseumLeagueEventController>()?.IsOpen == true));
+		var team = Entry(1, "mine", 5, 6, 7, 8, 9, 10).club_data.team;
+		foreach (var f in team.formations) f.unit_id = 5;
+
+		Find<ColosseumLeagueEventController>().DecideTeam(team);
+		Assert.True(StepUntil(() => Find<CaptainConfirmDialog>()?.IsOpen == true));
+		Find<CaptainConfirmDialog>().OnClickButtonDecide();
+		Assert.True(StepUntil(() => Server.Count("event/CreateLeagueRoom") == 1));
+	}
+
 	static readonly EntryData[] s_Entries = { Entry(1, "mine", 5, 6, 7), Entry(2, "rival", 8) };
 
 	/// <summary>The colosseum scene reopened at its matching menu with the entries of an entry answer.</summary>
