@@ -68,7 +68,7 @@ public class RequestTests : GameTest
 		NetworkSetting.Instance.timeout = 1f;
 		HttpMsgPackRequest response = RequestAndWait();
 		Assert.False(response.isSuccess);
-		Assert.Equal(-1, response.ResponseCode);
+		Assert.Equal(HttpResponse.CODE_NETWORK_ERROR, response.ResponseCode);
 	}
 
 	[Fact]
