@@ -39,9 +39,6 @@ public class GachaResultController : AppWindowBase
     /// </summary>
     public void CreateLinkPrefab(LinkPrefab.SendParam param)
     {
-        // Every linked child with a label first gets this default text; the OK and one-more
-        // branches then overwrite it.
-        param.gmo.GetComponentInChildren<CMNUILabel>().SafeText(ElveVia.TextData.GetText("System", 10100));
         if (param.gmo.name == "ButtonOK")
         {
             var LinkLabel = param.gmo.GetComponentInChildren<CMNUILabel>();
