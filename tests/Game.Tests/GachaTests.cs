@@ -141,4 +141,26 @@ public class GachaTests : GameTest
 		Assert.Equal(8, scene.m_CtrlParam.currentGacha.gacha_schedule_id);
 		Assert.Equal(new[] { 8 }, items.Where(i => i.ItemData.selected).Select(i => i.ItemData.gachaDara.gacha_schedule_id));
 	}
+
+	/// <summary>Closing an error dialog over a draw whose banner is a texture leaves the web banner hidden.</summary>
+	[Fact]
+	public void ClosingAnErrorDialogKeepsTheWebBannerHiddenOverATextureBanner()
+	{
+		ResponseData_GachaInit init = Init(0);
+		init.gachaList[0].banner_list = new[] { new GachaBannerData { resource = "gacha_71" } };
+		Server.Answer("gacha/Init", init);
+		LoadScene<GachaScene>(SceneName.Gacha, "gacha/Init");
+		Assert.True(StepUntil(() => Find<GachaTopController>()?.IsOpen == true));
+		var banner = (WebView)Get(Find<GachaTopController>(), "m_WebViewBanner");
+		Assert.False(banner.Visible);
+
+		Server.Answer("gacha/Play", null, HttpResponseDefine.CODE_FAILED_GACHA_PLAYCOUNT_OVER_TOTAL);
+		Draw();
+		AppSystemDialog dialog = AppSystem.Instance.SystemDialog;
+		Assert.True(StepUntil(() => dialog != null && dialog.IsOpen));
+		dialog.OnRightButton();
+		EngineLoop.Step(30);
+
+		Assert.False(banner.Visible);
+	}
 }
