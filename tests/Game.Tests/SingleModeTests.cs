@@ -131,6 +131,19 @@ public class SingleModeTests : GameTest
 		Assert.True(StepUntil(() => AppScene.ActiveSceneName == SceneName.Battle));
 	}
 
+	[Fact]
+	public void StageWithoutMissionDataStillOpensItsMissionDialog()
+	{
+		var stage = Stage(12);
+		stage.stage_mission_data = null;
+		var area = Area(2, stage);
+		StartSingleMode(World(area));
+		OpenStage(area, stage).OnClickButtonStageMission();
+		var dialog = Find<SingleModeStageMissionController>();
+		Assert.True(dialog.IsOpen);
+		Assert.True(((GameObject)Get(dialog, "m_ObjBackground")).activeSelf);
+	}
+
 	[Theory]
 	[InlineData(false, 0, 0)]
 	[InlineData(true, 5, 6)]
