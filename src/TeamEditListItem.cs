@@ -320,7 +320,7 @@ public class TeamEditListItem : ListItemGeneric<TeamEditListItem.Data>
                 }
                 else if (ret > 0)
                 {
-                    item.selected = !item.selected;
+                    item.selected = true;
                     item.selectNumber = ret;
 
                     this.ItemData = item;
