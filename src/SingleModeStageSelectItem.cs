@@ -242,7 +242,7 @@ public class SingleModeStageSelectItem : ListItemGeneric<SingleModeStageSelectIt
 				else if (selectNo > 0)
 				{
 					// 追加処理
-					d.selected = !d.selected;
+					d.selected = true;
 					// The returned value becomes this row's select order.
 					d.selectNumber = selectNo;
 					ItemData = d;
