@@ -187,7 +187,7 @@ public class BookListItem : ListItemGeneric<BookListItem.Data>
 				}
 				else if (num > 0)
 				{
-					data.selected = !data.selected;
+					data.selected = true;
 					data.selectNumber = num;
 					ItemData = data;
 				}
