@@ -254,7 +254,7 @@ public class UnitCatalogListItem : ListItemGeneric<UnitCatalogListItem.Data>
 		else if (num > 0)
 		{
 			data = (Data)parentAdapter[itemIndex];
-			data.selected = !data.selected;
+			data.selected = true;
 			data.selectNumber = num;
 			ItemData = data;
 		}
