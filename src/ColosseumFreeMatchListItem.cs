@@ -134,7 +134,7 @@ public class ColosseumFreeMatchListItem : ListItemGeneric<ColosseumFreeMatchList
 				}
 				else if(  selectNumber > 0 )
 				{
-					tempItem.selected = !tempItem.selected;
+					tempItem.selected = true;
 					tempItem.selectNumber = selectNumber;
 					ItemData = tempItem;
 				}
@@ -157,7 +157,8 @@ public class ColosseumFreeMatchListItem : ListItemGeneric<ColosseumFreeMatchList
 		int priorityY = 0;
 		if( x.data == null || y.data == null )
 		{
-			return -1;
+			if( x.data == y.data ) return 0;
+			return ( x.data == null ) ? 1 : -1;
 		}
 
 		var order = Cosmicball.RuntimeData.UnitOrder;
