@@ -259,9 +259,9 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
             }
             else if (n > 0)
             {
-                // Toggles rather than sets, so a positive result on a selected item deselects it
-                // but keeps the new number.
-                data.selected = !data.selected;
+                // Sets rather than toggles, so a positive result always leaves the item selected
+                // with the new number.
+                data.selected = true;
                 data.selectNumber = n;
                 this.ItemData = data;
             }
@@ -284,10 +284,11 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
         int xv = 0;
         int yv = 0;
 
-        // Any null data puts x first, even when both are null.
+        // Entries without data go to the back.
         if (x.data == null || y.data == null)
         {
-            return -1;
+            if (x.data == y.data) return 0;
+            return (x.data == null) ? 1 : -1;
         }
 
         bool descending = true;
