@@ -78,10 +78,10 @@ public class ClubEditEmblemListItem : ListItemGeneric<ClubEditEmblemListItem.Dat
         int xParam = 0;
         int yParam = 0;
 
-		// Any null data returns -1 even when both are null, so the order is not symmetric for such
-		// entries.
+		// Entries without data go to the back.
 		if (x.data == null || y.data == null) {
-			return -1;
+			if (x.data == y.data) return 0;
+			return (x.data == null) ? 1 : -1;
 		}
 
 		EmblemData xItem = x.data;
