@@ -8,7 +8,7 @@ using Battle;
 /// Collects units asking for support and, each frame while any are listed, scans their teammates;
 /// every listed unit is expected to share one team.
 /// </summary>
-public class BattleSupport : CMNBehaviour<BattleBallShot>
+public class BattleSupport : CMNBehaviour<BattleSupport>
 {
 	private List<BattleUnit> m_LikelyToSupportedUnitList;
 	private bool m_PossibilityIsNonZero;
