@@ -66,7 +66,7 @@ public class SingleModeTests : GameTest
 		Assert.True(StepUntil(() => AppScene.IsScene, 60));
 	}
 
-	/// <summary>A tap on the area's planet, then the area's OK: its stage select, then a tap on that stage of its list.</summary>
+	/// <summary>A tap on the area's planet, then the area's OK: its stage select, then a tap on that stage of its list (if given).</summary>
 	SingleModeStageSelectController OpenStage(AreaData area, StageData stage)
 	{
 		var planet = Array.Find(UnityEngine.Object.FindObjectsOfType<SingleMode3DAreaObject>(), a => a.areaData?.area_id == area.area_id);
@@ -74,7 +74,7 @@ public class SingleModeTests : GameTest
 		EngineLoop.Step(40);	// the camera moves to the planet
 		Find<SingleModeAreaController>().OnClickOK();
 		EngineLoop.Step(3);
-		TapStage(stage);
+		if (stage != null) TapStage(stage);
 		return Find<SingleModeStageSelectController>();
 	}
 
@@ -156,6 +156,17 @@ public class SingleModeTests : GameTest
 		RuntimeData.HelperUnitId = 6;
 		Sortie(OpenStage(area, stage), 2);
 		Assert.Contains("\"helper_id\":" + userId + ",\"helper_unit_id\":" + unitId, Server.Sent("singlemode/RegulationCheck")[0]);
+	}
+
+	[Fact]
+	public void ALastPlayedStageNoLongerHeldFallsBackToTheFirstStageForTheSortie()
+	{
+		var area = Area(2, Stage(11), Stage(12));
+		var world = World(area);
+		world.world.map_list[0].user_last_action_data = new UserLastActionData { area_id = 2, stage_id = 99 };
+		StartSingleMode(world);
+		Sortie(OpenStage(area, null), 1);
+		Assert.Equal(new[] { "{\"stage_id\":11,\"team_no\":1,\"helper_id\":0,\"helper_unit_id\":0}" }, Server.Sent("singlemode/RegulationCheck"));
 	}
 
 	[Theory]
