@@ -56,6 +56,21 @@ public class SoundTests : GameTest
 		Assert.True(SoundPlayer.IsPlayingBGM);
 	}
 
+	[Fact]
+	public void BgmStoppedWithAFadeEndsWithoutItsClip()
+	{
+		SoundManager.Instance.Init();
+		BGMPlayer.Play("bgm_002_menu", true);
+		SoundObject bgm = SoundPlayer.BgmObject;
+
+		SoundPlayer.StopBgm(0.5f);
+		EngineLoop.Step(25);
+
+		Assert.False(bgm.IsPlaying);
+		Assert.Null(bgm.audio.clip);
+		Assert.Equal(string.Empty, SoundPlayer.BgmName);
+	}
+
 	[Theory]
 	[InlineData(0f, false)]
 	[InlineData(0.5f, true)]
