@@ -41,6 +41,15 @@ public class BattleTests : GameTest
 		Assert.Equal(BattleResult.WIN, RuntimeData.CurrentBattleResult);
 	}
 
+	/// An init answer may list the damage rate of the first team only: the battle starts, the other team at the full rate.
+	[Fact]
+	public void DamageRateOfOneTeamOnlyLeavesTheOtherAtTheFullRate()
+	{
+		StartBattle(init => init.damage_rate_list = new[] { 50 });
+		Assert.Equal(new[] { 50, 100 }, BattleData.damageRate);
+		Assert.Equal(5, BattleData.battleID);
+	}
+
 	/// The ball flies from the pitcher to the catcher, who takes the damage of the result and is pushed.
 	[Theory]
 	[InlineData(1000, ShotResult.IS_HIT, 475, ForceMoveType.HIT_AERIAL_TORNADO_OFF)]
