@@ -183,6 +183,20 @@ public class BattleTests : GameTest
 		Assert.True(BattleManager.GetUnit(0, 0).GetPropertySkillEnable(0, 1));
 	}
 
+	/// A skill whose condition is the attack turn is weighed at battle start like any other: the battle starts, the skill stays off.
+	[Fact]
+	public void BattleStartSkillOnAnAttackTurnConditionLetsTheBattleStart()
+	{
+		StartBattle(init => {
+			init.special_skills = init.special_skills.Append(new BattleSpecialSkillData { special_skill_id = 2, special_skill_level = 1, activate_timing = (int)FightingSpiritActivateTiming.BATTLE_START, condition_id = 1 }).ToArray();
+			init.special_skill_conditions = new[] { new BattleSpecialSkillConditionData { condition_id = 1, condition_type = (int)SkillConditionType.AT_TURN } };
+			init.my_team_unit_list[0].property_skill_ids = new[] { 2 };
+			init.my_team_unit_list[0].unique_flag_list = new[] { false };
+			init.my_team_unit_list[0].special_skill_level = new[] { 1, 1 };
+		});
+		Assert.False(BattleManager.GetUnit(0, 0).GetPropertySkillEnable(0, 1));
+	}
+
 	/// Each battle counts the random draws it saves for a resume from its own seed: a second battle of the run counts as the first did.
 	[Fact]
 	public void SecondBattleCountsItsDrawsFromZero()
