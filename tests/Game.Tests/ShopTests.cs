@@ -146,4 +146,21 @@ public class ShopTests : GameTest
 		Assert.Equal(sent ? 1100 : 100, RuntimeData.GameMoney);
 		Assert.Equal(sent ? 500 - price : 500, RuntimeData.RealMoney);
 	}
+
+	/// <summary>The shop's shortage dialogs share one name: each shows its own buttons, yes/no for game money, close for exchange money.</summary>
+	[Fact]
+	public void ShortageDialogsOfOneNameShowTheButtonsOfTheirType()
+	{
+		OpenShop();
+		foreach (bool exchange in new[] { false, true, false, true })
+		{
+			if (exchange) AppUtil.OpenDialogShortOfExchangeMoney(); else AppUtil.OpenDialogShortOfGameMoney();
+			EngineLoop.Step(30);
+			AppDialog dialog = Dialog("ShortOfGameMoney");
+			Assert.Equal(exchange, ((GameObject)Get(dialog, "m_ObjButtonClose"))?.activeSelf == true);
+			Assert.Equal(!exchange, ((GameObject)Get(dialog, "m_ObjButtonLeft")).activeSelf);
+			if (exchange) dialog.OnClickButtonClose(); else dialog.OnClickButtonNo();
+			EngineLoop.Step(30);
+		}
+	}
 }
