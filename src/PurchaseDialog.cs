@@ -416,8 +416,7 @@ public class PurchaseDialog : WindowBase
 					m_ObjButtonClose.SetActive(false);
 				}
 				break;
-			// This type creates Yes and No only and leaves the close button in whatever state it
-			// already had.
+			// This type shows the close button next to Yes and No.
 			case EDialogType.eYesNoClose:
 				if (m_ObjButtonCenter != null)
 				{
@@ -433,6 +432,11 @@ public class PurchaseDialog : WindowBase
 					m_ObjButtonRight = GetLinkPrefab("CmnButtonNo").Create();
 				}
 				m_ObjButtonRight.SetActive(true);
+				if (m_ObjButtonClose == null)
+				{
+					m_ObjButtonClose = GetLinkPrefab("CmnButtonClose").Create();
+				}
+				m_ObjButtonClose.SetActive(true);
 				break;
 		}
 	}
