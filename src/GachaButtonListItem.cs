@@ -116,13 +116,19 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
     protected override void OnItemShow(int index, Data item)
     {
         // データ設定
-        if (item.gachaDara.available_button == null)
-        {
-            // Items without button data leave all labels as they were from the last bound item.
-            return;
-        }
         m_FuncClickItem = item.onClickItem;
         m_Index = item.selectNumber;
+        if (item.gachaDara.available_button == null)
+        {
+            // Items without button data show only the name, selection and texture.
+            m_LabelGachaName.SafeText(item.gachaDara.gacha_name);
+            m_LabelGachaLimit.SafeText(string.Empty);
+            m_LabelPrice.SafeText(string.Empty);
+            m_SpritePrice.gameObject.SafeActive(false);
+            m_ObjSelect.SafeActive(item.selected);
+            AppUtil.ChangeGachaButtonTexture(m_TexButton, item.gachaDara.resource);
+            return;
+        }
 
         // 無料有り無しで使用ボタン変更
         Cosmicball.GachaData.GachaButton button = item.gachaDara.available_button[0];
@@ -207,7 +213,7 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
         for (int i = 0, size = parentAdapter.ItemCount; i < size; ++i)
         {
             GachaButtonListItem.Data data = (GachaButtonListItem.Data)parentAdapter[i];
-            if (i == m_Index)
+            if (i == itemIndex)
             {
                 data.selected = selected;
             }
@@ -253,9 +259,9 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
             }
             else if (n > 0)
             {
-                // Toggles rather than sets, so a positive result on a selected item deselects it
-                // but keeps the new number.
-                data.selected = !data.selected;
+                // Sets rather than toggles, so a positive result always leaves the item selected
+                // with the new number.
+                data.selected = true;
                 data.selectNumber = n;
                 this.ItemData = data;
             }
@@ -278,10 +284,11 @@ public class GachaButtonListItem : ListItemGeneric<GachaButtonListItem.Data>
         int xv = 0;
         int yv = 0;
 
-        // Any null data puts x first, even when both are null.
+        // Entries without data go to the back.
         if (x.data == null || y.data == null)
         {
-            return -1;
+            if (x.data == y.data) return 0;
+            return (x.data == null) ? 1 : -1;
         }
 
         bool descending = true;

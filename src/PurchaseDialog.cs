@@ -333,14 +333,20 @@ public class PurchaseDialog : WindowBase
 				instantiate.name				= name;
 				// The dialog and its dimmed background take the layer of the parent, so both
 				// render with the same camera.
-				instantiate.SetLayer(trans.gameObject.layer);
+				if (trans != null)
+				{
+					instantiate.SetLayer(trans.gameObject.layer);
+				}
 				// ウインドウ管理クラスを取得
 				dialog = instantiate.GetComponent<PurchaseDialog>();
 				if (dialog != null)
 				{
 					// 背景
 					var bg = AppUtil.CreateBackGround(new Color(0.0f, 0.0f, 0.0f, 0.5f));
-					bg.SetLayer(trans.gameObject.layer);
+					if (trans != null)
+					{
+						bg.SetLayer(trans.gameObject.layer);
+					}
 					dialog.BackGround		= bg;
 					// リソース
 					dialog.m_Resources		= obj.GetComponent<PurchaseDialog>();
@@ -410,8 +416,7 @@ public class PurchaseDialog : WindowBase
 					m_ObjButtonClose.SetActive(false);
 				}
 				break;
-			// This type creates Yes and No only and leaves the close button in whatever state it
-			// already had.
+			// This type shows the close button next to Yes and No.
 			case EDialogType.eYesNoClose:
 				if (m_ObjButtonCenter != null)
 				{
@@ -427,6 +432,11 @@ public class PurchaseDialog : WindowBase
 					m_ObjButtonRight = GetLinkPrefab("CmnButtonNo").Create();
 				}
 				m_ObjButtonRight.SetActive(true);
+				if (m_ObjButtonClose == null)
+				{
+					m_ObjButtonClose = GetLinkPrefab("CmnButtonClose").Create();
+				}
+				m_ObjButtonClose.SetActive(true);
 				break;
 		}
 	}

@@ -41,6 +41,15 @@ public class BattleTests : GameTest
 		Assert.Equal(BattleResult.WIN, RuntimeData.CurrentBattleResult);
 	}
 
+	/// An init answer may list the damage rate of the first team only: the battle starts, the other team at the full rate.
+	[Fact]
+	public void DamageRateOfOneTeamOnlyLeavesTheOtherAtTheFullRate()
+	{
+		StartBattle(init => init.damage_rate_list = new[] { 50 });
+		Assert.Equal(new[] { 50, 100 }, BattleData.damageRate);
+		Assert.Equal(5, BattleData.battleID);
+	}
+
 	/// The ball flies from the pitcher to the catcher, who takes the damage of the result and is pushed.
 	[Theory]
 	[InlineData(1000, ShotResult.IS_HIT, 475, ForceMoveType.HIT_AERIAL_TORNADO_OFF)]
@@ -172,6 +181,20 @@ public class BattleTests : GameTest
 		});
 		Assert.Equal(3, BattleBall.ownershipUnitClogsNo);
 		Assert.True(BattleManager.GetUnit(0, 0).GetPropertySkillEnable(0, 1));
+	}
+
+	/// A skill whose condition is the attack turn is weighed at battle start like any other: the battle starts, the skill stays off.
+	[Fact]
+	public void BattleStartSkillOnAnAttackTurnConditionLetsTheBattleStart()
+	{
+		StartBattle(init => {
+			init.special_skills = init.special_skills.Append(new BattleSpecialSkillData { special_skill_id = 2, special_skill_level = 1, activate_timing = (int)FightingSpiritActivateTiming.BATTLE_START, condition_id = 1 }).ToArray();
+			init.special_skill_conditions = new[] { new BattleSpecialSkillConditionData { condition_id = 1, condition_type = (int)SkillConditionType.AT_TURN } };
+			init.my_team_unit_list[0].property_skill_ids = new[] { 2 };
+			init.my_team_unit_list[0].unique_flag_list = new[] { false };
+			init.my_team_unit_list[0].special_skill_level = new[] { 1, 1 };
+		});
+		Assert.False(BattleManager.GetUnit(0, 0).GetPropertySkillEnable(0, 1));
 	}
 
 	/// Each battle counts the random draws it saves for a resume from its own seed: a second battle of the run counts as the first did.

@@ -56,6 +56,21 @@ public class SoundTests : GameTest
 		Assert.True(SoundPlayer.IsPlayingBGM);
 	}
 
+	[Fact]
+	public void BgmStoppedWithAFadeEndsWithoutItsClip()
+	{
+		SoundManager.Instance.Init();
+		BGMPlayer.Play("bgm_002_menu", true);
+		SoundObject bgm = SoundPlayer.BgmObject;
+
+		SoundPlayer.StopBgm(0.5f);
+		EngineLoop.Step(25);
+
+		Assert.False(bgm.IsPlaying);
+		Assert.Null(bgm.audio.clip);
+		Assert.Equal(string.Empty, SoundPlayer.BgmName);
+	}
+
 	[Theory]
 	[InlineData(0f, false)]
 	[InlineData(0.5f, true)]
@@ -124,5 +139,20 @@ public class SoundTests : GameTest
 		Assert.Equal("vo_a", source.clip.name);
 		EngineLoop.Step(20);
 		Assert.Equal("vo_b", source.clip.name);
+	}
+
+	[Fact]
+	public void SystemVoicePlayedByNameSkipsAnEntryWithoutAClip()
+	{
+		SoundManager.Instance.Init();
+		((GameObject)Resources.Load("Sounds/VOICE/System/voice_app", typeof(GameObject))).GetComponent<AppVoiceList>().m_SystemArray
+			= Voices<AppVoiceList.AppVoiceInfo>(0, null, Clip("vo_a", 0.5f));
+		AppSystem app = AppSystem.Instance;
+		AudioSource source = app.GetComponentInChildren<AppVoiceList>().GetComponent<AudioSource>();
+
+		app.PlayVoiceArray(new[] { new Cosmicball.VoiceData { resource = "vo_a" } });
+		EngineLoop.Step();
+
+		Assert.Equal("vo_a", source.clip?.name);
 	}
 }
