@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11: the battle. BattleScene asks the server for its battle (battle/Init), builds stage, teams and UI, sends
+/// The battle. BattleScene asks the server for its battle (battle/Init), builds stage, teams and UI, sends
 /// battle/Ready and runs turns: input phases, the AI's commands, shots, damage, knock-outs, the end.
 /// </summary>
 public class BattleTests : GameTest

@@ -3,7 +3,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 21: club house (top, club profile and its name, emblem and colour).</summary>
+/// <summary>Club house (top, club profile and its name, emblem and colour).</summary>
 public class ClubHouseTests : GameTest
 {
 	ClubHouseScene m_Scene;

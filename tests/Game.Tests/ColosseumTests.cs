@@ -3,7 +3,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 19: colosseum (top, free/rating/money match, events, friend match) and matching polling.</summary>
+/// <summary>Colosseum (top, free/rating/money match, events, friend match) and matching polling.</summary>
 public class ColosseumTests : GameTest
 {
 	internal static EntryData Entry(uint userId, string club, params int[] unitIds)

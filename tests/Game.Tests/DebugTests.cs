@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 25: debug overlay, the motion test and the chara viewer.</summary>
+/// <summary>Debug overlay, the motion test and the chara viewer.</summary>
 public class DebugTests : GameTest
 {
 	/// <summary>The viewer scene, its root (turned 30 degrees) handed to it as its owner would, with a model under it or none.</summary>

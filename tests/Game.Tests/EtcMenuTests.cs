@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9 and 22: the other menu (option settings, data backup code, serial code, help and contact pages, SNS).</summary>
+/// <summary>The other menu (option settings, data backup code, serial code, help and contact pages, SNS).</summary>
 public class EtcMenuTests : GameTest
 {
 	/// <summary>The other-menu scene up to its top menu (VariousMenu), open; home/Init answered with a user.</summary>

@@ -3,7 +3,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 20: friends (list, requests, search, friend match) in the friend scene.</summary>
+/// <summary>Friends (list, requests, search, friend match) in the friend scene.</summary>
 public class FriendTests : GameTest
 {
 	static FriendData Friend(int id)

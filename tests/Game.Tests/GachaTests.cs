@@ -3,7 +3,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: the gacha scene's init, the buy dialog's draw request, what the game does with its answer, and the movie and result that follow.</summary>
+/// <summary>The gacha scene's init, the buy dialog's draw request, what the game does with its answer, and the movie and result that follow.</summary>
 public class GachaTests : GameTest
 {
 	static GachaData.GachaButton Button(int reason) => new GachaData.GachaButton {

@@ -4,7 +4,7 @@ using ElveVia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5-8: home, missions, login stamps, present box.</summary>
+/// <summary>Home, missions, login stamps, present box.</summary>
 public class HomeTests : GameTest
 {
 	HomeGadget m_Gadget;

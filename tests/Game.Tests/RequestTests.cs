@@ -5,7 +5,7 @@ using ElveVia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: requests through HttpRequestManager and HttpMsgPackRequest, and the packets they carry.</summary>
+/// <summary>Requests through HttpRequestManager and HttpMsgPackRequest, and the packets they carry.</summary>
 public class RequestTests : GameTest
 {
 	/// <summary>The system prefab puts up the connecting indicator that every request shows.</summary>

@@ -7,7 +7,7 @@ using ElveVia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 4: resource download and loading (AssetBundleManager, CMNResources, DWLoadTexture, NowLoadingController).</summary>
+/// <summary>Resource download and loading (AssetBundleManager, CMNResources, DWLoadTexture, NowLoadingController).</summary>
 public class ResourceTests : GameTest
 {
 	static string Stored(FILE_LIST file) { return AppDefine.Constant.AssetBundlePath + file.hash + "/" + file.name + "." + file.type; }

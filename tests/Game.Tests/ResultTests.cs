@@ -30,7 +30,7 @@ public abstract class ResultSceneTest : GameTest
 	}
 }
 
-/// <summary>Job 12: the result scene (result/Init, its menus, point, rank, exp and club exp steps, the way back).</summary>
+/// <summary>The result scene (result/Init, its menus, point, rank, exp and club exp steps, the way back).</summary>
 public class ResultTests : ResultSceneTest
 {
 	[Fact]

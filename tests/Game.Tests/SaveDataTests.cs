@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>Job 1: save data through SaveDataAccessor, SaveDataSetting and Crypt to its file and back.</summary>
+/// <summary>Save data through SaveDataAccessor, SaveDataSetting and Crypt to its file and back.</summary>
 public class SaveDataTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 18: the shop scene's init, the crystal shop's store purchase (unpaid unless a test says so) and the exchange shop.</summary>
+/// <summary>The shop scene's init, the crystal shop's store purchase (unpaid unless a test says so) and the exchange shop.</summary>
 public class ShopTests : GameTest
 {
 	const string CrystalId = "crystal_100";

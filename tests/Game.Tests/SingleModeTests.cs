@@ -4,7 +4,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10: single mode (scene, world, stage select, regulation check, matching) and story.</summary>
+/// <summary>Single mode (scene, world, stage select, regulation check, matching) and story.</summary>
 public class SingleModeTests : GameTest
 {
 	readonly SingleModeScene.SingleModeCtrlParam m_Param = new SingleModeScene.SingleModeCtrlParam();

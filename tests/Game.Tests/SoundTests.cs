@@ -3,7 +3,7 @@ using ElveVia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 24: sound (SoundManager, SoundSetting, BGM/SE players, voice lists).</summary>
+/// <summary>Sound (SoundManager, SoundSetting, BGM/SE players, voice lists).</summary>
 public class SoundTests : GameTest
 {
 	static AudioClip Clip(string name, float seconds)

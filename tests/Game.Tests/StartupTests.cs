@@ -2,7 +2,7 @@ using ElveVia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: the start from the host's scene table through StartupScene to the next scene.</summary>
+/// <summary>The start from the host's scene table through StartupScene to the next scene.</summary>
 public class StartupTests : GameTest
 {
 	[Theory]

@@ -4,7 +4,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: team edit and formation in the club house, saved with clubhouse/MultiTeamSetupFormation.</summary>
+/// <summary>Team edit and formation in the club house, saved with clubhouse/MultiTeamSetupFormation.</summary>
 public class TeamEditTests : GameTest
 {
 	ClubHouseScene m_Scene;

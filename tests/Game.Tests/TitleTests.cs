@@ -4,7 +4,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 2: title and account (TitleScene, TitleTopController and the title dialogs).</summary>
+/// <summary>Title and account (TitleScene, TitleTopController and the title dialogs).</summary>
 public class TitleTests : GameTest
 {
 	static void SaveUser(string passPhrase, uint userId)

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TeamEditTests;
 
-/// <summary>Job 16: training, from the scene's course list through training/GoTraining and FinishTraining.</summary>
+/// <summary>Training, from the scene's course list through training/GoTraining and FinishTraining.</summary>
 public class TrainingTests : GameTest
 {
 	TrainingScene m_Scene;

@@ -3,7 +3,7 @@ using Cosmicball;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 23: tutorial scripts (TutorialManager, its message window and rect mask), the tutorial result, sub tutorials.</summary>
+/// <summary>Tutorial scripts (TutorialManager, its message window and rect mask), the tutorial result, sub tutorials.</summary>
 public class TutorialTests : ResultSceneTest
 {
 	static TutorialSetting.TutorialCommand Cmd(int type, params string[] values) { return new TutorialSetting.TutorialCommand { type = type, values = values }; }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TeamEditTests;
 
-/// <summary>Jobs 14 and 15 in the club house: unit catalog and detail, picture book, unit mix, limit break.</summary>
+/// <summary>The club house's unit catalog and detail, picture book, unit mix and limit break.</summary>
 public class UnitTests : GameTest
 {
 	ClubHouseScene m_Scene;
