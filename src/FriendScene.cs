@@ -239,7 +239,7 @@ public class FriendScene : AppScene
 			m_CtrlTeamEdit.Open();
 			m_CtrlTeamEdit.SetData(team, m_ServerData.dictUnit, m_UnitCatalogCtrlParam.selPosition);
 			m_UnitCatalogCtrlParam.selPosition = -1;
-			m_CtrlTeamEdit.SortieAction = (m_CtrlFriend != null) ? (System.Action<TeamData>)m_CtrlFriend.DecideTeam : null;
+			m_CtrlTeamEdit.SortieAction = (m_CtrlFriend != null) ? m_CtrlFriend.DecideTeam : null;
 			m_CtrlTeamEdit.SetRuleData(RegulationData.GetText(null));
 			m_CtrlTeamEdit.SetMode(TeamEditController.EMode.SingleMode, TeamEditController.EStatus.StatusNone);
 		}

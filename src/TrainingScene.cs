@@ -214,7 +214,7 @@ public class TrainingScene : AppScene
 			m_CtrlTeamEdit.SetData(team, m_ServerData.dictUnit, m_UnitCatalogCtrlParam.selPosition);
 			m_UnitCatalogCtrlParam.selPosition = -1;
 			// 出撃ボタンで修行に出す.
-			m_CtrlTeamEdit.SortieAction = (m_CtrlTop != null) ? (System.Action<TeamData>)m_CtrlTop.OnClickSortieButton : null;
+			m_CtrlTeamEdit.SortieAction = (m_CtrlTop != null) ? m_CtrlTop.OnClickSortieButton : null;
 			m_CtrlTeamEdit.SetMode(TeamEditController.EMode.Training, TeamEditController.EStatus.StatusNone);
 		}
 		return m_CtrlTeamEdit;

@@ -70,7 +70,7 @@ namespace UnityEngine
 		internal override void OnDeactivatedInternal() { Stop(); m_awakePlayed = false; }
 
 		public void Play() { m_playing = true; m_paused = false; m_delay = 0f; time = 0f; }
-		public void Play(ulong delay) { Play(); m_delay = m_clip != null && m_clip.frequency > 0 ? (float)delay / 44100f : 0f; }
+		public void Play(ulong delay) { Play(); m_delay = m_clip != null && m_clip.frequency > 0 ? delay / 44100f : 0f; }
 		public void PlayDelayed(float delay) { Play(); m_delay = Math.Max(0f, delay); }
 		public void Stop() { m_playing = false; m_paused = false; m_oneShotLeft = 0f; time = 0f; }
 		public void Pause() { if (m_playing) m_paused = true; }

@@ -203,7 +203,7 @@ namespace UnityEngine
 			Transform t = Child(parent, name);
 			Component c = type == typeof(Transform) ? t : t.gameObject.AddComponent(type == typeof(GameObject) ? typeof(Animation) : type);
 			if (c != null && !s_containers.ContainsKey(type)) Fill(c, t, depth - 1, empty);
-			return type == typeof(GameObject) ? t.gameObject : (object)c;
+			return type == typeof(GameObject) ? t.gameObject : c;
 		}
 	}
 }

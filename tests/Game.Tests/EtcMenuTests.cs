@@ -172,7 +172,7 @@ public class EtcMenuTests : GameTest
 	[Fact]
 	public void SnsButtonSavesAScreenCaptureUnderPersistentDataPath()
 	{
-		var sns = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("[Dialog]SNS"))).GetComponent<SnsManager>();
+		var sns = Object.Instantiate(Resources.Load<GameObject>("[Dialog]SNS")).GetComponent<SnsManager>();
 		string file = Path.Combine(Application.persistentDataPath, "screenshot.png");
 
 		sns.ClickOnTwitter();

@@ -12,7 +12,7 @@ public abstract class ResultSceneTest : GameTest
 	protected void StartResult(ResponseData_ResultInit res, int menu = 0)
 	{
 		// What the battle leaves for the result.
-		RuntimeData.BattleHighScoreEventInfo = new int[(int)Battle.HighScoreEvent.LENGTH];
+		RuntimeData.BattleHighScoreEventInfo = new int[Battle.HighScoreEvent.LENGTH];
 		res.userData = res.userData ?? new UserData();
 		res.vmoney_data = new ShopVMoneyData();
 		res.team = res.team ?? new TeamData();

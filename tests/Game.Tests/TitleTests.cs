@@ -149,7 +149,7 @@ public class TitleTests : GameTest
 	[InlineData('\uD83D')]
 	public void NameInputRefusesSpacesLineBreaksAndSurrogates(char ch)
 	{
-		var input = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("[Dialog]ClubNameChange"))).GetComponent<NameInputController>();
+		var input = Object.Instantiate(Resources.Load<GameObject>("[Dialog]ClubNameChange")).GetComponent<NameInputController>();
 		Assert.Equal('\0', input.OnInputValidate("ab", 2, ch));
 		Assert.Equal('c', input.OnInputValidate("ab", 2, 'c'));
 	}
