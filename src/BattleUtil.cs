@@ -149,7 +149,7 @@ public static class BattleUtil
 	/// </summary>
 	public static int GetNbdPanel(int _panelNo, int _direction)
 	{
-		if (Included(_panelNo, 1, 9)) {
+		if (Included(_panelNo, 1, BattleConst.MAX_FIELD_PANEL)) {
 			int col = (_panelNo - 1) / 3;
 			int row = (_panelNo - 1) % 3;
 			switch (_direction) {
@@ -171,18 +171,18 @@ public static class BattleUtil
 	/// <summary>パネルのクロッグ番号(チーム*100+パネル番号). パネルでなければ-1</summary>
 	public static int GetPanelClogsNo(BattlePanel _panel)
 	{
-		return (_panel == null) ? -1 : _panel.M_TeamNum * 100 + _panel.M_PanelNum;
+		return (_panel == null) ? -1 : _panel.M_TeamNum * BattleConst.OP_TEAM_PANEL_CLOGS + _panel.M_PanelNum;
 	}
 
 	/// <summary>パネルのクロッグ番号からパネルの区分</summary>
 	public static PanelClass GetPanelClass(int _panelClogsNo)
 	{
-		int teamKey = _panelClogsNo / 100;
-		int panelNo = _panelClogsNo % 100;
+		int teamKey = _panelClogsNo / BattleConst.OP_TEAM_PANEL_CLOGS;
+		int panelNo = _panelClogsNo % BattleConst.OP_TEAM_PANEL_CLOGS;
 		if (_panelClogsNo < 0 || !Included(teamKey, 0, 1)) {
 			return PanelClass.UNKNOWN;
 		}
-		if (Included(panelNo, 1, 9)) {
+		if (Included(panelNo, 1, BattleConst.MAX_FIELD_PANEL)) {
 			return (teamKey == BattleConst.MY_TEAM_KEY) ? PanelClass.MY_INFIELD : PanelClass.OP_INFIELD;
 		}
 		if (Included(panelNo, 10, 20)) {
@@ -535,7 +535,7 @@ public static class BattleUtil
 	public static InfieldRangeAttack GetInfieldRangeAttack(int _pitcherHomePanelClogsNo, int _centerPanelNo, int _rangeId)
 	{
 		InfieldRangeAttack ret = new InfieldRangeAttack();
-		if (!Included(_centerPanelNo, 1, 9)) {
+		if (!Included(_centerPanelNo, 1, BattleConst.MAX_FIELD_PANEL)) {
 			return ret;
 		}
 		int col = (_centerPanelNo - 1) / 3;
@@ -543,12 +543,12 @@ public static class BattleUtil
 
 		// 前方向(col, row)
 		int dCol = 1, dRow = 0;
-		switch (GetFieldDetailType(_pitcherHomePanelClogsNo % 100)) {
+		switch (GetFieldDetailType(_pitcherHomePanelClogsNo % BattleConst.OP_TEAM_PANEL_CLOGS)) {
 		case FieldDetailType.OUTFIELD_UPPER:	dCol = 0; dRow = 1; break;
 		case FieldDetailType.OUTFIELD_MIDDLE:	dCol = -1; dRow = 0; break;
 		case FieldDetailType.OUTFIELD_BOTTOM:	dCol = 0; dRow = -1; break;
 		}
-		for (int panelNo = 1; panelNo <= 9; panelNo++) {
+		for (int panelNo = 1; panelNo <= BattleConst.MAX_FIELD_PANEL; panelNo++) {
 			int c = (panelNo - 1) / 3 - col;
 			int r = (panelNo - 1) % 3 - row;
 			// 前方向の成分と横方向の成分
@@ -618,7 +618,7 @@ public static class BattleUtil
 	/// <summary>跳ね返りを取りに行く相手内野パネルの優先順(受けたパネルと同じ列で中央線側から)</summary>
 	public static int[] GetReboundCorrection(int _recievePanelNo)
 	{
-		int row = (Mathf.Clamp(_recievePanelNo, 1, 9) - 1) % 3;
+		int row = (Mathf.Clamp(_recievePanelNo, 1, BattleConst.MAX_FIELD_PANEL) - 1) % 3;
 		return new int[] { 1 + row, 4 + row, 7 + row };
 	}
 
@@ -667,8 +667,8 @@ public static class BattleUtil
 	{
 		Vector2i ret = new Vector2i();
 		ret.x = GetShotPanelNo(_pitcher, false);
-		int catcherClogsNo = BattleManager.GetAssignedPanelUnitClogsNo((1 - _pitcher.M_TeamKey) * 100 + ret.x);
-		BattleUnit catcher = (catcherClogsNo < 0) ? null : BattleManager.GetUnit(1 - _pitcher.M_TeamKey, catcherClogsNo % 10);
+		int catcherClogsNo = BattleManager.GetAssignedPanelUnitClogsNo((1 - _pitcher.M_TeamKey) * BattleConst.OP_TEAM_PANEL_CLOGS + ret.x);
+		BattleUnit catcher = (catcherClogsNo < 0) ? null : BattleManager.GetUnit(1 - _pitcher.M_TeamKey, catcherClogsNo % BattleConst.CLOGS_NO_MAX_UNIT_NO);
 		ret.y = (catcher == null) ? 0 : GetHitProb(_pitcher, catcher, false) * BattleConst.AI_ATTACK_PROB_MAX / 100;
 		return ret;
 	}
