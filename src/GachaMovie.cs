@@ -44,31 +44,31 @@ public class GachaMovie : CMNBehaviour
 		}
 		// Clip names are built from the prefix: "<name>camera" for the camera and the aim camera,
 		// and "<name>AimTarget" for the target.
-		string text = _name + "camera";
+		string cameraClip = _name + "camera";
 		if (m_AnimCamera != null)
 		{
-			m_AnimCamera.Play(text, PlayMode.StopAll);
+			m_AnimCamera.Play(cameraClip, PlayMode.StopAll);
 			if (m_AimCamera.cameraTransform != null && m_AimCamera.cameraTransform.animation != null)
 			{
-				m_AimCamera.cameraTransform.animation.Play(text, PlayMode.StopAll);
+				m_AimCamera.cameraTransform.animation.Play(cameraClip, PlayMode.StopAll);
 			}
 		}
-		string text2 = _name + "AimTarget";
+		string aimTargetClip = _name + "AimTarget";
 		if (m_AnimTargetCamera != null)
 		{
-			m_AnimTargetCamera.Play(text2, PlayMode.StopAll);
+			m_AnimTargetCamera.Play(aimTargetClip, PlayMode.StopAll);
 		}
 	}
 	public void StartCameraFade(string _name)
 	{
 		m_AnimChange = false;
 		m_IsAnimChange = true;
-		string text = _name + "camera";
-		base.StartCoroutine(yieldStartCamera(text));
-		string text2 = _name + "AimTarget";
+		string cameraClip = _name + "camera";
+		base.StartCoroutine(yieldStartCamera(cameraClip));
+		string aimTargetClip = _name + "AimTarget";
 		if (m_AnimTargetCamera != null)
 		{
-			m_AnimTargetCamera.Play(text2, PlayMode.StopAll);
+			m_AnimTargetCamera.Play(aimTargetClip, PlayMode.StopAll);
 		}
 	}
 	/// <summary>

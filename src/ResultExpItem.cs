@@ -350,11 +350,11 @@ public class ResultExpItem : WindowBase
         {
             m_uiGauge.value += m_BarSpeed;
 
-            int diff1 = m_NextUnit.process_exp_to[m_NowNextUnitIndex];
-            int diff2 = m_NextUnit.process_exp_from[m_NowNextUnitIndex];
+            int expTo = m_NextUnit.process_exp_to[m_NowNextUnitIndex];
+            int expFrom = m_NextUnit.process_exp_from[m_NowNextUnitIndex];
             // Shows the exp still needed in the current level band. Example: to 300, from 100,
             // gauge 0.25 gives 200 - 50 = 150.
-            int diff = (int)(diff1 - diff2 - ((diff1 - diff2) * m_uiGauge.value));
+            int diff = (int)(expTo - expFrom - ((expTo - expFrom) * m_uiGauge.value));
             m_uiStateNextExp.SafeText(diff.ToString());
 
             // The bar filling marks one level gained: a popup is spawned, the level is bumped and
@@ -425,9 +425,9 @@ public class ResultExpItem : WindowBase
                 }
                 else
                 {
-                    int diff1 = m_NextUnit.process_exp_to[m_NowNextUnitIndex];
-                    int diff2 = m_NextUnit.process_exp_from[m_NowNextUnitIndex];
-                    int diff = (int)(diff1 - diff2 - ((diff1 - diff2) * m_uiGauge.value));
+                    int expTo = m_NextUnit.process_exp_to[m_NowNextUnitIndex];
+                    int expFrom = m_NextUnit.process_exp_from[m_NowNextUnitIndex];
+                    int diff = (int)(expTo - expFrom - ((expTo - expFrom) * m_uiGauge.value));
                     m_uiStateNextExp.SafeText(diff.ToString());
                 }
             }

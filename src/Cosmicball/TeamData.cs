@@ -395,8 +395,7 @@ namespace Cosmicball
 				{
 					continue;
 				}
-				int num2 = unitArray[i].GetCosmicFieldEffect(idx);
-				num += num2;
+				num += unitArray[i].GetCosmicFieldEffect(idx);
 			}
 			return num;
 		}
