@@ -22,9 +22,8 @@ namespace Cosmicball
 			{
 				dictSkill = new Dictionary<SkillDataKey, SkillData>();
 			}
-			// One key object is reused for the lookups. It is also the object stored as the key of
-			// each newly added entry, so later SetData calls change keys that are already in the
-			// dictionary.
+			// One key value is reused for the lookups. SkillDataKey is a struct, so each added entry
+			// stores its own copy of the key, which later SetData calls leave as it is.
 			SkillDataKey skillDataKey = new SkillDataKey();
 			SkillData[] array = skillArray;
 			foreach (SkillData skillData in array)
