@@ -118,7 +118,7 @@ public class BattleLogItem : ListItemGeneric<BattleLogItem.Data>
             {
                 item.selected = false;
             }
-            parentAdapter[i] = (object)item;
+            parentAdapter[i] = item;
         }
     }
 

@@ -303,7 +303,7 @@ public class BattleManager : ElveVia.CMNBehaviour<BattleManager>
 			BattleUiManager.UpdateGameSpeedButtonDisplay();
 		}
 
-		var bUiMng = ((Component)this.transform).GetComponent<BattleUnitUiManager>();
+		var bUiMng = this.transform.GetComponent<BattleUnitUiManager>();
 		if(bUiMng == null)
 		{
 			BattleDebug.LogError("BattleUnitUiManagerが取得できませんでした.");

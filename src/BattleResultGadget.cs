@@ -48,6 +48,6 @@ public class BattleResultGadget : WindowBase {
 		}
 		
 		m_LabelComment.SafeText(unit.battle_win_comment);
-		AppUtil.ChangeCharaTexture(m_Texture, (CharaData)unit, AppDefine.ECharaTextureType.eFull);
+		AppUtil.ChangeCharaTexture(m_Texture, unit, AppDefine.ECharaTextureType.eFull);
 	}
 }

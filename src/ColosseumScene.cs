@@ -1066,8 +1066,8 @@ public class ColosseumScene : AppScene
 	{
 		m_InitHelper = true;
 		AppScene sceneInstance = SceneBase.Instance as AppScene;
-		sceneInstance.DeleteHistory( "Colosseum", (int)_next );
-		sceneInstance.OpenMenu( (int)_next );
+		sceneInstance.DeleteHistory( "Colosseum", _next );
+		sceneInstance.OpenMenu( _next );
 		sceneInstance.DeleteHistory( "Colosseum", m_NextMenuId );
 	}
 
