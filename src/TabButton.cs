@@ -96,20 +96,13 @@ public class TabButton : CMNBehaviour
 		m_FuncButton = func;
 
 		// ボタン変更時にやる処理
-		if( m_Toggle == null )
+		if( m_Toggle == null || changeOnOff )
 		{
 			m_Toggle = gameObject.GetComponent<UIToggle>();
 
 			EventDelegate buttonevent = new EventDelegate();
 			buttonevent.target = this;
 			buttonevent.methodName =  (changeOnOff) ? "OnOffChange" : "OnChange";
-			EventDelegate.Add( m_Toggle.onChange, buttonevent );
-		}
-		else if( changeOnOff )
-		{
-			EventDelegate buttonevent = new EventDelegate();
-			buttonevent.target = this;
-			buttonevent.methodName = "OnOffChange";
 			EventDelegate.Add( m_Toggle.onChange, buttonevent );
 		}
 	}
