@@ -16,12 +16,8 @@ public class BattleEffectClose : ElveVia.CMNBehaviour< BattleEffectClose > {
 	/// Reused for each matched effect and overwritten on every match.
 	/// </summary>
 	private UnityEngine.ParticleSystem[] m_PartSysList = null;
+	// Created with the component, so entries registered before Start are kept.
 	List<EffectCloseInfo> m_ReservedList = new List<EffectCloseInfo> ();
-
-	void Start () {
-		// The list is created with the component, so entries registered before Start are kept.
-		if ( m_ReservedList == null ) m_ReservedList = new List<EffectCloseInfo> ();
-	}
 
 	/// <summary>
 	/// 閉じるタイミングの登録
