@@ -396,6 +396,7 @@ public class AppScene : ElveVia.SceneBase
         if(m_PostChangeSceneCheckFunc != null){
             if(m_PostChangeSceneCheckFunc(sceneName, param) == false){
                 m_SceneChangeEnable = false;
+                UnLockInput();
                 yield break;
             }
         }
@@ -897,6 +898,8 @@ public class AppScene : ElveVia.SceneBase
             if(hist.param != null){
                 SceneParam prm = (SceneParam)hist.param;
                 CloseMenu(prm);
+            }else{
+                UnLockInput();
             }
         }else{
             UnLockInput();
@@ -1153,8 +1156,8 @@ public class AppScene : ElveVia.SceneBase
             if(obj == null)return;
             m_SidePrefab = obj.GetComponent<CmnSidePanel>();
         }
-        // Needs m_BGPanel, which Awake sets when a BG Camera exists. With no BG camera this throws
-        // NullReferenceException.
+        // The background texture lives under the BG camera's panel; with no BG camera there is none.
+        if(BGPanel() == null)return;
         GameObject bgObj = CMNUtil.SearchGroupChild("[Texture]BG", m_BGPanel.transform);
         if(bgObj == null)return;
         UITexture bgTex = bgObj.GetComponent<UITexture>();
