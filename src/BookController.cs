@@ -172,10 +172,10 @@ public class BookController : AppWindowBase
 			return;
 		}
 		
-		// This dictionary is never filled here, so units receive skill params from an empty map.
 		Dictionary<int, SkillParamData> skillParamDict = new Dictionary<int, SkillParamData>();
 		Dictionary<SkillDataKey, SkillData> skillDataDict = new Dictionary<SkillDataKey, SkillData>();
 		TeamUnitCollectionConverter.ConvertSkillData(ref skillDataDict, information.skillArray);
+		TeamUnitCollectionConverter.ConvertSkillParamData(ref skillParamDict, information.skillParamArray);
 
 		// Skills must be attached to every unit before the list is built from them.
 		for (int i = 0 ; i < information.unitArray.Length ; i++)

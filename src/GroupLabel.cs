@@ -74,7 +74,7 @@ public class GroupLabel : ElveVia.CMNBehaviour
 
 	/// <summary>
 	/// An append of zero shows nothing. With the default format, 5 shows "(+5)" and -5 shows
-	/// "(--5)", because D keeps the minus sign after the explicit one.
+	/// "(-5)": the sign is written explicitly, so the number is formatted without its own.
 	/// </summary>
 	public void SetData(string text, int value, int append = 0)
 	{
@@ -84,7 +84,7 @@ public class GroupLabel : ElveVia.CMNBehaviour
 		string strAppend = string.Empty;
 		if(append != 0)
 		{
-			strAppend = string.Format(m_FormatAppend, append, append > 0 ? "+" : "-");
+			strAppend = string.Format(m_FormatAppend, Mathf.Abs(append), append > 0 ? "+" : "-");
 		}
 
 		// A shared label is rewritten whole, since the value written just above would otherwise be

@@ -9,4 +9,5 @@ public class ResponseData_ClubHousePictureBook : ResponseData_Base
 {
 	public SkillData[] skillArray;
 	public UnitData[] unitArray;
+	public SkillParamData[] skillParamArray;
 }

@@ -27,7 +27,7 @@ public class UnitTests : GameTest
 				Unit(1, 1, 5, "slotArray", Slots),
 				Unit(21, 21, 5, "slotArray", Slots, "hp", 100, "hp_fusion_max", 100, "mix_cost", 50, "level_max", 80,
 					"level_limitbreak_max", 50, "limitbreak_max", 3, "limitbreak_material_id", 7),
-				Unit(22, 22, 3, "slotArray", Slots, "hp_fusion_add", 20), Unit(23, 23, 3, "slotArray", Slots, "hp_fusion_add", 20),
+				Unit(22, 22, 3, "slotArray", Slots, "hp_fusion_add", 20, "str", 30, "add_str", -5), Unit(23, 23, 3, "slotArray", Slots, "hp_fusion_add", 20),
 				Unit(24, 24, 3, "slotArray", Slots, "hp_fusion_add", 20) },
 			"teamArray", new object[] { Team(1, 1) }));
 		LoadScene<HomeScene>(SceneName.Home, "home/Init");
@@ -63,6 +63,7 @@ public class UnitTests : GameTest
 		var window = (UnitDetailWindow)Find<UnitDetailView>().WindowBase;
 		Assert.True(window.IsOpen);
 		Assert.Same(RuntimeData.dictUnitDataCache[22], Get(window, "m_UnitData"));
+		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "(-5)");	// STR's lowered part
 
 		window.OnClickDetailButton();
 		UnitProfileController profile = Find<UnitProfileController>();
@@ -81,13 +82,15 @@ public class UnitTests : GameTest
 		var list = (ListItemAdapter)Get(book, "m_Adapter");
 		UnitData opened = null;
 		book.OpenUnitDetailAction = u => opened = u;
-		Server.Answer("clubhouse/PictureBook", Map("unitArray", new[] { Unit(31, 31, 3, "slotArray", Slots), Unit(32, 32, 3, "slotArray", Slots) }, "skillArray", Skills));
+		Server.Answer("clubhouse/PictureBook", Map("unitArray", new[] { Unit(31, 31, 3, "slotArray", Slots), Unit(32, 32, 3, "slotArray", Slots, "panel_param_ids", new[] { 0, 5, 0, 0, 0, 0, 0, 0, 0 }) },
+			"skillArray", Skills, "skillParamArray", new[] { Map("param_id", 5) }));
 		book.RequestPictureBook();
 		Posted("clubhouse/PictureBook");
 		Assert.Equal(2, list.ItemCount);
 		Object.FindObjectsOfType<BookListItem>().First(i => i.ItemData.data == ((BookListItem.Data)list[1]).data).OnClickItem();
 		Assert.Equal(((BookListItem.Data)list[1]).data, opened);
 		Assert.Equal("unique", opened.GetUniquePassiveSkillSlot().skill.name);
+		Assert.Equal(5, opened.panelArray[1].param_id);
 	}
 
 	UnitMixController PickMix(params int[] materials)
