@@ -70,9 +70,9 @@ public class ShopTopController : AppWindowBase
 		m_ServerData	= _server;
 		m_CtrlParam		= _ctrl;
 		
-		// The gift-box period must be in "yyyy-MM-dd" form, or ParseExact throws. An empty or null
-		// period leaves the deadline unset. For example, "2024-03-05" is shown as "03/05".
-		if( !string.IsNullOrEmpty(m_ServerData.initData.gift_box_period) ) {
+		// The gift-box period must be in "yyyy-MM-dd" form, or ParseExact throws. No init data, or an
+		// empty or null period, leaves the deadline unset. For example, "2024-03-05" is shown as "03/05".
+		if( m_ServerData.initData != null && !string.IsNullOrEmpty(m_ServerData.initData.gift_box_period) ) {
 			string dateFormat		= "yyyy-MM-dd";
 			DateTime endData		= DateTime.ParseExact(m_ServerData.initData.gift_box_period, dateFormat, null);
 			m_MenuGiftBox.SetPeriod(TextData.GetText("Shop", 80006), CMNUtil.StrFormat(TextData.GetText("Shop", 80007), endData.ToString("MM/dd")), true);
@@ -84,7 +84,7 @@ public class ShopTopController : AppWindowBase
 		SetEnableCollider();
 		
 		// ボイスを再生
-		if( AppSystem.Instance != null ) {
+		if( AppSystem.Instance != null && _server.initData != null ) {
 			AppSystem.Instance.PlayVoiceArray(_server.initData.voiceArray);
 		}
 	}

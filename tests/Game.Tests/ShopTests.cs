@@ -24,6 +24,15 @@ public class ShopTests : GameTest
 		return scene;
 	}
 
+	/// <summary>A shop/Init whose body answers unsuccessfully still opens the top menu and the scene starts.</summary>
+	[Fact]
+	public void AnUnsuccessfulShopInitStillOpensTheTopMenu()
+	{
+		Server.Answer("shop/Init", new ResponseData_ShopInit { response_code = 2 });
+		LoadScene<ShopScene>(SceneName.Shop, "shop/Init");
+		Assert.True(StepUntil(() => Find<ShopTopController>()?.IsOpen == true && AppScene.IsScene));
+	}
+
 	/// <summary>Taps crystal on the top menu and the age band's button (0 to 2), and yes where the agreement dialog asks.</summary>
 	static void ChooseAge(AppDefine.EAgeType age)
 	{
