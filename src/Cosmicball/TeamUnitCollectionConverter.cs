@@ -577,7 +577,7 @@ namespace Cosmicball
 					if (value2.unitArray[i] != null)
 					{
 						value2.unitArray[i].team_id = value2.team_id;
-						value2.unitArray[i].is_team_leader = false;
+						value2.unitArray[i].is_team_leader = value2.formations[i].is_leader;
 					}
 				}
 			}

@@ -27,15 +27,21 @@ public class TeamEditTests : GameTest
 		return Map("team_id", id, "formations", f);
 	}
 
-	/// <summary>Team 1 holds units 1..teamOne; units 21..26 are in no team; the team cost limit is 20.</summary>
-	void OpenTeamEdit(int teamId, int teamOne = 6)
+	/// <summary>Team 1 holds units 1..teamOne (or is the team given); units 21..26 are in no team; the team cost limit is 20.</summary>
+	void OpenTeamEdit(int teamId, int teamOne = 6, object teamOneData = null)
 	{
 		Server.Answer("home/Init", Map(
 			"teamLimitCost", 20,
 			"unitArray", new object[] { Unit(1, 1, 2), Unit(2, 2, 2), Unit(3, 3, 2), Unit(4, 4, 2), Unit(5, 5, 2), Unit(6, 6, 2),
 				Unit(21, 21, 9), Unit(22, 22, 8), Unit(23, 23, 3), Unit(24, 24, 3), Unit(25, 25, 2), Unit(26, 26, 2) },
-			"teamArray", new object[] { Team(1, new[] { 1, 2, 3, 4, 5, 6 }.Take(teamOne).ToArray()), Team(2) }));
+			"teamArray", new object[] { teamOneData ?? Team(1, new[] { 1, 2, 3, 4, 5, 6 }.Take(teamOne).ToArray()), Team(2) }));
 		m_Scene = LoadScene<ClubHouseScene>(SceneName.ClubHouse, "home/Init");
+		EditTeam(teamId);
+	}
+
+	/// <summary>From the club house top: the team edit, on that team.</summary>
+	void EditTeam(int teamId)
+	{
 		Assert.True(StepUntil(() => Find<ClubHouseTopController>()?.IsOpen == true && !m_Scene.IsLockInput()));
 		Find<ClubHouseTopController>().OnClickButtonTeamEdit();
 		Assert.True(StepUntil(() => Find<TeamEditController>()?.IsOpen == true && !m_Scene.IsLockInput()));
@@ -94,6 +100,25 @@ public class TeamEditTests : GameTest
 		string sent = Posted("clubhouse/MultiTeamSetupFormation");
 		Assert.Equal(expected, Formation(RuntimeData.dictTeamDataCache[1]));
 		Assert.StartsWith("[[1],", sent);
+	}
+
+	/// <summary>The server's first slot is the leader, here an outfielder: leaving the team edit and editing again keeps it.</summary>
+	[Fact]
+	public void TheLeaderStaysAfterLeavingTheTeamEditAndEditingAgain()
+	{
+		var team = (Dictionary<string, object>)Team(1, 1, 2, 3, 4, 5, 6);
+		var slots = (object[])team["formations"];
+		(slots[0], slots[3]) = (slots[3], slots[0]);	// unit 4 at 11 first
+		OpenTeamEdit(1, teamOneData: team);
+		m_Edit.OnClickBackButton();
+		EditTeam(1);
+		Drag(12, 13);
+		m_Edit.OnClickButtonDecide();
+		Posted("clubhouse/MultiTeamSetupFormation");
+
+		TeamData saved = RuntimeData.dictTeamDataCache[1];
+		Assert.Equal("1@1 2@2 3@3 4@11 6@12 5@13", Formation(saved));
+		Assert.Equal(4, saved.formations[saved.GetLeaderIndex()].unit_id);
 	}
 
 	[Fact]
