@@ -1049,13 +1049,13 @@ public class MatchingController : AppWindowBase
 						m_FuncNext(m_EntryArray);
 					}
 					m_PollingRequest.isFinish = true;
+					return;
 				}
 			}
 
 			// Runs only after a successful response, so the timeout is checked on each reply, not
 			// by a timer. With a 1 s interval and a 10 s limit, roughly ten replies pass before
-			// the error dialog. A reply with is_start still reaches this check, so a start after
-			// 10 s is followed by the error dialog as well.
+			// the error dialog. A reply with is_start has already started the battle and returned.
 			if ( TimeOutWaitReadyPolling < ( Time.time - m_FirstRequestWaitReadyPollingTime ) ) {
 				m_PollingRequest.isFinish = true;
 				m_ReadyWait = false;

@@ -131,6 +131,21 @@ public class ColosseumTests : GameTest
 		Assert.Equal("Colosseum", AppScene.ActiveSceneName);
 	}
 
+	[Fact]
+	public void AStartAnsweredPastTheTenSecondsStartsTheBattleWithoutTheErrorDialog()
+	{
+		float first = -1;
+		Server.Answer("colosseum/WaitMatchingPolling", new ResponseData_ColosseumWaitMatchingPolling { is_matching = true, battle_id = 78, entry_users = s_Entries });
+		Server.Answer("colosseum/WaitReadyPolling", () => {
+			if (first < 0) first = Time.time;
+			return new ResponseData_ColosseumWaitReadyPolling { is_start = Time.time - first > 10f };
+		});
+		OpenMatching(MatchingController.Conduct.FreeMatching);
+
+		Assert.True(StepUntil(() => AppScene.ActiveSceneName == "Battle", 900));
+		Assert.Null(Dialog("EntryNoMatchBattle"));
+	}
+
 	[Theory]
 	[InlineData(MatchingController.Conduct.ScheduledSingle, "singlemode/CreateScheduledRoom [4,9,1,[5,6,7,0,0,0],[],0,0]")]
 	[InlineData(MatchingController.Conduct.EventMatching, "event/CreateNpcRoom {'event_id':3,'select_stage_id':9,'select_team_no':1,'unit_formation':[5,6,7,0,0,0],'boost_ids':[],'help_user_id':0,'help_unit_id':0}")]
