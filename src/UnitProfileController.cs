@@ -50,9 +50,9 @@ public class UnitProfileController : AppWindowBase
 	public override void Awake ()
 	{
 		base.Awake();
+		m_OriginBgmVolume = SoundPlayer.BgmVolume;
 		AppScene App = SceneBase.Instance as AppScene;
-		// Without a 3D camera UnitBase, the rotation and BGM volume backups are never taken and
-		// keep their defaults.
+		// Without a 3D camera UnitBase, the rotation backup is never taken and keeps its default.
 		if(App == null) return;
 		
 		Camera cam3D = App.Camera3D();
@@ -62,7 +62,6 @@ public class UnitProfileController : AppWindowBase
 		}
 		if(m_UnitBase == null) return;
 		m_UnitBaseRotation = m_UnitBase.transform.rotation;
-		m_OriginBgmVolume = SoundPlayer.BgmVolume;
 		m_BgmVolumeRevertSec = 0f;
 	}
 

@@ -163,4 +163,18 @@ public class GachaTests : GameTest
 
 		Assert.False(banner.Visible);
 	}
+
+	/// <summary>The gacha has no 3D unit: the unit profile still gives the music back at its volume on close.</summary>
+	[Fact]
+	public void ClosingTheUnitProfileWithoutA3DUnitKeepsTheMusicVolume()
+	{
+		GachaScene scene = OpenGacha();
+		SoundPlayer.BgmVolume = 0.7f;
+		scene.m_CtrlParam.selectUnit = new UnitData { unit_id = 901, voice_resource = "901" };
+		scene.OpenMenuAnimWait((int)GachaScene.EMenu.eUnitProfile);
+		Assert.True(StepUntil(() => Find<UnitProfileController>()?.IsOpen == true && !scene.IsLockInput()));
+
+		Find<UnitProfileController>().OnClickButton();
+		Assert.Equal(0.7f, SoundPlayer.BgmVolume);
+	}
 }
