@@ -1374,8 +1374,8 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 		}
 		else
 		{
-			// Counts valid infield units left uncurbed inside the area. Zero means the shot curbed
-			// every unit it touched.
+			// Counts enemy infielders left uncurbed, inside the area and outside it. Zero means the
+			// shot curbed the last of them.
 			int _count = 0;
 			for (int i = 1; i <= BattleConst.MAX_FIELD_PANEL; i++)
 			{
@@ -1423,6 +1423,15 @@ public class BattleBallShot : ElveVia.CMNBehaviour<BattleBallShot>
 						RuntimeData.BattleCurbCountList[_pitcher.M_UnitNo] += 1;
 						RuntimeData.AddActivityPoint(_pitcher.M_UnitNo, (int)RuntimeData.BATTLE_ACTIVITYPOINT.CURB);
 					}
+				}
+			}
+
+			// Enemy infielders outside the area are left on the field as well.
+			foreach (BattleUnit _enemy in BattleManager.GetUnitList(BattleConst.enemy_team_key))
+			{
+				if (!_enemy.removed && _enemy.infield && !m_ResultInfo[_enemy.M_HomePanel].m_Valid)
+				{
+					_count++;
 				}
 			}
 

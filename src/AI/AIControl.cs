@@ -158,6 +158,7 @@ namespace AI
 					if ( JobRun( m_AIData.jobs[act.jobIndex], m_AIAction ) == true ) {
 						return m_AIAction.moveData;
 					}
+					ClearCommand();
 				}
 			}
 
@@ -1084,8 +1085,8 @@ namespace AI
 				loop++;
 			} while ( isRun );
 
-			// The command is built only on success. On failure the lists keep their entries, and
-			// the next rule in Run adds to them.
+			// The command is built only on success. On failure Run clears the lists before the
+			// next rule.
 			if ( isJobRun == true ) {
 				if ( m_StrategyType == 1 ) {
 					CreateAttackCommand();

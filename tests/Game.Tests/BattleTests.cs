@@ -134,6 +134,37 @@ public class BattleTests : GameTest
 		else Assert.Equal(8, cmd.home_panel_list[2]);
 	}
 
+	/// An area shot that knocks out the one enemy in its area counts the enemy infielders left outside it.
+	[Fact]
+	public void AnAreaShotCountsTheEnemyInfieldersLeftOutsideItsArea()
+	{
+		StartBattle(init => { init.my_team_unit_list[0].dex = 1000; init.op_team_unit_list[2].agi = 0; });
+		BattleManager.GetUnit(1, 2).hpNow = 1;
+		_ = BattleBallShot.pitcherNo;	// the shot's result table is made at its Start
+		EngineLoop.Step();
+		BattleBallShot.SetAreaAttackInfo(0, 12, 0, 8, false, false);	// only the centre, panel 8, is in the area
+		Assert.NotEqual(CurbType.NONE, BattleManager.GetUnit(1, 2).curbType);
+		Assert.Equal(2, RuntimeData.BattleHighScoreEventInfo[(int)RuntimeData.BATTLE_HIGH_SCORE_EVENT.IS_LAST_CURB]);
+	}
+
+	/// An AI rule whose jobs add a passer and then fail leaves no passer behind: the next rule's shot goes from the holder.
+	[Fact]
+	public void AFailedAiRuleLeavesNothingInTheNextRulesCommand()
+	{
+		StartBattle();
+		Set(Find<BattleMainGadgetController>(), "m_FightingSpiritLeft", 500);
+		var ai = new AI.AIControl();
+		ai.SetData(new AI.AIInfo {
+			strategyInfos = new[] { null, new AI.AIStrategyInfo { actIndex = 0, actNum = 2 } },
+			actInfos = new[] { new AI.AIActInfo { jobIndex = 0 }, new AI.AIActInfo { jobIndex = 1 } },
+			judgeInfos = new[] { new AI.AIJudgeInfo() },
+			jobs = new[] { new AI.AIJobData { jobNo = 2, jobNext = -1 }, new AI.AIJobData { jobNo = 5, jobParam2 = 1, jobNext = -1 } },	// a passer; the strongest enemy
+		});
+		BattleCommand cmd = ai.Run(BattlePhase.Type.ATK_OPERATION, 1, BattleManager.GetUnitList(0).ToList(), BattleManager.GetUnitList(1).ToList());
+		Assert.Equal(2, cmd.throw_unit_no.Length);
+		Assert.InRange(cmd.throw_unit_no[1], 10, 15);
+	}
+
 	/// At the end of a turn the ball holder's team attacks next; at the last turn the side with more HP left wins.
 	[Theory]
 	[InlineData(12, 1, 1000, BattlePhase.Type.DEF_OPERATION, 2)]
