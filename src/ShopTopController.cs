@@ -71,7 +71,8 @@ public class ShopTopController : AppWindowBase
 		m_CtrlParam		= _ctrl;
 		
 		// The gift-box period must be in "yyyy-MM-dd" form, or ParseExact throws. No init data, or an
-		// empty or null period, leaves the deadline unset. For example, "2024-03-05" is shown as "03/05".
+		// empty or null period, leaves the deadline unset. For example, "2024-03-05" is shown as
+		// "03/05".
 		if( m_ServerData.initData != null && !string.IsNullOrEmpty(m_ServerData.initData.gift_box_period) ) {
 			string dateFormat		= "yyyy-MM-dd";
 			DateTime endData		= DateTime.ParseExact(m_ServerData.initData.gift_box_period, dateFormat, null);
